@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GlobalBuffComponent : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,15 @@
+namespace PWD
+{
+  public enum ClientConnectionStatus
+  {
+    Connecting,
+    Connected,
+    VersionMismatch,
+    LowerVersion,
+    NoServerConnection,
+    ProtocolError,
+    Reconnecting,
+    ServerMaintenance,
+    Banned
+  }
+}

@@ -1,0 +1,12 @@
+namespace PWD
+{
+  public enum ContextOfferStatus
+  {
+    NoActive,
+    CanActive,
+    Active,
+    Bought,
+    Off,
+    NewActive
+  }
+}

@@ -1,0 +1,11 @@
+namespace PWD
+{
+    public enum CounterPowers
+    {
+        No,
+        Low,
+        NoNorm,
+        Norm,
+        Strong
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public class Damage : Heal
+    {
+        public DamageTypes DamageType;
+    }
+}

@@ -1,0 +1,8 @@
+namespace PWD
+{
+  public enum DamageTypes
+  {
+    Universal = 0,
+    NoDodge = 1,
+  }
+}

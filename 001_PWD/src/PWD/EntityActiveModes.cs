@@ -1,0 +1,10 @@
+namespace PWD
+{
+  public enum EntityActiveModes
+  {
+    Normal,
+    Start,
+    Pause,
+    StartAndPause,
+  }
+}

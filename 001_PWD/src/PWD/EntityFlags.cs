@@ -1,0 +1,50 @@
+namespace PWD
+{
+  [System.Flags]
+  public enum EntityFlags : long
+  {
+    None = 0L,
+    Creep = 1L,
+    Totem = 2L,
+    Tower = 4L,
+    Bullet = 8L,
+    Ground = 16L, // 0x0000000000000010
+    Fly = 32L, // 0x0000000000000020
+    Boss = 64L, // 0x0000000000000040
+    GroundOccupier = 128L, // 0x0000000000000080
+    Anomaly = 256L, // 0x0000000000000100
+    Portal = 512L, // 0x0000000000000200
+    Magic = 1024L, // 0x0000000000000400
+    Light = 2048L, // 0x0000000000000800
+    AirOccupier = 4096L, // 0x0000000000001000
+    Resource = 8192L, // 0x0000000000002000
+    Adventurer = 16384L, // 0x0000000000004000
+    Event = 32768L, // 0x0000000000008000
+    Fog = 65536L, // 0x0000000000010000
+    LevelAuraTarget = 131072L, // 0x0000000000020000
+    Placeholder = 262144L, // 0x0000000000040000
+    UndergroundOccupier = 524288L, // 0x0000000000080000
+    UndergroundPath = 1048576L, // 0x0000000000100000
+    TargetFly = 2097152L, // 0x0000000000200000
+    TargetGround = 4194304L, // 0x0000000000400000
+    TargetUnderground = 8388608L, // 0x0000000000800000
+    TargetGroundAndFly = 6291456L, // 0x0000000000600000
+    TargetGroundAndUnderground = 12582912L, // 0x0000000000C00000
+    TargetUndergroundAndFly = 10485760L, // 0x0000000000A00000
+    Targets = 81788928L, // 0x0000000004E00000
+    TargetAll = 14680064L, // 0x0000000000E00000
+    HasCard = 16777216L, // 0x0000000001000000
+    Occupier = 33554432L, // 0x0000000002000000
+    TargetTower = 67108864L, // 0x0000000004000000
+    HasDOT = 134217728L, // 0x0000000008000000
+    Spawner = 268435456L, // 0x0000000010000000
+    NoEffected = 1073741824L, // 0x0000000040000000
+    AOE = 2147483648L, // 0x0000000080000000
+    EfficiencyAffectedByBuff = 4294967296L, // 0x0000000100000000
+    WitcherTowerTarget = 8589934592L, // 0x0000000200000000
+    MoveTower = 17179869184L, // 0x0000000400000000
+    PathOccupiers = 528512L, // 0x0000000000081080
+    IceTowerTarget = 34359738368L, // 0x0000000800000000
+    FlyTower = 68719476736L, // 0x0000001000000000
+  }
+}

@@ -1,0 +1,11 @@
+namespace PWD
+{
+  public enum EntityGenerationGroups
+  {
+    None,
+    Minor,
+    Major,
+    BossMinor,
+    BossMajor
+  }
+}

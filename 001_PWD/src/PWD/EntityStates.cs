@@ -1,0 +1,13 @@
+namespace PWD
+{
+  public enum EntityStates
+  {
+    None,
+    Spawn,
+    Alive,
+    Dead,
+    Despawn,
+    PendingDestroy,
+    Cinematic,
+  }
+}

@@ -1,0 +1,17 @@
+namespace PWD
+{
+  public enum EntityViewAnimatorStates
+  {
+    None,
+    Idle,
+    Move,
+    Death,
+    Stun,
+    Fall,
+    Spawn,
+    Despawn,
+    Shoot,
+    Cast,
+    Cinematic,
+  }
+}

@@ -1,0 +1,8 @@
+namespace PWD
+{
+  public enum FindMineLevelMode
+  {
+    Greater,
+    Lower
+  }
+}

@@ -1,0 +1,71 @@
+namespace PWD
+{
+    public class FirebaseEvent
+    {
+        public const string critical_error = "critical_error";
+        public const string level_up = "level_up";
+        public const string battle_start = "battle_start";
+        public const string battle_restarted = "battle_restarted";
+        public const string battle_exit = "battle_exit";
+        public const string battle_continue = "battle_continue";
+        public const string battle_victory = "battle_victory";
+        public const string battle_defeat = "battle_defeat";
+        public const string current_cards = "current_cards";
+        public const string current_runes = "current_runes";
+        public const string offer_accepted = "offer_accepted";
+        public const string offer_declined = "offer_declined";
+        public const string ecommerce_purchase = "ecommerce_purchase";
+        public const string purchase_for_real = "purchase_for_real";
+        public const string ping = "ping";
+        public const string spend_virtual_currency = "spend_virtual_currency";
+        public const string item_taken = "item_taken";
+        public const string item_bought = "item_bought";
+        public const string card_evolved = "card_evolved";
+        public const string card_fliped = "card_fliped";
+        public const string card_sold = "card_sold";
+        public const string card_fused = "card_fused";
+        public const string rune_ejected = "rune_ejected";
+        public const string rune_inserted = "rune_inserted";
+        public const string rune_sold = "rune_sold";
+        public const string mine_captured = "mine_captured";
+        public const string mine_lost = "mine_lost";
+        public const string rival_repicked = "rival_repicked";
+        public const string tasks_reseted = "tasks_reseted";
+        public const string chest_opened = "chest_opened";
+        public const string league_reward_collected = "league_reward_collected";
+        public const string league_chest_opened = "league_chest_opened";
+        public const string card_level_up = "card_level_up";
+        public const string loaded = "loaded";
+        public const string node_reactivated = "node_reactivated";
+        public const string node_rerolled = "node_rerolled";
+        public const string mail_read = "mail_read";
+        public const string mail_received = "mail_received";
+        public const string mail_reward_taken = "mail_reward_taken";
+        public const string facebook_connected = "facebook_connected";
+        public const string facebook_shared = "facebook_shared";
+        public const string limit_increased = "limit_increased";
+        public const string limit_reached = "limit_reached";
+        public const string unlock_achievement = "unlock_achievement";
+        public const string profile_reseted = "profile_reseted";
+        public const string random_shop_refreshed = "random_shop_refreshed";
+        public const string video_start = "video_start";
+        public const string video_finished = "video_finished";
+        public const string card_shared = "card_shared";
+        public const string card_unshared = "card_unshared";
+        public const string card_exp_cut = "card_exp_cut";
+        public const string help_requested = "help_requested";
+        public const string sync_failed = "sync_failed";
+        public const string memory_warning = "memory_warning";
+        public const string fetch_messages = "fetch_messages";
+        public const string league_acquired = "league_acquired";
+        public const string league_run_over = "league_run_over";
+        public const string gm_event_currency_drop = "gm_event_currency_drop";
+        public const string gm_event_do_roll = "gm_event_do_roll";
+        public const string gm_event_do_task = "gm_event_do_task";
+        public const string gm_event_zone_battle = "gm_event_zone_battle";
+        public const string gm_event_zone_stamina = "gm_event_zone_stamina";
+        public const string gm_event_zone_boost_2 = "gm_event_zone_boost_2";
+        public const string gm_event_zone_booster = "gm_event_zone_booster";
+        public const string shop_first_opening_event = "shop_first_opening_event";
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public class Heal : ModifierGetter
+    {
+        public bool FromTarget;
+    }
+}

@@ -1,0 +1,10 @@
+namespace PWD
+{
+  public enum HealthBarDisplayMode
+  {
+    Allways,
+    None,
+    AllwaysWhenHpLessMax,
+    SetFromTimer,
+  }
+}

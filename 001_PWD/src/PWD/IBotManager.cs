@@ -1,0 +1,7 @@
+namespace PWD
+{
+  public interface IBotManager
+  {
+    void UpdateFireCount(string tag);
+  }
+}

@@ -1,0 +1,10 @@
+/*
+ * Single hook for refreshing bonus and respawn push notifications.
+ */
+namespace PWD
+{
+    public interface IPlayerProfilePushNotificationService
+    {
+        void UpdateBonusAndRespawnNotifications();
+    }
+}

@@ -1,0 +1,24 @@
+/*
+ * Reward outcomes for a league run and the kinds of league mine message; both enums give explicit
+ * values starting at 0.
+ */
+using LitJson;
+
+namespace PWD
+{
+    public enum LeagueRewardState
+    {
+        None   = 0,
+        ToNext = 1,
+        DontChange = 2,
+        ToPrev = 3,
+    }
+
+    public enum LeagueMessageType
+    {
+        ConfirmLeagueSession   = 0,
+        UpdateLeagueMineGroup  = 1,
+        EndGroupRun            = 2,
+        CheatRequestEndGroupRun  = 3,
+    }
+}

@@ -1,0 +1,16 @@
+using MongoDB.Bson.Serialization.Attributes;
+using Spark;
+
+namespace PWD
+{
+    public class LeagueMineSettings
+    {
+        [Member(1)]
+        [BsonIgnoreIfDefault]
+        public League MinLeague;
+
+        [Member(2)]
+        [BsonIgnoreIfDefault]
+        public League MaxLeague;
+    }
+}

@@ -1,0 +1,10 @@
+using Spark;
+
+namespace PWD
+{
+    public class LeagueSettings
+    {
+        [Member(1)] 
+        public int MineBaseLevel;
+    }
+}

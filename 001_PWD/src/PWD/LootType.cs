@@ -1,0 +1,13 @@
+/*
+ * Loot sources: none, booster, random card or league reward.
+ */
+namespace PWD
+{
+    public enum LootType
+    {
+        NONE,
+        BOOSTER,
+        RANDOM_CARD,
+        LEAGUE_REWARD
+    }
+}

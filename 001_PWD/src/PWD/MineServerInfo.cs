@@ -1,0 +1,9 @@
+namespace PWD
+{
+	public class MineServerInfo
+	{
+		public MineServerInfo()
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+/*
+ * Choices for what follows a death: remove, continue, stay, or call the target hit.
+ */
+namespace PWD
+{
+
+    public enum OnDeadBehaviors
+    {
+        Remove,
+        Continue,
+        Stay,
+        CallTargetHit
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+using Spark;
+
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace PWD
+{
+	[BsonIgnoreExtraElements]
+	public class ServerPvpState
+	{
+		[Member(1)] public List<MiningGroup> MiningGroups = new List<MiningGroup>();
+	}
+}

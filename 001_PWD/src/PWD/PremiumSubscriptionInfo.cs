@@ -1,0 +1,11 @@
+namespace PWD
+{
+	public class PremiumSubscriptionInfo
+	{
+		public int Platform;
+
+		public PremiumSubscriptionInfo()
+		{
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+
+namespace PWD
+{
+    public static class RandomNames
+    {
+        private static string[] Names;
+
+        public static void Load()
+        {
+            TextAsset sourceFile = Resources.Load("TextResources/BotNicknames") as TextAsset;
+
+            Names = sourceFile.text.Split('\n');
+
+            Resources.UnloadAsset(sourceFile);
+        }
+
+        public static string GenerateName(System.Random rnd)
+        {
+            if(Names == null)
+                throw new Exception("Random names not loaded");
+
+            int nameIndex = rnd.Next(Names.Length);
+            return Names[nameIndex];
+        }
+    }
+}

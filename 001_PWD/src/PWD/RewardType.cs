@@ -1,0 +1,12 @@
+/*
+ * Reward kinds: resource or regular.
+ */
+namespace PWD
+{
+
+    public enum RewardType
+    {
+        Resource,
+        Regular
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD {
+    public enum TalentType {
+        Gun,
+        Hangar,
+        Drive
+    }
+}

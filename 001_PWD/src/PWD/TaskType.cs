@@ -1,0 +1,7 @@
+namespace PWD {
+    public enum TaskType {
+        Quest,
+        Job,
+        Achievment
+    }
+}

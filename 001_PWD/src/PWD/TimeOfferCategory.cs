@@ -1,0 +1,7 @@
+namespace PWD {
+    public enum TimeOfferCategory {
+        None,
+        Daily,
+        Weekly
+    }
+}

@@ -1,0 +1,8 @@
+namespace PWD {
+    public enum TutorialHelperStates {
+        None,
+        Completed,
+        Activated,
+        New,
+    }
+}

@@ -1,0 +1,9 @@
+using PWD.UserInterface;
+using UnityEngine;
+
+namespace PWD.UserInterface
+{
+    public class AtlasDataReseter : MonoBehaviour
+    {
+    }
+}

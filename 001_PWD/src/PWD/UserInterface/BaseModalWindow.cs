@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PWD.UserInterface
+{
+	public class BaseModalWindow : UIControllerSubordinate<ModalController>
+	{
+
+	}
+}

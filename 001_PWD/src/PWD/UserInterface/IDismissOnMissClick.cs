@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PWD.UserInterface {
+    public interface IDismissOnMissClick {
+        void MissClick();
+        void ForceReset();
+        GameObject GObject { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PWD.UserInterface {
+    public interface IMultiIconButton {
+        void SetIconIndex( int iconIdx );
+        void SetPreviousIcon();
+    }
+}

@@ -1,0 +1,5 @@
+namespace PWD.UserInterface {
+    public enum InfocardFloatData {
+        FuseExp,
+    }
+}

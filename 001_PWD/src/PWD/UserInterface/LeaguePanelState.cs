@@ -1,0 +1,7 @@
+namespace PWD.UserInterface {
+	public enum LeaguePanelState {
+		MinesPanel,
+		LeaguesPanel,
+		RatingsPanel
+	}
+}

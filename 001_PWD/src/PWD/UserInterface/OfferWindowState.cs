@@ -1,0 +1,7 @@
+namespace PWD.UserInterface {
+    public enum OfferWindowState {
+        RegularPanel,
+        DailyPanel,
+        WeeklyPanel,
+    }
+}

@@ -1,0 +1,8 @@
+namespace PWD.UserInterface {
+	public enum ShopContent {
+		None,
+		LootBox,
+		Stars,
+		Silver
+	}
+}

@@ -1,0 +1,9 @@
+namespace PWD.UserInterface {
+	public enum ShopCurrency {
+		None,
+		RealMoney,
+		Stars,
+		Silver,
+		Ads
+	}
+}

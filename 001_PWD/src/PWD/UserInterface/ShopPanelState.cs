@@ -1,0 +1,9 @@
+namespace PWD.UserInterface {
+	public enum ShopPanelState {
+		BoosterPanel,
+		CurrencyPanel,
+		GmPanel,
+		RatesPanel,
+        EventPanel
+	}
+}

@@ -1,0 +1,6 @@
+namespace PWD.UserInterface {
+    public enum SortPanelState {
+        PrioritySort,
+        PriceSort
+    }
+}

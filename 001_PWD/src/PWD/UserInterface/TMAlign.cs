@@ -1,0 +1,11 @@
+namespace PWD.UserInterface
+{
+    public enum TMAlign
+    {
+        Top,
+        HalfTop,
+        Bottom,
+        HalfBottom,
+        Center
+    }
+}

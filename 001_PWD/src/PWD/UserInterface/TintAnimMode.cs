@@ -1,0 +1,11 @@
+namespace PWD.UserInterface
+{
+    public enum TintAnimMode
+    {
+        Move,
+        ScaleDown,
+        ScaleUp,
+        FromAlpha,
+        Instant
+    }
+}

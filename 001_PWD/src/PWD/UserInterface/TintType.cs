@@ -1,0 +1,9 @@
+namespace PWD.UserInterface
+{
+    public enum TintType
+    {
+        Circle,
+        Square,
+        Filled
+    }
+}

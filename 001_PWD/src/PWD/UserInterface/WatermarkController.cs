@@ -1,0 +1,10 @@
+namespace PWD.UserInterface
+{
+	public class WatermarkController : UIController
+    {		
+		public override void Reset()
+		{
+		}		
+    }
+	
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ShipTalentController : MonoBehaviour
+{
+	void Start () {
+	
+	}
+	
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Settings;
+
+public class StartUp : MonoBehaviour
+{
+  void Start()
+  {
+  }
+
+  private void Update()
+  {
+  }
+}
