@@ -7,7 +7,7 @@ using System.Text;
 using System.Security.Cryptography;
 using Core;
 using Nival.TransparentDataContracts;
-using Spark;
+using static Spark;
 using System.Diagnostics;
 
 

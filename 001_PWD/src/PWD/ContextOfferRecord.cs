@@ -1,6 +1,6 @@
 using System.Linq;
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

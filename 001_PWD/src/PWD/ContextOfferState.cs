@@ -1,7 +1,7 @@
 using System;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

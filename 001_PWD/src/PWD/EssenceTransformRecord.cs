@@ -1,6 +1,6 @@
 using System;
 using Sirenix.OdinInspector;
-using Spark;
+using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 
 namespace PWD

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fenbenix.Log;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

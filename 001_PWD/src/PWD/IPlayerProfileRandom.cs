@@ -2,7 +2,6 @@
  * Exposes the profile's random source both as a System.Random and as a next-double call.
  */
 using System;
-using LitJson;
 using UnityEngine;
 
 namespace PWD

@@ -1,7 +1,6 @@
 /*
  * Marks objects that carry an array of entity comparers as sort settings.
  */
-using LitJson;
 
 namespace PWD {
     public interface IWithSorter {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Communications;
 using System.Linq;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -2,7 +2,6 @@
  * Reward outcomes for a league run and the kinds of league mine message; both enums give explicit
  * values starting at 0.
  */
-using LitJson;
 
 namespace PWD
 {

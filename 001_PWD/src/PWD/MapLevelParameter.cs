@@ -4,7 +4,6 @@
  * Values are implicit, so inserting a key renumbers every key after it.
  */
 using UnityEngine;
-using LitJson;
 
 namespace PWD
 {

@@ -3,7 +3,7 @@ using DarkTonic.MasterAudio;
 using I2.Loc;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

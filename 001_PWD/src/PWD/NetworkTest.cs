@@ -1,5 +1,5 @@
 using System;
-using Spark;
+using static Spark;
 
 
 namespace PWD

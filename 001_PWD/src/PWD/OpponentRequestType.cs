@@ -1,7 +1,6 @@
 /*
  * Reasons for an opponent request: unlock a zone, change the opponent or change the mine.
  */
-using LitJson;
 
 namespace PWD
 {

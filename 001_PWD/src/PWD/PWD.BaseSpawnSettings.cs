@@ -1,12 +1,11 @@
 using System.Linq;
 
-using Spark;
+using static Spark;
 
 using Newtonsoft.Json;
 using MongoDB.Bson.Serialization.Attributes;
 
 using PWD.Util;
-using PWD.Json;
 
 namespace PWD
 {

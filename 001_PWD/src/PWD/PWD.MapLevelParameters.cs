@@ -1,8 +1,7 @@
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 
-using PWD.Json;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

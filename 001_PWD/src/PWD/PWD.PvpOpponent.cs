@@ -1,6 +1,6 @@
 using System;
 
-using Spark;
+using static Spark;
 
 namespace PWD
 {

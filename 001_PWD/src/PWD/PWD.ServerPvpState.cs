@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Spark;
+using static Spark;
 
 using MongoDB.Bson.Serialization.Attributes;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using NCalc;
-using Spark;
+using static Spark;
 using UnityEngine;
 using PWD;
 using VerletSpace;

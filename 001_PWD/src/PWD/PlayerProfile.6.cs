@@ -4,7 +4,7 @@ using System.Linq;
 using Code.Client.Resources;
 using Code.Client.Services;
 using SharedTypes;
-using Spark;
+using static Spark;
 using UnityEngine;
 using Utils;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Spark;
+using static Spark;
 using SharedTypes;
 
 using MongoDB.Bson.Serialization.Attributes;

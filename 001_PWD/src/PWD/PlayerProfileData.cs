@@ -3,7 +3,7 @@ namespace PWD
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Spark;
+    using static Spark;
     using UnityEngine;
     using MongoDB.Bson.Serialization.Attributes;
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Spark;
+using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 
 namespace PWD

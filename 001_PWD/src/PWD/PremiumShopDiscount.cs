@@ -1,6 +1,6 @@
 using MongoDB.Bson.Serialization.Attributes;
 using Communications;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -1,5 +1,5 @@
 using Communications;
-using Spark;
+using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
 

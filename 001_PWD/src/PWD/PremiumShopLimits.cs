@@ -2,7 +2,7 @@ using System;
 
 using MongoDB.Bson.Serialization.Attributes;
 using Communications;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

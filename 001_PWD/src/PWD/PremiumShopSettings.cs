@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
 using Communications;
-using Spark;
+using static Spark;
 
 
 namespace PWD

@@ -3,7 +3,7 @@ using System;
 using Communications;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 
 
 

@@ -5,7 +5,6 @@
  * counts, or one-off flags. Values are implicit, so inserting a key shifts the number of every
  * later key.
  */
-using LitJson;
 
 namespace PWD {
     public enum ProfileRegistryKeys {

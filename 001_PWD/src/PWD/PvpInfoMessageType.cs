@@ -1,7 +1,6 @@
 /*
  * PvP info message kinds; ReduceMineLevel also appears among the attack message types.
  */
-using LitJson;
 
 namespace PWD
 {

@@ -1,5 +1,5 @@
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 using Communications;
 
 namespace PWD

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Communications;
-using Spark;
+using static Spark;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 

@@ -2,7 +2,7 @@
  * Wraps a single long or int in a class with a public field, so the value can be passed around and
  * changed by reference.
  */
-using Spark;
+using static Spark;
 
 namespace SharedTypes
 {

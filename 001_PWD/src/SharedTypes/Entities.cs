@@ -5,7 +5,7 @@ using PWD;
 using PWD.TransmuteJobs;
 using PWD2;
 using SharedTypes;
-using Spark;
+using static Spark;
 
 namespace SharedTypes {
 	using BattleStatsType = System.Collections.Generic.Dictionary<string, PWD.BattleStats>;

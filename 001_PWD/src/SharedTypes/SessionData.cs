@@ -1,6 +1,6 @@
 using System;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 
 namespace SharedTypes {
 	public class SessionData {

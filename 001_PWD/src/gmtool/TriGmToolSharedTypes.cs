@@ -4,7 +4,7 @@
  */
 using System;
 
-using Spark;
+using static Spark;
 
 namespace gmtool
 {

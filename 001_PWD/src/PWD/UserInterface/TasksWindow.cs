@@ -1,6 +1,5 @@
 using Difference;
 using NiobiumStudios;
-using PWD.Json;
 using PWD.UserInterface;
 using PWD.Utils;
 using System;
