@@ -22,10 +22,14 @@ public static partial class Spark
         output.WriteByte(compress ? Deflated : Plain);
         if (compress)
         {
-            using (var deflate = new DeflateStream(output, CompressionLevel.Fastest, true))
+            var packed = new MemoryStream();
+            using (var deflate = new DeflateStream(packed, CompressionLevel.Fastest))
             {
                 deflate.Write(raw, 0, raw.Length);
             }
+            byte[] deflated = packed.ToArray();
+            output.Write(BitConverter.GetBytes(deflated.Length), 0, 4);
+            output.Write(deflated, 0, deflated.Length);
         }
         else
         {
@@ -73,8 +77,12 @@ public static partial class Spark
         }
         else if (bytes[0] == Deflated)
         {
+            if (bytes.Length < 5 || BitConverter.ToInt32(bytes, 1) != bytes.Length - 5)
+            {
+                throw new EndOfStreamException("Spark: compressed data is not as long as its header says");
+            }
             var inflated = new MemoryStream();
-            using (var deflate = new DeflateStream(new MemoryStream(bytes, 1, bytes.Length - 1), CompressionMode.Decompress))
+            using (var deflate = new DeflateStream(new MemoryStream(bytes, 5, bytes.Length - 5), CompressionMode.Decompress))
             {
                 deflate.CopyTo(inflated);
             }
