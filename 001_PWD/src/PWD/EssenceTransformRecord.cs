@@ -1,5 +1,4 @@
 using System;
-using Sirenix.OdinInspector;
 using Spark;
 using MongoDB.Bson.Serialization.Attributes;
 

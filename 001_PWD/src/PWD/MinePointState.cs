@@ -1,6 +1,4 @@
 using System;
-using DarkTonic.MasterAudio;
-using I2.Loc;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 using Spark;

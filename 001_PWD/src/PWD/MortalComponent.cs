@@ -1,5 +1,4 @@
 using UnityEngine;
-using MonsterLove.StateMachine;
 using System.Collections.Generic;
 using LogicExpr;
 using PWD.Spawn;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Sirenix.OdinInspector;
 using Spark;
 using MongoDB.Bson.Serialization.Attributes;
 

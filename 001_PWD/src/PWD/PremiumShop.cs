@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using PWD.ThirdParty.AppsFlyer;
+using ThirdParty.AppsFlyer;
 
 using MiniJSON;
 using PWD.UserInterface;

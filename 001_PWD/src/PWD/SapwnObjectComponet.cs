@@ -1,6 +1,5 @@
 using UnityEngine;
 using PWD.Spawn;
-using MonsterLove.StateMachine;
 using LogicExpr;
 
 namespace PWD

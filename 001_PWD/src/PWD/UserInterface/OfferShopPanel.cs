@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NiobiumStudios;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,5 +1,4 @@
 using Difference;
-using NiobiumStudios;
 using PWD.Json;
 using PWD.UserInterface;
 using PWD.Utils;
