@@ -1,5 +1,4 @@
 using System;
-using Sirenix.OdinInspector;
 using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Sirenix.OdinInspector;
 using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 
