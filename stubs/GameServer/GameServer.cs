@@ -1,0 +1,212 @@
+// Stands in for the game's server: answers the client's service calls on 127.0.0.1 with the project's own types.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using PWD;
+using SharedTypes;
+using ServerResponseCodes = ClientServerCommon.SharedConsts.ServerResponseCodes;
+
+namespace GameServer
+{
+    public class GameServer
+    {
+        private class Session
+        {
+            public uint PlayerId;
+            public byte[] Key;
+        }
+
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
+        private readonly Dictionary<string, uint> _players = new Dictionary<string, uint>();
+        private readonly Dictionary<uint, byte[]> _profiles = new Dictionary<uint, byte[]>();
+        private readonly Dictionary<string, Func<Session, List<byte[]>, byte[]>> _calls;
+        private readonly Random _random = new Random();
+        private uint _nextPlayerId = 1;
+
+        public int Port { get; private set; }
+
+        public GameServer(int port)
+        {
+            Port = port;
+            _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
+            {
+                { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData(), true) },
+                { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
+                { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(new FetchPvpDataResult(), true) },
+                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = new List<MailboxMessageContainer>() }, true) },
+                { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(new SessionEndServerResult(), true) },
+                { "ProfileService/GetRank", (s, a) => Spark.Serialize(0, true) },
+                { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(new List<ScoreData>(), true) },
+                { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(new ScoresDataResponse(), true) },
+                { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
+                { "ProfileService/SendLog", (s, a) => new byte[0] },
+                { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
+                { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
+                { "ChatService/Get", (s, a) => Spark.Serialize(new ChatGetRequestResult(), true) },
+                { "GMEventService/GetGMEvents", (s, a) => Spark.Serialize(new GetGMEventsResult(), true) },
+                { "CrashReportsService/ProcessCrashData", (s, a) => new byte[0] },
+            };
+        }
+
+        public void Start()
+        {
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            Console.WriteLine("game server stand-in listening on 127.0.0.1:{0}", Port);
+        }
+
+        public void Stop()
+        {
+            _listener.Close();
+        }
+
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = _listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                lock (_calls)
+                {
+                    Answer(context);
+                }
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            var body = new MemoryStream();
+            context.Request.InputStream.CopyTo(body);
+            byte[] bytes = body.ToArray();
+            string call = context.Request.Url.AbsolutePath.Trim('/');
+            int paramLength = int.Parse(context.Request.Headers["x-DL"] ?? "0");
+
+            var reader = new BinaryReader(new MemoryStream(bytes));
+            var args = new List<byte[]>();
+            while (reader.BaseStream.Position < paramLength)
+            {
+                args.Add(reader.ReadBytes(reader.ReadInt32()));
+            }
+            string sessionId = reader.ReadString();
+
+            var response = context.Response;
+            byte[] reply = new byte[0];
+            ServerResponseCodes code = ServerResponseCodes.OK;
+            Session session = null;
+            if (call == "AuthService/Auth")
+            {
+                reply = Auth(args);
+            }
+            else if (!_sessions.TryGetValue(sessionId, out session))
+            {
+                code = ServerResponseCodes.InvalidSessionId;
+                response.Headers["x-DO"] = "0";
+            }
+            else if (!Integrity(session, bytes, context.Request.Headers["x-DI"]))
+            {
+                code = ServerResponseCodes.DataCorruption;
+            }
+            else
+            {
+                Func<Session, List<byte[]>, byte[]> handler;
+                if (_calls.TryGetValue(call, out handler))
+                {
+                    reply = handler(session, args);
+                }
+                else
+                {
+                    code = ServerResponseCodes.NoData;
+                }
+            }
+
+            Console.WriteLine("{0} -> {1}", call, code);
+            response.Headers["x-SRC"] = ((int)code).ToString();
+            if (session != null)
+            {
+                response.Headers["x-DI"] = Convert.ToBase64String(Hash(session.Key, reply, reply.Length));
+            }
+            response.ContentLength64 = reply.Length;
+            response.OutputStream.Write(reply, 0, reply.Length);
+            response.Close();
+        }
+
+        private byte[] Auth(List<byte[]> args)
+        {
+            string deviceId = Spark.Deserialize<string>(args[0]);
+            uint playerId;
+            if (!_players.TryGetValue(deviceId, out playerId))
+            {
+                playerId = _nextPlayerId++;
+                _players[deviceId] = playerId;
+            }
+            var session = new Session { PlayerId = playerId, Key = NewBytes(16) };
+            byte[] sessionId = NewBytes(16);
+            _sessions[Convert.ToBase64String(sessionId)] = session;
+
+            var auth = new AuthResponse2
+            {
+                PlayerId = playerId,
+                SessionId = sessionId,
+                SessionKey = session.Key,
+                DeviceOrdinal = 1,
+                IpAddress = "127.0.0.1",
+                ClientConfig = new ClientConfig { MessagePollInterval = 60, PvpPollInterval = 60, LogTimeToLive = 7, MineCaptureWaitTime = 60 }
+            };
+            return Spark.Serialize(auth, true);
+        }
+
+        private byte[] UpdatePlayerProfile(Session session, List<byte[]> args)
+        {
+            _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
+            return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+        }
+
+        public byte[] GetProfile(uint playerId)
+        {
+            byte[] profile;
+            lock (_calls)
+            {
+                return _profiles.TryGetValue(playerId, out profile) ? profile : null;
+            }
+        }
+
+        private bool Integrity(Session session, byte[] body, string hash)
+        {
+            return hash == Convert.ToBase64String(Hash(session.Key, body, body.Length));
+        }
+
+        private static byte[] Hash(byte[] key, byte[] data, int length)
+        {
+            var hash = new Hash();
+            hash.Key = key;
+            return hash.calculateHash(data, length);
+        }
+
+        private byte[] NewBytes(int count)
+        {
+            var bytes = new byte[count];
+            _random.NextBytes(bytes);
+            return bytes;
+        }
+
+        public static void Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : ServerSwitch.Port;
+            var server = new GameServer(port);
+            server.Start();
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
