@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using Log = NivalLog.Log;
 using PWD;
 using SharedConsts = ClientServerCommon.SharedConsts;
 
@@ -96,7 +95,7 @@ public class RemoteWebService
         PlayerId = 0;
         SessionId = string.Empty;
         IsOnline = false;
-        Log.Info(NivalLog.LogChannels.Web, "Web service caller started...");
+        Log.Info(LogChannels.Web, "Web service caller started...");
 
         _remoteWebServerConfig = new RemoteWebServerConfig();
     }
@@ -108,7 +107,7 @@ public class RemoteWebService
 
     public void RenewServerAddress()
     {
-        Log.Warning(NivalLog.LogChannels.Web, "RenewServerAddress()");
+        Log.Warning(LogChannels.Web, "RenewServerAddress()");
     }
 
     public bool IsOnline { get; private set; }
@@ -167,7 +166,7 @@ public class RemoteWebService
     public static void DropAllPendingRequests()
     {
         WebRequestPair.IgnoreRequestsBefore = WebRequestPair.CurRequestId;
-        Log.Warning(NivalLog.LogChannels.Web, "DropAllPendingRequests: ignoring all requests before " + WebRequestPair.CurRequestId);
+        Log.Warning(LogChannels.Web, "DropAllPendingRequests: ignoring all requests before " + WebRequestPair.CurRequestId);
     }
 
     public IEnumerator ServiceWebRequests()
@@ -180,12 +179,12 @@ public class RemoteWebService
 
                 if (curRequest.requestId < WebRequestPair.IgnoreRequestsBefore)
                 {
-                    Log.Warning(NivalLog.LogChannels.Web, "Request: {0} id: {1} ignored", curRequest.url, curRequest.requestId);
+                    Log.Warning(LogChannels.Web, "Request: {0} id: {1} ignored", curRequest.url, curRequest.requestId);
                     curRequest.OnCancelRequest();
                     continue;
                 }
 
-                Log.Info(NivalLog.LogChannels.Web, "Request: " + curRequest.url);
+                Log.Info(LogChannels.Web, "Request: " + curRequest.url);
                 var newRequest = new Midworld.UnityWebRequest(curRequest.url);
                 newRequest.body = curRequest.body;
                 newRequest.length = curRequest.length;
@@ -208,7 +207,7 @@ public class RemoteWebService
 
                 if (curRequest.requestId < WebRequestPair.IgnoreRequestsBefore)
                 {
-                    Log.Warning(NivalLog.LogChannels.Web, "Request: {0} id: {1} ignored after getting response", curRequest.url, curRequest.requestId);
+                    Log.Warning(LogChannels.Web, "Request: {0} id: {1} ignored after getting response", curRequest.url, curRequest.requestId);
                     curRequest.OnCancelRequest();
                     continue;
                 }
@@ -219,7 +218,7 @@ public class RemoteWebService
 
                 if (response.error != null || response.statusCode != (int)System.Net.HttpStatusCode.OK)
                 {
-                    Log.Warning(NivalLog.LogChannels.Web, curRequest.url + " : " + response.error + " code:" + response.statusCode);
+                    Log.Warning(LogChannels.Web, curRequest.url + " : " + response.error + " code:" + response.statusCode);
                     if (response.statusCode == (int)System.Net.HttpStatusCode.Forbidden)
                     {
                         status = SharedConsts.ServerResponseCodes.MaintanenceMode;
@@ -239,19 +238,19 @@ public class RemoteWebService
                     status = responseCode;
                 }
 
-                Log.Info(NivalLog.LogChannels.Web, "Request: " + curRequest.url + " got response: " + status);
+                Log.Info(LogChannels.Web, "Request: " + curRequest.url + " got response: " + status);
 
                 if (status == SharedConsts.ServerResponseCodes.LowerVersion)
                 {
                     string addrToSwitch;
                     if (ServerSwitch.TrySwitchToBackupServer(out addrToSwitch))
                     {
-                        Log.Warning(NivalLog.LogChannels.Web, "Got lower version response (server version: {2}), changing server address from {0} to {1}", _remoteWebServerConfig.BaseUrl, addrToSwitch, response.headers["x-SV"].ToString());
+                        Log.Warning(LogChannels.Web, "Got lower version response (server version: {2}), changing server address from {0} to {1}", _remoteWebServerConfig.BaseUrl, addrToSwitch, response.headers["x-SV"].ToString());
                         _remoteWebServerConfig.BaseUrl = addrToSwitch;
                     }
                     else
                     {
-                        Log.Warning(NivalLog.LogChannels.Web, "Got lower version response (server version: {0}), but don't have any backup address", response.headers["x-SV"].ToString());
+                        Log.Warning(LogChannels.Web, "Got lower version response (server version: {0}), but don't have any backup address", response.headers["x-SV"].ToString());
 
                         status = SharedConsts.ServerResponseCodes.VersionMismatch;
                     }
@@ -261,12 +260,12 @@ public class RemoteWebService
                     string addrToSwitch;
                     if (ServerSwitch.TrySwitchToBackupPort(out addrToSwitch))
                     {
-                        Log.Warning(NivalLog.LogChannels.Web, "Got request timeout, changing server address from {0} to {1}", _remoteWebServerConfig.BaseUrl, addrToSwitch);
+                        Log.Warning(LogChannels.Web, "Got request timeout, changing server address from {0} to {1}", _remoteWebServerConfig.BaseUrl, addrToSwitch);
                         _remoteWebServerConfig.BaseUrl = addrToSwitch;
                     }
                     else
                     {
-                        Log.Warning(NivalLog.LogChannels.Web, "Got request timeout, but don't have any backup port");
+                        Log.Warning(LogChannels.Web, "Got request timeout, but don't have any backup port");
                     }
 
                     status = SharedConsts.ServerResponseCodes.HostUnreachable;
@@ -275,7 +274,7 @@ public class RemoteWebService
                 switch (status)
                 {
                     case SharedConsts.ServerResponseCodes.DataCorruption:
-                    Log.Error(NivalLog.LogChannels.Web, "Data corruption on client side happend during this request {0}.",
+                    Log.Error(LogChannels.Web, "Data corruption on client side happend during this request {0}.",
                         curRequest.url);
                     break;
                     case SharedConsts.ServerResponseCodes.NoData:
@@ -312,7 +311,7 @@ public class RemoteWebService
                     }
                     case SharedConsts.ServerResponseCodes.InvalidSessionId:
                     {
-                        Log.Warning(NivalLog.LogChannels.Web, "Invalid session id - probably login from other device, ordinal={0}", response.headers["x-DO"].ToString());
+                        Log.Warning(LogChannels.Web, "Invalid session id - probably login from other device, ordinal={0}", response.headers["x-DO"].ToString());
                         if (OnSessionInvalid != null)
                         {
                             OnSessionInvalid();
@@ -353,7 +352,7 @@ public class RemoteWebService
                         if (IsOnline)
                         {
                             IsOnline = false;
-                            Log.Info(NivalLog.LogChannels.Web, "Connection lost");
+                            Log.Info(LogChannels.Web, "Connection lost");
                         }
                         break;
                     }
@@ -370,7 +369,7 @@ public class RemoteWebService
                     if (IsOnline == false)
                     {
                         IsOnline = true;
-                        Log.Info(NivalLog.LogChannels.Web, "Connection success");
+                        Log.Info(LogChannels.Web, "Connection success");
                     }
                 }
 
@@ -393,8 +392,8 @@ public class RemoteWebService
                                 if (!Integrity.cmpHash(ordinalFromServer, hashOnClient))
                                 {
                                     status = SharedConsts.ServerResponseCodes.DataCorruption;
-                                    Log.Error(NivalLog.LogChannels.Web, "Data corruption on server side happend during this request " + curRequest.url);
-                                    Log.Error(NivalLog.LogChannels.Web, "Hash from server: " + response.headers["x-DI"].ToString() + "\nHash on client: " + Convert.ToBase64String(hashOnClient));
+                                    Log.Error(LogChannels.Web, "Data corruption on server side happend during this request " + curRequest.url);
+                                    Log.Error(LogChannels.Web, "Hash from server: " + response.headers["x-DI"].ToString() + "\nHash on client: " + Convert.ToBase64String(hashOnClient));
                                 }
                             }
 
@@ -408,8 +407,8 @@ public class RemoteWebService
                     }
                     catch(Exception ex)
                     {
-                        Log.Error(NivalLog.LogChannels.Web, "Exception : {0}", ex);
-                        Log.Error(NivalLog.LogChannels.Web, "Remote WebCall Crash: {0}, response: {1} ", curRequest.url, response.text);
+                        Log.Error(LogChannels.Web, "Exception : {0}", ex);
+                        Log.Error(LogChannels.Web, "Remote WebCall Crash: {0}, response: {1} ", curRequest.url, response.text);
                     }
                 }
 

@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 
 [Flags]
-public enum LogChannels
+public enum LogChannels : long
 {
     None                = 0,
     Session             = 1 << 0,
@@ -23,7 +23,78 @@ public enum LogChannels
     Generator           = 1 << 12,
     PushNotifications   = 1 << 13,
     Monetization        = 1 << 14,
-    
+    Core                = 1L << 15,
+    Web                 = 1L << 16,
+    Sync                = 1L << 17,
+    Assets              = 1L << 18,
+    Offers              = 1L << 19,
+    Loading             = 1L << 20,
+    Supersonic          = 1L << 21,
+    Currency            = 1L << 22,
+    Social              = 1L << 23,
+    General             = 1L << 24,
+    Metagame            = 1L << 25,
+    Network             = 1L << 26,
+    PremiumShop         = 1L << 27,
+    AppsFlyer           = 1L << 28,
+    Audio               = 1L << 29,
+    Ballance            = 1L << 30,
+    Cabins              = 1L << 31,
+    Config              = 1L << 32,
+    Contexts            = 1L << 33,
+    Diagnostics         = 1L << 34,
+    Drop                = 1L << 35,
+    ENTITY              = 1L << 36,
+    Facebook            = 1L << 37,
+    Files               = 1L << 38,
+    FirebaseController  = 1L << 39,
+    GMEvent             = 1L << 40,
+    GName               = 1L << 41,
+    Game                = 1L << 42,
+    Map                 = 1L << 43,
+    Missions            = 1L << 44,
+    Pirates             = 1L << 45,
+    Platform            = 1L << 46,
+    Quavifen            = 1L << 47,
+    RandomShop          = 1L << 48,
+    SOCOMMONDATA        = 1L << 49,
+    SOMODEL             = 1L << 50,
+    Save                = 1L << 51,
+    SessionGenerator    = 1L << 52,
+    Shop                = 1L << 53,
+    StaticData          = 1L << 54,
+    Tasks               = 1L << 55,
+    Templates           = 1L << 56,
+    Tutorial            = 1L << 57,
+    User                = 1L << 58,
+    cards               = 1L << 59,
+    simulation          = 1L << 60,
+    ProfileData         = 1L << 61,
+    IAP                 = 1L << 62,
+    Ui                  = UI,
+    GUI                 = UI,
+    Ngui                = UI,
+    UserInterface       = UI,
+    SOUI                = UI,
+    TasksWindow         = UI,
+    Dialog              = UI,
+    Desktop             = UI,
+    core                = Core,
+    Systems             = Core,
+    Push                = PushNotifications,
+    PlayerProfile       = Profile,
+    Player              = Profile,
+    GMEvents            = GMEvent,
+    Gm                  = GMEvent,
+    Unspecified         = General,
+    Error               = General,
+    Common              = General,
+    DefaultLoaderLog    = Loading,
+    Gameplay            = Game,
+    Editor              = Unity,
+    Online              = Network,
+    Performance         = Diagnostics,
+
     All                 = 32767,
 }
 
@@ -75,6 +146,7 @@ public static class Log
     private const string ScreenshotFileName = "Screenshot.png";
     private const string LogChannelKey = "Log_LogChannels";
     public static bool CreateScreenshotOnSend = false;
+    public static readonly LogChannels AllWithoutMask = LogChannels.All;
 
     private static System.Text.StringBuilder _bufferBuilder;
     private static string _bufferString;
@@ -187,7 +259,7 @@ public static class Log
         }
     }
 
-    public static void SendCurrentLogByMail(string subject, string body, Action<bool> callback)
+    public static void SendCurrentLogByMail(string subject, string body, Action<bool> callback = null)
     {
         Flush();
 
@@ -750,8 +822,8 @@ public static class MailSender
 {
     public static string Sender = "crash@mail.example";                   // e-mail sender
     public static string SmtpPassword = "<SMTP_PASSWORD>";               // password for SMTP mail server
-    public static string SmtpHost = "mail.example";                  // SMTP mail server
-    public static int SmtpPort = 2525;                             // port for SMTP mail server
+    public static string SmtpHost = GetSetting("PWD_SMTP_HOST", "127.0.0.1");        // SMTP mail server
+    public static int SmtpPort = int.Parse(GetSetting("PWD_SMTP_PORT", "2525"));     // port for SMTP mail server
     public static string Receiver = "crash@mail.example";                 // e-mail receiver
     public static string DefaultSubject = "[FENBENIX RED] - InGame E-Mail"; // Default subject for InGameMail
     public static string DefaultBody = "Mail from FENBENIX RED game";       // Default body for InGameMail
@@ -763,7 +835,7 @@ public static class MailSender
     /// <param name="setSubject">Заголовок письма. Если пустой, используется Default Subject</param>
     /// <param name="setBody">Текст письма. Если пустой, используется Default Body</param>
     /// <param name="setFilePathes">Пути к прикрепляемым файлам</param>
-    public static void SendMail(string setSubject, string setBody, string[] setFilePathes, Action<bool> callback)
+    public static void SendMail(string setSubject, string setBody, string[] setFilePathes, Action<bool> callback = null)
     {
         try
         {
@@ -834,6 +906,12 @@ public static class MailSender
         {
             Debug.LogException(e);
         }
+    }
+
+    private static string GetSetting(string name, string defaultValue)
+    {
+        string value = Environment.GetEnvironmentVariable(name);
+        return string.IsNullOrEmpty(value) ? defaultValue : value;
     }
 
     private static void AttachFile(System.Net.Mail.MailMessage mailMessage, string setFilePath)

@@ -1,4 +1,5 @@
 using System;
+using PWD;
 using Random = UnityEngine.Random;
 
 namespace BELVANEX

@@ -49,12 +49,12 @@ namespace BELVANEX
             return string.Format(EventPointSessionMapTitle, baseSessionMapTitleKey);
         }
 
-        public static string GetEventPointArtName(string baseArtName)
+        public static string GetEventPointArtName(this string baseArtName)
         {
             return string.Format(EventPointArtName, baseArtName);
         }
 
-        public static string GetEventPointArtNameHighlighted(string baseArtName)
+        public static string GetEventPointArtNameHighlighted(this string baseArtName)
         {
             return string.Format(EventPointArtNameHighlighted, baseArtName);
         }

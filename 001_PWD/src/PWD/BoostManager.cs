@@ -163,7 +163,7 @@ namespace PWD
         private const string BoostButtonInactive = "boost_button_inactive";
 
 
-        public static string LocalizeTopUpValue(int hours)
+        public static string LocalizeTopUpValue(this int hours)
         {
             var span = TimeSpan.FromHours(hours);
             var text = TextManager.LocalizeTimeSpan(span);
@@ -176,7 +176,7 @@ namespace PWD
             return text;
         }
 
-        public static string LocalizeStatusRemaining(TimeSpan remaining)
+        public static string LocalizeStatusRemaining(this TimeSpan remaining)
         {
             var time = TextManager.LocalizeTimeSpan(remaining);
             var text = TextManager.ParseAndFormat(BoostStatusRemaining, time);

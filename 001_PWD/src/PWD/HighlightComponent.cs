@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using System.Linq;
-using NivalLog;
 
 namespace PWD
 {

@@ -1,4 +1,3 @@
-using NivalLog;
 using SharedConsts;
 using SharedTypes;
 using System;

@@ -1,4 +1,3 @@
-using NivalLog;
 using SharedTypes;
 using System;
 using UnityEngine;

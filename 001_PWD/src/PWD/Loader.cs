@@ -11,8 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Log = Nival.Log;
-using LogChannels = Nival.LogChannels;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

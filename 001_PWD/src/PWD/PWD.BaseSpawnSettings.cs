@@ -5,8 +5,6 @@ using static Spark;
 using Newtonsoft.Json;
 using MongoDB.Bson.Serialization.Attributes;
 
-using PWD.Util;
-
 namespace PWD
 {
 	[BsonIgnoreExtraElements]

@@ -2,7 +2,6 @@ using static Spark;
 
 using MongoDB.Bson.Serialization.Attributes;
 
-using PWD.Util;
 
 namespace PWD
 {

@@ -1,6 +1,5 @@
 using static Spark;
 
-using PWD.Util;
 
 namespace PWD
 {

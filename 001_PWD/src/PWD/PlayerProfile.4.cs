@@ -1,7 +1,6 @@
 using Analytics;
 using JetBrains.Annotations;
 using Login;
-using NivalLog;
 using NivalNetwork.Protocol.PlayerProfile;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using PWD.ServiceClient;
 
 using Client;
 
-using NivalLog;
 using NivalCrypt;
 using NivalNet;
 

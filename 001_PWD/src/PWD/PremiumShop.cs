@@ -11,7 +11,6 @@ using SharedConsts;
 using SharedTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Log = FenbenixLog.Log;
 
 namespace PWD
 {

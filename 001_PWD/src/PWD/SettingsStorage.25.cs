@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Subtegral.DialogueSystem.Runtime;
 using System;
-using NivalLog;
 using System.Runtime.Serialization.Json;
 using Cards;
 using Unit;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Fenbenix.GameKit.Core.Activities;
 using Fenbenix.GameKit.Core.Activities.Portal;
-using FenbenixLog;
 using UnityEngine;
 using PWD.Utils;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PWD;
 using PWD.UserInterface;
-using PWD.Utils.GameObjectExtensions;
+using PWD.Utils;
 using UnityEngine;
 
 using Facebook.Unity;

@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Serialization;
-using BELVANEX.Utils;
+using PWD.Utils;
 using Random = UnityEngine.Random;
 
 	public class InfocardView : MonoBehaviour

@@ -3,7 +3,7 @@ namespace BELVANEX.UserInterface
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using BELVANEX.Utils;
+    using PWD.Utils;
     using UnityEngine;
 
     public class RunesPanel : MonoBehaviour

@@ -9,7 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
 
 namespace BELVANEX.UserInterface

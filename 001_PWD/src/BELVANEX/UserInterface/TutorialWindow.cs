@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using MovementEffects;
 using NGUI.UI;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
 
 namespace BELVANEX.UserInterface

@@ -5,7 +5,7 @@ using NGUI.UI;
 using BELVANEX.Common;
 using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
 
 namespace BELVANEX.UserInterface

@@ -6,7 +6,7 @@
  * ship and opens this zone's popup menu.
  */
 using UnityEngine;
-using BELVANEX.Utils;
+using PWD.Utils;
 
 namespace BELVANEX.UserInterface {
 	public class WorldMapZone : MonoBehaviour {

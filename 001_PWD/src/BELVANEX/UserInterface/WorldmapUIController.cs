@@ -12,7 +12,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Code.Utils;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NivalLog;
 using PWD.Utils;
 using SharedTypes;
 using UnityEngine;

@@ -50,7 +50,7 @@ namespace PWD.UserInterface
 
             if (!string.IsNullOrEmpty(url))
             {
-                NivalLog.Log.Info(NivalLog.LogChannels.SOUI, "Click on feedback url " + url);
+                Log.Info(LogChannels.SOUI, "Click on feedback url " + url);
                 Application.OpenURL(url);
             }
         }
@@ -70,7 +70,7 @@ namespace PWD.UserInterface
             string message =
                 $"\nFeedback for MessageID: {_messageId}\n{_message.text}\n----\n{_feedback.text}\n\nClient Id: {Core.Client.PlayerId}\nLevel: {Core.PlayerProfile.Level}\nPlayer Name: {Core.PlayerProfile.PlayerName}\nBuild: {BuildInfo.Instance.Version}";
 
-            NivalLog.Log.SendCurrentLogByMail(subject, message);
+            Log.SendCurrentLogByMail(subject, message);
             Ui.Get<ModalController>().Alert(TextManager.ParseAndFormat("feedback_alert_sent_title"),
                 TextManager.ParseAndFormat("feedback_alert_sent_text"), Ui.CloseWindow);
         }

@@ -112,7 +112,7 @@ namespace PWD.UserInterface
 
             if (!Core.PlayerProfile.GMEventManager.AcquireCurrency(_gmEvent, _pack, "currency_drop_buy_pack"))
             {
-                nl.Log.Error(nl.LogChannels.Drop, "Can't get currency pack for event {0}", _gmEvent.EventId);
+                Log.Error(LogChannels.Drop, "Can't get currency pack for event {0}", _gmEvent.EventId);
                 InvokeFail();
                 return;
             }

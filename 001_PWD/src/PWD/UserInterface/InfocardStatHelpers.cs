@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Code._CardsAndStats.Modifiers.Types;
-using NivalLog;
 using PWD.ConstantData;
 using PWD.UserInterface.New_infocard;
 using PWD.UserInterface.Window;

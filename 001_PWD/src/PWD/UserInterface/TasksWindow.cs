@@ -428,7 +428,7 @@ namespace PWD.UserInterface
 
     private void SetLockButton(GameObject button, bool locked)
     {
-      UIBasicSprite[] sprites =
+      List<UIBasicSprite> sprites =
         GameObjectExtensions
           .GetComponentsInChildrenRecursivly<UIBasicSprite>(button);
       foreach (UIBasicSprite icon in sprites)

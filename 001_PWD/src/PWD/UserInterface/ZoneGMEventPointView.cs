@@ -1,4 +1,5 @@
 using System;
+using BELVANEX;
 using UnityEngine;
 
 namespace PWD.UserInterface
