@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SharedTypes;
+using PWD;
 
 namespace BELVANEX
 {
@@ -223,7 +224,7 @@ namespace BELVANEX
                     if (itemSetting.Loot != null && itemSetting.Loot.Length > 0)
                         offerSetting.Loot[0] = itemSetting.Loot;
                     
-                    if (itemSetting.Preview != OfferPreview.Default)
+                    if (itemSetting.Preview != OfferPreviewMode.None)
                         offerSetting.Preview = itemSetting.Preview;
 
                     if (!string.IsNullOrEmpty(itemSetting.Title))

@@ -1,6 +1,3 @@
-using Economy;
-using Economy.Battle;
-using PWD.Metagame;
 using SharedTypes;
 using System;
 using System.Collections;

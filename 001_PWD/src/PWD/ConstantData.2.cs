@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using UnityEngine;
 #if !VSGD_GENERATE
-using PWD.DebugExt;
 #endif
 using JetBrains.Annotations;
-using Zenmetor.Potions;
 
 namespace PWD
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NivalLog;
-using Stores;
 
 
 namespace PWD {

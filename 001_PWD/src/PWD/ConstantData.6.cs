@@ -3,9 +3,6 @@ using UnityEngine;
 using UnityEngine.Internal;
 using System.Collections;
 using System.Collections.Generic;
-using PWD.UI;
-using PWD.UI.CardSelection;
-using PWD.UI.ItemPopup;
 using SharedTypes;
 using System.Linq;
 using System.Text;
@@ -85,6 +82,8 @@ namespace PWD
             InitLevelDependentParameters();
 
             InitTalentsRecipes();
+
+            SettingsStorage.Initialize();
         }
 
         public static ICardInstance[] TryGetPredictedBoosterCards(string boosterName, CurrencyAction action, bool largeSet)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Level;
 using UnityEngine;
 using Random = System.Random;
 
@@ -51,6 +50,14 @@ namespace PWD
 			public int MaxBaseCaptureRewardTopLevel;
 			public int BaseCapacityTopLevel;
 			public int AmountToDisplayIconTopLevel;
+
+			public int base_supply;
+			public int base_quality;
+			public int max_quality;
+			public int base_quantity;
+			public int max_quantity;
+			public SecondsTimeUnit growth_time;
+			public SecondsTimeUnit increase_quality_time;
 		}
 
 

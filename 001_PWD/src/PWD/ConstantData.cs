@@ -36,7 +36,7 @@ namespace PWD {
         public const int MinBaseRarityForShardsForVideo = 2;
 
         public const string OBMENO_OPERATOR_CODE = "25001";
-        public static string[] OBMENO_OPERATOR_NAMES;
+        public static string[] OBMENO_OPERATOR_NAMES = new string[0];
 
         public const string RESET_PROFILE_PASS = "DELETE";
         public const int PURCHASE_BONUS_MULTIPLIER = 2;
@@ -360,39 +360,18 @@ namespace PWD {
         private const int LevelCutoff1 = 2; // definitional nonequality
         private const int LevelCutoff2 = 40; // definitional nonequality
         private enum LevelDependency { Flat, Group1, Group2, Group3, Custom };
-        private enum LevelDependentParameter {
-            CY_IsWaves,CY_IsMobs,
-            R_IsTotem,R_IsAnomaly,
-            PVP_ShouldContent,PVP_IsStaff,
-            E_IsTotem,E_IsAnomaly,
-            //PVP Zones
-            PZ_IsWaves
-        }
-
-        private static Dictionary<LevelDependentParameter, Tuple<int, int>> LevelDependentParameters =
-            new Dictionary<LevelDependentParameter, Tuple<int, int>>
-        {
-            { LevelDependentParameter.CY_IsWaves, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.CY_IsMobs, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.R_IsTotem, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.R_IsAnomaly, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.PVP_ShouldContent, new Tuple<int,int>(-100,+100) },
-            { LevelDependentParameter.PVP_IsStaff, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.E_IsTotem, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.E_IsAnomaly, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.PZ_IsWaves, new Tuple<int,int>(-10,+10) }
-        };
+        private static Dictionary<LevelDependentParameter, Tuple<int, int>> LevelDependentParameters;
 
         private static MineTraits PrimeMineTraits = new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) };
 
         private static Dictionary<EssenceTypes, MineTraits> EssenceMineTraits =
             new Dictionary<EssenceTypes, MineTraits> {
-                { EssenceTypes.act, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.mana, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.metal, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.rec, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.transmutation, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.war, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }}
+                { EssenceTypes.Fire, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Water, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Air, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Stone, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Wood, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Poison, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }}
             };
 
         public static int TaletBonusRerollCount;

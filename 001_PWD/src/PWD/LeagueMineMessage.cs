@@ -12,6 +12,9 @@ namespace PWD
         ToNext = 1,
         DontChange = 2,
         ToPrev = 3,
+        Winner = ToNext,
+        Opponent = DontChange,
+        Inactive = ToPrev,
     }
 
     public enum LeagueMessageType

@@ -517,9 +517,9 @@ namespace PWD
         private bool SelectRune(RuneCardType runeCard, BucketContentSettings settings)
         {
             return runeCard.BaseRarity <= settings.Rarity && (settings.RuneSlots == null ||
-                settings.RuneSlots.Length == 0 || settings.RuneSlots.Contains(runeCard.Slot)) && ((settings.CardType == LootCardType.Tower && (runeCard.Category & RuneCategory.Tower) != 0) ||
-                (settings.CardType == LootCardType.Magic && (runeCard.Category & RuneCategory.Magic) != 0) ||
-                (settings.CardType == LootCardType.Boss && (runeCard.Category & RuneCategory.Boss) != 0) ||
+                settings.RuneSlots.Length == 0 || settings.RuneSlots.Contains(runeCard.Slot)) && ((settings.CardType == LootCardType.Tower && (runeCard.Category & UseCategories.ForTower) != 0) ||
+                (settings.CardType == LootCardType.Magic && (runeCard.Category & UseCategories.ForMagic) != 0) ||
+                (settings.CardType == LootCardType.Boss && (runeCard.Category & UseCategories.ForBoss) != 0) ||
                 (settings.CardType == LootCardType.MagicOrTower));
         }
 

@@ -694,7 +694,7 @@ namespace PWD
 
         public bool IsFirstPremiumPurchase(PremiumShopItem item)
         {
-            if (item == null || item.ForSale || item.Category == PremiumCategories.Regulars)
+            if (item == null || item.ForSale || item.Category == PremiumShopCategory.Cash)
             {
                 return false;
             }

@@ -10,6 +10,7 @@ namespace PWD
     public enum QuestCondition
     {
         None,
+        Empty = None,
         PlayPVP,
         PlayRPVE,
         WinEPVE,

@@ -1,4 +1,5 @@
 using System;
+using BELVANEX;
 
 namespace PWD {
 	public static partial class SettingsStorage {

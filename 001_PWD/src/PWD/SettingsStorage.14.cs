@@ -4,10 +4,10 @@ using System.IO;
 using UnityEngine;
 using Object = System.Object;
 using PWD;
-using PWD.UI;
+using BELVANEX;
 
 namespace PWD {
-    public static class SettingsStorage {
+    public static partial class SettingsStorage {
         private static void InitializeEventEntitySettings()
         {
             _entitySettings.Add("small_portal", new EntitySettings

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PWD;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD
 {

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
-using FenbeNixLogger;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 #if UNITY_SAMSUNG_IAP
 using GalaxyManager;
 #endif
+using BELVANEX;
 
 namespace PWD
 {

@@ -50,10 +50,10 @@ namespace PWD
             // ahead instead (row 0 uses RSL_l_15_23), and rows 71 and 80 stop at RSL_l_81_85,
             // which no plain slot names.
             var settings =
-                new Dictionary<SpenderGroup, Tuple<int, RandomShopSlotSettings[]>[]>
+                new Dictionary<SharedTypes.SpenderGroup, Tuple<int, RandomShopSlotSettings[]>[]>
                 {
                     {
-                        SpenderGroup.Undefined, new []
+                        SharedTypes.SpenderGroup.NP, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {
@@ -148,7 +148,7 @@ namespace PWD
                         }
                     },
                     {
-                        SpenderGroup.Low, new []
+                        SharedTypes.SpenderGroup.I, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {
@@ -243,7 +243,7 @@ namespace PWD
                         }
                     },
                     {
-                        SpenderGroup.BlueWhale, new []
+                        SharedTypes.SpenderGroup.II, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {
@@ -338,7 +338,7 @@ namespace PWD
                         }
                     },
                     {
-                        SpenderGroup.Manta, new []
+                        SharedTypes.SpenderGroup.III, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {
@@ -433,7 +433,7 @@ namespace PWD
                         }
                     },
                     {
-                        SpenderGroup.Shark, new []
+                        SharedTypes.SpenderGroup.IV, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {
@@ -528,7 +528,7 @@ namespace PWD
                         }
                     },
                     {
-                        SpenderGroup.Kraken, new []
+                        SharedTypes.SpenderGroup.V, new []
                         {
                             new Tuple<int, RandomShopSlotSettings[]>(0, new []
                             {

@@ -1,19 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Subtegral.DialogueSystem.Runtime;
 using System;
-using NivalLog;
 using System.Runtime.Serialization.Json;
-using Cards;
-using Unit;
-using UnityEngine.Purchasing;
 using Random = UnityEngine.Random;
 using UnityEngine.SceneManagement;
-using AssemblyCSharpfirstpass;
-using Profile;
 using PWD;
-using DefaultNamespace;
 
 namespace PWD
 {

@@ -12,8 +12,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Stores;
-using NivalLogic.Services.Localization;
+using BELVANEX;
 
 namespace PWD
 {

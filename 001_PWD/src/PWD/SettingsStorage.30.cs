@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using com.garvoto.pwd.utils;
 using UnityEngine;
-using Com.Garvoto.PWD.Core;
-using com.garvoto.pwd.model;
-using com.garvoto.pwd.model.offline;
-using Objects;
 using UnityEngine.UI;
-using VOs;
 using Random = UnityEngine.Random;
 
 namespace PWD

@@ -1,6 +1,6 @@
-using PWD.Binding;
 using System;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD
 {

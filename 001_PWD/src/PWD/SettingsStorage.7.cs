@@ -11,8 +11,6 @@ using System;
 using System.Xml.Schema;
 using UnityEngine;
 using System.Collections.Generic;
-using OfferProviders;
-using pwdata;
 using SharedTypes;
 using PWD;
 

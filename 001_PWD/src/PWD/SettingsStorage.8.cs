@@ -1,5 +1,3 @@
-using Code.Scripts;
-using NivalCross.Environment;
 using UnityEngine;
 
 namespace PWD {

@@ -11,6 +11,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.Serialization;
 using BELVANEX.Utils;
+using PWD;
 using Random = UnityEngine.Random;
 
 	public class InfocardView : MonoBehaviour

@@ -1,0 +1,8 @@
+namespace PWD
+{
+    public enum AimingTypes
+    {
+        Default,
+        Direct
+    }
+}

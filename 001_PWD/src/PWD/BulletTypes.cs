@@ -1,0 +1,10 @@
+namespace PWD
+{
+    public enum BulletTypes
+    {
+        Target,
+        Direction,
+        Point,
+        Zone
+    }
+}

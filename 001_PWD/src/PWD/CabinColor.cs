@@ -1,0 +1,9 @@
+namespace PWD
+{
+    public enum CabinColor
+    {
+        Gray,
+        Green,
+        Blue
+    }
+}

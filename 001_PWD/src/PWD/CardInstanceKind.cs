@@ -1,0 +1,15 @@
+namespace PWD
+{
+    public enum CardInstanceKind
+    {
+        None,
+        Tower,
+        Magic,
+        Creep,
+        Crew,
+        Rune,
+        Resource,
+        Other,
+        My
+    }
+}

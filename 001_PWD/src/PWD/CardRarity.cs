@@ -1,0 +1,9 @@
+namespace PWD
+{
+    public static class CardRarity
+    {
+        public const int Silver = 1;
+        public const int Mythic = 6;
+        public const int Final = 6;
+    }
+}

@@ -1,0 +1,11 @@
+namespace PWD
+{
+    public enum CrystalType
+    {
+        PrimeCrystalsLevel0,
+        PrimeCrystalsLevel1,
+        PrimeCrystalsLevel2,
+        PrimeCrystalsLevel3,
+        GrayDust
+    }
+}

@@ -1,0 +1,8 @@
+namespace PWD
+{
+    public class EventShopItemSetting : ShopItemSetting
+    {
+        public string BoosterId;
+        public int LootItemsCount;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class FuseMaxHpKind
+    {
+        public const int Standard = 1;
+    }
+}

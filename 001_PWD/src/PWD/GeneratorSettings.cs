@@ -1,0 +1,11 @@
+namespace PWD
+{
+    public class GeneratorSettings
+    {
+        public string SettingsName;
+        public TopologySetting[] SettingsPool;
+        public int BattleDifficulty;
+        public DifficultyMode DifficultyMode;
+        public SpawnGeneratorSettings SpawnGeneratorSettings;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class MaxHpKind
+    {
+        public const int Medium = 2;
+    }
+}

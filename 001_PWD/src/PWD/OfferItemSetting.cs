@@ -1,0 +1,8 @@
+namespace PWD
+{
+    public class OfferItemSetting : ShopItemSetting
+    {
+        public OfferPreviewMode Preview;
+        public bool ForOBMENO;
+    }
+}

@@ -1,0 +1,12 @@
+namespace PWD
+{
+    public struct SecondsTimeUnit
+    {
+        public readonly int Seconds;
+
+        public SecondsTimeUnit(int seconds)
+        {
+            Seconds = seconds;
+        }
+    }
+}

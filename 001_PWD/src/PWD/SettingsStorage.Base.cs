@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BELVANEX;
+using UnityEngine;
+
+namespace PWD
+{
+    public static partial class SettingsStorage
+    {
+        public const int DEFAULT_TOWER_BASE_MAX_USE_COUNT = 10;
+        public const float DEFAULT_REPIAR_MAXHP_COEF = 0.1f;
+
+        private static readonly float raidDefaultDiff = 0f;
+
+        private static readonly GeneratorSettings map01_raid_default = null;
+        private static readonly GeneratorSettings map04_raid_default = null;
+        private static readonly GeneratorSettings map09_raid_default = null;
+        private static readonly GeneratorSettings map14_raid_default = null;
+        private static readonly GeneratorSettings map01_rPvE_Default = null;
+        private static readonly GeneratorSettings map04_rPvE_Default = null;
+        private static readonly GeneratorSettings map05_rPvE_Default = null;
+        private static readonly GeneratorSettings map09_rPvE_Default = null;
+        private static readonly GeneratorSettings map14_rPvE_Default = null;
+        private static readonly GeneratorSettings map04_ePvE_Default = null;
+        private static readonly GeneratorSettings map14_ePvE_Default = null;
+
+        private static bool _isInitialized;
+
+        private static Dictionary<string, CardType> _cardTypes;
+        private static Dictionary<string, EntitySettings> _entitySettings;
+        private static Dictionary<string, EntityViewFxs> _entityViewResources;
+        private static EntityViewFxs _defaultEntityViewFxs;
+        private static Dictionary<string, MapLevelSettings> _mapLevelSettings;
+        private static Dictionary<string, MapLevelSettings> _eventPointTemplates;
+        private static Dictionary<string, LootSettings> _lootSettings;
+        private static Dictionary<string, EvolveRecipe[]> _evolveRecipes;
+        private static Dictionary<string, PveLootSetting> _predefinedLoot;
+        private static Dictionary<string, DefaultAchievement> _achievementsInfo;
+
+        private static HashSet<string> _premiumShopLoot;
+        private static HashSet<string> _randomLoot;
+        private static HashSet<string> _offerLootSettings;
+        private static HashSet<string> _premiumItems;
+
+        private static List<ShopItemSetting> _shopSettings;
+        private static Dictionary<string, OfferItemSetting> _offerShopSettings;
+        private static Dictionary<string, ShopItemSetting> _saleShopSettings;
+        private static Dictionary<string, SupersonicItemSettings> _supersonicShopSettings;
+        private static Dictionary<string, EventShopItemSetting> _eventShopSettings;
+        private static Dictionary<SharedTypes.SpenderGroup, Tuple<int, RandomShopSlotSettings[]>[]> _randomShopLoots;
+
+        private static Dictionary<string, TutorialHelperSettings> _tutorialHelpers;
+        private static Dictionary<string, TaskSettings> _questDictionary;
+        private static Dictionary<string, TaskSettings> _achieveDictionary;
+        private static Dictionary<string, TaskSettings> _jobDictionary;
+        private static Dictionary<int, PvPRewardSettings> _pvpRewardDictionary;
+        private static Dictionary<int, PvPRewardSettings> _pvpRewardWeekendDictionary;
+        private static Dictionary<League, PvPRewardSettings> _leaguePvpRewardDictionary;
+
+        public static readonly HashSet<QuestCondition> AchieveConditions = new HashSet<QuestCondition>();
+        public static readonly Dictionary<string, string[]> TestDict = new Dictionary<string, string[]>();
+
+        public static void Initialize()
+        {
+            if (_isInitialized)
+                return;
+            _isInitialized = true;
+
+            _mapLevelSettings = new Dictionary<string, MapLevelSettings>();
+            _lootSettings = new Dictionary<string, LootSettings>();
+            _predefinedLoot = new Dictionary<string, PveLootSetting>();
+            _achievementsInfo = new Dictionary<string, DefaultAchievement>();
+            _premiumShopLoot = new HashSet<string>();
+            _randomLoot = new HashSet<string>();
+            _offerLootSettings = new HashSet<string>();
+            _premiumItems = new HashSet<string>();
+            _shopSettings = new List<ShopItemSetting>();
+            _questDictionary = new Dictionary<string, TaskSettings>();
+            _jobDictionary = new Dictionary<string, TaskSettings>();
+
+            InitializeCardTypes();
+            InitializeEntitySettings();
+            InitializeEntityViewResources();
+            InitializeEvolveRecipes();
+
+            InitializeLootOffersSettings();
+            CreateLeagueLoot();
+            CreateEventBoosterLoot();
+
+            InitializeRaidPVESettings();
+            InitializeTutorialPVESettings();
+            InitializeEndlessPVESettings();
+            InitializeStoryPVESettings();
+            InitializeEvents();
+
+            InitializeShopItems();
+            InitializeRandomShopItems();
+            InitializeOfferShopSettings();
+            InitializeSupersonicShopSettings();
+            InitializeSaleShopSettings();
+            InitializeEventShopSettings();
+            InitializeContextOfferSettings();
+
+            InitializePvpRewards();
+            InitializeAchieves();
+            InitializeAchievementsInfo();
+            InitializeTutorialSettings();
+
+            ValidationCardUniqueNumber();
+            ValidationCardHasEntity();
+            ValidationEntityHasCard();
+        }
+
+        public static Dictionary<string, CardType> CardTypes { get { return _cardTypes; } }
+
+        public static Dictionary<string, LootSettings> LootSettings { get { return _lootSettings; } }
+
+        public static CardType GetCardType(string id)
+        {
+            CardType cardType;
+            if (id == null || !_cardTypes.TryGetValue(id, out cardType))
+                return null;
+            return cardType;
+        }
+
+        public static IEnumerable<CardType> GetCardTypes(Func<CardType, bool> filter)
+        {
+            return _cardTypes.Values.Where(filter);
+        }
+
+        public static EntitySettings GetEntitySettings(string key)
+        {
+            EntitySettings settings;
+            if (key == null || !_entitySettings.TryGetValue(key, out settings))
+            {
+                Log.Error(LogChannels.ENTITY, "Failed to get entity settings for key: " + key);
+                return null;
+            }
+            return settings;
+        }
+
+        public static EntitySettings GetEntitySettingsByCardType(CardType cardType)
+        {
+            return cardType == null ? null : GetEntitySettings(cardType.EntityId);
+        }
+
+        public static EntitySettings GetEntitySettingsByCardTypeId(string cardTypeId)
+        {
+            var cardType = GetCardType(cardTypeId);
+            if (cardType == null)
+            {
+                Log.Error(LogChannels.ENTITY, "Failed to get card type for id: " + cardTypeId);
+                return null;
+            }
+            return GetEntitySettingsByCardType(cardType);
+        }
+
+        public static UpgradeComponentSettings GetUpgradeComponentSettingsByCardTypeId(string cardTypeId)
+        {
+            var entitySettings = GetEntitySettingsByCardTypeId(cardTypeId);
+            if (entitySettings == null || entitySettings.Components == null)
+                return null;
+            return entitySettings.Components.OfType<UpgradeComponentSettings>().FirstOrDefault();
+        }
+
+        public static MapLevelSettings GetMapLevelSettings(string levelName)
+        {
+            MapLevelSettings settings;
+            if (levelName == null || !_mapLevelSettings.TryGetValue(levelName, out settings))
+            {
+                Log.Error(LogChannels.Systems, "Failed to get map level settings for level: " + levelName);
+                return null;
+            }
+            return settings;
+        }
+
+        public static PveLootSetting GetPredefinedLootForMapPoint(string pointName)
+        {
+            PveLootSetting setting;
+            if (pointName == null || !_predefinedLoot.TryGetValue(pointName, out setting))
+                return null;
+            return setting;
+        }
+
+        public static int GetPredefinedLootIndexForMapPoint(string pointName, int challengeNumber)
+        {
+            var setting = GetPredefinedLootForMapPoint(pointName);
+            if (setting == null)
+                return -1;
+            if (challengeNumber == 0)
+                return setting.PredefinedLootIndex;
+            if (setting.ChallengePredefinedLootIndexs == null || challengeNumber > setting.ChallengePredefinedLootIndexs.Length)
+                return -1;
+            return setting.ChallengePredefinedLootIndexs[challengeNumber - 1];
+        }
+
+        public static RuneCardType[] GenerateEpveRunes(string pointName, int playerLevel, System.Random random)
+        {
+            var runes = _cardTypes.Values.OfType<RuneCardType>().Where(r => !r.NotUsed).ToArray();
+            var slot1 = runes.Where(r => r.MinLevelForEpveSlot1 > 0 && r.MinLevelForEpveSlot1 <= playerLevel).ToArray();
+            var slot2 = runes.Where(r => r.MinLevelForEpveSlot2 > 0 && r.MinLevelForEpveSlot2 <= playerLevel).ToArray();
+            if (slot1.Length == 0 || slot2.Length == 0)
+                return null;
+            return new[] { slot1[random.Next(slot1.Length)], slot2[random.Next(slot2.Length)] };
+        }
+
+        private static void AddAchievementInfo(string gameAchieveId, string gameCenterId, string steamId, string googlePlayId, string fbPictureName)
+        {
+            string platformId;
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+                platformId = gameCenterId;
+            else if (Application.platform == RuntimePlatform.Android)
+                platformId = googlePlayId;
+            else
+                platformId = steamId;
+
+            _achievementsInfo[gameAchieveId] = new DefaultAchievement { id = platformId, fbPictureName = fbPictureName };
+        }
+
+        public static string GetPlatformAchievementId(string gameAchieveId)
+        {
+            DefaultAchievement achievement;
+            return _achievementsInfo.TryGetValue(gameAchieveId, out achievement) ? achievement.id : null;
+        }
+
+        public static string GetFbPictureName(string gameAchieveId)
+        {
+            DefaultAchievement achievement;
+            return _achievementsInfo.TryGetValue(gameAchieveId, out achievement) ? achievement.fbPictureName : null;
+        }
+
+        private static void InitializaTowerEntitySettings()
+        {
+        }
+
+        private static void InitializeMagicEntitySettings()
+        {
+        }
+
+        private static void InitializeAnomalyEntitySettings()
+        {
+        }
+
+        private static void InitializeRuneSettings()
+        {
+        }
+
+        private static void InitializeCreepsResources()
+        {
+        }
+    }
+}
