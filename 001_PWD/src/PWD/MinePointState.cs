@@ -1,9 +1,7 @@
 using System;
-using DarkTonic.MasterAudio;
-using I2.Loc;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 
 namespace PWD
 {
