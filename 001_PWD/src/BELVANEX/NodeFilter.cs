@@ -6,7 +6,7 @@
  * checks query global singletons, so the same node can give different results as game state
  * changes.
  */
-using FGCore;
+using PWD;
 namespace BELVANEX
 {
     using System.Collections.Generic;
@@ -28,7 +28,7 @@ namespace BELVANEX
                 return false;
             }
             //check contains types
-            if (_settings.ContainsTypes != NodeTypes.None)
+            if (_settings.ContainsTypes != TileTypes.None)
             {
                 // Every ContainsTypes flag must be present: with ContainsTypes 0101, a tile of
                 // 0111 masks to 0101 and passes, while 0110 masks to 0100 and fails.
@@ -38,7 +38,7 @@ namespace BELVANEX
                 }
             }
             //check any types
-            if (_settings.AnyTypes != NodeTypes.None)
+            if (_settings.AnyTypes != TileTypes.None)
             {
                 // Only one of the AnyTypes flags needs to be present.
                 if ((target.TileType & _settings.AnyTypes)==0)
@@ -47,7 +47,7 @@ namespace BELVANEX
                 }
             }
             //check not contains types
-            if (_settings.NotContainsTypes != NodeTypes.None)
+            if (_settings.NotContainsTypes != TileTypes.None)
             {
                 if ((target.TileType & _settings.NotContainsTypes) != 0)
                 {
@@ -57,12 +57,12 @@ namespace BELVANEX
             //check occupier
             if (_settings.NotOccupied)
             {
-                if (target.OccupierType != NodeOccupiers.None)
+                if (target.OccupierType != PathTypes.None)
                 {
                     return false;
                 }
             }
-            else if (_settings.ContinesOccupier != NodeOccupiers.None)
+            else if (_settings.ContinesOccupier != PathTypes.None)
             {
                 // Reached only when NotOccupied is false, and it requires every ContinesOccupier
                 // flag to be set on the node.
@@ -96,7 +96,7 @@ namespace BELVANEX
                 }
             }
             //check not any entity occupied
-            if (_settings.NotAnyEntityOccupied != EntityFlags.None && target.OccupierType != NodeOccupiers.None)
+            if (_settings.NotAnyEntityOccupied != EntityFlags.None && target.OccupierType != PathTypes.None)
             {
                 // Entities are fetched only when the node reports an occupier, and the node is
                 // rejected if any of them carries any of the NotAnyEntityOccupied flags.

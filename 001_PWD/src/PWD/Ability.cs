@@ -25,7 +25,7 @@ namespace PWD {
         }
 
         protected float GetDuration() {
-            if (Settings.Duration.ModType != ModTypes.Value) {
+            if (Settings.Duration.ModType != ModifierTypes.None) {
                 return Settings.Duration.GetValue(Caster.Modifiers);
             }
 

@@ -467,7 +467,7 @@ namespace PWD
         /// </summary>
         public static System.Tuple<ModifierTypes, float, float>[] TestApplayBossAuraDiff(string bossCardId, int fuseLevel, ActiveRune[] runes)
         {
-            var fuseSettings = new FuseSettings() { FuseMaxHpKind = MathOperationKinds.Multiplication, FuseDamageKind = MathOperationKinds.Multiplication };
+            var fuseSettings = new FuseSettings() { FuseMaxHpKind = (int)MathOperationKinds.Multiplication, FuseDamageKind = (int)MathOperationKinds.Multiplication };
             var modsCurrent = new EntityModifiers(EntityFlags.LevelAuraTarget, -1, -1, fuseSettings);
             modsCurrent.Add(new Modifier(ModifierTypes.MaxHP, 1, ModifierGroups.None));
             modsCurrent.Add(new Modifier(ModifierTypes.Damage, 1, ModifierGroups.None));

@@ -9,5 +9,6 @@ namespace PWD
     Despawn,
     PendingDestroy,
     Cinematic,
+    New,
   }
 }

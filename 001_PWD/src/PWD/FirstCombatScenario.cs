@@ -257,7 +257,7 @@ namespace PWD
                     break;
             }
 
-            if (node != null && node.OccupierType == OccupierType.None)
+            if (node != null && node.OccupierType == PathTypes.None)
             {
                 TutorialUi.ShowFilledTint();
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using MonsterLove.StateMachine;
 using System.Collections.Generic;
-using LogicExpr;
-using PWD.Spawn;
 
 namespace PWD
 {

@@ -11,6 +11,8 @@ namespace PWD
         GroundAgro      = 1 << 2,
         Underground     = 1 << 3,
         BuildLock       = 1 << 4,
-        BuildFlyTower   = 1 << 5
+        BuildFlyTower   = 1 << 5,
+        Support         = 1 << 6,
+        Both            = Ground | Air
     }
 }

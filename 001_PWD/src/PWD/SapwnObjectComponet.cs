@@ -1,7 +1,5 @@
 using UnityEngine;
-using PWD.Spawn;
-using MonsterLove.StateMachine;
-using LogicExpr;
+using BELVANEX;
 
 namespace PWD
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using BELVANEX;
 namespace PWD
 {
     public class SpawnManager
@@ -937,11 +938,11 @@ namespace PWD
             }
             else if (entitySettings.Flags.SpawnOnlyOnBuildNode())
             {
-                nodes = _nodes.Where(n => n.IsBuildNode && n.OccupierType == OccupierType.None && !n.IsLockPath && (n.CenterPosition - center).magnitude <= radius).ToArray();
+                nodes = _nodes.Where(n => n.IsBuildNode && n.OccupierType == PathTypes.None && !n.IsLockPath && (n.CenterPosition - center).magnitude <= radius).ToArray();
             }
             else if (entitySettings.Flags.IsOccupier())
             {
-                nodes = _nodes.Where(n => (n.IsPathNode || n.IsBuildNode) && n.OccupierType == OccupierType.None && !n.IsLockPath && (n.CenterPosition - center).magnitude <= radius).ToArray();
+                nodes = _nodes.Where(n => (n.IsPathNode || n.IsBuildNode) && n.OccupierType == PathTypes.None && !n.IsLockPath && (n.CenterPosition - center).magnitude <= radius).ToArray();
             }
             else
             {

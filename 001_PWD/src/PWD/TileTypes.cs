@@ -4,6 +4,7 @@ namespace PWD {
     [Flags]
     public enum TileTypes {
         Unknown = 0,
+        None = Unknown,
         Terrain = 1 << 1,
         Build = 1 << 2,
         Path = 1 << 3,

@@ -1,0 +1,7 @@
+public enum XMLFileType
+{
+    UNKNOW,
+    TILEMAP,
+    TILE_GROUP_SETTINGS,
+    MAP_GROUP_SETTIING
+}
