@@ -1,6 +1,5 @@
 using System;
-using Sirenix.OdinInspector;
-using Spark;
+using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 
 namespace PWD
