@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LogicExpr;
-using PWD.Spawn;
 
 namespace PWD
 {
