@@ -1,0 +1,281 @@
+// Stands in for the Unity engine's application services (UnityEngine.Application); URLs and quitting are recorded by EngineHost.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17,
+		WSAPlayerX86 = 18,
+		WSAPlayerX64 = 19,
+		WSAPlayerARM = 20
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
+	}
+
+	public enum SystemLanguage
+	{
+		Afrikaans,
+		Arabic,
+		Basque,
+		Belarusian,
+		Bulgarian,
+		Catalan,
+		Chinese,
+		Czech,
+		Danish,
+		Dutch,
+		English,
+		Estonian,
+		Faroese,
+		Finnish,
+		French,
+		German,
+		Greek,
+		Hebrew,
+		Hugarian = 18,
+		Hungarian = 18,
+		Icelandic,
+		Indonesian,
+		Italian,
+		Japanese,
+		Korean,
+		Latvian,
+		Lithuanian,
+		Norwegian,
+		Polish,
+		Portuguese,
+		Romanian,
+		Russian,
+		SerboCroatian,
+		Slovak,
+		Slovenian,
+		Spanish,
+		Swedish,
+		Thai,
+		Turkish,
+		Ukrainian,
+		Vietnamese,
+		ChineseSimplified,
+		ChineseTraditional,
+		Unknown
+	}
+
+	public enum ThreadPriority
+	{
+		Low = 0,
+		BelowNormal = 1,
+		Normal = 2,
+		High = 4
+	}
+
+	public class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		public static event LogCallback logMessageReceived;
+
+		public static event LogCallback logMessageReceivedThreaded;
+
+		public static event Action<bool> focusChanged;
+
+		public static event Action quitting;
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handler = logMessageReceived;
+			if (handler != null)
+			{
+				handler(condition, stackTrace, type);
+			}
+			handler = logMessageReceivedThreaded;
+			if (handler != null)
+			{
+				handler(condition, stackTrace, type);
+			}
+		}
+
+		internal static void RaiseQuitting()
+		{
+			if (quitting != null)
+			{
+				quitting();
+			}
+		}
+
+		internal static void RaiseFocus(bool focused)
+		{
+			if (focusChanged != null)
+			{
+				focusChanged(focused);
+			}
+		}
+
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.LinuxPlayer; }
+		}
+
+		public static bool isEditor
+		{
+			get { return false; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		public static bool isMobilePlatform
+		{
+			get { return false; }
+		}
+
+		public static bool isFocused
+		{
+			get { return true; }
+		}
+
+		public static string dataPath
+		{
+			get { return AppDomain.CurrentDomain.BaseDirectory; }
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = EngineHost.PersistentDataPath;
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+
+		public static string streamingAssetsPath
+		{
+			get { return Path.Combine(dataPath, "StreamingAssets"); }
+		}
+
+		public static string temporaryCachePath
+		{
+			get
+			{
+				string path = Path.Combine(EngineHost.PersistentDataPath, "cache");
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+
+		public static string version
+		{
+			get { return EngineHost.Version; }
+		}
+
+		public static string identifier
+		{
+			get { return EngineHost.Identifier; }
+		}
+
+		public static string bundleIdentifier
+		{
+			get { return EngineHost.Identifier; }
+		}
+
+		public static string productName
+		{
+			get { return EngineHost.ProductName; }
+		}
+
+		public static string companyName
+		{
+			get { return EngineHost.CompanyName; }
+		}
+
+		public static string unityVersion
+		{
+			get { return "2019.4.0f1"; }
+		}
+
+		public static string installerName
+		{
+			get { return string.Empty; }
+		}
+
+		public static SystemLanguage systemLanguage
+		{
+			get { return SystemLanguage.English; }
+		}
+
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+		}
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		public static bool runInBackground { get; set; }
+
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+
+		public static bool genuine
+		{
+			get { return true; }
+		}
+
+		public static bool genuineCheckAvailable
+		{
+			get { return false; }
+		}
+
+		public static void OpenURL(string url)
+		{
+			EngineHost.OpenedUrls.Add(url);
+			Debug.Log("OpenURL: " + url);
+		}
+
+		public static void Quit()
+		{
+			EngineHost.Quit();
+		}
+
+		public static void Quit(int exitCode)
+		{
+			Quit();
+		}
+
+		[Obsolete("Use logMessageReceived")]
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			logMessageReceived += handler;
+		}
+
+		[Obsolete("Use logMessageReceivedThreaded")]
+		public static void RegisterLogCallbackThreaded(LogCallback handler)
+		{
+			logMessageReceivedThreaded += handler;
+		}
+
+		public static void ExternalCall(string functionName, params object[] args)
+		{
+		}
+
+		public static bool CanStreamedLevelBeLoaded(string levelName)
+		{
+			return false;
+		}
+	}
+}

@@ -1,0 +1,261 @@
+// Stands in for the Unity engine's physics (UnityEngine colliders, rigidbodies, Physics, Physics2D): colliders keep their values and nothing collides.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+
+		public bool isTrigger { get; set; }
+
+		public Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			return transform.position;
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+
+		public float radius { get; set; } = 0.5f;
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+
+		public float radius { get; set; } = 0.5f;
+
+		public float height { get; set; } = 2f;
+
+		public int direction { get; set; } = 1;
+	}
+
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+
+		public bool convex { get; set; }
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+
+		public Vector3 angularVelocity { get; set; }
+
+		public bool isKinematic { get; set; }
+
+		public bool useGravity { get; set; } = true;
+
+		public float mass { get; set; } = 1f;
+
+		public void AddForce(Vector3 force)
+		{
+		}
+	}
+
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger { get; set; }
+
+		public Vector2 offset { get; set; }
+
+		public Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.zero); }
+		}
+
+		public bool OverlapPoint(Vector2 point)
+		{
+			return false;
+		}
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = Vector2.one;
+	}
+
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius { get; set; } = 0.5f;
+	}
+
+	public class PolygonCollider2D : Collider2D
+	{
+		public Vector2[] points { get; set; } = new Vector2[0];
+	}
+
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity { get; set; }
+
+		public bool isKinematic { get; set; }
+
+		public float gravityScale { get; set; } = 1f;
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+
+		public Vector3 normal { get; set; }
+
+		public float distance { get; set; }
+
+		public Collider collider { get; set; }
+
+		public Transform transform
+		{
+			get { return collider != null ? collider.transform : null; }
+		}
+	}
+
+	public struct RaycastHit2D
+	{
+		public Vector2 point { get; set; }
+
+		public Vector2 normal { get; set; }
+
+		public float distance { get; set; }
+
+		public Collider2D collider { get; set; }
+
+		public Transform transform
+		{
+			get { return collider != null ? collider.transform : null; }
+		}
+
+		public static implicit operator bool(RaycastHit2D hit)
+		{
+			return hit.collider != null;
+		}
+	}
+
+	public class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+		public const int IgnoreRaycastLayer = 4;
+		public const int AllLayers = -1;
+
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			return new Collider[0];
+		}
+	}
+
+	public class Physics2D
+	{
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
+		{
+			return new RaycastHit2D[0];
+		}
+
+		public static Collider2D OverlapPoint(Vector2 point)
+		{
+			return null;
+		}
+
+		public static Collider2D[] OverlapPointAll(Vector2 point)
+		{
+			return new Collider2D[0];
+		}
+
+		public static RaycastHit2D GetRayIntersection(Ray ray)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
+		{
+			return new RaycastHit2D();
+		}
+
+		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance, int layerMask)
+		{
+			return new RaycastHit2D[0];
+		}
+	}
+}

@@ -1,0 +1,63 @@
+// Stands in for the Unity engine's frame clock (UnityEngine.Time), advanced by EngineHost.Tick.
+namespace UnityEngine
+{
+	public class Time
+	{
+		public static float time
+		{
+			get { return EngineHost.s_Time; }
+		}
+
+		public static float deltaTime
+		{
+			get { return EngineHost.s_DeltaTime; }
+		}
+
+		public static float unscaledTime
+		{
+			get { return EngineHost.s_UnscaledTime; }
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get { return EngineHost.s_UnscaledDeltaTime; }
+		}
+
+		public static float smoothDeltaTime
+		{
+			get { return EngineHost.s_DeltaTime; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return EngineHost.s_UnscaledTime; }
+		}
+
+		public static float timeSinceLevelLoad
+		{
+			get { return EngineHost.s_Time; }
+		}
+
+		public static float fixedTime
+		{
+			get { return EngineHost.s_Time; }
+		}
+
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+
+		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+
+		public static int captureFramerate { get; set; }
+
+		public static float timeScale
+		{
+			get { return EngineHost.s_TimeScale; }
+			set { EngineHost.s_TimeScale = value; }
+		}
+
+		public static int frameCount
+		{
+			get { return EngineHost.s_FrameCount; }
+		}
+	}
+}
