@@ -281,9 +281,9 @@ namespace UnityEngine
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
-			if (type == typeof(Transform))
+			if (typeof(Transform).IsAssignableFrom(type))
 			{
-				return go.m_Transform;
+				return type.IsInstanceOfType(go.m_Transform) ? go.m_Transform : ReplaceTransform(go, type);
 			}
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
@@ -298,6 +298,31 @@ namespace UnityEngine
 			Component component = CreateComponent(go, type);
 			RefreshComponent(component);
 			return component;
+		}
+
+		private static Transform ReplaceTransform(GameObject go, Type type)
+		{
+			Transform old = go.m_Transform;
+			Transform t = (Transform)Activator.CreateInstance(type, true);
+			t.m_GameObject = go;
+			t.m_LocalPosition = old.m_LocalPosition;
+			t.m_LocalRotation = old.m_LocalRotation;
+			t.m_LocalScale = old.m_LocalScale;
+			t.m_Parent = old.m_Parent;
+			if ((object)old.m_Parent != null)
+			{
+				List<Transform> siblings = old.m_Parent.m_Children;
+				siblings[siblings.IndexOf(old)] = t;
+			}
+			foreach (Transform child in old.m_Children)
+			{
+				child.m_Parent = t;
+				t.m_Children.Add(child);
+			}
+			old.m_Destroyed = true;
+			go.m_Components[0] = t;
+			go.m_Transform = t;
+			return t;
 		}
 
 		private static Component CreateComponent(GameObject go, Type type)
@@ -632,6 +657,10 @@ namespace UnityEngine
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map)
 		{
 			GameObject clone = new GameObject(source.name);
+			if (source.m_Transform.GetType() != typeof(Transform))
+			{
+				ReplaceTransform(clone, source.m_Transform.GetType());
+			}
 			map[source] = clone;
 			map[source.m_Transform] = clone.m_Transform;
 			clone.m_ActiveSelf = source.m_ActiveSelf;
