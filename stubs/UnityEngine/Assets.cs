@@ -617,6 +617,18 @@ namespace UnityEngine
 		}
 	}
 
+	public struct BoneWeight
+	{
+		public float weight0 { get; set; }
+		public float weight1 { get; set; }
+		public float weight2 { get; set; }
+		public float weight3 { get; set; }
+		public int boneIndex0 { get; set; }
+		public int boneIndex1 { get; set; }
+		public int boneIndex2 { get; set; }
+		public int boneIndex3 { get; set; }
+	}
+
 	public sealed class Mesh : Object
 	{
 		public Mesh()
@@ -637,6 +649,8 @@ namespace UnityEngine
 		public Color32[] colors32 { get; set; }
 		public Vector3[] normals { get; set; }
 		public Vector4[] tangents { get; set; }
+		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
+		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 		public Bounds bounds { get; set; }
 
 		public int vertexCount
