@@ -3,6 +3,15 @@ namespace UnityEngine
 {
 	public class GUIStyle
 	{
+		private static readonly GUIStyle s_None = new GUIStyle();
+
+		public static GUIStyle none
+		{
+			get { return s_None; }
+		}
+
+		public Font font { get; set; }
+
 		public int fontSize { get; set; }
 
 		public bool wordWrap { get; set; }

@@ -408,6 +408,11 @@ namespace UnityEngine
 			return new TouchScreenKeyboard(text);
 		}
 
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection)
+		{
+			return new TouchScreenKeyboard(text);
+		}
+
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
 		{
 			return new TouchScreenKeyboard(text);

@@ -214,6 +214,10 @@ namespace UnityEngine
 
 		public bool receiveShadows { get; set; }
 
+		public bool useLightProbes { get; set; }
+
+		public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
+
 		public Bounds bounds
 		{
 			get { return new Bounds(transform.position, Vector3.zero); }
@@ -290,6 +294,10 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh { get; set; }
+
+		public Transform[] bones { get; set; } = new Transform[0];
+
+		public Bounds localBounds { get; set; }
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -406,5 +414,16 @@ namespace UnityEngine
 		public float range = 10f;
 		public float spotAngle = 30f;
 		public int cullingMask = -1;
+	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode
+	{
+		Off,
+		On,
+		TwoSided,
+		ShadowsOnly
 	}
 }
