@@ -1,5 +1,4 @@
 using System;
-using Boosts.API.Shared.Interfaces;
 using UnityEngine;
 
 namespace PWD

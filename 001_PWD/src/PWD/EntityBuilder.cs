@@ -1,7 +1,6 @@
 namespace PWD
 {
     using System.Linq;
-    using AdditionalData;
     using UnityEngine;
     using UnityEngine.Assertions;
 

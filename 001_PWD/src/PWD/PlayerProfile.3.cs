@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using NCalc;
 using static Spark;
 using UnityEngine;
 using PWD;
-using VerletSpace;
 using Random = System.Random;
 using Registry = Spark.Registry;
 

@@ -1,6 +1,4 @@
-using Analytics;
 using JetBrains.Annotations;
-using Login;
 using NivalNetwork.Protocol.PlayerProfile;
 using System;
 using System.Collections.Generic;

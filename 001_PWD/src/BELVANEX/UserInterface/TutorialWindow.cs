@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MovementEffects;
 using NGUI.UI;
 using PWD.Utils;
 using UnityEngine;

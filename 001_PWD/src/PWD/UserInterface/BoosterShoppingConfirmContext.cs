@@ -1,5 +1,4 @@
 using System;
-using DartsFramework.DI;
 
 namespace PWD.UserInterface
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PWD.Utils;
 using System.Collections;
-using Effects;
 
 namespace PWD.UserInterface
 {

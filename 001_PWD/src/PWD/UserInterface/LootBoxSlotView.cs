@@ -1,5 +1,4 @@
 using System;
-using SimpleGameFramework;
 using UnityEngine;
 
 namespace PWD.UserInterface

@@ -7,7 +7,6 @@
  * clicked message in it, Show refocuses that message when the window reopens, and tab switches
  * clear it.
  */
-using Simulation;
 using System;
 using System.Collections;
 using System.Collections.Generic;

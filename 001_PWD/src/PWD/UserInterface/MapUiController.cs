@@ -8,7 +8,6 @@ namespace PWD.UserInterface
     using Core;
     using Facebook.Unity;
     using UnityEngine;
-    using Ini;
     using PWD;
     using PWD.Utils;
 

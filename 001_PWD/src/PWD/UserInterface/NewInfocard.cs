@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Credentials;
-using NativeSocialPlugin;
-using NativeSocialPlugin.WallPostSystem;
 using PWD.RuneSystem;
 using PWD.UI;
 using PWD.UI.ScenarioWindow;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Oasis.Common;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

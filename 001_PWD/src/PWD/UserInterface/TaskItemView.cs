@@ -1,5 +1,4 @@
 using System;
-using NiceServer.Protocol;
 using UnityEngine;
 
 namespace PWD.UserInterface

@@ -1,4 +1,3 @@
-using Difference;
 using PWD.UserInterface;
 using PWD.Utils;
 using System;
