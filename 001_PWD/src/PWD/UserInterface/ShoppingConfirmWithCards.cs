@@ -5,7 +5,6 @@ using PWD.Audio;
 using PWD.Audio.Auto;
 using PWD.Core.Server;
 using PWD.Utils;
-using PWD.Utils.Extensions;
 using UnityEngine;
 
 namespace PWD.UserInterface
