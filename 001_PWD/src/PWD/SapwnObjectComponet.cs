@@ -1,6 +1,5 @@
 using UnityEngine;
-using PWD.Spawn;
-using LogicExpr;
+using BELVANEX;
 
 namespace PWD
 {
