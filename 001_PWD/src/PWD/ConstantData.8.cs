@@ -136,7 +136,13 @@ namespace PWD
 			public Slot[] Slots { get; set; }
 		}
 
-		class BoosterSettings : Dictionary<string, SlotsByLvl[]>{}
+		class BoosterSettings : Dictionary<string, SlotsByLvl[]>
+		{
+			public int CardPriceProbabilitiesStartProfileLevel;
+			public int CardPriceProbabilitiesEndProfileLevel;
+			public float[] Probabilities_StartProfileLevel;
+			public float[] Probabilities_EndProfileLevel;
+		}
 		
 		class RaidLootSetting
 		{
@@ -356,6 +362,8 @@ namespace PWD
 
 		public class LevelUpBonus
 		{
+			public string Name;
+			public PlayerResource Price;
 			public int Level;
 			public GameBonus Bonus;
 			public int Amount;
@@ -443,6 +451,7 @@ namespace PWD
 			UnlockForEasyPve,
 			UnlockForNormalPve,
 			UnlockForHardPve,
+			None,
 		}
 	
 		public enum LevelDependentParameter

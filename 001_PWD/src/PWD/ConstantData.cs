@@ -279,12 +279,12 @@ namespace PWD {
 
         static List<Tuple<EssenceTypes, int, int>> StartupEssences = 
             new List<Tuple<EssenceTypes, int, int>> {
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.act, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.mana, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.metal, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.rec, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.transmutation, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.war, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Fire, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Water, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Air, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Stone, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Wood, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Poison, 0, 6),
             };
 
         public const int EssenceTypesCount = 10;

@@ -12,6 +12,11 @@ namespace PWD
         public ModifierTypes ModType;
         public bool InverseModValue;
 
+        public static implicit operator ModifierGetter(float value)
+        {
+            return new ModifierGetter { Value = value };
+        }
+
         public float GetValueCoef(EntityModifiers source)
         {
             if (ModType == 0)

@@ -296,7 +296,7 @@ namespace PWD
 
 		private void ApplyExpEffect(ConstantData.ExpEffect effect)
 		{
-			if (effect.Kind == ConstantData.ExpEffectKind.UpdateParameter)
+			if (effect.Kind == ConstantData.ExpEffectKind.UpdateParam)
 			{
 				switch (effect.ParamSessionMode)
 				{

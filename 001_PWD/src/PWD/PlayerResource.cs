@@ -66,7 +66,7 @@ namespace PWD
             return new PlayerResourceType(ResourceTypes.Keys);
         }
 
-		public static PlayerResourceType Essence(EssenceTypes essenceType, int quality)
+		public static PlayerResourceType Essence(EssenceTypes essenceType, int quality = 0)
 		{
 			return new PlayerResourceType(ResourceTypes.Essence, essenceType, quality);
 		}
@@ -129,6 +129,10 @@ namespace PWD
 		{
 			Type = type;
 			Amount = amount;
+		}
+
+		public PlayerResource(ResourceTypes type, int amount) : this(new PlayerResourceType(type), amount)
+		{
 		}
 
 		public static PlayerResource CreatePrime(int amount)

@@ -58,7 +58,7 @@ namespace PWD {
                     },
                     new PortalComponentSettings()
                     {
-                        PathType = PathTypes.Both,
+                        PathType = PathTypes.Ground | PathTypes.Air,
                         FilterSettings = new EntityFilterSettings()
                         {
                             States = new EntityStates[] { EntityStates.Alive },
