@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Serialization;
-using BELVANEX.Utils;
+using PWD.Utils;
 using PWD;
 using Random = UnityEngine.Random;
 
