@@ -3,7 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Common.Utility;
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 
 public class AuthServiceProxy

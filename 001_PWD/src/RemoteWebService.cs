@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using PWD;
-using SharedConsts = ClientServerCommon.SharedConsts;
 
 public class RemoteWebService
 {
@@ -85,7 +84,7 @@ public class RemoteWebService
         }
     }
 
-    public RemoteWebService(int platformType, Action<uint, string, ClientServerCommon.SharedConsts.ServerResponseCodes> callback=null)
+    public RemoteWebService(int platformType, Action<uint, string, SharedConsts.ServerResponseCodes> callback=null)
     {
         _platformType = platformType;
         _platformTypeString = platformType.ToString();

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using SharedTypes;
-using SharedConsts;
+using static SharedConsts;
 
 public class SteamServiceProxy
 {

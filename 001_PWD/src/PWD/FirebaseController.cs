@@ -1050,7 +1050,7 @@ namespace PWD
 			SendCustomEvent("tasks_reseted", null);
 		}
 
-		public void MailRewardTakenEvent(SharedTypes.Messaging.MailboxMessage msg)
+		public void MailRewardTakenEvent(MailboxMessage msg)
 		{
 			MailActionEvent("mail_reward_taken", msg);
 		}
@@ -1291,15 +1291,15 @@ namespace PWD
 
 		// mail events
 
-		private void MailActionEvent(string eventName, SharedTypes.Messaging.MailboxMessage msg)
+		private void MailActionEvent(string eventName, MailboxMessage msg)
 		{
 			// Stays empty for message types that aren't handled, and the event is still sent with
 			// an empty subject.
 			var subject = string.Empty;
 
-			if (msg is SharedTypes.Messaging.RewardMessage)
+			if (msg is RewardMessage)
 			{
-				var mail = msg as SharedTypes.Messaging.RewardMessage;
+				var mail = msg as RewardMessage;
 
 				// A reward mail names its card type, or its currency when it has no card.
 				if (string.IsNullOrEmpty(mail.CardTypeId))
@@ -1311,9 +1311,9 @@ namespace PWD
 					subject = mail.CardTypeId;
 				}
 			}
-			else if (msg is SharedTypes.Messaging.PvpAttackDisplayInfoMessage)
+			else if (msg is PvpAttackDisplayInfoMessage)
 			{
-				var mail = msg as SharedTypes.Messaging.PvpAttackDisplayInfoMessage;
+				var mail = msg as PvpAttackDisplayInfoMessage;
 
 				// Checked in order: an attacker win takes priority over give-up and level
 				// reduction, and anything else counts as a successful defence.
@@ -1325,7 +1325,7 @@ namespace PWD
 				{
 					subject = "opponentGaveUp";
 				}
-				else if (mail.Type == SharedTypes.Messaging.PvpInfoMessageType.ReduceMineLevel)
+				else if (mail.Type == PvpInfoMessageType.ReduceMineLevel)
 				{
 					subject = "reduceMineLevel";
 				}
@@ -1346,12 +1346,12 @@ namespace PWD
 			SendCustomEvent(eventName, param);
 		}
 
-		public void MailReadEvent(SharedTypes.Messaging.MailboxMessage msg)
+		public void MailReadEvent(MailboxMessage msg)
 		{
 			MailActionEvent("mail_read", msg);
 		}
 
-		public void MailReceivedEvent(SharedTypes.Messaging.MailboxMessage msg)
+		public void MailReceivedEvent(MailboxMessage msg)
 		{
 			MailActionEvent("mail_received", msg);
 		}

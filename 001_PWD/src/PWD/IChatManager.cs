@@ -1,4 +1,4 @@
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 using System;
 using System.Collections;

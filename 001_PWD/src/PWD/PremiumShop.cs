@@ -7,7 +7,7 @@ using ThirdParty.AppsFlyer;
 
 using MiniJSON;
 using PWD.UserInterface;
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientServerCommon;
-using SharedConsts = ClientServerCommon.SharedConsts;
 
 namespace PWD
 {

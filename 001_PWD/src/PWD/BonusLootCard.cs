@@ -1,0 +1,8 @@
+namespace PWD
+{
+    public class BonusLootCard
+    {
+        public ICardInstance Card;
+        public int MinigameValue;
+    }
+}
