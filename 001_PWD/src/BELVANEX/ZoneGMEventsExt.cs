@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BELVANEX.UserInterface;
+using PWD;
 using UnityEngine;
 
 namespace BELVANEX

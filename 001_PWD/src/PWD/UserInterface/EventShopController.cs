@@ -1,3 +1,4 @@
+using BELVANEX;
 using System;
 using System.Collections.Generic;
 using PWD.Utils;
