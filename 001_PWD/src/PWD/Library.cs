@@ -130,8 +130,12 @@ namespace PWD
 				Log.Error(LogChannels.Resources, "Library: prefab {0} is not loaded", prefabName);
 				return null;
 			}
-			var instance = Instantiate(prefab, EntityRoot);
+			var instance = Instantiate(prefab);
 			instance.name = prefabName;
+			if (EntityRoot != null)
+			{
+				instance.transform.parent = EntityRoot;
+			}
 			return instance;
 		}
 
