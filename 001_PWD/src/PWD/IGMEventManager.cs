@@ -1,5 +1,4 @@
-using NivalLog;
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 using System;
 using System.Collections;

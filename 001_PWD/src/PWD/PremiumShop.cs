@@ -7,11 +7,10 @@ using ThirdParty.AppsFlyer;
 
 using MiniJSON;
 using PWD.UserInterface;
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Log = FenbenixLog.Log;
 
 namespace PWD
 {

@@ -1,4 +1,3 @@
-using Difference;
 using PWD.UserInterface;
 using PWD.Utils;
 using System;
@@ -428,7 +427,7 @@ namespace PWD.UserInterface
 
     private void SetLockButton(GameObject button, bool locked)
     {
-      UIBasicSprite[] sprites =
+      List<UIBasicSprite> sprites =
         GameObjectExtensions
           .GetComponentsInChildrenRecursivly<UIBasicSprite>(button);
       foreach (UIBasicSprite icon in sprites)
