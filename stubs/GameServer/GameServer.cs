@@ -6,7 +6,7 @@ using System.Net;
 using System.Threading;
 using PWD;
 using SharedTypes;
-using ServerResponseCodes = ClientServerCommon.SharedConsts.ServerResponseCodes;
+using ServerResponseCodes = SharedConsts.ServerResponseCodes;
 
 namespace GameServer
 {
@@ -203,7 +203,8 @@ namespace GameServer
 
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 ? int.Parse(args[0]) : ServerSwitch.Port;
+            string address = ServerSwitch.GetServerUrl();
+            int port = int.Parse(address.Substring(address.LastIndexOf(':') + 1));
             var server = new GameServer(port);
             server.Start();
             Thread.Sleep(Timeout.Infinite);
