@@ -747,9 +747,16 @@ namespace UnityEngine
 			}
 			if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal))
 			{
-				return type.IsValueType || type.IsSerializable;
+				return type.IsValueType || IsSerializableType(type);
 			}
-			return type.IsSerializable && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+			return IsSerializableType(type) && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+		}
+
+		private static bool IsSerializableType(Type type)
+		{
+#pragma warning disable SYSLIB0050
+			return type.IsSerializable;
+#pragma warning restore SYSLIB0050
 		}
 
 		private static object CopyValue(object value, Dictionary<object, object> map, int depth)
@@ -797,7 +804,7 @@ namespace UnityEngine
 			{
 				return value;
 			}
-			if (!type.IsSerializable)
+			if (!IsSerializableType(type))
 			{
 				return value;
 			}
