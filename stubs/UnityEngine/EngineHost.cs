@@ -285,16 +285,6 @@ namespace UnityEngine
 			{
 				return type.IsInstanceOfType(go.m_Transform) ? go.m_Transform : ReplaceTransform(go, type);
 			}
-			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (required != null && required != type && (object)go.GetComponent(required) == null)
-					{
-						AddComponent(go, required);
-					}
-				}
-			}
 			Component component = CreateComponent(go, type);
 			RefreshComponent(component);
 			return component;
