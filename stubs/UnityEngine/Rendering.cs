@@ -398,6 +398,15 @@ namespace UnityEngine
 		}
 	}
 
+	public sealed class RenderSettings : Object
+	{
+		public static Material skybox { get; set; }
+
+		public static Rendering.AmbientMode ambientMode { get; set; }
+
+		public static Color ambientSkyColor { get; set; }
+	}
+
 	public enum LightType
 	{
 		Spot,
@@ -419,6 +428,14 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
+	public enum AmbientMode
+	{
+		Skybox = 0,
+		Trilight = 1,
+		Flat = 3,
+		Custom = 4
+	}
+
 	public enum ShadowCastingMode
 	{
 		Off,
