@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Level;
 using UnityEngine;
 using Random = System.Random;
 
@@ -51,6 +50,14 @@ namespace PWD
 			public int MaxBaseCaptureRewardTopLevel;
 			public int BaseCapacityTopLevel;
 			public int AmountToDisplayIconTopLevel;
+
+			public int base_supply;
+			public int base_quality;
+			public int max_quality;
+			public int base_quantity;
+			public int max_quantity;
+			public SecondsTimeUnit growth_time;
+			public SecondsTimeUnit increase_quality_time;
 		}
 
 
@@ -129,7 +136,13 @@ namespace PWD
 			public Slot[] Slots { get; set; }
 		}
 
-		class BoosterSettings : Dictionary<string, SlotsByLvl[]>{}
+		class BoosterSettings : Dictionary<string, SlotsByLvl[]>
+		{
+			public int CardPriceProbabilitiesStartProfileLevel;
+			public int CardPriceProbabilitiesEndProfileLevel;
+			public float[] Probabilities_StartProfileLevel;
+			public float[] Probabilities_EndProfileLevel;
+		}
 		
 		class RaidLootSetting
 		{
@@ -349,6 +362,8 @@ namespace PWD
 
 		public class LevelUpBonus
 		{
+			public string Name;
+			public PlayerResource Price;
 			public int Level;
 			public GameBonus Bonus;
 			public int Amount;
@@ -436,6 +451,7 @@ namespace PWD
 			UnlockForEasyPve,
 			UnlockForNormalPve,
 			UnlockForHardPve,
+			None,
 		}
 	
 		public enum LevelDependentParameter

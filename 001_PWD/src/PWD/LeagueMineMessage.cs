@@ -2,7 +2,6 @@
  * Reward outcomes for a league run and the kinds of league mine message; both enums give explicit
  * values starting at 0.
  */
-using LitJson;
 
 namespace PWD
 {
@@ -12,6 +11,9 @@ namespace PWD
         ToNext = 1,
         DontChange = 2,
         ToPrev = 3,
+        Winner = ToNext,
+        Opponent = DontChange,
+        Inactive = ToPrev,
     }
 
     public enum LeagueMessageType

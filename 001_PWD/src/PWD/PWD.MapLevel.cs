@@ -1,8 +1,7 @@
-using Spark;
+using static Spark;
 
 using MongoDB.Bson.Serialization.Attributes;
 
-using PWD.Util;
 
 namespace PWD
 {

@@ -1,6 +1,5 @@
-using Spark;
+using static Spark;
 
-using PWD.Util;
 
 namespace PWD
 {

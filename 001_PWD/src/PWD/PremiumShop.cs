@@ -3,15 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using PWD.ThirdParty.AppsFlyer;
+using ThirdParty.AppsFlyer;
 
 using MiniJSON;
 using PWD.UserInterface;
-using SharedConsts;
+using static SharedConsts;
 using SharedTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Log = FenbenixLog.Log;
 
 namespace PWD
 {

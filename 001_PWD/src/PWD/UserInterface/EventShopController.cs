@@ -1,6 +1,6 @@
+using BELVANEX;
 using System;
 using System.Collections.Generic;
-using NivalLog;
 using PWD.Utils;
 using SharedTypes;
 using UnityEngine;
