@@ -605,13 +605,7 @@ namespace UnityEngine
 			GameObject source = originalComponent != null ? originalComponent.m_GameObject : original as GameObject;
 			if ((object)source == null)
 			{
-				Object copy = original.CloneShallow();
-				copy.name = original.name + "(Clone)";
-				if (copy is ScriptableObject)
-				{
-					RegisterAsset(copy);
-				}
-				return copy;
+				return CloneAsset(original);
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
 			GameObject clone = CloneHierarchy(source, map);
@@ -642,6 +636,33 @@ namespace UnityEngine
 			}
 			RefreshHierarchy(clone);
 			return originalComponent != null ? (Object)map[originalComponent] : clone;
+		}
+
+		private static Object CloneAsset(Object original)
+		{
+			Object copy;
+			Material material = original as Material;
+			if (material != null)
+			{
+				copy = new Material(material);
+			}
+			else if (original is ScriptableObject)
+			{
+				copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
+				map[original] = copy;
+				foreach (FieldInfo field in SerializedFields(original.GetType()))
+				{
+					field.SetValue(copy, CopyValue(field.GetValue(original), map, 0));
+				}
+				RegisterAsset(copy);
+			}
+			else
+			{
+				copy = original.CloneShallow();
+			}
+			copy.name = original.name + "(Clone)";
+			return copy;
 		}
 
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map)
@@ -701,7 +722,7 @@ namespace UnityEngine
 				return fields;
 			}
 			List<FieldInfo> result = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal);
 				foreach (FieldInfo field in t.GetFields(InstanceMembers))
