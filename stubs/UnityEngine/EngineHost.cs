@@ -285,16 +285,6 @@ namespace UnityEngine
 			{
 				return type.IsInstanceOfType(go.m_Transform) ? go.m_Transform : ReplaceTransform(go, type);
 			}
-			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (required != null && required != type && (object)go.GetComponent(required) == null)
-					{
-						AddComponent(go, required);
-					}
-				}
-			}
 			Component component = CreateComponent(go, type);
 			RefreshComponent(component);
 			return component;
@@ -615,13 +605,7 @@ namespace UnityEngine
 			GameObject source = originalComponent != null ? originalComponent.m_GameObject : original as GameObject;
 			if ((object)source == null)
 			{
-				Object copy = original.CloneShallow();
-				copy.name = original.name + "(Clone)";
-				if (copy is ScriptableObject)
-				{
-					RegisterAsset(copy);
-				}
-				return copy;
+				return CloneAsset(original);
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
 			GameObject clone = CloneHierarchy(source, map);
@@ -652,6 +636,33 @@ namespace UnityEngine
 			}
 			RefreshHierarchy(clone);
 			return originalComponent != null ? (Object)map[originalComponent] : clone;
+		}
+
+		private static Object CloneAsset(Object original)
+		{
+			Object copy;
+			Material material = original as Material;
+			if (material != null)
+			{
+				copy = new Material(material);
+			}
+			else if (original is ScriptableObject)
+			{
+				copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
+				map[original] = copy;
+				foreach (FieldInfo field in SerializedFields(original.GetType()))
+				{
+					field.SetValue(copy, CopyValue(field.GetValue(original), map, 0));
+				}
+				RegisterAsset(copy);
+			}
+			else
+			{
+				copy = original.CloneShallow();
+			}
+			copy.name = original.name + "(Clone)";
+			return copy;
 		}
 
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map)
@@ -711,7 +722,7 @@ namespace UnityEngine
 				return fields;
 			}
 			List<FieldInfo> result = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal);
 				foreach (FieldInfo field in t.GetFields(InstanceMembers))
@@ -747,9 +758,16 @@ namespace UnityEngine
 			}
 			if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal))
 			{
-				return type.IsValueType || type.IsSerializable;
+				return type.IsValueType || IsSerializableType(type);
 			}
-			return type.IsSerializable && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+			return IsSerializableType(type) && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+		}
+
+		private static bool IsSerializableType(Type type)
+		{
+#pragma warning disable SYSLIB0050
+			return type.IsSerializable;
+#pragma warning restore SYSLIB0050
 		}
 
 		private static object CopyValue(object value, Dictionary<object, object> map, int depth)
@@ -797,7 +815,7 @@ namespace UnityEngine
 			{
 				return value;
 			}
-			if (!type.IsSerializable)
+			if (!IsSerializableType(type))
 			{
 				return value;
 			}
