@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Communications;
 using System.Linq;
 using static Spark;
 

@@ -1,4 +1,3 @@
-using Communications;
 using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;

@@ -1,7 +1,6 @@
 using System;
 
 using MongoDB.Bson.Serialization.Attributes;
-using Communications;
 using static Spark;
 
 namespace PWD

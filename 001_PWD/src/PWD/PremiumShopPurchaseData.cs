@@ -1,5 +1,4 @@
 using MongoDB.Bson.Serialization.Attributes;
-using Communications;
 using static Spark;
 
 namespace PWD

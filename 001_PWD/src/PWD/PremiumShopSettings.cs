@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
-using Communications;
 using static Spark;
 
 

@@ -1,6 +1,5 @@
 using System;
 
-using Communications;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
 using static Spark;

@@ -1,4 +1,3 @@
-using Communications;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
 using static Spark;

@@ -1,5 +1,4 @@
 using System;
-using Communications;
 using static Spark;
 
 namespace PWD

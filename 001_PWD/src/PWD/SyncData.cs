@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
 using static Spark;
-using Communications;
 
 namespace PWD
 {    

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Communications;
 using static Spark;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;

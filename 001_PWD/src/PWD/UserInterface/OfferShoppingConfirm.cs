@@ -1,6 +1,5 @@
 using System.Collections;
 using PWD.Utils;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
