@@ -20,5 +20,26 @@ namespace PWD.Tests
             byte[] altered = Encryption.Decrypt(stored, key, Encryption.Mode.New);
             Assert.False(Encryption.CompareBytes(hash, Encryption.ComputeMD5(altered)));
         }
+
+        [Fact]
+        public void SecureValuesKeepTheirNumbersThroughArithmeticAndSpark()
+        {
+            var settings = new SpawnEntitySettings
+            {
+                EntityName = "creep",
+                Count = 3,
+                AdditionalModifiers = new[] { new ModifierSettings { Value = (SecureFloat)1.5f } }
+            };
+            settings.Count += 4;
+            settings.Swarm = settings.Count * 2 - 1;
+            settings.AdditionalModifiers[0].Value *= 2f;
+
+            var copy = Spark.Deserialize<SpawnEntitySettings>(Spark.Serialize(settings, true));
+
+            Assert.Equal(7, (int)copy.Count);
+            Assert.Equal(13, (int)copy.Swarm);
+            Assert.True(copy.Count < copy.Swarm);
+            Assert.Equal(3f, (float)copy.AdditionalModifiers[0].Value);
+        }
     }
 }
