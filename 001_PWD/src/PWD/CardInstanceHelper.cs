@@ -91,7 +91,7 @@ namespace PWD
             return instance;
         }
 
-        public static ICardInstance InstantiateCardShards(string cardTypeId, int shardsCount, CurrencyAction sourceAction, int rarity)
+        public static ICardInstance InstantiateCardShards(string cardTypeId, int shardsCount, CurrencyAction sourceAction, int rarity = 0)
         {
             var cardType = SettingsStorage.GetCardType(cardTypeId);
             if (cardType == null)
