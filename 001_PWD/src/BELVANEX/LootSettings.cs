@@ -1,4 +1,5 @@
 using System;
+using PWD;
 
 namespace BELVANEX
 {

@@ -1,4 +1,3 @@
-using CommonScripts.MapGeneration.Scripts.Util;
 
 namespace PWD
 {

@@ -305,7 +305,7 @@ namespace PWD
 		{
 			get
 			{
-				return IsResource ? 0 : ShardsCount;
+				return IsResource ? 0 : (int)ShardsCount;
 			}
 		}
 
