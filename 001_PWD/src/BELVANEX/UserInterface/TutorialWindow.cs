@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MovementEffects;
-using NGUI.UI;
 using BELVANEX.Utils;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using NGUI.UI;
 using BELVANEX.Common;
 using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;

@@ -1,0 +1,119 @@
+// Stands in for NGUI's EventDelegate: a callback given as a delegate or as a target and a method name.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+[System.Serializable]
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+
+	public bool oneShot = false;
+
+	Callback mCachedCallback;
+
+	public EventDelegate() { }
+
+	public EventDelegate(Callback call)
+	{
+		mCachedCallback = call;
+		if (call != null)
+		{
+			mTarget = call.Target as MonoBehaviour;
+			mMethodName = call.Method.Name;
+		}
+	}
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		mTarget = target;
+		mMethodName = methodName;
+	}
+
+	public MonoBehaviour target
+	{
+		get { return mTarget; }
+		set { mTarget = value; mCachedCallback = null; }
+	}
+
+	public string methodName
+	{
+		get { return mMethodName; }
+		set { mMethodName = value; mCachedCallback = null; }
+	}
+
+	public bool isValid
+	{
+		get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
+	}
+
+	public bool Execute()
+	{
+		if (mCachedCallback != null)
+		{
+			mCachedCallback();
+			return true;
+		}
+		if (mTarget == null || string.IsNullOrEmpty(mMethodName))
+			return false;
+		MethodInfo method = mTarget.GetType().GetMethod(mMethodName,
+			BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+		if (method == null)
+			return false;
+		mCachedCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+		mCachedCallback();
+		return true;
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null)
+			return;
+		for (int i = 0; i < list.Count; )
+		{
+			EventDelegate del = list[i];
+			if (del == null)
+			{
+				++i;
+				continue;
+			}
+			del.Execute();
+			if (i >= list.Count)
+				break;
+			if (list[i] != del)
+				continue;
+			if (del.oneShot)
+			{
+				list.RemoveAt(i);
+				continue;
+			}
+			++i;
+		}
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	{
+		return Add(list, callback, false);
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	{
+		if (list == null)
+			return null;
+		EventDelegate del = new EventDelegate(callback);
+		del.oneShot = oneShot;
+		list.Add(del);
+		return del;
+	}
+
+	public static void Set(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null)
+			return;
+		list.Clear();
+		list.Add(new EventDelegate(callback));
+	}
+}

@@ -1,0 +1,383 @@
+// Stands in for NGUI's UICamera: the UI event system. It holds the input state, finds the collider under
+// a screen point among the objects its camera sees, and hands press, click, drag, hover and select
+// events to the scripts on that object by name (as Unity's SendMessage does).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public enum EventType
+	{
+		World_3D,
+		UI_3D,
+		World_2D,
+		UI_2D,
+	}
+
+	public enum ClickNotification
+	{
+		None,
+		Always,
+		BasedOnDelta,
+	}
+
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public Vector2 lastPos;
+		public Vector2 delta;
+		public Vector2 totalDelta;
+		public Camera pressedCam;
+		public GameObject last;
+		public GameObject current;
+		public GameObject pressed;
+		public GameObject dragged;
+		public float pressTime = 0f;
+		public float clickTime = 0f;
+		public ClickNotification clickNotification = ClickNotification.Always;
+		public bool touchBegan = true;
+		public bool pressStarted = false;
+		public bool dragStarted = false;
+		public float force = 0f;
+	}
+
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public static List<UICamera> list = new List<UICamera>();
+
+	public static bool ForceTouchEnabled = true;
+	public static GameObject fallThrough;
+	public static BoolDelegate onSelect;
+	public static MouseOrTouch currentTouch = null;
+	public static int currentTouchID = -100;
+	public static List<MouseOrTouch> activeTouches = new List<MouseOrTouch>();
+	public static List<int> mTouchIDs = new List<int>();
+	public static Vector2 lastEventPosition = Vector2.zero;
+	public static Vector3 lastWorldPosition = Vector3.zero;
+	public static UICamera current = null;
+	public static Camera currentCamera = null;
+
+	static GameObject mHover;
+	static GameObject mSelected;
+	static GameObject mRayHitObject;
+	static MouseOrTouch mMouse = new MouseOrTouch();
+
+	public EventType eventType = EventType.UI_3D;
+	public LayerMask eventReceiverMask = -1;
+	public bool useMouse = true;
+	public bool useTouch = true;
+	public bool allowMultiTouch = true;
+	public bool useKeyboard = true;
+	public bool useController = true;
+	public float mouseDragThreshold = 4f;
+	public float mouseClickThreshold = 10f;
+	public float touchDragThreshold = 40f;
+	public float touchClickThreshold = 40f;
+	public KeyCode submitKey0 = KeyCode.Return;
+	public KeyCode submitKey1 = KeyCode.JoystickButton0;
+	public KeyCode cancelKey0 = KeyCode.Escape;
+	public KeyCode cancelKey1 = KeyCode.JoystickButton1;
+
+	public Camera cachedCamera
+	{
+		get { return GetComponent<Camera>(); }
+	}
+
+	public static bool ForceTouchSupported()
+	{
+		return ForceTouchEnabled && Input.touchPressureSupported;
+	}
+
+	public static GameObject hoveredObject
+	{
+		get { return mHover; }
+		set
+		{
+			if (mHover == value)
+				return;
+			if (mHover != null)
+				Notify(mHover, "OnHover", false);
+			mHover = value;
+			if (mHover != null)
+				Notify(mHover, "OnHover", true);
+		}
+	}
+
+	public static GameObject selectedObject
+	{
+		get { return mSelected; }
+		set
+		{
+			if (mSelected == value)
+				return;
+			if (mSelected != null)
+			{
+				if (onSelect != null)
+					onSelect(mSelected, false);
+				Notify(mSelected, "OnSelect", false);
+			}
+			mSelected = value;
+			if (mSelected != null)
+			{
+				if (onSelect != null)
+					onSelect(mSelected, true);
+				Notify(mSelected, "OnSelect", true);
+			}
+		}
+	}
+
+	public static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go == null || !go.activeInHierarchy)
+			return;
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+		{
+			if (mb == null)
+				continue;
+			MethodInfo method = FindHandler(mb.GetType(), funcName, obj);
+			if (method == null)
+				continue;
+			method.Invoke(mb, method.GetParameters().Length == 0 ? null : new object[] { obj });
+		}
+	}
+
+	static MethodInfo FindHandler(System.Type type, string funcName, object obj)
+	{
+		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			foreach (MethodInfo m in t.GetMethods(flags))
+			{
+				if (m.Name != funcName)
+					continue;
+				ParameterInfo[] ps = m.GetParameters();
+				if (ps.Length == 0)
+					return m;
+				if (ps.Length == 1 && obj != null && ps[0].ParameterType.IsInstanceOfType(obj))
+					return m;
+				if (ps.Length == 1 && obj == null && !ps[0].ParameterType.IsValueType)
+					return m;
+			}
+		}
+		return null;
+	}
+
+	public static bool Raycast(Vector3 inPos)
+	{
+		foreach (UICamera uiCam in list)
+		{
+			if (!uiCam.enabled || !uiCam.gameObject.activeInHierarchy)
+				continue;
+			Camera cam = uiCam.cachedCamera;
+			if (cam == null || !cam.enabled)
+				continue;
+
+			Vector3 world = cam.ScreenToWorldPoint(inPos);
+			int mask = cam.cullingMask & uiCam.eventReceiverMask;
+			GameObject best = null;
+			int bestDepth = int.MinValue;
+			FindHit(cam.transform.root, world, mask, ref best, ref bestDepth);
+			if (best != null)
+			{
+				currentCamera = cam;
+				lastWorldPosition = world;
+				mRayHitObject = best;
+				return true;
+			}
+		}
+		mRayHitObject = null;
+		return false;
+	}
+
+	static void FindHit(Transform t, Vector3 world, int mask, ref GameObject best, ref int bestDepth)
+	{
+		GameObject go = t.gameObject;
+		if (!go.activeSelf)
+			return;
+		if ((mask & (1 << go.layer)) != 0 && Contains(go, world))
+		{
+			UIWidget w = go.GetComponent<UIWidget>();
+			int depth = w != null ? w.depth : 0;
+			if (best == null || depth >= bestDepth)
+			{
+				best = go;
+				bestDepth = depth;
+			}
+		}
+		for (int i = 0; i < t.childCount; ++i)
+			FindHit(t.GetChild(i), world, mask, ref best, ref bestDepth);
+	}
+
+	static bool Contains(GameObject go, Vector3 world)
+	{
+		Vector3 local = go.transform.InverseTransformPoint(world);
+		BoxCollider2D box2D = go.GetComponent<BoxCollider2D>();
+		if (box2D != null && box2D.enabled)
+		{
+			Vector2 d = new Vector2(local.x - box2D.offset.x, local.y - box2D.offset.y);
+			return Mathf.Abs(d.x) <= box2D.size.x * 0.5f && Mathf.Abs(d.y) <= box2D.size.y * 0.5f;
+		}
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box != null && box.enabled)
+		{
+			Vector3 d = local - box.center;
+			return Mathf.Abs(d.x) <= box.size.x * 0.5f && Mathf.Abs(d.y) <= box.size.y * 0.5f;
+		}
+		return false;
+	}
+
+	public static void Raycast(MouseOrTouch touch)
+	{
+		if (!Raycast(touch.pos))
+			mRayHitObject = fallThrough;
+		touch.last = touch.current;
+		touch.current = mRayHitObject;
+		lastEventPosition = touch.pos;
+	}
+
+	protected virtual void OnEnable()
+	{
+		if (!list.Contains(this))
+			list.Add(this);
+		list.Sort(CompareFunc);
+	}
+
+	protected virtual void OnDisable()
+	{
+		list.Remove(this);
+	}
+
+	static int CompareFunc(UICamera a, UICamera b)
+	{
+		Camera ca = a.cachedCamera;
+		Camera cb = b.cachedCamera;
+		float da = ca != null ? ca.depth : 0f;
+		float db = cb != null ? cb.depth : 0f;
+		return db.CompareTo(da);
+	}
+
+	protected virtual void Update()
+	{
+		if (list.Count == 0 || list[0] != this)
+			return;
+		current = this;
+		if (useTouch && Input.touchCount > 0)
+			ProcessTouches();
+		else if (useMouse)
+			ProcessMouse();
+		current = null;
+	}
+
+	void ProcessMouse()
+	{
+		bool pressed = Input.GetMouseButtonDown(0);
+		bool unpressed = Input.GetMouseButtonUp(0);
+		Vector2 pos = Input.mousePosition;
+		mMouse.delta = pos - mMouse.pos;
+		mMouse.pos = pos;
+		if (!pressed && !unpressed && mMouse.pressed == null && mMouse.delta == Vector2.zero)
+			return;
+
+		currentTouchID = -1;
+		currentTouch = mMouse;
+		Raycast(mMouse);
+		if (mMouse.pressed == null)
+			hoveredObject = mMouse.current;
+		ProcessTouch(pressed, unpressed, mouseDragThreshold, mouseClickThreshold);
+		currentTouch = null;
+	}
+
+	void ProcessTouches()
+	{
+		for (int i = 0; i < Input.touchCount; ++i)
+		{
+			Touch touch = Input.GetTouch(i);
+			if (!allowMultiTouch && touch.fingerId != 0 && mTouchIDs.Count > 0 && !mTouchIDs.Contains(touch.fingerId))
+				continue;
+
+			MouseOrTouch mt = GetTouch(touch.fingerId);
+			bool pressed = touch.phase == TouchPhase.Began;
+			bool unpressed = touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
+			mt.delta = pressed ? Vector2.zero : touch.position - mt.pos;
+			mt.pos = touch.position;
+
+			currentTouchID = touch.fingerId;
+			currentTouch = mt;
+			Raycast(mt);
+			ProcessTouch(pressed, unpressed, touchDragThreshold, touchClickThreshold);
+			if (unpressed)
+			{
+				activeTouches.Remove(mt);
+				mTouchIDs.Remove(touch.fingerId);
+			}
+			currentTouch = null;
+		}
+	}
+
+	static MouseOrTouch GetTouch(int id)
+	{
+		int index = mTouchIDs.IndexOf(id);
+		if (index >= 0 && index < activeTouches.Count)
+			return activeTouches[index];
+		MouseOrTouch touch = new MouseOrTouch();
+		touch.pressTime = RealTime.time;
+		touch.touchBegan = true;
+		mTouchIDs.Add(id);
+		activeTouches.Add(touch);
+		return touch;
+	}
+
+	void ProcessTouch(bool pressed, bool unpressed, float dragThreshold, float clickThreshold)
+	{
+		MouseOrTouch touch = currentTouch;
+		if (pressed)
+		{
+			touch.pressStarted = true;
+			touch.dragStarted = false;
+			touch.pressed = touch.current;
+			touch.dragged = touch.current;
+			touch.pressedCam = currentCamera;
+			touch.totalDelta = Vector2.zero;
+			touch.pressTime = RealTime.time;
+			touch.clickNotification = ClickNotification.BasedOnDelta;
+			Notify(touch.pressed, "OnPress", true);
+			selectedObject = touch.pressed;
+		}
+		else if (touch.pressed != null && touch.delta != Vector2.zero)
+		{
+			touch.totalDelta += touch.delta;
+			if (!touch.dragStarted && touch.totalDelta.magnitude > dragThreshold)
+			{
+				touch.dragStarted = true;
+				Notify(touch.dragged, "OnDragStart", null);
+			}
+			if (touch.dragStarted)
+				Notify(touch.dragged, "OnDrag", touch.delta);
+			if (touch.totalDelta.magnitude > clickThreshold)
+				touch.clickNotification = ClickNotification.None;
+		}
+
+		if (unpressed && touch.pressStarted)
+		{
+			touch.pressStarted = false;
+			if (touch.dragStarted)
+			{
+				Notify(touch.dragged, "OnDragEnd", null);
+				Notify(touch.current, "OnDrop", touch.dragged);
+			}
+			Notify(touch.pressed, "OnPress", false);
+			if (touch.pressed == touch.current && touch.clickNotification != ClickNotification.None)
+			{
+				float time = RealTime.time;
+				Notify(touch.pressed, "OnClick", null);
+				if (touch.clickTime + 0.35f > time)
+					Notify(touch.pressed, "OnDoubleClick", null);
+				touch.clickTime = time;
+			}
+			touch.dragStarted = false;
+			touch.pressed = null;
+			touch.dragged = null;
+		}
+	}
+}

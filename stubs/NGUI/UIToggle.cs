@@ -1,0 +1,88 @@
+// Stands in for NGUI's UIToggle: an on/off switch; a click flips it and toggles of one group exclude each other.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
+{
+	public static List<UIToggle> list = new List<UIToggle>();
+	public static UIToggle current;
+
+	public int group = 0;
+	public UIWidget activeSprite;
+	public bool startsActive = false;
+	public bool optionCanBeNone = false;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	bool mIsActive = true;
+	bool mStarted = false;
+
+	public bool value
+	{
+		get { return mStarted ? mIsActive : startsActive; }
+		set
+		{
+			if (!mStarted)
+				startsActive = value;
+			else if (group == 0 || value || optionCanBeNone)
+				Set(value);
+		}
+	}
+
+	protected virtual void OnEnable()
+	{
+		if (!list.Contains(this))
+			list.Add(this);
+	}
+
+	protected virtual void OnDisable()
+	{
+		list.Remove(this);
+	}
+
+	protected virtual void Start()
+	{
+		mIsActive = !startsActive;
+		mStarted = true;
+		Set(startsActive);
+	}
+
+	protected virtual void OnClick()
+	{
+		if (enabled)
+			value = !value;
+	}
+
+	public void Set(bool state)
+	{
+		if (!mStarted)
+		{
+			mIsActive = state;
+			startsActive = state;
+			if (activeSprite != null)
+				activeSprite.alpha = state ? 1f : 0f;
+			return;
+		}
+		if (mIsActive == state)
+			return;
+
+		if (group != 0 && state)
+		{
+			foreach (UIToggle other in list.ToArray())
+			{
+				if (other != this && other.group == group)
+					other.Set(false);
+			}
+		}
+
+		mIsActive = state;
+		if (activeSprite != null)
+			activeSprite.alpha = state ? 1f : 0f;
+
+		if (current == null)
+		{
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = null;
+		}
+	}
+}
