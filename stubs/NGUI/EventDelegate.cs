@@ -11,8 +11,6 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
 
-	public bool oneShot = false;
-
 	Callback mCachedCallback;
 
 	public EventDelegate() { }
@@ -45,11 +43,6 @@ public class EventDelegate
 		set { mMethodName = value; mCachedCallback = null; }
 	}
 
-	public bool isValid
-	{
-		get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-	}
-
 	public bool Execute()
 	{
 		if (mCachedCallback != null)
@@ -72,41 +65,17 @@ public class EventDelegate
 	{
 		if (list == null)
 			return;
-		for (int i = 0; i < list.Count; )
+		foreach (EventDelegate del in list.ToArray())
 		{
-			EventDelegate del = list[i];
-			if (del == null)
-			{
-				++i;
-				continue;
-			}
-			del.Execute();
-			if (i >= list.Count)
-				break;
-			if (list[i] != del)
-				continue;
-			if (del.oneShot)
-			{
-				list.RemoveAt(i);
-				continue;
-			}
-			++i;
+			if (del != null)
+				del.Execute();
 		}
 	}
 
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	public static void Add(List<EventDelegate> list, Callback callback)
 	{
-		return Add(list, callback, false);
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-	{
-		if (list == null)
-			return null;
-		EventDelegate del = new EventDelegate(callback);
-		del.oneShot = oneShot;
-		list.Add(del);
-		return del;
+		if (list != null)
+			list.Add(new EventDelegate(callback));
 	}
 
 	public static void Set(List<EventDelegate> list, Callback callback)

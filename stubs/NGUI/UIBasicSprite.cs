@@ -1,26 +1,8 @@
-// Stands in for NGUI's UIBasicSprite: the sprite widget's type, fill and flip settings.
+// Stands in for NGUI's UIBasicSprite: the sprite widget's fill and flip settings.
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public enum Type
-	{
-		Simple,
-		Sliced,
-		Tiled,
-		Filled,
-		Advanced,
-	}
-
-	public enum FillDirection
-	{
-		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
-		Radial360,
-	}
-
 	public enum Flip
 	{
 		Nothing,
@@ -29,25 +11,9 @@ public abstract class UIBasicSprite : UIWidget
 		Both,
 	}
 
-	[HideInInspector] [SerializeField] protected Type mType = Type.Simple;
-	[HideInInspector] [SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
 	[Range(0f, 1f)]
 	[HideInInspector] [SerializeField] protected float mFillAmount = 1.0f;
-	[HideInInspector] [SerializeField] protected bool mInvert = false;
 	[HideInInspector] [SerializeField] protected Flip mFlip = Flip.Nothing;
-
-	public virtual Type type
-	{
-		get { return mType; }
-		set
-		{
-			if (mType != value)
-			{
-				mType = value;
-				MarkAsChanged();
-			}
-		}
-	}
 
 	public Flip flip
 	{
@@ -62,19 +28,6 @@ public abstract class UIBasicSprite : UIWidget
 		}
 	}
 
-	public FillDirection fillDirection
-	{
-		get { return mFillDirection; }
-		set
-		{
-			if (mFillDirection != value)
-			{
-				mFillDirection = value;
-				mChanged = true;
-			}
-		}
-	}
-
 	public float fillAmount
 	{
 		get { return mFillAmount; }
@@ -84,19 +37,6 @@ public abstract class UIBasicSprite : UIWidget
 			if (mFillAmount != val)
 			{
 				mFillAmount = val;
-				mChanged = true;
-			}
-		}
-	}
-
-	public bool invert
-	{
-		get { return mInvert; }
-		set
-		{
-			if (mInvert != value)
-			{
-				mInvert = value;
 				mChanged = true;
 			}
 		}

@@ -1,8 +1,7 @@
 // Stands in for NGUI's UICamera: the UI event system. It holds the input state, finds the collider under
 // a screen point among the objects its camera sees, and hands press, click, drag, hover and select
-// events to the scripts on that object by name (as Unity's SendMessage does).
+// events to the scripts on that object with SendMessage.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -50,17 +49,15 @@ public class UICamera : MonoBehaviour
 	public static GameObject fallThrough;
 	public static BoolDelegate onSelect;
 	public static MouseOrTouch currentTouch = null;
-	public static int currentTouchID = -100;
 	public static List<MouseOrTouch> activeTouches = new List<MouseOrTouch>();
 	public static List<int> mTouchIDs = new List<int>();
 	public static Vector2 lastEventPosition = Vector2.zero;
 	public static Vector3 lastWorldPosition = Vector3.zero;
-	public static UICamera current = null;
-	public static Camera currentCamera = null;
 
 	static GameObject mHover;
 	static GameObject mSelected;
 	static GameObject mRayHitObject;
+	static Camera mRayHitCamera;
 	static MouseOrTouch mMouse = new MouseOrTouch();
 
 	public EventType eventType = EventType.UI_3D;
@@ -69,15 +66,12 @@ public class UICamera : MonoBehaviour
 	public bool useTouch = true;
 	public bool allowMultiTouch = true;
 	public bool useKeyboard = true;
-	public bool useController = true;
 	public float mouseDragThreshold = 4f;
-	public float mouseClickThreshold = 10f;
 	public float touchDragThreshold = 40f;
-	public float touchClickThreshold = 40f;
 	public KeyCode submitKey0 = KeyCode.Return;
-	public KeyCode submitKey1 = KeyCode.JoystickButton0;
+	public KeyCode submitKey1 = KeyCode.None;
 	public KeyCode cancelKey0 = KeyCode.Escape;
-	public KeyCode cancelKey1 = KeyCode.JoystickButton1;
+	public KeyCode cancelKey1 = KeyCode.None;
 
 	public Camera cachedCamera
 	{
@@ -86,7 +80,7 @@ public class UICamera : MonoBehaviour
 
 	public static bool ForceTouchSupported()
 	{
-		return ForceTouchEnabled && Input.touchPressureSupported;
+		return ForceTouchEnabled && Input.touchSupported;
 	}
 
 	public static GameObject hoveredObject
@@ -129,38 +123,8 @@ public class UICamera : MonoBehaviour
 
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
-		if (go == null || !go.activeInHierarchy)
-			return;
-		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-		{
-			if (mb == null)
-				continue;
-			MethodInfo method = FindHandler(mb.GetType(), funcName, obj);
-			if (method == null)
-				continue;
-			method.Invoke(mb, method.GetParameters().Length == 0 ? null : new object[] { obj });
-		}
-	}
-
-	static MethodInfo FindHandler(System.Type type, string funcName, object obj)
-	{
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		for (System.Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-		{
-			foreach (MethodInfo m in t.GetMethods(flags))
-			{
-				if (m.Name != funcName)
-					continue;
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0)
-					return m;
-				if (ps.Length == 1 && obj != null && ps[0].ParameterType.IsInstanceOfType(obj))
-					return m;
-				if (ps.Length == 1 && obj == null && !ps[0].ParameterType.IsValueType)
-					return m;
-			}
-		}
-		return null;
+		if (go != null && go.activeInHierarchy)
+			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static bool Raycast(Vector3 inPos)
@@ -180,7 +144,7 @@ public class UICamera : MonoBehaviour
 			FindHit(cam.transform.root, world, mask, ref best, ref bestDepth);
 			if (best != null)
 			{
-				currentCamera = cam;
+				mRayHitCamera = cam;
 				lastWorldPosition = world;
 				mRayHitObject = best;
 				return true;
@@ -261,12 +225,10 @@ public class UICamera : MonoBehaviour
 	{
 		if (list.Count == 0 || list[0] != this)
 			return;
-		current = this;
 		if (useTouch && Input.touchCount > 0)
 			ProcessTouches();
 		else if (useMouse)
 			ProcessMouse();
-		current = null;
 	}
 
 	void ProcessMouse()
@@ -279,12 +241,11 @@ public class UICamera : MonoBehaviour
 		if (!pressed && !unpressed && mMouse.pressed == null && mMouse.delta == Vector2.zero)
 			return;
 
-		currentTouchID = -1;
 		currentTouch = mMouse;
 		Raycast(mMouse);
 		if (mMouse.pressed == null)
 			hoveredObject = mMouse.current;
-		ProcessTouch(pressed, unpressed, mouseDragThreshold, mouseClickThreshold);
+		ProcessTouch(pressed, unpressed, mouseDragThreshold, 10f);
 		currentTouch = null;
 	}
 
@@ -302,10 +263,9 @@ public class UICamera : MonoBehaviour
 			mt.delta = pressed ? Vector2.zero : touch.position - mt.pos;
 			mt.pos = touch.position;
 
-			currentTouchID = touch.fingerId;
 			currentTouch = mt;
 			Raycast(mt);
-			ProcessTouch(pressed, unpressed, touchDragThreshold, touchClickThreshold);
+			ProcessTouch(pressed, unpressed, touchDragThreshold, 40f);
 			if (unpressed)
 			{
 				activeTouches.Remove(mt);
@@ -337,7 +297,7 @@ public class UICamera : MonoBehaviour
 			touch.dragStarted = false;
 			touch.pressed = touch.current;
 			touch.dragged = touch.current;
-			touch.pressedCam = currentCamera;
+			touch.pressedCam = mRayHitCamera;
 			touch.totalDelta = Vector2.zero;
 			touch.pressTime = RealTime.time;
 			touch.clickNotification = ClickNotification.BasedOnDelta;

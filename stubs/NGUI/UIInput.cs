@@ -1,19 +1,13 @@
 // Stands in for NGUI's UIInput: an editable text field. While selected it takes the typed characters,
 // passing each through onValidate, and shows its value (or the default text) in its label.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public delegate char OnValidate(string text, int charIndex, char addedChar);
 
-	public static UIInput current;
-
 	public UILabel label;
-	public int characterLimit = 0;
 	public OnValidate onValidate;
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] [HideInInspector] protected string mValue;
 	string mDefaultText = "";
@@ -46,7 +40,6 @@ public class UIInput : MonoBehaviour
 				return;
 			mValue = value;
 			UpdateLabel();
-			ExecuteOnChange();
 		}
 	}
 
@@ -83,23 +76,13 @@ public class UIInput : MonoBehaviour
 		label.text = string.IsNullOrEmpty(mValue) && !isSelected ? mDefaultText : mValue;
 	}
 
-	void ExecuteOnChange()
-	{
-		if (current == null)
-		{
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = null;
-		}
-	}
-
 	protected virtual void OnSelect(bool selected)
 	{
 		TakeDefaultText();
 		UpdateLabel();
 	}
 
-	public void Insert(string text)
+	void Insert(string text)
 	{
 		string result = value;
 		foreach (char c in text)
@@ -111,27 +94,12 @@ public class UIInput : MonoBehaviour
 				continue;
 			}
 			if (c == '\n' || c == '\r')
-			{
-				Submit();
 				continue;
-			}
-			if (characterLimit > 0 && result.Length >= characterLimit)
-				break;
 			char ch = onValidate != null ? onValidate(result, result.Length, c) : c;
 			if (ch != 0)
 				result += ch;
 		}
 		value = result;
-	}
-
-	public void Submit()
-	{
-		if (current == null)
-		{
-			current = this;
-			EventDelegate.Execute(onSubmit);
-			current = null;
-		}
 	}
 
 	protected virtual void Update()

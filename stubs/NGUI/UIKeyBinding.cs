@@ -19,6 +19,13 @@ public class UIKeyBinding : MonoBehaviour
 		None,
 	}
 
+	const KeyCode RightShift = (KeyCode)303;
+	const KeyCode LeftShift = (KeyCode)304;
+	const KeyCode RightControl = (KeyCode)305;
+	const KeyCode LeftControl = (KeyCode)306;
+	const KeyCode RightAlt = (KeyCode)307;
+	const KeyCode LeftAlt = (KeyCode)308;
+
 	public KeyCode keyCode = KeyCode.None;
 	public Modifier modifier = Modifier.Any;
 	public Action action = Action.PressAndClick;
@@ -27,9 +34,9 @@ public class UIKeyBinding : MonoBehaviour
 
 	bool IsModifierActive()
 	{
-		bool shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
-		bool control = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
-		bool alt = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
+		bool shift = Input.GetKey(LeftShift) || Input.GetKey(RightShift);
+		bool control = Input.GetKey(LeftControl) || Input.GetKey(RightControl);
+		bool alt = Input.GetKey(LeftAlt) || Input.GetKey(RightAlt);
 		switch (modifier)
 		{
 			case Modifier.Shift:

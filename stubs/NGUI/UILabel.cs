@@ -6,14 +6,6 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public enum Effect
-	{
-		None,
-		Shadow,
-		Outline,
-		Outline8,
-	}
-
 	public enum Overflow
 	{
 		ShrinkContent,
@@ -26,12 +18,9 @@ public class UILabel : UIWidget
 	[HideInInspector] [SerializeField] int mFontSize = 16;
 	[HideInInspector] [SerializeField] FontStyle mFontStyle = FontStyle.Normal;
 	[HideInInspector] [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
-	[HideInInspector] [SerializeField] Effect mEffectStyle = Effect.None;
 	[HideInInspector] [SerializeField] Color mEffectColor = Color.black;
 	[HideInInspector] [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
-	[HideInInspector] [SerializeField] int mSpacingX = 0;
 	[HideInInspector] [SerializeField] int mSpacingY = 0;
-	[HideInInspector] [SerializeField] int mMaxLineCount = 0;
 
 	public bool IgnoreArabicRevert;
 
@@ -49,20 +38,6 @@ public class UILabel : UIWidget
 				return;
 			mText = value;
 			MarkAsChanged();
-		}
-	}
-
-	public int fontSize
-	{
-		get { return mFontSize; }
-		set
-		{
-			value = Mathf.Clamp(value, 0, 256);
-			if (mFontSize != value)
-			{
-				mFontSize = value;
-				MarkAsChanged();
-			}
 		}
 	}
 
@@ -88,19 +63,6 @@ public class UILabel : UIWidget
 			{
 				mAlignment = value;
 				MarkAsChanged();
-			}
-		}
-	}
-
-	public Effect effectStyle
-	{
-		get { return mEffectStyle; }
-		set
-		{
-			if (mEffectStyle != value)
-			{
-				mEffectStyle = value;
-				mChanged = true;
 			}
 		}
 	}
@@ -131,19 +93,6 @@ public class UILabel : UIWidget
 		}
 	}
 
-	public int spacingX
-	{
-		get { return mSpacingX; }
-		set
-		{
-			if (mSpacingX != value)
-			{
-				mSpacingX = value;
-				MarkAsChanged();
-			}
-		}
-	}
-
 	public int spacingY
 	{
 		get { return mSpacingY; }
@@ -152,19 +101,6 @@ public class UILabel : UIWidget
 			if (mSpacingY != value)
 			{
 				mSpacingY = value;
-				MarkAsChanged();
-			}
-		}
-	}
-
-	public int maxLineCount
-	{
-		get { return mMaxLineCount; }
-		set
-		{
-			if (mMaxLineCount != value)
-			{
-				mMaxLineCount = Mathf.Max(value, 0);
 				MarkAsChanged();
 			}
 		}
@@ -182,7 +118,7 @@ public class UILabel : UIWidget
 
 	float glyphWidth
 	{
-		get { return mFontSize * 0.5f + mSpacingX; }
+		get { return mFontSize * 0.5f; }
 	}
 
 	float lineHeight
@@ -221,8 +157,6 @@ public class UILabel : UIWidget
 			else if (mOverflow == Overflow.ClampContent)
 			{
 				int fit = Mathf.Max(Mathf.FloorToInt((mHeight + mSpacingY) / lineHeight), 1);
-				if (mMaxLineCount > 0)
-					fit = Mathf.Min(fit, mMaxLineCount);
 				if (lines.Count > fit)
 					lines.RemoveRange(fit, lines.Count - fit);
 			}

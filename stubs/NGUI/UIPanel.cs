@@ -53,11 +53,6 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public bool hasClipping
-	{
-		get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; }
-	}
-
 	public Vector2 clipOffset
 	{
 		get { return mClipOffset; }
@@ -87,7 +82,6 @@ public class UIPanel : UIRect
 	public Vector2 clipSoftness
 	{
 		get { return mClipSoftness; }
-		set { mClipSoftness = value; }
 	}
 
 	public Vector4 finalClipRegion
@@ -132,7 +126,7 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public Vector2 GetViewSize()
+	Vector2 GetViewSize()
 	{
 		if (mClipping != UIDrawCall.Clipping.None)
 			return new Vector2(mClipRange.z, mClipRange.w);

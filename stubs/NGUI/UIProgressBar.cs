@@ -1,15 +1,10 @@
-// Stands in for NGUI's UIProgressBar: a value from 0 to 1 shown by the fill of its foreground widget.
-using System.Collections.Generic;
+// Stands in for NGUI's UIProgressBar: a value from 0 to 1 shown by the fill of its foreground sprite.
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-	public static UIProgressBar current;
-
 	[HideInInspector] [SerializeField] protected UIWidget mFG;
 	[HideInInspector] [SerializeField] [Range(0f, 1f)] protected float mValue = 1f;
-
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	public UIWidget foregroundWidget
 	{
@@ -30,26 +25,19 @@ public class UIProgressBar : MonoBehaviour
 		set
 		{
 			float val = Mathf.Clamp01(value);
-			if (mValue == val)
-				return;
-			mValue = val;
-			ForceUpdate();
-			if (current == null)
+			if (mValue != val)
 			{
-				current = this;
-				EventDelegate.Execute(onChange);
-				current = null;
+				mValue = val;
+				ForceUpdate();
 			}
 		}
 	}
 
-	public void ForceUpdate()
+	void ForceUpdate()
 	{
 		UIBasicSprite sprite = mFG as UIBasicSprite;
 		if (sprite != null)
 			sprite.fillAmount = mValue;
-		else if (mFG != null)
-			mFG.drawRegion = new Vector4(0f, 0f, mValue, 1f);
 	}
 
 	protected virtual void Start()

@@ -16,30 +16,15 @@ public abstract class UIRect : MonoBehaviour
 		{
 			this.relative = relative;
 		}
-
-		public void Set(float relative, float absolute)
-		{
-			this.relative = relative;
-			this.absolute = Mathf.FloorToInt(absolute + 0.5f);
-		}
-	}
-
-	public enum AnchorUpdate
-	{
-		OnEnable,
-		OnUpdate,
-		OnStart,
 	}
 
 	public AnchorPoint leftAnchor = new AnchorPoint();
 	public AnchorPoint rightAnchor = new AnchorPoint(1f);
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
-	public AnchorUpdate updateAnchors = AnchorUpdate.OnUpdate;
 
 	protected bool mChanged = true;
 	protected bool mStarted = false;
-	bool mAnchorsCached = false;
 
 	public GameObject cachedGameObject
 	{
@@ -86,7 +71,7 @@ public abstract class UIRect : MonoBehaviour
 		mChanged = true;
 	}
 
-	public virtual Vector3[] GetSides(Transform relativeTo)
+	protected virtual Vector3[] GetSides(Transform relativeTo)
 	{
 		Vector3[] corners = worldCorners;
 		Vector3[] sides = new Vector3[4];
@@ -124,14 +109,8 @@ public abstract class UIRect : MonoBehaviour
 			OnAnchor();
 	}
 
-	public void ResetAnchors()
-	{
-		mAnchorsCached = true;
-	}
-
 	public void ResetAndUpdateAnchors()
 	{
-		ResetAnchors();
 		UpdateAnchors();
 	}
 
@@ -155,12 +134,8 @@ public abstract class UIRect : MonoBehaviour
 
 	protected virtual void OnEnable()
 	{
-		mAnchorsCached = false;
-		if (!mStarted)
-			return;
-		if (updateAnchors == AnchorUpdate.OnEnable)
-			UpdateAnchors();
-		OnInit();
+		if (mStarted)
+			OnInit();
 	}
 
 	protected virtual void Start()
@@ -173,10 +148,7 @@ public abstract class UIRect : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (!mAnchorsCached)
-			ResetAnchors();
-		if (updateAnchors == AnchorUpdate.OnUpdate)
-			UpdateAnchors();
+		UpdateAnchors();
 		OnUpdate();
 	}
 }

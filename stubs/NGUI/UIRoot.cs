@@ -14,14 +14,11 @@ public class UIRoot : MonoBehaviour
 	}
 
 	public Scaling scalingStyle = Scaling.Flexible;
-	public int manualWidth = 1280;
 	public int manualHeight = 720;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1536;
-	public bool fitWidth = false;
-	public bool fitHeight = true;
 
-	public Scaling activeScaling
+	Scaling activeScaling
 	{
 		get
 		{
@@ -31,7 +28,7 @@ public class UIRoot : MonoBehaviour
 		}
 	}
 
-	public int activeHeight
+	int activeHeight
 	{
 		get
 		{
@@ -44,14 +41,6 @@ public class UIRoot : MonoBehaviour
 					return maximumHeight;
 				return Mathf.Max(height, 2);
 			}
-
-			Vector2 screen = NGUITools.screenSize;
-			float aspect = screen.y > 0f ? screen.x / screen.y : 1f;
-			float initialAspect = (float)manualWidth / manualHeight;
-			if (fitWidth && fitHeight)
-				return aspect < initialAspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-			if (fitWidth)
-				return Mathf.RoundToInt(manualWidth / aspect);
 			return manualHeight;
 		}
 	}
@@ -61,7 +50,7 @@ public class UIRoot : MonoBehaviour
 		get { return GetPixelSizeAdjustment(Screen.height); }
 	}
 
-	public float GetPixelSizeAdjustment(int height)
+	float GetPixelSizeAdjustment(int height)
 	{
 		height = Mathf.Max(2, height);
 		if (activeScaling == Scaling.Constrained)

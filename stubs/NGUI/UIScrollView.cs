@@ -9,7 +9,6 @@ public class UIScrollView : MonoBehaviour
 		Horizontal,
 		Vertical,
 		Unrestricted,
-		Custom,
 	}
 
 	public enum DragEffect
@@ -23,7 +22,6 @@ public class UIScrollView : MonoBehaviour
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 	public bool restrictWithinPanel = true;
 	public float scrollWheelFactor = 0.25f;
-	public Vector2 customMovement = new Vector2(1f, 0f);
 	public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
 	bool mPressed = false;
@@ -47,8 +45,7 @@ public class UIScrollView : MonoBehaviour
 	{
 		get
 		{
-			return movement == Movement.Horizontal || movement == Movement.Unrestricted ||
-				(movement == Movement.Custom && customMovement.x != 0f);
+			return movement == Movement.Horizontal || movement == Movement.Unrestricted;
 		}
 	}
 
@@ -56,8 +53,7 @@ public class UIScrollView : MonoBehaviour
 	{
 		get
 		{
-			return movement == Movement.Vertical || movement == Movement.Unrestricted ||
-				(movement == Movement.Custom && customMovement.y != 0f);
+			return movement == Movement.Vertical || movement == Movement.Unrestricted;
 		}
 	}
 
@@ -107,7 +103,7 @@ public class UIScrollView : MonoBehaviour
 		return false;
 	}
 
-	public void DisableSpring()
+	void DisableSpring()
 	{
 		SpringPanel sp = GetComponent<SpringPanel>();
 		if (sp != null)
@@ -177,7 +173,7 @@ public class UIScrollView : MonoBehaviour
 		// The position follows the scroll bars; the stand-in has none, so it stays where it is.
 	}
 
-	public void MoveRelative(Vector3 relative)
+	void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
 		UIPanel p = panel;
@@ -214,9 +210,9 @@ public class UIScrollView : MonoBehaviour
 		Vector2 delta = UICamera.currentTouch.delta * adjustment;
 		Vector3 offset = Vector3.zero;
 		if (canMoveHorizontally)
-			offset.x = movement == Movement.Custom ? delta.x * customMovement.x : delta.x;
+			offset.x = delta.x;
 		if (canMoveVertically)
-			offset.y = movement == Movement.Custom ? delta.y * customMovement.y : delta.y;
+			offset.y = delta.y;
 		MoveRelative(offset);
 	}
 

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class UITexture : UIBasicSprite
 {
-	[HideInInspector] [SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 	[HideInInspector] [SerializeField] Texture mTexture;
 	[HideInInspector] [SerializeField] Material mMat;
 	[HideInInspector] [SerializeField] Shader mShader;
@@ -57,19 +56,6 @@ public class UITexture : UIBasicSprite
 				RemoveFromPanel();
 				mShader = value;
 				mMat = null;
-				MarkAsChanged();
-			}
-		}
-	}
-
-	public Rect uvRect
-	{
-		get { return mRect; }
-		set
-		{
-			if (mRect != value)
-			{
-				mRect = value;
 				MarkAsChanged();
 			}
 		}

@@ -4,14 +4,11 @@ using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
-	public static List<UIToggle> list = new List<UIToggle>();
-	public static UIToggle current;
+	static List<UIToggle> list = new List<UIToggle>();
 
 	public int group = 0;
-	public UIWidget activeSprite;
-	public bool startsActive = false;
-	public bool optionCanBeNone = false;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	[HideInInspector] [SerializeField] bool startsActive = false;
 
 	bool mIsActive = true;
 	bool mStarted = false;
@@ -23,7 +20,7 @@ public class UIToggle : MonoBehaviour
 		{
 			if (!mStarted)
 				startsActive = value;
-			else if (group == 0 || value || optionCanBeNone)
+			else if (group == 0 || value)
 				Set(value);
 		}
 	}
@@ -41,9 +38,8 @@ public class UIToggle : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		mIsActive = !startsActive;
 		mStarted = true;
-		Set(startsActive);
+		mIsActive = startsActive;
 	}
 
 	protected virtual void OnClick()
@@ -52,16 +48,8 @@ public class UIToggle : MonoBehaviour
 			value = !value;
 	}
 
-	public void Set(bool state)
+	void Set(bool state)
 	{
-		if (!mStarted)
-		{
-			mIsActive = state;
-			startsActive = state;
-			if (activeSprite != null)
-				activeSprite.alpha = state ? 1f : 0f;
-			return;
-		}
 		if (mIsActive == state)
 			return;
 
@@ -73,16 +61,6 @@ public class UIToggle : MonoBehaviour
 					other.Set(false);
 			}
 		}
-
 		mIsActive = state;
-		if (activeSprite != null)
-			activeSprite.alpha = state ? 1f : 0f;
-
-		if (current == null)
-		{
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = null;
-		}
 	}
 }

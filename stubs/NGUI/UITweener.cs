@@ -30,7 +30,6 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
-	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool mStarted = false;
@@ -50,12 +49,6 @@ public abstract class UITweener : MonoBehaviour
 			}
 			return mAmountPerDelta;
 		}
-	}
-
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
 	}
 
 	protected virtual void Start()
@@ -122,6 +115,11 @@ public abstract class UITweener : MonoBehaviour
 	public void AddOnFinished(EventDelegate.Callback del)
 	{
 		EventDelegate.Add(onFinished, del);
+	}
+
+	public void SetOnFinished(EventDelegate.Callback del)
+	{
+		EventDelegate.Set(onFinished, del);
 	}
 
 	public void AddOnFinished(EventDelegate del)

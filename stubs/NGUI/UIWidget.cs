@@ -22,8 +22,6 @@ public class UIWidget : UIRect
 	[HideInInspector] [SerializeField] protected int mHeight = 100;
 	[HideInInspector] [SerializeField] protected int mDepth = 0;
 
-	[HideInInspector] [SerializeField] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
-
 	[System.NonSerialized] public UIDrawCall drawCall;
 
 	Texture mWidgetTexture;
@@ -126,11 +124,6 @@ public class UIWidget : UIRect
 		get { return NGUIMath.GetPivotOffset(mPivot); }
 	}
 
-	public Vector2 localSize
-	{
-		get { return new Vector2(mWidth, mHeight); }
-	}
-
 	public virtual Vector4 drawingDimensions
 	{
 		get
@@ -187,19 +180,6 @@ public class UIWidget : UIRect
 		set { mWidgetShader = value; }
 	}
 
-	public Vector4 drawRegion
-	{
-		get { return mDrawRegion; }
-		set
-		{
-			if (mDrawRegion != value)
-			{
-				mDrawRegion = value;
-				MarkAsChanged();
-			}
-		}
-	}
-
 	public void SetRect(float x, float y, float width, float height)
 	{
 		Vector2 po = pivotOffset;
@@ -213,7 +193,7 @@ public class UIWidget : UIRect
 		SetDimensions(Mathf.FloorToInt(width + 0.5f), Mathf.FloorToInt(height + 0.5f));
 	}
 
-	public void SetDimensions(int w, int h)
+	void SetDimensions(int w, int h)
 	{
 		mWidth = Mathf.Max(w, 2);
 		mHeight = Mathf.Max(h, 2);
