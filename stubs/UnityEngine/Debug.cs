@@ -100,8 +100,8 @@ namespace UnityEngine
 
 		public static void LogException(Exception exception)
 		{
-			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-			Console.Error.WriteLine(exception);
+			Console.Error.WriteLine("Exception: " + exception);
+			Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
 		}
 
 		public static void LogException(Exception exception, Object context)
