@@ -27,54 +27,13 @@ namespace UnityEngine
 		PlayNow = 2
 	}
 
-	public enum AnimationBlendMode
-	{
-		Blend,
-		Additive
-	}
-
-	public enum AnimationCullingType
-	{
-		AlwaysAnimate,
-		BasedOnRenderers
-	}
-
-	public sealed class AnimationEvent
-	{
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-	}
-
 	public sealed class AnimationClip : Object
 	{
-		private readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
-
 		public float length { get; set; }
-
-		public float frameRate { get; set; } = 60f;
 
 		public WrapMode wrapMode { get; set; }
 
 		public bool legacy { get; set; } = true;
-
-		public AnimationEvent[] events
-		{
-			get { return m_Events.ToArray(); }
-			set
-			{
-				m_Events.Clear();
-				m_Events.AddRange(value);
-			}
-		}
-
-		public void AddEvent(AnimationEvent evt)
-		{
-			m_Events.Add(evt);
-		}
 	}
 
 	public sealed class AnimationState
@@ -103,12 +62,6 @@ namespace UnityEngine
 
 		public float speed { get; set; }
 
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-
 		public float length
 		{
 			get { return clip != null ? clip.length : 0f; }
@@ -119,8 +72,6 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 
 		public int layer { get; set; }
-
-		public AnimationBlendMode blendMode { get; set; }
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
@@ -130,8 +81,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		public bool animatePhysics;
-		public AnimationCullingType cullingType;
 
 		public AnimationState this[string name]
 		{
@@ -152,36 +101,15 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public int GetClipCount()
-		{
-			return m_States.Count;
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState state = this[name];
-			return state != null ? state.clip : null;
-		}
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			RemoveClip(newName);
+			m_States.RemoveAll(s => s.name == newName);
 			m_States.Add(new AnimationState(clip, newName));
 		}
 
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame)
 		{
 			AddClip(clip, newName);
-		}
-
-		public void RemoveClip(string clipName)
-		{
-			m_States.RemoveAll(s => s.name == clipName);
-		}
-
-		public void RemoveClip(AnimationClip clip)
-		{
-			m_States.RemoveAll(s => s.clip == clip);
 		}
 
 		public bool IsPlaying(string name)
@@ -247,18 +175,6 @@ namespace UnityEngine
 			return PlayQueued(animation);
 		}
 
-		public void Blend(string animation)
-		{
-		}
-
-		public void Blend(string animation, float targetWeight)
-		{
-		}
-
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-		}
-
 		public void Stop()
 		{
 			foreach (AnimationState state in m_States)
@@ -305,61 +221,6 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips
-		{
-			get { return new AnimationClip[0]; }
-		}
-	}
-
-	public struct AnimatorStateInfo
-	{
-		internal int m_Name;
-		internal float m_NormalizedTime;
-		internal float m_Length;
-
-		public bool IsName(string name)
-		{
-			return Animator.StringToHash(name) == m_Name;
-		}
-
-		public int shortNameHash
-		{
-			get { return m_Name; }
-		}
-
-		public int fullPathHash
-		{
-			get { return m_Name; }
-		}
-
-		public float normalizedTime
-		{
-			get { return m_NormalizedTime; }
-		}
-
-		public float length
-		{
-			get { return m_Length; }
-		}
-
-		public bool loop
-		{
-			get { return false; }
-		}
-	}
-
-	public enum AnimatorCullingMode
-	{
-		AlwaysAnimate,
-		CullUpdateTransforms,
-		CullCompletely
-	}
-
-	public enum AnimatorUpdateMode
-	{
-		Normal,
-		AnimatePhysics,
-		UnscaledTime
 	}
 
 	public class Animator : Behaviour
@@ -370,17 +231,6 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		public float speed { get; set; } = 1f;
-
-		public bool applyRootMotion { get; set; }
-
-		public AnimatorCullingMode cullingMode { get; set; }
-
-		public AnimatorUpdateMode updateMode { get; set; }
-
-		public int layerCount
-		{
-			get { return 1; }
-		}
 
 		public bool isInitialized
 		{
@@ -408,13 +258,9 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetBool(int id, bool value) { m_Parameters[id] = value; }
-		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
 		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { m_Parameters[StringToHash(name)] = value; }
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
 		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetInteger(int id, int value) { m_Parameters[id] = value; }
 		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
@@ -459,43 +305,20 @@ namespace UnityEngine
 			m_State = StringToHash(stateName);
 		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			return new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = 1f };
-		}
-
-		public void Rebind()
-		{
-		}
-
 		public void Update(float deltaTime)
 		{
 		}
-	}
-
-	public enum AudioRolloffMode
-	{
-		Logarithmic,
-		Linear,
-		Custom
 	}
 
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float time { get; set; }
-		public float spatialBlend { get; set; }
 		public int priority { get; set; } = 128;
-		public bool ignoreListenerPause { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public AudioRolloffMode rolloffMode { get; set; }
 		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		public bool isPlaying
@@ -508,10 +331,6 @@ namespace UnityEngine
 		}
 
 		public void Play(ulong delay)
-		{
-		}
-
-		public void PlayDelayed(float delay)
 		{
 		}
 
@@ -534,21 +353,6 @@ namespace UnityEngine
 		public void UnPause()
 		{
 		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-		}
-	}
-
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-
-		public static bool pause { get; set; }
 	}
 }
 

@@ -75,25 +75,11 @@ namespace UnityEngine
 		Unknown
 	}
 
-	public enum ThreadPriority
-	{
-		Low = 0,
-		BelowNormal = 1,
-		Normal = 2,
-		High = 4
-	}
-
 	public class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		public static event LogCallback logMessageReceived;
-
-		public static event LogCallback logMessageReceivedThreaded;
-
-		public static event Action<bool> focusChanged;
-
-		public static event Action quitting;
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
@@ -101,27 +87,6 @@ namespace UnityEngine
 			if (handler != null)
 			{
 				handler(condition, stackTrace, type);
-			}
-			handler = logMessageReceivedThreaded;
-			if (handler != null)
-			{
-				handler(condition, stackTrace, type);
-			}
-		}
-
-		internal static void RaiseQuitting()
-		{
-			if (quitting != null)
-			{
-				quitting();
-			}
-		}
-
-		internal static void RaiseFocus(bool focused)
-		{
-			if (focusChanged != null)
-			{
-				focusChanged(focused);
 			}
 		}
 
@@ -145,11 +110,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool isFocused
-		{
-			get { return true; }
-		}
-
 		public static string dataPath
 		{
 			get { return AppDomain.CurrentDomain.BaseDirectory; }
@@ -170,16 +130,6 @@ namespace UnityEngine
 			get { return Path.Combine(dataPath, "StreamingAssets"); }
 		}
 
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string path = Path.Combine(EngineHost.PersistentDataPath, "cache");
-				Directory.CreateDirectory(path);
-				return path;
-			}
-		}
-
 		public static string version
 		{
 			get { return EngineHost.Version; }
@@ -190,29 +140,9 @@ namespace UnityEngine
 			get { return EngineHost.Identifier; }
 		}
 
-		public static string bundleIdentifier
-		{
-			get { return EngineHost.Identifier; }
-		}
-
 		public static string productName
 		{
 			get { return EngineHost.ProductName; }
-		}
-
-		public static string companyName
-		{
-			get { return EngineHost.CompanyName; }
-		}
-
-		public static string unityVersion
-		{
-			get { return "2019.4.0f1"; }
-		}
-
-		public static string installerName
-		{
-			get { return string.Empty; }
 		}
 
 		public static SystemLanguage systemLanguage
@@ -229,18 +159,6 @@ namespace UnityEngine
 
 		public static bool runInBackground { get; set; }
 
-		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-
-		public static bool genuine
-		{
-			get { return true; }
-		}
-
-		public static bool genuineCheckAvailable
-		{
-			get { return false; }
-		}
-
 		public static void OpenURL(string url)
 		{
 			EngineHost.OpenedUrls.Add(url);
@@ -255,27 +173,6 @@ namespace UnityEngine
 		public static void Quit(int exitCode)
 		{
 			Quit();
-		}
-
-		[Obsolete("Use logMessageReceived")]
-		public static void RegisterLogCallback(LogCallback handler)
-		{
-			logMessageReceived += handler;
-		}
-
-		[Obsolete("Use logMessageReceivedThreaded")]
-		public static void RegisterLogCallbackThreaded(LogCallback handler)
-		{
-			logMessageReceivedThreaded += handler;
-		}
-
-		public static void ExternalCall(string functionName, params object[] args)
-		{
-		}
-
-		public static bool CanStreamedLevelBeLoaded(string levelName)
-		{
-			return false;
 		}
 	}
 }

@@ -21,13 +21,6 @@ namespace UnityEngine
 		ETC2_RGBA8 = 47
 	}
 
-	public enum FilterMode
-	{
-		Point,
-		Bilinear,
-		Trilinear
-	}
-
 	public enum TextureWrapMode
 	{
 		Repeat,
@@ -53,16 +46,7 @@ namespace UnityEngine
 			set { m_Height = value; }
 		}
 
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
 		public TextureWrapMode wrapMode { get; set; }
-
-		public int anisoLevel { get; set; } = 1;
-
-		public Vector2 texelSize
-		{
-			get { return new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f); }
-		}
 	}
 
 	public class Texture2D : Texture
@@ -91,26 +75,6 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				Texture2D texture = new Texture2D(4, 4);
-				texture.SetPixels(new Color[16].Select(c => Color.white).ToArray());
-				return texture;
-			}
-		}
-
-		public static Texture2D blackTexture
-		{
-			get
-			{
-				Texture2D texture = new Texture2D(4, 4);
-				texture.SetPixels(new Color[16].Select(c => Color.black).ToArray());
-				return texture;
-			}
-		}
-
 		public Color GetPixel(int x, int y)
 		{
 			if (m_Pixels.Length == 0)
@@ -120,11 +84,6 @@ namespace UnityEngine
 			x = Mathf.Clamp(x, 0, m_Width - 1);
 			y = Mathf.Clamp(y, 0, m_Height - 1);
 			return m_Pixels[y * m_Width + x];
-		}
-
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return GetPixel(Mathf.FloorToInt(u * m_Width), Mathf.FloorToInt(v * m_Height));
 		}
 
 		public void SetPixel(int x, int y, Color color)
@@ -140,27 +99,9 @@ namespace UnityEngine
 			return (Color[])m_Pixels.Clone();
 		}
 
-		public Color32[] GetPixels32()
-		{
-			Color32[] result = new Color32[m_Pixels.Length];
-			for (int i = 0; i < result.Length; i++)
-			{
-				result[i] = m_Pixels[i];
-			}
-			return result;
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			Array.Copy(colors, m_Pixels, Math.Min(colors.Length, m_Pixels.Length));
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++)
-			{
-				m_Pixels[i] = colors[i];
-			}
 		}
 
 		public void Apply()
@@ -201,10 +142,6 @@ namespace UnityEngine
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 		}
-
-		public void Compress(bool highQuality)
-		{
-		}
 	}
 
 	public class RenderTexture : Texture
@@ -226,20 +163,6 @@ namespace UnityEngine
 		}
 
 		public void Release()
-		{
-		}
-
-		public static RenderTexture GetTemporary(int width, int height)
-		{
-			return new RenderTexture(width, height, 0);
-		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			return new RenderTexture(width, height, depthBuffer);
-		}
-
-		public static void ReleaseTemporary(RenderTexture temp)
 		{
 		}
 	}
@@ -290,19 +213,9 @@ namespace UnityEngine
 			get { return m_Rect; }
 		}
 
-		public Rect textureRect
-		{
-			get { return m_Rect; }
-		}
-
 		public Vector2 pivot
 		{
 			get { return m_Pivot; }
-		}
-
-		public float pixelsPerUnit
-		{
-			get { return m_PixelsPerUnit; }
 		}
 
 		public Vector4 border
@@ -335,55 +248,6 @@ namespace UnityEngine
 				s_Shaders[name] = shader;
 			}
 			return shader;
-		}
-
-		public static int PropertyToID(string name)
-		{
-			int id;
-			if (!s_PropertyIds.TryGetValue(name, out id))
-			{
-				id = s_PropertyIds.Count + 1;
-				s_PropertyIds[name] = id;
-			}
-			return id;
-		}
-
-		public static int globalMaximumLOD { get; set; } = int.MaxValue;
-
-		public int maximumLOD { get; set; } = int.MaxValue;
-
-		public bool isSupported
-		{
-			get { return true; }
-		}
-
-		public int renderQueue
-		{
-			get { return 2000; }
-		}
-
-		public static void SetGlobalFloat(string name, float value)
-		{
-		}
-
-		public static void SetGlobalColor(string name, Color value)
-		{
-		}
-
-		public static void SetGlobalTexture(string name, Texture value)
-		{
-		}
-
-		public static void SetGlobalVector(string name, Vector4 value)
-		{
-		}
-
-		public static void EnableKeyword(string keyword)
-		{
-		}
-
-		public static void DisableKeyword(string keyword)
-		{
 		}
 	}
 
@@ -429,37 +293,6 @@ namespace UnityEngine
 		{
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
-		public int renderQueue
-		{
-			get { return m_RenderQueue >= 0 ? m_RenderQueue : (shader != null ? shader.renderQueue : 2000); }
-			set { m_RenderQueue = value; }
-		}
-
-		public string[] shaderKeywords
-		{
-			get { return new List<string>(m_Keywords).ToArray(); }
-			set
-			{
-				m_Keywords.Clear();
-				foreach (string keyword in value)
-				{
-					m_Keywords.Add(keyword);
-				}
-			}
 		}
 
 		private static string Key(int nameID)
@@ -513,16 +346,6 @@ namespace UnityEngine
 			m_Values[Key(nameID)] = value;
 		}
 
-		public float GetFloat(string name)
-		{
-			return Get(name, 0f);
-		}
-
-		public float GetFloat(int nameID)
-		{
-			return Get(Key(nameID), 0f);
-		}
-
 		public void SetInt(string name, int value)
 		{
 			m_Values[name] = (float)value;
@@ -533,19 +356,9 @@ namespace UnityEngine
 			return (int)Get(name, 0f);
 		}
 
-		public void SetVector(string name, Vector4 vector)
+		public Texture GetTexture(string name)
 		{
-			m_Values[name] = vector;
-		}
-
-		public void SetVector(int nameID, Vector4 vector)
-		{
-			m_Values[Key(nameID)] = vector;
-		}
-
-		public Vector4 GetVector(string name)
-		{
-			return Get(name, Vector4.zero);
+			return Get<Texture>(name, null);
 		}
 
 		public void SetTexture(string name, Texture value)
@@ -558,62 +371,9 @@ namespace UnityEngine
 			m_Values[Key(nameID)] = value;
 		}
 
-		public Texture GetTexture(string name)
-		{
-			return Get<Texture>(name, null);
-		}
-
-		public Texture GetTexture(int nameID)
-		{
-			return Get<Texture>(Key(nameID), null);
-		}
-
 		public void SetTextureOffset(string name, Vector2 value)
 		{
 			m_Values[name + "_ST_offset"] = value;
-		}
-
-		public Vector2 GetTextureOffset(string name)
-		{
-			return Get(name + "_ST_offset", Vector2.zero);
-		}
-
-		public void SetTextureScale(string name, Vector2 value)
-		{
-			m_Values[name + "_ST_scale"] = value;
-		}
-
-		public Vector2 GetTextureScale(string name)
-		{
-			return Get(name + "_ST_scale", Vector2.one);
-		}
-
-		public void EnableKeyword(string keyword)
-		{
-			m_Keywords.Add(keyword);
-		}
-
-		public void DisableKeyword(string keyword)
-		{
-			m_Keywords.Remove(keyword);
-		}
-
-		public bool IsKeywordEnabled(string keyword)
-		{
-			return m_Keywords.Contains(keyword);
-		}
-
-		public void CopyPropertiesFromMaterial(Material mat)
-		{
-			foreach (KeyValuePair<string, object> pair in mat.m_Values)
-			{
-				m_Values[pair.Key] = pair.Value;
-			}
-		}
-
-		public bool SetPass(int pass)
-		{
-			return true;
 		}
 	}
 
@@ -644,11 +404,9 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; }
 		public int[] triangles { get; set; }
 		public Vector2[] uv { get; set; }
-		public Vector2[] uv2 { get; set; }
 		public Color[] colors { get; set; }
 		public Color32[] colors32 { get; set; }
 		public Vector3[] normals { get; set; }
-		public Vector4[] tangents { get; set; }
 		public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
 		public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
 		public Bounds bounds { get; set; }
@@ -657,8 +415,6 @@ namespace UnityEngine
 		{
 			get { return vertices.Length; }
 		}
-
-		public int subMeshCount { get; set; } = 1;
 
 		public void Clear()
 		{
@@ -693,27 +449,6 @@ namespace UnityEngine
 		public void RecalculateNormals()
 		{
 		}
-
-		public void MarkDynamic()
-		{
-		}
-
-		public void SetTriangles(int[] triangles, int submesh)
-		{
-			this.triangles = triangles;
-		}
-
-		public int[] GetTriangles(int submesh)
-		{
-			return triangles;
-		}
-	}
-
-	public enum AudioClipLoadType
-	{
-		DecompressOnLoad,
-		CompressedInMemory,
-		Streaming
 	}
 
 	public sealed class AudioClip : Object
@@ -725,21 +460,6 @@ namespace UnityEngine
 		public int channels { get; internal set; } = 1;
 
 		public int frequency { get; internal set; } = 44100;
-
-		public AudioClipLoadType loadType
-		{
-			get { return AudioClipLoadType.DecompressOnLoad; }
-		}
-
-		public bool LoadAudioData()
-		{
-			return true;
-		}
-
-		public bool UnloadAudioData()
-		{
-			return true;
-		}
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{

@@ -50,10 +50,6 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -162,7 +158,5 @@ namespace UnityEngine
 		}
 
 		public int priority { get; set; }
-
-		public bool allowSceneActivation { get; set; }
 	}
 }

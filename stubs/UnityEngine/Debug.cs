@@ -48,16 +48,6 @@ namespace UnityEngine
 			Write(LogType.Log, Text(message), null);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write(LogType.Log, string.Format(format, args), null);
-		}
-
-		public static void LogFormat(Object context, string format, params object[] args)
-		{
-			Write(LogType.Log, string.Format(format, args), null);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, Text(message), null);
@@ -66,16 +56,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context)
 		{
 			Write(LogType.Warning, Text(message), null);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write(LogType.Warning, string.Format(format, args), null);
-		}
-
-		public static void LogWarningFormat(Object context, string format, params object[] args)
-		{
-			Write(LogType.Warning, string.Format(format, args), null);
 		}
 
 		public static void LogError(object message)
@@ -136,18 +116,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
 		{
 		}
 

@@ -171,7 +171,6 @@ namespace UnityEngine
 				return;
 			}
 			QuitRequested = true;
-			Application.RaiseQuitting();
 			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
 			{
 				if (Runs(behaviour))
@@ -195,7 +194,6 @@ namespace UnityEngine
 
 		public static void Focus(bool focused)
 		{
-			Application.RaiseFocus(focused);
 			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
 			{
 				if (Runs(behaviour))
@@ -677,7 +675,6 @@ namespace UnityEngine
 			clone.m_ActiveSelf = source.m_ActiveSelf;
 			clone.layer = source.layer;
 			clone.tag = source.tag;
-			clone.isStatic = source.isStatic;
 			clone.hideFlags = source.hideFlags;
 			clone.m_Transform.m_LocalPosition = source.m_Transform.m_LocalPosition;
 			clone.m_Transform.m_LocalRotation = source.m_Transform.m_LocalRotation;

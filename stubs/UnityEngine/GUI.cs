@@ -14,11 +14,7 @@ namespace UnityEngine
 
 		public int fontSize { get; set; }
 
-		public bool wordWrap { get; set; }
-
 		public FontStyle fontStyle { get; set; }
-
-		public TextAnchor alignment { get; set; }
 	}
 
 	public enum FontStyle
@@ -27,19 +23,6 @@ namespace UnityEngine
 		Bold,
 		Italic,
 		BoldAndItalic
-	}
-
-	public enum TextAnchor
-	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
 	}
 
 	public sealed class GUISkin : ScriptableObject
@@ -51,30 +34,6 @@ namespace UnityEngine
 		public GUIStyle button { get; set; } = new GUIStyle();
 
 		public GUIStyle window { get; set; } = new GUIStyle();
-
-		public GUIStyle textField { get; set; } = new GUIStyle();
-
-		public GUIStyle horizontalSlider { get; set; } = new GUIStyle();
-
-		public GUIStyle horizontalSliderThumb { get; set; } = new GUIStyle();
-	}
-
-	public class GUIContent
-	{
-		public GUIContent()
-		{
-		}
-
-		public GUIContent(string text)
-		{
-			this.text = text;
-		}
-
-		public string text { get; set; }
-
-		public Texture image { get; set; }
-
-		public string tooltip { get; set; }
 	}
 
 	public class GUI
@@ -124,15 +83,6 @@ namespace UnityEngine
 		public static void Box(Rect position, string text)
 		{
 		}
-
-		public static void DrawTexture(Rect position, Texture image)
-		{
-		}
-
-		public static string TextField(Rect position, string text)
-		{
-			return text;
-		}
 	}
 
 	public sealed class GUILayoutOption
@@ -164,16 +114,6 @@ namespace UnityEngine
 			return new GUILayoutOption();
 		}
 
-		public static GUILayoutOption ExpandWidth(bool expand)
-		{
-			return new GUILayoutOption();
-		}
-
-		public static GUILayoutOption ExpandHeight(bool expand)
-		{
-			return new GUILayoutOption();
-		}
-
 		public static void Label(string text, params GUILayoutOption[] options)
 		{
 		}
@@ -200,11 +140,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static string TextField(string text, params GUILayoutOption[] options)
-		{
-			return text;
-		}
-
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
 		{
 			return value;
@@ -220,14 +155,6 @@ namespace UnityEngine
 		}
 
 		public static void EndHorizontal()
-		{
-		}
-
-		public static void BeginVertical(params GUILayoutOption[] options)
-		{
-		}
-
-		public static void EndVertical()
 		{
 		}
 
@@ -256,10 +183,6 @@ namespace UnityEngine
 		public static void Space(float pixels)
 		{
 		}
-
-		public static void FlexibleSpace()
-		{
-		}
 	}
 
 	public class Gizmos
@@ -273,22 +196,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawWireSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawCube(Vector3 center, Vector3 size)
-		{
-		}
-
-		public static void DrawWireCube(Vector3 center, Vector3 size)
-		{
-		}
-
-		public static void DrawIcon(Vector3 center, string name)
 		{
 		}
 	}

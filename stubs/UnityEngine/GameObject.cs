@@ -52,8 +52,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public string tag
 		{
 			get { return m_Tag; }
@@ -333,29 +331,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				received |= EngineHost.SendMessageTo(t.m_GameObject, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
 		public void BroadcastMessage(string methodName)
 		{
 			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -397,38 +372,6 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			return EngineHost.FindGameObject(name);
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in EngineHost.SceneObjects())
-			{
-				if (go.activeInHierarchy && go.m_Tag == tag)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			return go;
 		}
 	}
 
@@ -580,21 +523,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			gameObject.SendMessageUpwards(methodName);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			gameObject.SendMessageUpwards(methodName, value);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			gameObject.SendMessageUpwards(methodName, value, options);
 		}
 
 		public void BroadcastMessage(string methodName)

@@ -150,11 +150,6 @@ namespace UnityEngine
 			return Contains(new Vector2(point.x, point.y));
 		}
 
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
 		public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
 		public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
 
@@ -170,29 +165,6 @@ namespace UnityEngine
 		{
 			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
 		}
-	}
-
-	[Serializable]
-	public class RectOffset
-	{
-		public RectOffset()
-		{
-		}
-
-		public RectOffset(int left, int right, int top, int bottom)
-		{
-			this.left = left;
-			this.right = right;
-			this.top = top;
-			this.bottom = bottom;
-		}
-
-		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 	}
 
 	[Serializable]
@@ -240,27 +212,11 @@ namespace UnityEngine
 			Encapsulate(bounds.center + bounds.extents);
 		}
 
-		public void Expand(float amount)
-		{
-			amount *= 0.5f;
-			extents += new Vector3(amount, amount, amount);
-		}
-
-		public void Expand(Vector3 amount)
-		{
-			extents += amount * 0.5f;
-		}
-
 		public bool Contains(Vector3 point)
 		{
 			Vector3 lo = min;
 			Vector3 hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			return min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y && max.y >= bounds.min.y && min.z <= bounds.max.z && max.z >= bounds.min.z;
 		}
 
 		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }

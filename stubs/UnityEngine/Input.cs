@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		public float deltaTime { get; set; }
 
-		public int tapCount { get; set; }
-
 		public TouchPhase phase { get; set; }
 	}
 
@@ -60,11 +58,6 @@ namespace UnityEngine
 			get { return Vector3.zero; }
 		}
 
-		public static Vector2 mouseScrollDelta
-		{
-			get { return Vector2.zero; }
-		}
-
 		public static Touch[] touches
 		{
 			get { return NoTouches; }
@@ -80,41 +73,12 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public static bool mousePresent
-		{
-			get { return true; }
-		}
-
-		public static bool multiTouchEnabled { get; set; } = true;
-
-		public static bool anyKey
-		{
-			get { return false; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return false; }
-		}
-
 		public static string inputString
 		{
 			get { return string.Empty; }
 		}
 
 		public static IMECompositionMode imeCompositionMode { get; set; }
-
-		public static string compositionString
-		{
-			get { return string.Empty; }
-		}
-
-		public static Vector2 compositionCursorPos { get; set; }
-
-		public static Vector3 acceleration
-		{
-			get { return Vector3.zero; }
-		}
 
 		public static Touch GetTouch(int index)
 		{
@@ -165,37 +129,12 @@ namespace UnityEngine
 		{
 			return false;
 		}
-
-		public static float GetAxis(string axisName)
-		{
-			return 0f;
-		}
-
-		public static bool GetButtonDown(string buttonName)
-		{
-			return false;
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			return false;
-		}
 	}
 
 	public class SleepTimeout
 	{
 		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		AutoRotation
 	}
 
 	public struct Resolution
@@ -216,43 +155,6 @@ namespace UnityEngine
 		public static float dpi { get; set; } = 160f;
 
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-		public static bool fullScreen { get; set; }
-
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-
-		public static bool autorotateToPortrait { get; set; }
-
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		public static Resolution currentResolution
-		{
-			get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
-		}
-
-		public static Rect safeArea
-		{
-			get { return new Rect(0f, 0f, width, height); }
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
-	}
-
-	public enum DeviceType
-	{
-		Unknown,
-		Handheld,
-		Console,
-		Desktop
 	}
 
 	public class SystemInfo
@@ -267,29 +169,9 @@ namespace UnityEngine
 			get { return "PC"; }
 		}
 
-		public static string deviceUniqueIdentifier
-		{
-			get { return "00000000000000000000000000000000"; }
-		}
-
-		public static DeviceType deviceType
-		{
-			get { return DeviceType.Desktop; }
-		}
-
 		public static string operatingSystem
 		{
 			get { return Environment.OSVersion.ToString(); }
-		}
-
-		public static int systemMemorySize
-		{
-			get { return 4096; }
-		}
-
-		public static int graphicsMemorySize
-		{
-			get { return 1024; }
 		}
 
 		public static string graphicsDeviceName
@@ -306,16 +188,6 @@ namespace UnityEngine
 		{
 			get { return 4096; }
 		}
-
-		public static int processorCount
-		{
-			get { return Environment.ProcessorCount; }
-		}
-
-		public static string processorType
-		{
-			get { return "CPU"; }
-		}
 	}
 
 	public enum AndroidActivityIndicatorStyle
@@ -325,14 +197,6 @@ namespace UnityEngine
 		InversedLarge = 1,
 		Small = 2,
 		InversedSmall = 3
-	}
-
-	public enum iOSActivityIndicatorStyle
-	{
-		DontShow = -1,
-		WhiteLarge = 0,
-		White = 1,
-		Gray = 2
 	}
 
 	public class Handheld
@@ -346,14 +210,6 @@ namespace UnityEngine
 		}
 
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style)
-		{
-		}
-
-		public static void SetActivityIndicatorStyle(iOSActivityIndicatorStyle style)
-		{
-		}
-
-		public static void Vibrate()
 		{
 		}
 	}
@@ -384,18 +240,6 @@ namespace UnityEngine
 		public bool done
 		{
 			get { return !active; }
-		}
-
-		public bool wasCanceled
-		{
-			get { return false; }
-		}
-
-		public static bool hideInput { get; set; }
-
-		public static bool isSupported
-		{
-			get { return false; }
 		}
 
 		public static TouchScreenKeyboard Open(string text)

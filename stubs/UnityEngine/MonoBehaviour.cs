@@ -10,10 +10,6 @@ namespace UnityEngine
 		internal bool m_EnableCalled;
 		internal bool m_Started;
 
-		public bool useGUILayout { get; set; }
-
-		public bool runInEditMode { get; set; }
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -42,12 +38,6 @@ namespace UnityEngine
 				return null;
 			}
 			return EngineHost.StartCoroutine(this, routine, methodName);
-		}
-
-		[Obsolete("StartCoroutine_Auto has been deprecated. Use StartCoroutine instead (UnityUpgradable)")]
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
 		}
 
 		public void StopCoroutine(IEnumerator routine)

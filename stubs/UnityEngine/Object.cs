@@ -251,41 +251,9 @@ namespace UnityEngine
 		DontRequireReceiver
 	}
 
-	public enum PrimitiveType
-	{
-		Sphere,
-		Capsule,
-		Cylinder,
-		Cube,
-		Plane,
-		Quad
-	}
-
 	public enum Space
 	{
 		World,
 		Self
-	}
-
-	public class UnityException : Exception
-	{
-		public UnityException()
-		{
-		}
-
-		public UnityException(string message) : base(message)
-		{
-		}
-	}
-
-	public class MissingReferenceException : Exception
-	{
-		public MissingReferenceException()
-		{
-		}
-
-		public MissingReferenceException(string message) : base(message)
-		{
-		}
 	}
 }

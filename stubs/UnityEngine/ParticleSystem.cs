@@ -10,16 +10,6 @@ namespace UnityEngine
 
 		public Color startColor { get; set; } = Color.white;
 
-		public float startSize { get; set; } = 1f;
-
-		public float startLifetime { get; set; } = 5f;
-
-		public float startSpeed { get; set; } = 5f;
-
-		public float startDelay { get; set; }
-
-		public float startRotation { get; set; }
-
 		public bool playOnAwake { get; set; } = true;
 
 		public bool loop { get; set; } = true;
@@ -27,27 +17,6 @@ namespace UnityEngine
 		public float duration { get; set; } = 5f;
 
 		public float time { get; set; }
-
-		public float playbackSpeed { get; set; } = 1f;
-
-		public int maxParticles { get; set; } = 1000;
-
-		public float emissionRate
-		{
-			get { return m_EmissionRate; }
-			set { m_EmissionRate = value; }
-		}
-
-		public bool enableEmission
-		{
-			get { return m_EmissionEnabled; }
-			set { m_EmissionEnabled = value; }
-		}
-
-		public int particleCount
-		{
-			get { return 0; }
-		}
 
 		public bool isPlaying
 		{
@@ -57,16 +26,6 @@ namespace UnityEngine
 		public bool isPaused
 		{
 			get { return m_IsPaused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !m_IsPlaying && !m_IsPaused; }
-		}
-
-		public bool isEmitting
-		{
-			get { return m_IsPlaying && m_EmissionEnabled; }
 		}
 
 		public EmissionModule emission
@@ -143,31 +102,6 @@ namespace UnityEngine
 
 		public void Emit(int count)
 		{
-		}
-
-		public void Simulate(float t)
-		{
-			time += t;
-		}
-
-		public void Simulate(float t, bool withChildren)
-		{
-			time += t;
-		}
-
-		public void Simulate(float t, bool withChildren, bool restart)
-		{
-			time = restart ? t : time + t;
-		}
-
-		public bool IsAlive()
-		{
-			return m_IsPlaying;
-		}
-
-		public bool IsAlive(bool withChildren)
-		{
-			return m_IsPlaying;
 		}
 
 		public struct EmissionModule

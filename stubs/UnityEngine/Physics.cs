@@ -12,11 +12,6 @@ namespace UnityEngine
 			get { return new Bounds(transform.position, Vector3.zero); }
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			return transform.position;
-		}
-
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
@@ -52,25 +47,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-
-		public bool convex { get; set; }
-	}
-
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity { get; set; }
-
-		public Vector3 angularVelocity { get; set; }
-
-		public bool isKinematic { get; set; }
-
-		public bool useGravity { get; set; } = true;
-
-		public float mass { get; set; } = 1f;
-
-		public void AddForce(Vector3 force)
-		{
-		}
 	}
 
 	public class Collider2D : Behaviour
@@ -93,25 +69,6 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius { get; set; } = 0.5f;
-	}
-
-	public class PolygonCollider2D : Collider2D
-	{
-		public Vector2[] points { get; set; } = new Vector2[0];
-	}
-
-	public class Rigidbody2D : Component
-	{
-		public Vector2 velocity { get; set; }
-
-		public bool isKinematic { get; set; }
-
-		public float gravityScale { get; set; } = 1f;
 	}
 
 	public struct RaycastHit
@@ -153,12 +110,6 @@ namespace UnityEngine
 
 	public class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public const int IgnoreRaycastLayer = 4;
-		public const int AllLayers = -1;
-
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
@@ -197,17 +148,10 @@ namespace UnityEngine
 		{
 			return new RaycastHit[0];
 		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius)
-		{
-			return new Collider[0];
-		}
 	}
 
 	public class Physics2D
 	{
-		public static bool queriesHitTriggers { get; set; } = true;
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
 			return new RaycastHit2D();
@@ -233,11 +177,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Collider2D[] OverlapPointAll(Vector2 point)
-		{
-			return new Collider2D[0];
-		}
-
 		public static RaycastHit2D GetRayIntersection(Ray ray)
 		{
 			return new RaycastHit2D();
@@ -251,11 +190,6 @@ namespace UnityEngine
 		public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
 		{
 			return new RaycastHit2D();
-		}
-
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance, int layerMask)
-		{
-			return new RaycastHit2D[0];
 		}
 	}
 }

@@ -7,13 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error)
-		{
-		}
-	}
-
 	public class PlayerPrefs
 	{
 		private static Dictionary<string, object> s_Values;

@@ -27,8 +27,6 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
-		public bool useOcclusionCulling = true;
-		public int eventMask = -1;
 
 		public static Camera main
 		{
@@ -49,27 +47,6 @@ namespace UnityEngine
 		public static Camera current
 		{
 			get { return s_Current; }
-		}
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> result = new List<Camera>();
-				foreach (Object found in EngineHost.FindObjects(typeof(Camera), false))
-				{
-					if (((Camera)found).enabled)
-					{
-						result.Add((Camera)found);
-					}
-				}
-				return result.ToArray();
-			}
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
 		}
 
 		public float aspect
@@ -184,10 +161,6 @@ namespace UnityEngine
 			s_Current = this;
 			s_Current = null;
 		}
-
-		public void ResetAspect()
-		{
-		}
 	}
 
 	public class Renderer : Component
@@ -207,10 +180,6 @@ namespace UnityEngine
 		}
 
 		public int sortingOrder { get; set; }
-
-		public string sortingLayerName { get; set; } = "Default";
-
-		public int sortingLayerID { get; set; }
 
 		public bool receiveShadows { get; set; }
 
@@ -300,36 +269,11 @@ namespace UnityEngine
 		public Bounds localBounds { get; set; }
 	}
 
-	public sealed class SpriteRenderer : Renderer
-	{
-		public Sprite sprite { get; set; }
-
-		public Color color { get; set; } = Color.white;
-
-		public bool flipX { get; set; }
-
-		public bool flipY { get; set; }
-	}
-
 	public class LineRenderer : Renderer
 	{
 		private Vector3[] m_Positions = new Vector3[0];
 
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { System.Array.Resize(ref m_Positions, value); }
-		}
-
-		public bool useWorldSpace { get; set; } = true;
-
-		public float startWidth { get; set; } = 1f;
-
-		public float endWidth { get; set; } = 1f;
-
 		public Color startColor { get; set; } = Color.white;
-
-		public Color endColor { get; set; } = Color.white;
 
 		public void SetPosition(int index, Vector3 position)
 		{
@@ -343,29 +287,13 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count)
 		{
-			positionCount = count;
-		}
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
+			System.Array.Resize(ref m_Positions, count);
 		}
 	}
 
 	public sealed class TrailRenderer : Renderer
 	{
 		public float time { get; set; } = 5f;
-
-		public float startWidth { get; set; } = 1f;
-
-		public float endWidth { get; set; } = 1f;
 
 		public bool autodestruct { get; set; }
 
@@ -419,9 +347,7 @@ namespace UnityEngine
 	{
 		public LightType type = LightType.Point;
 		public Color color = Color.white;
-		public float intensity = 1f;
 		public float range = 10f;
-		public float spotAngle = 30f;
 		public int cullingMask = -1;
 	}
 }

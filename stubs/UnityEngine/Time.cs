@@ -23,31 +23,10 @@ namespace UnityEngine
 			get { return EngineHost.s_UnscaledDeltaTime; }
 		}
 
-		public static float smoothDeltaTime
-		{
-			get { return EngineHost.s_DeltaTime; }
-		}
-
 		public static float realtimeSinceStartup
 		{
 			get { return EngineHost.s_UnscaledTime; }
 		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return EngineHost.s_Time; }
-		}
-
-		public static float fixedTime
-		{
-			get { return EngineHost.s_Time; }
-		}
-
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
-		public static int captureFramerate { get; set; }
 
 		public static float timeScale
 		{

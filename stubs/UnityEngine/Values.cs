@@ -8,16 +8,11 @@ namespace UnityEngine
 	{
 		private static System.Random s_Random = new System.Random();
 
-		public static void InitState(int seed)
-		{
-			s_Random = new System.Random(seed);
-		}
-
 		[Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
 		public static int seed
 		{
 			get { return 0; }
-			set { InitState(value); }
+			set { s_Random = new System.Random(value); }
 		}
 
 		public static float value
@@ -49,30 +44,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = Range(0f, Mathf.PI * 2f);
-				float r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-			}
-		}
-
 		public static Quaternion rotation
 		{
 			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
-
-		public static Color ColorHSV()
-		{
-			return Color.HSVToRGB(value, value, value);
 		}
 	}
 
@@ -99,11 +73,6 @@ namespace UnityEngine
 			LayerMask mask;
 			mask.m_Mask = intVal;
 			return mask;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < s_LayerNames.Length ? s_LayerNames[layer] ?? string.Empty : string.Empty;
 		}
 
 		public static int NameToLayer(string layerName)
@@ -190,22 +159,6 @@ namespace UnityEngine
 		public Keyframe this[int index]
 		{
 			get { return m_Keys[index]; }
-		}
-
-		public WrapMode preWrapMode { get; set; }
-
-		public WrapMode postWrapMode { get; set; }
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			m_Keys.Add(key);
-			m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-			return m_Keys.IndexOf(key);
 		}
 
 		public float Evaluate(float time)

@@ -113,11 +113,6 @@ namespace UnityEngine
 		{
 			return Uri.EscapeDataString(s);
 		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString(s);
-		}
 	}
 
 	public class AssetBundleRequest : AsyncOperation
@@ -127,11 +122,6 @@ namespace UnityEngine
 		public Object asset
 		{
 			get { return m_AllAssets.Length > 0 ? m_AllAssets[0] : null; }
-		}
-
-		public Object[] allAssets
-		{
-			get { return m_AllAssets; }
 		}
 	}
 
@@ -182,11 +172,6 @@ namespace UnityEngine
 			AssetBundleRequest request = new AssetBundleRequest();
 			request.m_AllAssets = LoadAssetWithSubAssets(name);
 			return request;
-		}
-
-		public string[] GetAllAssetNames()
-		{
-			return new string[0];
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
