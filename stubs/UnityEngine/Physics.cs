@@ -71,6 +71,11 @@ namespace UnityEngine
 		public Vector2 size { get; set; } = Vector2.one;
 	}
 
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius { get; set; } = 0.5f;
+	}
+
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
