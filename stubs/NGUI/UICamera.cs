@@ -1,5 +1,5 @@
 // Stands in for NGUI's UICamera: the UI event system. It holds the input state, finds the collider under
-// a screen point among the objects its camera sees, and hands press, click, drag, hover and select
+// a screen point among the colliders its camera sees, and hands press, click, drag, hover and select
 // events to the scripts on that object with SendMessage.
 using System.Collections.Generic;
 using UnityEngine;
@@ -129,6 +129,12 @@ public class UICamera : MonoBehaviour
 
 	public static bool Raycast(Vector3 inPos)
 	{
+		List<Component> colliders = new List<Component>();
+		foreach (Object o in Object.FindObjectsOfType(typeof(Collider2D)))
+			colliders.Add((Component)o);
+		foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+			colliders.Add((Component)o);
+
 		foreach (UICamera uiCam in list)
 		{
 			if (!uiCam.enabled || !uiCam.gameObject.activeInHierarchy)
@@ -141,7 +147,19 @@ public class UICamera : MonoBehaviour
 			int mask = cam.cullingMask & uiCam.eventReceiverMask;
 			GameObject best = null;
 			int bestDepth = int.MinValue;
-			FindHit(cam.transform.root, world, mask, ref best, ref bestDepth);
+			foreach (Component c in colliders)
+			{
+				GameObject go = c.gameObject;
+				if ((mask & (1 << go.layer)) == 0 || !Contains(c, world))
+					continue;
+				UIWidget w = go.GetComponent<UIWidget>();
+				int depth = w != null ? w.depth : 0;
+				if (best == null || depth >= bestDepth)
+				{
+					best = go;
+					bestDepth = depth;
+				}
+			}
 			if (best != null)
 			{
 				mRayHitCamera = cam;
@@ -154,39 +172,28 @@ public class UICamera : MonoBehaviour
 		return false;
 	}
 
-	static void FindHit(Transform t, Vector3 world, int mask, ref GameObject best, ref int bestDepth)
+	static bool Contains(Component collider, Vector3 world)
 	{
-		GameObject go = t.gameObject;
-		if (!go.activeSelf)
-			return;
-		if ((mask & (1 << go.layer)) != 0 && Contains(go, world))
+		Vector3 local = collider.transform.InverseTransformPoint(world);
+		BoxCollider2D box2D = collider as BoxCollider2D;
+		if (box2D != null)
 		{
-			UIWidget w = go.GetComponent<UIWidget>();
-			int depth = w != null ? w.depth : 0;
-			if (best == null || depth >= bestDepth)
-			{
-				best = go;
-				bestDepth = depth;
-			}
+			return box2D.enabled &&
+				Mathf.Abs(local.x - box2D.offset.x) <= box2D.size.x * 0.5f &&
+				Mathf.Abs(local.y - box2D.offset.y) <= box2D.size.y * 0.5f;
 		}
-		for (int i = 0; i < t.childCount; ++i)
-			FindHit(t.GetChild(i), world, mask, ref best, ref bestDepth);
-	}
-
-	static bool Contains(GameObject go, Vector3 world)
-	{
-		Vector3 local = go.transform.InverseTransformPoint(world);
-		BoxCollider2D box2D = go.GetComponent<BoxCollider2D>();
-		if (box2D != null && box2D.enabled)
+		CircleCollider2D circle = collider as CircleCollider2D;
+		if (circle != null)
 		{
-			Vector2 d = new Vector2(local.x - box2D.offset.x, local.y - box2D.offset.y);
-			return Mathf.Abs(d.x) <= box2D.size.x * 0.5f && Mathf.Abs(d.y) <= box2D.size.y * 0.5f;
+			Vector2 d = new Vector2(local.x - circle.offset.x, local.y - circle.offset.y);
+			return circle.enabled && d.magnitude <= circle.radius;
 		}
-		BoxCollider box = go.GetComponent<BoxCollider>();
-		if (box != null && box.enabled)
+		BoxCollider box = collider as BoxCollider;
+		if (box != null)
 		{
-			Vector3 d = local - box.center;
-			return Mathf.Abs(d.x) <= box.size.x * 0.5f && Mathf.Abs(d.y) <= box.size.y * 0.5f;
+			return box.enabled &&
+				Mathf.Abs(local.x - box.center.x) <= box.size.x * 0.5f &&
+				Mathf.Abs(local.y - box.center.y) <= box.size.y * 0.5f;
 		}
 		return false;
 	}
