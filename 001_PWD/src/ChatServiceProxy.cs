@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using Common.Utility;
 using static SharedConsts;
 using SharedTypes;
 using PWD;

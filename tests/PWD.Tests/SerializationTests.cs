@@ -40,6 +40,24 @@ namespace PWD.Tests
             Assert.Equal(-5, reply.Messages[1].Announce.IntParam);
         }
 
+        [Fact]
+        public void PayloadTestRequestRoundTripsThroughSpark()
+        {
+            var sent = new PayloadTestRequest
+            {
+                SentTimeUtc = new DateTime(2024, 3, 1, 12, 30, 5, DateTimeKind.Utc),
+                Payload = new byte[] { 0, 255, 7 },
+                ResponseSize = 4096
+            };
+
+            var request = Spark.Deserialize<PayloadTestRequest>(Spark.Serialize(sent, true));
+
+            Assert.Equal(sent.SentTimeUtc, request.SentTimeUtc);
+            Assert.Equal(DateTimeKind.Utc, request.SentTimeUtc.Kind);
+            Assert.Equal(sent.Payload, request.Payload);
+            Assert.Equal(4096, (int)request.ResponseSize);
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
