@@ -1,0 +1,6 @@
+namespace Platforms.Android
+{
+    public class AndroidGraphics : Default.DefaultGraphics
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Platforms.Android
+{
+    public class AndroidNotifications : Default.DefaultNotifications
+    {
+    }
+}
