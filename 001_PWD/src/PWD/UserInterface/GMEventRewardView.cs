@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using PWD.Platforms;
 using UnityEngine;
 
 namespace PWD.UserInterface

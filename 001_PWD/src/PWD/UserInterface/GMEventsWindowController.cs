@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 using PWD.Model;
-using PWD.Platforms;
+using Platforms;
 using SharedTypes;
 using UnityEngine;
 

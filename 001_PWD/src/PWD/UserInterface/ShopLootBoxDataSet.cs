@@ -1,6 +1,6 @@
 using Data;
 using Data.LootBox;
-using PWD.Platforms;
+using Platforms;
 using PWD.Settings;
 using PWD.UserInterface;
 using UnityEngine;
