@@ -1,6 +1,5 @@
 using Data;
 using Data.LootBox;
-using PWD.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

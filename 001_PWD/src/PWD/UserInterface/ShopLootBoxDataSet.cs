@@ -1,7 +1,7 @@
 using Data;
 using Data.LootBox;
 using Platforms;
-using PWD.Settings;
+using Settings;
 using PWD.UserInterface;
 using UnityEngine;
 
