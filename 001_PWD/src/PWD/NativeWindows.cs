@@ -1,0 +1,17 @@
+using System;
+
+namespace PWD
+{
+    public static class NativeWindows
+    {
+        public static void ShowAlert(string title, string message, string button, Action onClose)
+        {
+            Log.Warning(LogChannels.UI, "Native alert: {0}: {1}", title, message);
+        }
+
+        public static void ShowYesNo(string title, string message, string yesButton, string noButton, Action<bool> callback)
+        {
+            Log.Warning(LogChannels.UI, "Native question: {0}: {1}", title, message);
+        }
+    }
+}
