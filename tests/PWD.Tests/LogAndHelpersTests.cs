@@ -1,11 +1,44 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Text;
 using NivalCrypt;
+using UnityEngine;
 using Xunit;
 
 namespace PWD.Tests
 {
     public class LogAndHelpersTests
     {
+        [Fact]
+        public void LogWritesItsFileAndKeepsTheFilesItIsTold()
+        {
+            string previous = EngineHost.PersistentDataPath;
+            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pwd-log-" + Guid.NewGuid().ToString("N"));
+            string logs = Path.Combine(Application.persistentDataPath, "Logs");
+            Directory.CreateDirectory(logs);
+            for (int i = 0; i < 4; i++)
+            {
+                File.WriteAllText(Path.Combine(logs, "PWD_old" + i + ".log"), "old");
+            }
+
+            try
+            {
+                Log.Quit();
+                Log.Initialize(3, 3);
+                Log.Info(LogChannels.Core, "profile {0} saved", 42);
+                Log.Quit();
+
+                string[] files = Directory.GetFiles(logs);
+                Assert.Equal(3, files.Length);
+                Assert.Contains(files, f => File.ReadAllText(f).Contains("[Core] [Log] profile 42 saved"));
+            }
+            finally
+            {
+                EngineHost.PersistentDataPath = previous;
+            }
+        }
+
         [Fact]
         public void EncryptionRoundTripsAndAlteredDataFailsTheHash()
         {
