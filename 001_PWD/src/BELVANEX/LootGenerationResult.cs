@@ -1,3 +1,4 @@
+using PWD;
 using Random = UnityEngine.Random;
 
 namespace BELVANEX
