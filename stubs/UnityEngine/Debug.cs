@@ -48,16 +48,6 @@ namespace UnityEngine
 			Write(LogType.Log, Text(message), null);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write(LogType.Log, string.Format(format, args), null);
-		}
-
-		public static void LogFormat(Object context, string format, params object[] args)
-		{
-			Write(LogType.Log, string.Format(format, args), null);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, Text(message), null);
@@ -66,16 +56,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context)
 		{
 			Write(LogType.Warning, Text(message), null);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write(LogType.Warning, string.Format(format, args), null);
-		}
-
-		public static void LogWarningFormat(Object context, string format, params object[] args)
-		{
-			Write(LogType.Warning, string.Format(format, args), null);
 		}
 
 		public static void LogError(object message)
@@ -100,8 +80,8 @@ namespace UnityEngine
 
 		public static void LogException(Exception exception)
 		{
-			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
-			Console.Error.WriteLine(exception);
+			Console.Error.WriteLine("Exception: " + exception);
+			Application.RaiseLog(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
 		}
 
 		public static void LogException(Exception exception, Object context)
@@ -136,18 +116,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
 		{
 		}
 
