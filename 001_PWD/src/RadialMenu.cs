@@ -4,6 +4,7 @@ using PWD;
 using PWD.Core;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class RadialMenu : UIControllerSubordinate<SessionUiController>, IDismissOnMissClick
 {

@@ -1,4 +1,6 @@
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 public class RuneCollectionSortElement : SortElement<RunesCollectionSort.SortMode>
 {

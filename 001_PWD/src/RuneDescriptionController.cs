@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 
 using PWD.Common;
+using PWD;
 
 public class RuneDescriptionController : MonoBehaviour
 {

@@ -1,6 +1,8 @@
 using System;
 
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 public class RuneInfoWindow : BaseWindow
 {

@@ -3,6 +3,7 @@ using System;
 using PWD.Utils;
 
 using UnityEngine;
+using PWD;
 
 public class RuneItemView : UIDragDropItem
 {

@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using PWD;
 
 public class RuneItemViewSelectable : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using BELVANEX;
 using BELVANEX.UserInterface;
+using PWD;
 
 public class TalentWidget : MonoBehaviour {
 

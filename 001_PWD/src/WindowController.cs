@@ -7,6 +7,7 @@ using PWD.Core;
 using PWD.UserInterface;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class WindowController : UIController
 {

@@ -1,3 +1,4 @@
+using PWD;
 namespace BELVANEX
 {
     public class SellOfferSetting : ContextOfferSetting

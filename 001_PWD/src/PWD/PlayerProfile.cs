@@ -15,6 +15,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 
 using Stores;
+using BELVANEX;
 
 namespace PWD
 {

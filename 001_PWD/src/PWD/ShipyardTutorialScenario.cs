@@ -4,6 +4,7 @@ using PWD.Help;
 using PWD.UserInterface;
 using PWD.UserInterface.Shipyard;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

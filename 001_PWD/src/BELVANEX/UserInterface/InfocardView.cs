@@ -1,3 +1,4 @@
+using PWD.UserInterface;
 #pragma warning disable 108,114
 namespace BELVANEX.UserInterface
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using JetBrains.Annotations;
+using PWD;
 
 namespace BELVANEX.UserInterface
 {

@@ -1,3 +1,5 @@
+using PWD;
+using PWD.UserInterface;
 namespace BELVANEX.UserInterface
 {
     using System;

@@ -11,6 +11,8 @@ using System;
 using System.Collections.Generic;
 using PWD.Utils;
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

@@ -1,4 +1,6 @@
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface {
     public class TutorialButton : UIControllerSubordinate<CommonUiController> {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface {
     public class TutorialMessage : UIControllerSubordinate<TutorialUi> {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface {
 	[ExecuteInEditMode]

@@ -6,6 +6,7 @@ using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;
 using PWD.Utils;
 using UnityEngine;
+using PWD;
 
 namespace BELVANEX.UserInterface
 {

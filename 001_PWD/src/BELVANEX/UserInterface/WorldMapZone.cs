@@ -7,6 +7,8 @@
  */
 using UnityEngine;
 using PWD.Utils;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface {
 	public class WorldMapZone : MonoBehaviour {

@@ -15,6 +15,8 @@ using Code.Utils;
 using PWD.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

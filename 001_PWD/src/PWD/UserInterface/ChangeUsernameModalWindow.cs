@@ -1,5 +1,6 @@
 using UnityEngine;
 using Facebook.Unity;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

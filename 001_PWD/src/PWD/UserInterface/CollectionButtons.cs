@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using PWD.CatalogIds;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,6 @@
 using PWD.Code.UI;
 using UnityEngine;
+using Code.UI;
 
 namespace PWD.UserInterface
 {

@@ -1,6 +1,7 @@
 using PWD;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

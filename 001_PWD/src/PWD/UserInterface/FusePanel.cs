@@ -6,6 +6,7 @@ using PWD;
 using PWD.Utils;
 using PWD2;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

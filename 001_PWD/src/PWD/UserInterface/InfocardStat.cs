@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Combat.Data;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 
 namespace PWD.UserInterface

@@ -10,6 +10,7 @@ using PWD2.Api.Common;
 using PWD2.Api.GamePressenter;
 using UnityEngine;
 using System.Linq;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

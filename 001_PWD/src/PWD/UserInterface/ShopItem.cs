@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using static PWD.Core.Settings;
+using Settings;
 
 namespace PWD.UserInterface
 {

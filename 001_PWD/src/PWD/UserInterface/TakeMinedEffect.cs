@@ -1,5 +1,6 @@
 using UnityEngine;
 using PWD.Utils;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {
