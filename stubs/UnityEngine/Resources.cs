@@ -72,15 +72,25 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			string basePath = Path.Combine(root, path.Replace('\\', '/'));
-			foreach (string extension in TextExtensions)
+			string current = root;
+			string[] parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < parts.Length - 1; i++)
 			{
-				if (File.Exists(basePath + extension))
+				current = Directory.Exists(current) ? Directory.GetDirectories(current).FirstOrDefault(d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) : null;
+				if (current == null)
 				{
-					return basePath + extension;
+					return null;
 				}
 			}
-			return null;
+			if (parts.Length == 0 || !Directory.Exists(current))
+			{
+				return null;
+			}
+			string name = parts[parts.Length - 1];
+			return Directory.GetFiles(current)
+				.Where(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase) && TextExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()))
+				.OrderBy(f => Array.IndexOf(TextExtensions, Path.GetExtension(f).ToLowerInvariant()))
+				.FirstOrDefault();
 		}
 
 		private static Object Find(string path, Type type)
