@@ -53,7 +53,12 @@ namespace UnityEngine
 	[Serializable]
 	public struct LayerMask
 	{
-		private static readonly string[] s_LayerNames = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+		private static readonly string[] s_LayerNames =
+		{
+			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+			"UI3D", "Modal", "UiWindows", "TutorialUi", "CheatPanel", "Cinematic", "GUI", "LoadScreen",
+			"WorldMap", "Watermark", "2D UI"
+		};
 
 		private int m_Mask;
 
@@ -77,7 +82,14 @@ namespace UnityEngine
 
 		public static int NameToLayer(string layerName)
 		{
-			return Array.IndexOf(s_LayerNames, layerName);
+			for (int i = 0; i < s_LayerNames.Length; i++)
+			{
+				if (string.Equals(s_LayerNames[i], layerName, StringComparison.OrdinalIgnoreCase))
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		public static int GetMask(params string[] layerNames)
