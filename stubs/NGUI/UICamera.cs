@@ -24,18 +24,14 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 lastPos;
 		public Vector2 delta;
 		public Vector2 totalDelta;
-		public Camera pressedCam;
 		public GameObject last;
 		public GameObject current;
 		public GameObject pressed;
 		public GameObject dragged;
-		public float pressTime = 0f;
 		public float clickTime = 0f;
 		public ClickNotification clickNotification = ClickNotification.Always;
-		public bool touchBegan = true;
 		public bool pressStarted = false;
 		public bool dragStarted = false;
 		public float force = 0f;
@@ -57,7 +53,6 @@ public class UICamera : MonoBehaviour
 	static GameObject mHover;
 	static GameObject mSelected;
 	static GameObject mRayHitObject;
-	static Camera mRayHitCamera;
 	static MouseOrTouch mMouse = new MouseOrTouch();
 
 	public EventType eventType = EventType.UI_3D;
@@ -162,7 +157,6 @@ public class UICamera : MonoBehaviour
 			}
 			if (best != null)
 			{
-				mRayHitCamera = cam;
 				lastWorldPosition = world;
 				mRayHitObject = best;
 				return true;
@@ -288,8 +282,6 @@ public class UICamera : MonoBehaviour
 		if (index >= 0 && index < activeTouches.Count)
 			return activeTouches[index];
 		MouseOrTouch touch = new MouseOrTouch();
-		touch.pressTime = RealTime.time;
-		touch.touchBegan = true;
 		mTouchIDs.Add(id);
 		activeTouches.Add(touch);
 		return touch;
@@ -304,9 +296,7 @@ public class UICamera : MonoBehaviour
 			touch.dragStarted = false;
 			touch.pressed = touch.current;
 			touch.dragged = touch.current;
-			touch.pressedCam = mRayHitCamera;
 			touch.totalDelta = Vector2.zero;
-			touch.pressTime = RealTime.time;
 			touch.clickNotification = ClickNotification.BasedOnDelta;
 			Notify(touch.pressed, "OnPress", true);
 			selectedObject = touch.pressed;
