@@ -1,7 +1,7 @@
 // Stands in for NGUI's RealTime: time that ignores the time scale.
 using UnityEngine;
 
-public class RealTime : MonoBehaviour
+public static class RealTime
 {
 	public static float time
 	{

@@ -5,8 +5,6 @@ public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	public static SpringPanel current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public OnFinished onFinished;
@@ -34,10 +32,8 @@ public class SpringPanel : MonoBehaviour
 		if (done)
 		{
 			enabled = false;
-			current = this;
 			if (onFinished != null)
 				onFinished();
-			current = null;
 		}
 	}
 

@@ -5,8 +5,6 @@ public class SpringPosition : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	public static SpringPosition current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public bool worldSpace = false;
@@ -31,10 +29,8 @@ public class SpringPosition : MonoBehaviour
 		if (done)
 		{
 			enabled = false;
-			current = this;
 			if (onFinished != null)
 				onFinished();
-			current = null;
 		}
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIEventTrigger : MonoBehaviour
 {
-	public static UIEventTrigger current;
+	static UIEventTrigger current;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 

@@ -1,11 +1,8 @@
 // Stands in for NGUI's UIPanel: the widget container with its depth, alpha and clip region. Nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : UIRect
 {
-	public static List<UIPanel> list = new List<UIPanel>();
-
 	[HideInInspector] [SerializeField] float mAlpha = 1f;
 	[HideInInspector] [SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
 	[HideInInspector] [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -32,11 +29,7 @@ public class UIPanel : UIRect
 		get { return mDepth; }
 		set
 		{
-			if (mDepth != value)
-			{
-				mDepth = value;
-				list.Sort(CompareFunc);
-			}
+			mDepth = value;
 		}
 	}
 
@@ -148,20 +141,6 @@ public class UIPanel : UIRect
 			worldPos.y >= Mathf.Min(bl.y, tr.y) && worldPos.y <= Mathf.Max(bl.y, tr.y);
 	}
 
-	public bool IsVisible(UIWidget w)
-	{
-		if (mAlpha < 0.001f || w == null || !w.enabled || !w.gameObject.activeInHierarchy)
-			return false;
-		if (mClipping == UIDrawCall.Clipping.None || mClipping == UIDrawCall.Clipping.ConstrainButDontClip)
-			return true;
-		foreach (Vector3 corner in w.worldCorners)
-		{
-			if (IsVisible(corner))
-				return true;
-		}
-		return false;
-	}
-
 	public void SetDirty()
 	{
 		mChanged = true;
@@ -173,34 +152,7 @@ public class UIPanel : UIRect
 		return NGUITools.FindInParents<UIPanel>(trans);
 	}
 
-	public static int CompareFunc(UIPanel a, UIPanel b)
-	{
-		if (a == b)
-			return 0;
-		if (a == null)
-			return 1;
-		if (b == null)
-			return -1;
-		return a.mDepth.CompareTo(b.mDepth);
-	}
-
 	protected override void OnAnchor()
 	{
-	}
-
-	protected override void OnEnable()
-	{
-		if (!list.Contains(this))
-		{
-			list.Add(this);
-			list.Sort(CompareFunc);
-		}
-		base.OnEnable();
-	}
-
-	protected override void OnDisable()
-	{
-		list.Remove(this);
-		base.OnDisable();
 	}
 }

@@ -119,7 +119,7 @@ public class UIWidget : UIRect
 		get { return UIPanel.Find(transform); }
 	}
 
-	public Vector2 pivotOffset
+	protected Vector2 pivotOffset
 	{
 		get { return NGUIMath.GetPivotOffset(mPivot); }
 	}
