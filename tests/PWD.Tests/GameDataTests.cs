@@ -6,6 +6,7 @@ namespace PWD.Tests
     {
         public GameDataTests()
         {
+            Log.Initialize(5, 3);
             ConstantData.Initialize();
         }
 

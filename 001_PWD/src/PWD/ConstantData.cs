@@ -242,7 +242,7 @@ namespace PWD {
 
 
         private static int[] MinEvolveFuseLevelForRarity;
-        private static int[] MaxFuseLevelForRarity;
+        private static int[] MaxFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
 
         public const int MaxEntityLevelForInterpolation = 80;
 
@@ -474,7 +474,7 @@ namespace PWD {
             { CabinTalentType.CabinTurret, 0 },
         };
 
-        static Dictionary<string, TalentRecipe[]> _talentRecipes;
+        static Dictionary<string, TalentRecipe[]> _talentRecipes = new Dictionary<string, TalentRecipe[]>();
 
         static int[] CrewReplaceCost;
 
