@@ -235,10 +235,10 @@ namespace PWD {
         public static string[] DamageTowersForOffers;
         public static string[] EffectivenessTowersForOffers;
         public static string[] DurationTowersForOffers;
-        public static Tuple<string, bool>[] StartupTowers;
-        public static Tuple<string, bool>[] StartupMagic;
-        public static string[] StartupRunes;
-        public static string[] StartupBosses;
+        public static Tuple<string, bool>[] StartupTowers = new Tuple<string, bool>[0];
+        public static Tuple<string, bool>[] StartupMagic = new Tuple<string, bool>[0];
+        public static string[] StartupRunes = new string[0];
+        public static string[] StartupBosses = new string[0];
 
 
         private static int[] MinEvolveFuseLevelForRarity;
