@@ -7,5 +7,6 @@ namespace PWD
         public int BattleDifficulty;
         public DifficultyMode DifficultyMode;
         public SpawnGeneratorSettings SpawnGeneratorSettings;
+        public SpawnSettings SpawnSettings;
     }
 }

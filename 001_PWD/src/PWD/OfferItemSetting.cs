@@ -4,5 +4,7 @@ namespace PWD
     {
         public OfferPreviewMode Preview;
         public bool ForOBMENO;
+        public bool ForFbShare;
+        public ICardInstance[] LootPreview;
     }
 }

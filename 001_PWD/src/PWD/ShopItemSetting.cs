@@ -20,6 +20,8 @@ namespace PWD
         public string BonusLootLocalization;
         public bool ForWatchingVideos;
         public string[][] Loot;
+        public string LootId;
+        public string FoilDescription;
         public int Rarity;
         public int MinLevel;
         public League CurrentTopLeague;
