@@ -1,3 +1,4 @@
+using PWD;
 using System;
 
 using UnityEngine;

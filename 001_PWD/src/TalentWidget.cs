@@ -1,3 +1,4 @@
+using PWD;
 using UnityEngine;
 using System;
 using BELVANEX;

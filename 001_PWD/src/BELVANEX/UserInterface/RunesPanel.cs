@@ -1,3 +1,4 @@
+using PWD;
 namespace BELVANEX.UserInterface
 {
     using System;

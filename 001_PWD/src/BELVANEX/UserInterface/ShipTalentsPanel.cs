@@ -7,6 +7,7 @@
  * them and rebuilds the resource grid. A failed craft or speed-up shows a modal alert instead of a
  * refresh.
  */
+using PWD;
 using System;
 using System.Collections.Generic;
 using PWD.Utils;

@@ -7,6 +7,7 @@
  * for the tween to end. The event area is checked against the active zone event, and the player is
  * returned to the main area once that event has ended.
  */
+using PWD;
 using System;
 using System.Collections;
 using System.Collections.Generic;
