@@ -10,6 +10,16 @@ namespace PWD
     /// </summary>
     public static class GMEventsExt
     {
+        public static bool PremiumRollAvailable(this RollGMEvent rollEvent)
+        {
+            return rollEvent.LootRandom != null && rollEvent.LootRandom.PremiumPrice > 0;
+        }
+
+        public static bool CurrencyBuyPackAvailable(this BaseGMEvent gmEvent)
+        {
+            return gmEvent.CurrencyBuyPack > 0 && gmEvent.CurrencyBuyPackPrice > 0;
+        }
+
         public static int ProgressionLength(this LootRandom lootRandom)
         {
             return lootRandom.Items.Count;
