@@ -264,6 +264,12 @@ namespace UnityEngine
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
 
+		public Plane(Vector3 a, Vector3 b, Vector3 c)
+		{
+			m_Normal = Vector3.Normalize(Vector3.Cross(b - a, c - a));
+			m_Distance = -Vector3.Dot(m_Normal, a);
+		}
+
 		public Plane(Vector3 inNormal, float d)
 		{
 			m_Normal = inNormal.normalized;

@@ -326,6 +326,20 @@ namespace UnityEngine
 		}
 	}
 
+	public sealed class GL
+	{
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth)
+		{
+		}
+	}
+
+	public sealed class StaticBatchingUtility
+	{
+		public static void Combine(GameObject staticBatchRoot)
+		{
+		}
+	}
+
 	public sealed class RenderSettings : Object
 	{
 		public static Material skybox { get; set; }

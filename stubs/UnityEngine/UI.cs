@@ -4,6 +4,8 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public Color color { get; set; } = Color.white;
+
+		public Material material { get; set; } = new Material((Shader)null);
 	}
 
 	public class Text : Graphic

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine's downloads and bundles (UnityEngine.WWW, AssetBundle): WWW reads file:// URLs and fetches http(s) ones; a bundle holds its bytes and no engine assets.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -19,6 +20,19 @@ namespace UnityEngine
 		{
 			this.url = url;
 			m_Task = Fetch(url);
+		}
+
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			m_Task = Post(url, form.Content());
+		}
+
+		private static async Task<byte[]> Post(string url, HttpContent content)
+		{
+			HttpResponseMessage response = await s_Client.PostAsync(url, content);
+			response.EnsureSuccessStatusCode();
+			return await response.Content.ReadAsByteArrayAsync();
 		}
 
 		public string url { get; private set; }
@@ -112,6 +126,42 @@ namespace UnityEngine
 		public static string EscapeURL(string s)
 		{
 			return Uri.EscapeDataString(s);
+		}
+	}
+
+	public class WWWForm
+	{
+		private readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+		private readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
+
+		public void AddField(string fieldName, string value)
+		{
+			m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
+		}
+
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		{
+			m_Files.Add(Tuple.Create(fieldName, contents, fileName, mimeType));
+		}
+
+		internal HttpContent Content()
+		{
+			if (m_Files.Count == 0)
+			{
+				return new FormUrlEncodedContent(m_Fields);
+			}
+			MultipartFormDataContent content = new MultipartFormDataContent();
+			foreach (KeyValuePair<string, string> field in m_Fields)
+			{
+				content.Add(new StringContent(field.Value), field.Key);
+			}
+			foreach (Tuple<string, byte[], string, string> file in m_Files)
+			{
+				ByteArrayContent part = new ByteArrayContent(file.Item2);
+				part.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(file.Item4 ?? "application/octet-stream");
+				content.Add(part, file.Item1, file.Item3);
+			}
+			return content;
 		}
 	}
 
