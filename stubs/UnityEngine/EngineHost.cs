@@ -549,9 +549,19 @@ namespace UnityEngine
 			}
 			if (firstOnly && result.Count > 1)
 			{
-				return new[] { result[0] };
+				result.RemoveRange(1, result.Count - 1);
 			}
-			return result.ToArray();
+			return TypedArray(result, type);
+		}
+
+		internal static Object[] TypedArray(List<Object> items, Type type)
+		{
+			Object[] array = typeof(Object).IsAssignableFrom(type) ? (Object[])Array.CreateInstance(type, items.Count) : new Object[items.Count];
+			for (int i = 0; i < items.Count; i++)
+			{
+				array[i] = items[i];
+			}
+			return array;
 		}
 
 		internal static GameObject FindGameObject(string name)

@@ -168,7 +168,7 @@ namespace UnityEngine
 
 		public Component[] GetComponents(Type type)
 		{
-			List<Component> result = new List<Component>();
+			List<Object> result = new List<Object>();
 			foreach (Component component in m_Components)
 			{
 				if (!component.m_Destroyed && type.IsInstanceOfType(component))
@@ -176,7 +176,7 @@ namespace UnityEngine
 					result.Add(component);
 				}
 			}
-			return result.ToArray();
+			return (Component[])EngineHost.TypedArray(result, typeof(Component).IsAssignableFrom(type) ? type : typeof(Component));
 		}
 
 		public T GetComponentInChildren<T>()
@@ -263,9 +263,9 @@ namespace UnityEngine
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
-			List<Component> all = new List<Component>();
+			List<Object> all = new List<Object>();
 			CollectInChildren(this, includeInactive, all);
-			return all.FindAll(type.IsInstanceOfType).ToArray();
+			return (Component[])EngineHost.TypedArray(all.FindAll(type.IsInstanceOfType), typeof(Component).IsAssignableFrom(type) ? type : typeof(Component));
 		}
 
 		public T GetComponentInParent<T>()

@@ -220,7 +220,7 @@ namespace UnityEngine
 					result.Add(asset);
 				}
 			}
-			return result.ToArray();
+			return EngineHost.TypedArray(result, systemTypeInstance);
 		}
 
 		public static void UnloadAsset(Object assetToUnload)
