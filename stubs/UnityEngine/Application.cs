@@ -130,21 +130,6 @@ namespace UnityEngine
 			get { return Path.Combine(dataPath, "StreamingAssets"); }
 		}
 
-		public static string version
-		{
-			get { return EngineHost.Version; }
-		}
-
-		public static string identifier
-		{
-			get { return EngineHost.Identifier; }
-		}
-
-		public static string productName
-		{
-			get { return EngineHost.ProductName; }
-		}
-
 		public static SystemLanguage systemLanguage
 		{
 			get { return SystemLanguage.English; }

@@ -44,14 +44,6 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; private set; }
 
-		public static string Version { get; set; } = "1.0.0";
-
-		public static string Identifier { get; set; } = "com.company.game";
-
-		public static string ProductName { get; set; } = "Game";
-
-		public static string CompanyName { get; set; } = "Company";
-
 		public static List<string> OpenedUrls { get; } = new List<string>();
 
 		internal static float s_Time;
@@ -60,7 +52,6 @@ namespace UnityEngine
 		internal static float s_UnscaledDeltaTime;
 		internal static float s_TimeScale = 1f;
 		internal static int s_FrameCount;
-		internal static bool s_InEndOfFrame;
 
 		public static void Tick(float deltaTime)
 		{
@@ -100,7 +91,6 @@ namespace UnityEngine
 					CallMagic(behaviour, "LateUpdate");
 				}
 			}
-			s_InEndOfFrame = true;
 			foreach (Coroutine coroutine in s_Coroutines.ToArray())
 			{
 				if (!coroutine.m_Done && coroutine.m_Wait == CoroutineWait.EndOfFrame)
@@ -108,7 +98,6 @@ namespace UnityEngine
 					Step(coroutine);
 				}
 			}
-			s_InEndOfFrame = false;
 			RunDestroys();
 			PlayerPrefs.Flush();
 		}
@@ -211,11 +200,6 @@ namespace UnityEngine
 		internal static void RegisterAsset(Object asset)
 		{
 			s_Assets.Add(asset);
-		}
-
-		internal static IEnumerable<GameObject> SceneObjects()
-		{
-			return s_GameObjects.Where(go => !go.m_Destroyed && !go.m_IsAsset).ToArray();
 		}
 
 		internal static int RootIndex(Transform t)
