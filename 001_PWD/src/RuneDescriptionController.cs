@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 
 using PWD.Common;
+using PWD;
 
 public class RuneDescriptionController : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using PWD;
 using System;
 using System.Linq;
 using UnityEngine;
+using PWD;
 
 public class RuneGroupItemView : MonoBehaviour
 {

@@ -2,6 +2,8 @@ using PWD;
 using System;
 
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 public class RuneInfoWindow : BaseWindow
 {

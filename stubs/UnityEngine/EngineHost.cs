@@ -171,7 +171,6 @@ namespace UnityEngine
 				return;
 			}
 			QuitRequested = true;
-			Application.RaiseQuitting();
 			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
 			{
 				if (Runs(behaviour))
@@ -195,7 +194,6 @@ namespace UnityEngine
 
 		public static void Focus(bool focused)
 		{
-			Application.RaiseFocus(focused);
 			foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
 			{
 				if (Runs(behaviour))
@@ -284,16 +282,6 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
 				return type.IsInstanceOfType(go.m_Transform) ? go.m_Transform : ReplaceTransform(go, type);
-			}
-			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (required != null && required != type && (object)go.GetComponent(required) == null)
-					{
-						AddComponent(go, required);
-					}
-				}
 			}
 			Component component = CreateComponent(go, type);
 			RefreshComponent(component);
@@ -615,13 +603,7 @@ namespace UnityEngine
 			GameObject source = originalComponent != null ? originalComponent.m_GameObject : original as GameObject;
 			if ((object)source == null)
 			{
-				Object copy = original.CloneShallow();
-				copy.name = original.name + "(Clone)";
-				if (copy is ScriptableObject)
-				{
-					RegisterAsset(copy);
-				}
-				return copy;
+				return CloneAsset(original);
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
 			GameObject clone = CloneHierarchy(source, map);
@@ -654,6 +636,33 @@ namespace UnityEngine
 			return originalComponent != null ? (Object)map[originalComponent] : clone;
 		}
 
+		private static Object CloneAsset(Object original)
+		{
+			Object copy;
+			Material material = original as Material;
+			if (material != null)
+			{
+				copy = new Material(material);
+			}
+			else if (original is ScriptableObject)
+			{
+				copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				Dictionary<object, object> map = new Dictionary<object, object>(ReferenceComparer.Instance);
+				map[original] = copy;
+				foreach (FieldInfo field in SerializedFields(original.GetType()))
+				{
+					field.SetValue(copy, CopyValue(field.GetValue(original), map, 0));
+				}
+				RegisterAsset(copy);
+			}
+			else
+			{
+				copy = original.CloneShallow();
+			}
+			copy.name = original.name + "(Clone)";
+			return copy;
+		}
+
 		private static GameObject CloneHierarchy(GameObject source, Dictionary<object, object> map)
 		{
 			GameObject clone = new GameObject(source.name);
@@ -666,7 +675,6 @@ namespace UnityEngine
 			clone.m_ActiveSelf = source.m_ActiveSelf;
 			clone.layer = source.layer;
 			clone.tag = source.tag;
-			clone.isStatic = source.isStatic;
 			clone.hideFlags = source.hideFlags;
 			clone.m_Transform.m_LocalPosition = source.m_Transform.m_LocalPosition;
 			clone.m_Transform.m_LocalRotation = source.m_Transform.m_LocalRotation;
@@ -711,7 +719,7 @@ namespace UnityEngine
 				return fields;
 			}
 			List<FieldInfo> result = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
 				bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal);
 				foreach (FieldInfo field in t.GetFields(InstanceMembers))
@@ -747,9 +755,16 @@ namespace UnityEngine
 			}
 			if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal))
 			{
-				return type.IsValueType || type.IsSerializable;
+				return type.IsValueType || IsSerializableType(type);
 			}
-			return type.IsSerializable && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+			return IsSerializableType(type) && !type.IsInterface && !type.IsAbstract && !type.IsGenericType;
+		}
+
+		private static bool IsSerializableType(Type type)
+		{
+#pragma warning disable SYSLIB0050
+			return type.IsSerializable;
+#pragma warning restore SYSLIB0050
 		}
 
 		private static object CopyValue(object value, Dictionary<object, object> map, int depth)
@@ -797,7 +812,7 @@ namespace UnityEngine
 			{
 				return value;
 			}
-			if (!type.IsSerializable)
+			if (!IsSerializableType(type))
 			{
 				return value;
 			}

@@ -1,6 +1,7 @@
 using PWD;
 using UnityEngine;
 using JetBrains.Annotations;
+using PWD;
 
 namespace BELVANEX.UserInterface
 {

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
-using NGUI.UI;
 using PWD.Utils;
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

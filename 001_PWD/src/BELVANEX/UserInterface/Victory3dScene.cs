@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Linq;
-using NGUI.UI;
 using BELVANEX.Common;
 using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;
 using PWD.Utils;
 using UnityEngine;
+using PWD;
 
 namespace BELVANEX.UserInterface
 {

@@ -16,6 +16,8 @@ using Code.Utils;
 using PWD.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {
