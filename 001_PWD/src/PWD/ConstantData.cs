@@ -327,14 +327,7 @@ namespace PWD {
     #region Defaults
         public static readonly string[] DefaultUnlocks =
             new[] {
-                "Pirate","Egypt","Mage","Easter","Minions","Northern","Nightmare","Halloween","Japan",
-                "Cooking","War","Diplomacy","Fire","Lunar","Nature","Scout","Snow","Spy","Tavern2","Water",
-                "Valentine","Work","Christmas",
-                "Ship Orders",
-                "Charged Mace","Earth's Sigil","Earth's Substance","Earth's Vein","Heavenly Order",
-                "Pure Ether",
-                "River's Trick","Featherbound Bird","Collector's Hunger","Shell of the Stranger","Honeyed Mace","Merchant's Pride","Sun's Warmth","Spring's Treasure","Stardust Bowl","Skyblossom Rod","Songbird's Crock","Captain's Oversight","Borschtmaker's Season","Mr. Meow","Spyglass","Mythril Deadfall","Random Idea","Edufall","Anvil and Hammer","Accurate Fix","Floodfall","Golden Part",
-                "Splashfall","Prickfall","Good Harvest","Best Sootfall","Dancing Zombie","Levitating Lich","Spin Again","Zero Tolerance","Predictable Lash","Explore City","Approach Friend","Final Countdown","Deep Breath","Skills Exchange","Dancing Hands","Precise Arrow","Set Sail","Pepper Toss","Circus Arrows",
+                "fast_creep", "small_creep", "large_creep", "swarm_creep", "rats_creep",
             };
     #endregion
 
