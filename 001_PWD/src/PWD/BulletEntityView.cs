@@ -188,6 +188,12 @@ namespace PWD
 			}
 		}
 
+		public void GoToPoint(Vector3 targetPoint, float moveSpeed, float deltaTime)
+		{
+			LookAt(targetPoint);
+			_mainTransform.Translate(_mainTransform.forward * moveSpeed * deltaTime, Space.World);
+		}
+
 		/// <summary>
 		/// Turns toward the point first, then steps along the new forward direction.
 		/// </summary>

@@ -6,5 +6,9 @@ namespace PWD
     Start,
     Pause,
     StartAndPause,
+    None = Normal,
+    ActiveMode = Normal,
+    UpdateViewMode = Start,
+    NoUpdateMode = Pause,
   }
 }

@@ -1,4 +1,3 @@
-using PWD.Gameplay.Tutorial;
 using System;
 using UnityEngine;
 
@@ -6,7 +5,7 @@ namespace PWD
 {
     public class Modifier
     {
-        public Modifier(ModifierTypes modifierType, float value, ModifierGroups group)
+        public Modifier(ModifierTypes modifierType, float value, ModifierGroups group = ModifierGroups.None)
         {
             ModifierType = modifierType;
             Value = value;

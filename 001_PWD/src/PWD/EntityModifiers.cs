@@ -247,7 +247,7 @@ namespace PWD
             return mod;
         }
 
-        public Modifier Add(ModifierTypes modifierType, float value, ModifierGroups group)
+        public Modifier Add(ModifierTypes modifierType, float value, ModifierGroups group = ModifierGroups.None)
         {
             Modifier mod = new Modifier(modifierType, value, group);
             Add(mod);

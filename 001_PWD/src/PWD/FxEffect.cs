@@ -18,5 +18,6 @@ namespace PWD
     StickRotationIdentity,
     StickRotationParent,
     RotationParent,
+    RotationIdentity,
   }
 }

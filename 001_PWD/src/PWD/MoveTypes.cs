@@ -10,6 +10,7 @@ namespace PWD
         Go,
         Move,
         Ballistic,
-        MoveWithoutRotation
+        MoveWithoutRotation,
+        Nothing = None
     }
 }

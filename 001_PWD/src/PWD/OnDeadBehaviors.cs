@@ -9,6 +9,8 @@ namespace PWD
         Remove,
         Continue,
         Stay,
-        CallTargetHit
+        CallTargetHit,
+        None = Remove,
+        Cancel = Remove
     }
 }

@@ -8,6 +8,9 @@ namespace PWD
     {
         None,
         Loop,
-        PingPong
+        PingPong,
+        Free = None,
+        BoundClose,
+        GoToTunnelEnd
     }
 }

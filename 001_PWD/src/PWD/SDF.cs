@@ -13,6 +13,11 @@ namespace PWD
 			public float X;
 			public float Y;
 			public float Radius;
+
+			public bool Equals(float x, float y, float radius)
+			{
+				return Mathf.Approximately(X, x) && Mathf.Approximately(Y, y) && Mathf.Approximately(Radius, radius);
+			}
 		}
 
 		private readonly float _edgeOffset;

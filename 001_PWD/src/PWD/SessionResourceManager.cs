@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Code.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using PWD.Utils;

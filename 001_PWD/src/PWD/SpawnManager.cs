@@ -302,7 +302,7 @@ namespace PWD
             }
         }
 
-        public IEnumerable<Node> GetNodes(Vector3 center, TileTypes containesType, float minRange, float maxRange)
+        public IEnumerable<Node> GetNodes(Vector3 center, TileTypes containesType, float minRange = 0f, float maxRange = -1f)
         {
             float sqrMaxRange = maxRange < 0 ? float.MaxValue : maxRange * maxRange;
             float sqrMinRange = minRange * minRange;

@@ -16,6 +16,24 @@ namespace PWD.Utils
             get { return _items[index]; }
         }
 
+        /// <summary>
+        /// Index of the first empty slot, or -1 when there is none.
+        /// </summary>
+        public int FirstEmptyIndex
+        {
+            get
+            {
+                for (int i = 0; i < _items.Count; i++)
+                {
+                    if (IsEmpty(_items[i]))
+                    {
+                        return i;
+                    }
+                }
+                return -1;
+            }
+        }
+
         public abstract bool IsEmpty(T item);
 
         public abstract T MakeEmpty(T item);
