@@ -1,6 +1,9 @@
+using PWD;
 using System;
 
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 public class RuneInfoWindow : BaseWindow
 {

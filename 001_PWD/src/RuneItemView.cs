@@ -1,8 +1,10 @@
+using PWD;
 using System;
 
 using PWD.Utils;
 
 using UnityEngine;
+using PWD;
 
 public class RuneItemView : UIDragDropItem
 {

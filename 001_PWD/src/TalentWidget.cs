@@ -1,7 +1,9 @@
+using PWD;
 using UnityEngine;
 using System;
 using BELVANEX;
 using BELVANEX.UserInterface;
+using PWD;
 
 public class TalentWidget : MonoBehaviour {
 

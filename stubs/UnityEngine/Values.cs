@@ -8,16 +8,11 @@ namespace UnityEngine
 	{
 		private static System.Random s_Random = new System.Random();
 
-		public static void InitState(int seed)
-		{
-			s_Random = new System.Random(seed);
-		}
-
 		[Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
 		public static int seed
 		{
 			get { return 0; }
-			set { InitState(value); }
+			set { s_Random = new System.Random(value); }
 		}
 
 		public static float value
@@ -49,37 +44,21 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = Range(0f, Mathf.PI * 2f);
-				float r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-			}
-		}
-
 		public static Quaternion rotation
 		{
 			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
-		}
-
-		public static Color ColorHSV()
-		{
-			return Color.HSVToRGB(value, value, value);
 		}
 	}
 
 	[Serializable]
 	public struct LayerMask
 	{
-		private static readonly string[] s_LayerNames = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+		private static readonly string[] s_LayerNames =
+		{
+			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
+			"UI3D", "Modal", "UiWindows", "TutorialUi", "CheatPanel", "Cinematic", "GUI", "LoadScreen",
+			"WorldMap", "Watermark", "2D UI"
+		};
 
 		private int m_Mask;
 
@@ -101,14 +80,16 @@ namespace UnityEngine
 			return mask;
 		}
 
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < s_LayerNames.Length ? s_LayerNames[layer] ?? string.Empty : string.Empty;
-		}
-
 		public static int NameToLayer(string layerName)
 		{
-			return Array.IndexOf(s_LayerNames, layerName);
+			for (int i = 0; i < s_LayerNames.Length; i++)
+			{
+				if (string.Equals(s_LayerNames[i], layerName, StringComparison.OrdinalIgnoreCase))
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		public static int GetMask(params string[] layerNames)
@@ -190,22 +171,6 @@ namespace UnityEngine
 		public Keyframe this[int index]
 		{
 			get { return m_Keys[index]; }
-		}
-
-		public WrapMode preWrapMode { get; set; }
-
-		public WrapMode postWrapMode { get; set; }
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			m_Keys.Add(key);
-			m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-			return m_Keys.IndexOf(key);
 		}
 
 		public float Evaluate(float time)

@@ -235,14 +235,14 @@ namespace PWD {
         public static string[] DamageTowersForOffers;
         public static string[] EffectivenessTowersForOffers;
         public static string[] DurationTowersForOffers;
-        public static Tuple<string, bool>[] StartupTowers;
-        public static Tuple<string, bool>[] StartupMagic;
-        public static string[] StartupRunes;
-        public static string[] StartupBosses;
+        public static Tuple<string, bool>[] StartupTowers = new Tuple<string, bool>[0];
+        public static Tuple<string, bool>[] StartupMagic = new Tuple<string, bool>[0];
+        public static string[] StartupRunes = new string[0];
+        public static string[] StartupBosses = new string[0];
 
 
         private static int[] MinEvolveFuseLevelForRarity;
-        private static int[] MaxFuseLevelForRarity;
+        private static int[] MaxFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
 
         public const int MaxEntityLevelForInterpolation = 80;
 
@@ -474,7 +474,7 @@ namespace PWD {
             { CabinTalentType.CabinTurret, 0 },
         };
 
-        static Dictionary<string, TalentRecipe[]> _talentRecipes;
+        static Dictionary<string, TalentRecipe[]> _talentRecipes = new Dictionary<string, TalentRecipe[]>();
 
         static int[] CrewReplaceCost;
 
