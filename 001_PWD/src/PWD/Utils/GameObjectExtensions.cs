@@ -103,6 +103,13 @@ namespace PWD.Utils
             transform.position = position;
         }
 
+        public static void SetY(this Transform transform, float y)
+        {
+            Vector3 position = transform.position;
+            position.y = y;
+            transform.position = position;
+        }
+
         public static void SetLocalX(this Transform transform, float x)
         {
             Vector3 position = transform.localPosition;
