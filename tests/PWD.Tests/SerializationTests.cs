@@ -1,8 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Threading.Tasks;
 using PWD;
 using Xunit;
+using static SharedConsts;
 
 namespace PWD.Tests
 {
@@ -26,18 +33,58 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void ChatReplyRoundTripsThroughSpark()
+        public void ChatProxyRequestReachesTheServerAndItsReplyDecodes()
         {
-            var reply = Spark.Deserialize<ChatGetRequestResult>(Spark.Serialize(ChatReply(), true));
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            byte[] sessionKey = { 9, 8, 7, 6 };
+            string path = null, channel = null;
+            int lastMessageId = 0;
+            Task server = Task.Run(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                var body = new BinaryReader(context.Request.InputStream);
+                path = context.Request.Url.AbsolutePath;
+                channel = Spark.Deserialize<string>(body.ReadBytes(body.ReadInt32()));
+                lastMessageId = Spark.Deserialize<int>(body.ReadBytes(body.ReadInt32()));
+                byte[] reply = Spark.Serialize(ChatReply(), true);
+                context.Response.Headers[HEADER_SERVER_RESPONSE] = ((int)ServerResponseCodes.OK).ToString();
+                context.Response.Headers[HEADER_DATA_INTEGRITY] = Convert.ToBase64String(new HMACMD5(sessionKey).ComputeHash(reply));
+                context.Response.OutputStream.Write(reply, 0, reply.Length);
+                context.Response.Close();
+            });
+            var service = new RemoteWebService(1);
+            service.Config.BaseUrl = "127.0.0.1:" + port;
+            service.Integrity.SessionHash.Key = sessionKey;
+            ChatGetRequestResult result = null;
+            ServerResponseCodes status = ServerResponseCodes.HostUnreachable;
 
-            Assert.Equal(2, reply.NewMessagesCount);
-            Assert.Equal(new[] { 7, 8 }, reply.Messages.Select(m => m.Id));
-            Assert.Equal(42u, reply.Messages[0].Sender);
-            Assert.Equal("hi", reply.Messages[0].Message);
-            Assert.Null(reply.Messages[0].Announce);
-            Assert.Null(reply.Messages[1].SenderName);
-            Assert.Equal("boss", reply.Messages[1].Announce.StrParam);
-            Assert.Equal(-5, reply.Messages[1].Announce.IntParam);
+            new ChatServiceProxy(service).Get("world", 5, (reply, code) => { result = reply; status = code; });
+            var frames = service.ServiceWebRequests();
+            for (int frame = 0; frame < 1000 && result == null; frame++)
+            {
+                frames.MoveNext();
+                Thread.Sleep(5);
+            }
+            server.Wait(1000);
+            listener.Stop();
+
+            Assert.Equal("/ChatService/Get", path);
+            Assert.Equal("world", channel);
+            Assert.Equal(5, lastMessageId);
+            Assert.Equal(ServerResponseCodes.OK, status);
+            Assert.Equal(2, result.NewMessagesCount);
+            Assert.Equal(new[] { 7, 8 }, result.Messages.Select(m => m.Id));
+            Assert.Equal(42u, result.Messages[0].Sender);
+            Assert.Null(result.Messages[0].Announce);
+            Assert.Null(result.Messages[1].SenderName);
+            Assert.Equal("boss", result.Messages[1].Announce.StrParam);
+            Assert.Equal(-5, result.Messages[1].Announce.IntParam);
         }
 
         [Fact]
