@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Platforms;
 using Code.Client.Services;
 using PWD;
-using PWD.Core;
 using UnityEngine;
 
 public static class Options

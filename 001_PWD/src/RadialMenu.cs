@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using PWD;
-using PWD.Core;
 using PWD.UserInterface;
 using UnityEngine;
 

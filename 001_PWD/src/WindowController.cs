@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using PWD;
-using PWD.Core;
 using PWD.UserInterface;
 
 using UnityEngine;

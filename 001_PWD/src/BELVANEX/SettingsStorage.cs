@@ -1,4 +1,4 @@
-namespace BELVANEX
+namespace PWD
 {
   public static partial class SettingsStorage
   {

@@ -1,3 +1,5 @@
+using PWD;
+
 namespace BELVANEX
 {
     public class ZoneGMEventPointState : MapPointState

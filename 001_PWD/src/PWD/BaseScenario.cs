@@ -5,6 +5,7 @@ using System.Linq;
 using Nival.Log;
 using UnityEngine;
 using PWD.UserInterface;
+using BELVANEX;
 
 
 namespace PWD

@@ -5,7 +5,6 @@ using UnityEngine;
 using Lessing;
 using System.Text;
 using System.Security.Cryptography;
-using Core;
 using Nival.TransparentDataContracts;
 using Spark;
 using System.Diagnostics;

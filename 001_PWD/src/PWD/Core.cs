@@ -8,6 +8,7 @@ using PWD.Net;
 using PWD.UserInterface;
 using PWD.Utils;
 using ThirdParty.AppsFlyer;
+using BELVANEX;
 
 namespace PWD {
 	public class Core : MonoBehaviour, ICoroutineController {

@@ -12,6 +12,7 @@ namespace PWD
         Locked,         // Not visible.
         Unlocked,       // Visible but not completed - for ctrl-u navigation.
         Visible,        // Unknown creeps and skills.
-        VisibleDeactive // If point was visible but cannot proceed due to not enough primes.
+        VisibleDeactive, // If point was visible but cannot proceed due to not enough primes.
+        Absent
     }
 }

@@ -1,12 +1,41 @@
 using System;
-using DarkTonic.MasterAudio;
-using I2.Loc;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization.Attributes;
 using Spark;
 
 namespace PWD
 {
+    [BsonIgnoreExtraElements]
+    public class MinePointState : MapPointState
+    {
+        [Member(10)] public MiningGroup MiningGroup;
+        [Member(11)] public MineState MineState;
+        [Member(12)] public PvpOpponentKind OpponentKind;
+        [Member(13)] public DateTime CanChangeOpponentTimeUtc;
+
+        public override MapLevel MapLevel
+        {
+            get { return MiningGroup == null ? null : MiningGroup.State.MapLevel; }
+            set
+            {
+                if (MiningGroup != null)
+                {
+                    MiningGroup.State.MapLevel = value;
+                }
+            }
+        }
+
+        public override SessionMode SessionMode
+        {
+            get { return MineState == MineState.Mining ? SessionMode.PvpSetup : SessionMode.PvpAttack; }
+        }
+
+        public PlayerResourceType GetResourceType()
+        {
+            return CachedInfo.MineResource;
+        }
+    }
+
     public static class MinePointStateExt
     {
 		public static double GetResourcePerHour(this MinePointState state)

@@ -1,3 +1,4 @@
+using BELVANEX;
 namespace PWD
 {
   using System;
@@ -314,7 +315,7 @@ namespace PWD
 
       MapLevel mapLevel = null;
 
-      if ( sessionMode == SessionMode.Single )
+      if ( sessionMode == SessionMode.Regular )
       {
         var storyState = GetStoryPointState( pointName );
         if ( storyState.MapLevel == null )

@@ -5,7 +5,6 @@ using System.Reflection;
 
 using PWD.ServiceClient;
 
-using Client;
 
 using NivalLog;
 using NivalCrypt;
@@ -16,6 +15,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 
 using Stores;
+using BELVANEX;
 
 namespace PWD
 {

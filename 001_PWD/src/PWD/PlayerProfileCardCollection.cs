@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using PWD.UserInterface;
+using BELVANEX;
 using Random = UnityEngine.Random;
 
 namespace PWD

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD
 {

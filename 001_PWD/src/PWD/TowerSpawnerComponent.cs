@@ -2,7 +2,6 @@ namespace PWD {
   using UnityEngine;
   using System.Collections.Generic;
   using System.Linq;
-  using Core;
 
   public class TowerSpawnerComponentSettings : EntityComponentSettings {
     public ModifierSettings[] AddModifiers;

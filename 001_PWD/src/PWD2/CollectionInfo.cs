@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections;
-using PWD.Core;
 using PWD.UserInterface;
 using PWD.Utils;
 using PWD.UserInterface.NewInfocard;

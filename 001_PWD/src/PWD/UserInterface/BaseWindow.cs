@@ -1,6 +1,5 @@
 using System;
 
-using PWD.Core;
 using PWD.UserInterface;
 
 namespace PWD.UserInterface

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using FenbenixGameClientCore;
-using PWD.Core;
 using PWD2;
 using UnityEngine;
 

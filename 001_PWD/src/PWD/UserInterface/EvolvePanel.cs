@@ -12,6 +12,7 @@ using System.Linq;
 using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;
+using BELVANEX;
 
 namespace PWD.UserInterface {
     public class EvolvePanel : MonoBehaviour {

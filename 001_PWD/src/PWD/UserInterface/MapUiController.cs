@@ -1,3 +1,4 @@
+using BELVANEX;
 namespace PWD.UserInterface
 {
     using JetBrains.Annotations;
@@ -5,7 +6,6 @@ namespace PWD.UserInterface
     using System.Linq;
     using System.Collections;
     using System.Collections.Generic;
-    using Core;
     using Facebook.Unity;
     using UnityEngine;
     using Ini;

@@ -1,6 +1,7 @@
 using System.Collections;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {

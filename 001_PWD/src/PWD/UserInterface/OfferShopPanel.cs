@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using NiobiumStudios;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {

@@ -3,6 +3,7 @@ using PWD.Utils;
 using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {

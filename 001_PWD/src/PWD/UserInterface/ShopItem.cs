@@ -1,4 +1,3 @@
-using PWD.Core;
 using PWD.Core.Governor;
 using System;
 using System.Collections.Generic;

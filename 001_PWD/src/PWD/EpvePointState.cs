@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using MongoDB.Bson.Serialization.Attributes;
+using Spark;
+
+namespace PWD
+{
+	[BsonIgnoreExtraElements]
+	public class EpvePointState : MapPointState
+	{
+		[Member(10)] public List<LootElement> Loot = new List<LootElement>();
+		[Member(11)] public SecureInt PredefinedLootIndex = -1;
+
+		public override SessionMode SessionMode
+		{
+			get { return SessionMode.Endless; }
+		}
+	}
+}

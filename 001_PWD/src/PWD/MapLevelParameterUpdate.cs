@@ -1,0 +1,9 @@
+namespace PWD
+{
+	public class MapLevelParameterUpdate
+	{
+		public MapLevelParameter Parameter;
+		public SecureInt Value = 0;
+		public DifficultyMode DifficultyMode;
+	}
+}
