@@ -3,6 +3,7 @@ using System.Collections;
 using PWD;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class RadialMenu : UIControllerSubordinate<SessionUiController>, IDismissOnMissClick
 {

@@ -1,5 +1,7 @@
+using PWD;
 using UnityEngine;
 using System.Collections.Generic;
+using PWD;
 
 public class RunLeaderboardItemView : MonoBehaviour
 {

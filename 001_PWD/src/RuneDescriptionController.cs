@@ -1,8 +1,10 @@
+using PWD;
 using System;
 
 using UnityEngine;
 
 using PWD.Common;
+using PWD;
 
 public class RuneDescriptionController : MonoBehaviour
 {

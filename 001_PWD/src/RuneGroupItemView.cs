@@ -1,6 +1,8 @@
+using PWD;
 using System;
 using System.Linq;
 using UnityEngine;
+using PWD;
 
 public class RuneGroupItemView : MonoBehaviour
 {

@@ -6,6 +6,7 @@ using PWD;
 using PWD.UserInterface;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class WindowController : UIController
 {

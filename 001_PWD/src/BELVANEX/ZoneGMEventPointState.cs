@@ -1,5 +1,4 @@
 using PWD;
-
 namespace BELVANEX
 {
     public class ZoneGMEventPointState : MapPointState

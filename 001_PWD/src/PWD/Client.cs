@@ -6,7 +6,7 @@ using Lessing;
 using System.Text;
 using System.Security.Cryptography;
 using Nival.TransparentDataContracts;
-using Spark;
+using static Spark;
 using System.Diagnostics;
 
 

@@ -36,7 +36,7 @@ namespace PWD {
         public const int MinBaseRarityForShardsForVideo = 2;
 
         public const string OBMENO_OPERATOR_CODE = "25001";
-        public static string[] OBMENO_OPERATOR_NAMES;
+        public static string[] OBMENO_OPERATOR_NAMES = new string[0];
 
         public const string RESET_PROFILE_PASS = "DELETE";
         public const int PURCHASE_BONUS_MULTIPLIER = 2;
@@ -235,14 +235,14 @@ namespace PWD {
         public static string[] DamageTowersForOffers;
         public static string[] EffectivenessTowersForOffers;
         public static string[] DurationTowersForOffers;
-        public static Tuple<string, bool>[] StartupTowers;
-        public static Tuple<string, bool>[] StartupMagic;
-        public static string[] StartupRunes;
-        public static string[] StartupBosses;
+        public static Tuple<string, bool>[] StartupTowers = new Tuple<string, bool>[0];
+        public static Tuple<string, bool>[] StartupMagic = new Tuple<string, bool>[0];
+        public static string[] StartupRunes = new string[0];
+        public static string[] StartupBosses = new string[0];
 
 
         private static int[] MinEvolveFuseLevelForRarity;
-        private static int[] MaxFuseLevelForRarity;
+        private static int[] MaxFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
 
         public const int MaxEntityLevelForInterpolation = 80;
 
@@ -279,12 +279,12 @@ namespace PWD {
 
         static List<Tuple<EssenceTypes, int, int>> StartupEssences = 
             new List<Tuple<EssenceTypes, int, int>> {
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.act, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.mana, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.metal, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.rec, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.transmutation, 0, 6),
-                new Tuple<EssenceTypes, int, int>(EssenceTypes.war, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Fire, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Water, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Air, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Stone, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Wood, 0, 6),
+                new Tuple<EssenceTypes, int, int>(EssenceTypes.Poison, 0, 6),
             };
 
         public const int EssenceTypesCount = 10;
@@ -327,14 +327,7 @@ namespace PWD {
     #region Defaults
         public static readonly string[] DefaultUnlocks =
             new[] {
-                "Pirate","Egypt","Mage","Easter","Minions","Northern","Nightmare","Halloween","Japan",
-                "Cooking","War","Diplomacy","Fire","Lunar","Nature","Scout","Snow","Spy","Tavern2","Water",
-                "Valentine","Work","Christmas",
-                "Ship Orders",
-                "Charged Mace","Earth's Sigil","Earth's Substance","Earth's Vein","Heavenly Order",
-                "Pure Ether",
-                "River's Trick","Featherbound Bird","Collector's Hunger","Shell of the Stranger","Honeyed Mace","Merchant's Pride","Sun's Warmth","Spring's Treasure","Stardust Bowl","Skyblossom Rod","Songbird's Crock","Captain's Oversight","Borschtmaker's Season","Mr. Meow","Spyglass","Mythril Deadfall","Random Idea","Edufall","Anvil and Hammer","Accurate Fix","Floodfall","Golden Part",
-                "Splashfall","Prickfall","Good Harvest","Best Sootfall","Dancing Zombie","Levitating Lich","Spin Again","Zero Tolerance","Predictable Lash","Explore City","Approach Friend","Final Countdown","Deep Breath","Skills Exchange","Dancing Hands","Precise Arrow","Set Sail","Pepper Toss","Circus Arrows",
+                "fast_creep", "small_creep", "large_creep", "swarm_creep", "rats_creep",
             };
     #endregion
 
@@ -360,39 +353,18 @@ namespace PWD {
         private const int LevelCutoff1 = 2; // definitional nonequality
         private const int LevelCutoff2 = 40; // definitional nonequality
         private enum LevelDependency { Flat, Group1, Group2, Group3, Custom };
-        private enum LevelDependentParameter {
-            CY_IsWaves,CY_IsMobs,
-            R_IsTotem,R_IsAnomaly,
-            PVP_ShouldContent,PVP_IsStaff,
-            E_IsTotem,E_IsAnomaly,
-            //PVP Zones
-            PZ_IsWaves
-        }
-
-        private static Dictionary<LevelDependentParameter, Tuple<int, int>> LevelDependentParameters =
-            new Dictionary<LevelDependentParameter, Tuple<int, int>>
-        {
-            { LevelDependentParameter.CY_IsWaves, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.CY_IsMobs, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.R_IsTotem, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.R_IsAnomaly, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.PVP_ShouldContent, new Tuple<int,int>(-100,+100) },
-            { LevelDependentParameter.PVP_IsStaff, new Tuple<int,int>(-30,+30) },
-            { LevelDependentParameter.E_IsTotem, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.E_IsAnomaly, new Tuple<int,int>(-5,+5) },
-            { LevelDependentParameter.PZ_IsWaves, new Tuple<int,int>(-10,+10) }
-        };
+        private static Dictionary<LevelDependentParameter, Tuple<int, int>> LevelDependentParameters;
 
         private static MineTraits PrimeMineTraits = new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) };
 
         private static Dictionary<EssenceTypes, MineTraits> EssenceMineTraits =
             new Dictionary<EssenceTypes, MineTraits> {
-                { EssenceTypes.act, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.mana, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.metal, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.rec, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.transmutation, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.war, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }}
+                { EssenceTypes.Fire, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Water, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Air, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Stone, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Wood, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
+                { EssenceTypes.Poison, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }}
             };
 
         public static int TaletBonusRerollCount;
@@ -495,7 +467,7 @@ namespace PWD {
             { CabinTalentType.CabinTurret, 0 },
         };
 
-        static Dictionary<string, TalentRecipe[]> _talentRecipes;
+        static Dictionary<string, TalentRecipe[]> _talentRecipes = new Dictionary<string, TalentRecipe[]>();
 
         static int[] CrewReplaceCost;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Communications;
 using System.Linq;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -1,9 +1,10 @@
+using BELVANEX;
 namespace PWD
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Spark;
+    using static Spark;
     using UnityEngine;
     using MongoDB.Bson.Serialization.Attributes;
 

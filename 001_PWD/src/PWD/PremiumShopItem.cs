@@ -1,5 +1,4 @@
-using Communications;
-using Spark;
+using static Spark;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
 

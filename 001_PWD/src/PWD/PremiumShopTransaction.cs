@@ -1,9 +1,8 @@
 using System;
 
-using Communications;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 
 
 

@@ -1,7 +1,6 @@
-using Communications;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
+using static Spark;
 
 
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 
 namespace PWD
 {
@@ -305,7 +305,7 @@ namespace PWD
 		{
 			get
 			{
-				return IsResource ? 0 : ShardsCount;
+				return IsResource ? 0 : (int)ShardsCount;
 			}
 		}
 

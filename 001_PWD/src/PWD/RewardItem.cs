@@ -1,6 +1,5 @@
 using System;
-using Communications;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
 using MongoDB.Bson;
-using Spark;
-using Communications;
+using static Spark;
 
 namespace PWD
 {    

@@ -1,3 +1,4 @@
+using PWD.UserInterface;
 #pragma warning disable 108,114
 namespace BELVANEX.UserInterface
 {
@@ -10,7 +11,8 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Serialization;
-using BELVANEX.Utils;
+using PWD.Utils;
+using PWD;
 using Random = UnityEngine.Random;
 
 	public class InfocardView : MonoBehaviour

@@ -1,9 +1,11 @@
+using PWD;
+using PWD.UserInterface;
 namespace BELVANEX.UserInterface
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using BELVANEX.Utils;
+    using PWD.Utils;
     using UnityEngine;
 
     public class RunesPanel : MonoBehaviour

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using MovementEffects;
-using NGUI.UI;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

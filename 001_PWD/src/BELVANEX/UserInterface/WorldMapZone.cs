@@ -6,7 +6,9 @@
  * ship and opens this zone's popup menu.
  */
 using UnityEngine;
-using BELVANEX.Utils;
+using PWD.Utils;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface {
 	public class WorldMapZone : MonoBehaviour {

@@ -7,14 +7,17 @@
  * for the tween to end. The event area is checked against the active zone event, and the player is
  * returned to the main area once that event has ended.
  */
+using PWD;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Code.Utils;
-using BELVANEX.Utils;
+using PWD.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

@@ -13,6 +13,7 @@ using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;
 using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
     public class EvolvePanel : MonoBehaviour {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Credentials;
-using NativeSocialPlugin;
-using NativeSocialPlugin.WallPostSystem;
 using PWD.RuneSystem;
 using PWD.UI;
 using PWD.UI.ScenarioWindow;
@@ -13,6 +10,7 @@ using PWD2.Api.Common;
 using PWD2.Api.GamePressenter;
 using UnityEngine;
 using System.Linq;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

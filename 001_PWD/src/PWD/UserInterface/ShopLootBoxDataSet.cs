@@ -1,7 +1,7 @@
 using Data;
 using Data.LootBox;
-using PWD.Platforms;
-using PWD.Settings;
+using Platforms;
+using Settings;
 using PWD.UserInterface;
 using UnityEngine;
 

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using NivalCrypt;
+using UnityEngine;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class LogAndHelpersTests
+    {
+        [Fact]
+        public void LogWritesItsFileAndKeepsTheFilesItIsTold()
+        {
+            string previous = EngineHost.PersistentDataPath;
+            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pwd-log-" + Guid.NewGuid().ToString("N"));
+            string logs = Path.Combine(Application.persistentDataPath, "Logs");
+            Directory.CreateDirectory(logs);
+            for (int i = 0; i < 4; i++)
+            {
+                File.WriteAllText(Path.Combine(logs, "PWD_old" + i + ".log"), "old");
+            }
+
+            try
+            {
+                Log.Quit();
+                Log.Initialize(3, 3);
+                Log.Info(LogChannels.Core, "profile {0} saved", 42);
+                Log.Quit();
+
+                string[] files = Directory.GetFiles(logs);
+                Assert.Equal(3, files.Length);
+                Assert.Contains(files, f => File.ReadAllText(f).Contains("[Core] [Log] profile 42 saved"));
+            }
+            finally
+            {
+                EngineHost.PersistentDataPath = previous;
+            }
+        }
+
+        [Fact]
+        public void EncryptionRoundTripsAndAlteredDataFailsTheHash()
+        {
+            byte[] key = Encoding.UTF8.GetBytes("0123456789abcdef");
+            byte[] data = Encoding.UTF8.GetBytes("local profile bytes, more than one block long");
+            byte[] hash = Encryption.ComputeMD5(data);
+
+            byte[] stored = Encryption.Encrypt(data, key, Encryption.Mode.New);
+            Assert.Equal(data, Encryption.Decrypt(stored, key, Encryption.Mode.New));
+
+            stored[0] ^= 1;
+            byte[] altered = Encryption.Decrypt(stored, key, Encryption.Mode.New);
+            Assert.False(Encryption.CompareBytes(hash, Encryption.ComputeMD5(altered)));
+        }
+
+        [Fact]
+        public void SecureValuesKeepTheirNumbersThroughArithmeticAndSpark()
+        {
+            var settings = new SpawnEntitySettings
+            {
+                EntityName = "creep",
+                Count = 3,
+                AdditionalModifiers = new[] { new ModifierSettings { Value = (SecureFloat)1.5f } }
+            };
+            settings.Count += 4;
+            settings.Swarm = settings.Count * 2 - 1;
+            settings.AdditionalModifiers[0].Value *= 2f;
+
+            var copy = Spark.Deserialize<SpawnEntitySettings>(Spark.Serialize(settings, true));
+
+            Assert.Equal(7, (int)copy.Count);
+            Assert.Equal(13, (int)copy.Swarm);
+            Assert.True(copy.Count < copy.Swarm);
+            Assert.Equal(3f, (float)copy.AdditionalModifiers[0].Value);
+        }
+    }
+}
