@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using NivalCrypt;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD
 {

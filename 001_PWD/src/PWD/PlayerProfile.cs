@@ -5,7 +5,6 @@ using System.Reflection;
 
 using PWD.ServiceClient;
 
-using Client;
 
 using NivalCrypt;
 using NivalNet;
