@@ -37,6 +37,7 @@ namespace UnityEngine
 			}
 			set
 			{
+				PlayerPrefs.Flush();
 				s_PersistentDataPath = value;
 				PlayerPrefs.Reload();
 			}
