@@ -1,5 +1,6 @@
 // Stands in for NGUI's UILabel: a text widget. It keeps its text and settings and lays the text out
-// with a fixed glyph size (half the font size wide, one font size high); nothing is drawn.
+// with a fixed glyph size (half the font size wide, one font size high); shrinking content always
+// fits. Nothing is drawn.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -137,7 +138,11 @@ public class UILabel : UIWidget
 		mShouldBeProcessed = false;
 		string stripped = NGUIText.StripSymbols(mText);
 
-		if (mOverflow == Overflow.ResizeFreely)
+		if (mOverflow == Overflow.ShrinkContent)
+		{
+			mProcessedText = mText;
+		}
+		else if (mOverflow == Overflow.ResizeFreely)
 		{
 			string[] lines = stripped.Split('\n');
 			int longest = 0;
