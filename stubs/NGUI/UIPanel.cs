@@ -147,11 +147,6 @@ public class UIPanel : UIRect
 		Invalidate(true);
 	}
 
-	public static UIPanel Find(Transform trans)
-	{
-		return NGUITools.FindInParents<UIPanel>(trans);
-	}
-
 	protected override void OnAnchor()
 	{
 	}

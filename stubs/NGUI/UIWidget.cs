@@ -54,25 +54,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set
-		{
-			if (mPivot == value)
-				return;
-			Vector3 before = worldCorners[0];
-			mPivot = value;
-			mChanged = true;
-			Vector3 after = worldCorners[0];
-			Transform t = transform;
-			Vector3 pos = t.position;
-			pos.x += before.x - after.x;
-			pos.y += before.y - after.y;
-			t.position = pos;
-		}
-	}
-
 	public int width
 	{
 		get { return mWidth; }
@@ -104,19 +85,8 @@ public class UIWidget : UIRect
 		get { return mDepth; }
 		set
 		{
-			if (mDepth != value)
-			{
-				mDepth = value;
-				UIPanel p = panel;
-				if (p != null)
-					p.SetDirty();
-			}
+			mDepth = value;
 		}
-	}
-
-	public UIPanel panel
-	{
-		get { return UIPanel.Find(transform); }
 	}
 
 	protected Vector2 pivotOffset
