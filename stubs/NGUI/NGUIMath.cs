@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class NGUIMath
 {
-	public static Vector2 GetPivotOffset(UIWidget.Pivot pv)
+	internal static Vector2 GetPivotOffset(UIWidget.Pivot pv)
 	{
 		Vector2 v = Vector2.zero;
 		if (pv == UIWidget.Pivot.Top || pv == UIWidget.Pivot.Center || pv == UIWidget.Pivot.Bottom)
@@ -156,7 +156,7 @@ public static class NGUIMath
 		return relativeTo != null ? relativeTo.InverseTransformPoint(wp) : wp;
 	}
 
-	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
+	internal static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
 	{
 		if (deltaTime > 1f)
 			deltaTime = 1f;

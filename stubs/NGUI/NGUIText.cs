@@ -24,7 +24,7 @@ public static class NGUIText
 		return "[c][" + EncodeColor(c) + "]" + text + "[-][/c]";
 	}
 
-	public static string StripSymbols(string text)
+	internal static string StripSymbols(string text)
 	{
 		if (text == null)
 			return null;

@@ -110,7 +110,7 @@ public static class NGUITools
 		return panel;
 	}
 
-	public static bool IsChild(Transform parent, Transform child)
+	internal static bool IsChild(Transform parent, Transform child)
 	{
 		for (Transform t = child; t != null; t = t.parent)
 		{

@@ -68,7 +68,7 @@ public class UICamera : MonoBehaviour
 	public KeyCode cancelKey0 = KeyCode.Escape;
 	public KeyCode cancelKey1 = KeyCode.None;
 
-	public Camera cachedCamera
+	internal Camera cachedCamera
 	{
 		get { return GetComponent<Camera>(); }
 	}

@@ -98,7 +98,7 @@ public class UIDragDropItem : MonoBehaviour
 		StopDragging(UICamera.hoveredObject);
 	}
 
-	public void StopDragging(GameObject go)
+	void StopDragging(GameObject go)
 	{
 		if (mDragging)
 		{

@@ -88,17 +88,17 @@ public class UIGrid : MonoBehaviour
 		ResetPosition(GetChildList());
 	}
 
-	public static int SortByName(Transform a, Transform b)
+	internal static int SortByName(Transform a, Transform b)
 	{
 		return string.Compare(a.name, b.name);
 	}
 
-	public static int SortHorizontal(Transform a, Transform b)
+	internal static int SortHorizontal(Transform a, Transform b)
 	{
 		return a.localPosition.x.CompareTo(b.localPosition.x);
 	}
 
-	public static int SortVertical(Transform a, Transform b)
+	internal static int SortVertical(Transform a, Transform b)
 	{
 		return b.localPosition.y.CompareTo(a.localPosition.y);
 	}

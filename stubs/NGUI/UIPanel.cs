@@ -72,7 +72,7 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public Vector2 clipSoftness
+	internal Vector2 clipSoftness
 	{
 		get { return mClipSoftness; }
 	}
@@ -88,7 +88,7 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public override Vector3[] localCorners
+	protected override Vector3[] localCorners
 	{
 		get
 		{

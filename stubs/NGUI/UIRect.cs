@@ -41,7 +41,7 @@ public abstract class UIRect : MonoBehaviour
 		get { return transform; }
 	}
 
-	public bool isAnchored
+	bool isAnchored
 	{
 		get { return leftAnchor.target || rightAnchor.target || topAnchor.target || bottomAnchor.target; }
 	}
@@ -62,7 +62,7 @@ public abstract class UIRect : MonoBehaviour
 
 	public abstract float alpha { get; set; }
 
-	public abstract Vector3[] localCorners { get; }
+	protected abstract Vector3[] localCorners { get; }
 
 	public abstract Vector3[] worldCorners { get; }
 

@@ -41,7 +41,7 @@ public class UIScrollView : MonoBehaviour
 		get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); }
 	}
 
-	public bool canMoveHorizontally
+	bool canMoveHorizontally
 	{
 		get
 		{

@@ -38,7 +38,7 @@ public abstract class UITweener : MonoBehaviour
 	float mAmountPerDelta = 1000f;
 	float mFactor = 0f;
 
-	public float amountPerDelta
+	float amountPerDelta
 	{
 		get
 		{
@@ -127,7 +127,7 @@ public abstract class UITweener : MonoBehaviour
 		onFinished.Add(del);
 	}
 
-	public void Sample(float factor, bool isFinished)
+	internal void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
 

@@ -105,7 +105,7 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public override Vector3[] localCorners
+	protected override Vector3[] localCorners
 	{
 		get
 		{
@@ -150,7 +150,7 @@ public class UIWidget : UIRect
 		set { mWidgetShader = value; }
 	}
 
-	public void SetRect(float x, float y, float width, float height)
+	internal void SetRect(float x, float y, float width, float height)
 	{
 		Vector2 po = pivotOffset;
 		float fx = Mathf.Lerp(x, x + width, po.x);
