@@ -72,7 +72,7 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public Vector2 clipSoftness
+	internal Vector2 clipSoftness
 	{
 		get { return mClipSoftness; }
 	}
@@ -88,7 +88,7 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public override Vector3[] localCorners
+	protected override Vector3[] localCorners
 	{
 		get
 		{
@@ -145,11 +145,6 @@ public class UIPanel : UIRect
 	{
 		mChanged = true;
 		Invalidate(true);
-	}
-
-	public static UIPanel Find(Transform trans)
-	{
-		return NGUITools.FindInParents<UIPanel>(trans);
 	}
 
 	protected override void OnAnchor()
