@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
 using PWD;
-using PWD.TransmuteJobs;
 using PWD2;
 using SharedTypes;
 using static Spark;
 
 namespace SharedTypes {
-	using BattleStatsType = System.Collections.Generic.Dictionary<string, PWD.BattleStats>;
-	using BonusConfigType = System.Collections.Generic.Dictionary<string, PWD.BonusConfig>;
-	using PWD.Towers;
 
 	/// <summary>
 	/// Key data
