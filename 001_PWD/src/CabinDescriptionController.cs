@@ -258,7 +258,7 @@ public class CabinDescriptionController : MonoBehaviour
       {
         // When the hero does not match, the name takes the colour of the card's rarity, cast
         // straight to CabinColor, instead of the cabin colour.
-        if (!match) { color = UiUtils.GetCabinColorValue((CabinColor)cabin.CardInstance.Upgrades.Rarity); }
+        if (!match) { color = UiUtils.GetCabinColorValue((CabinColor)(int)cabin.CardInstance.Upgrades.Rarity); }
         heroName = NGUIText.EncodeColor(TextManager.ParseAndFormat(cabin.CardInstance.CardType.TitleKey), color);
       }
 

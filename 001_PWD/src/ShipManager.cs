@@ -511,7 +511,7 @@ public sealed class ShipManager
     public int GetCabinCount()
     {
         var talentState = GetTalentState(PWD.ShipTalentType.UnlockCabin);
-        int level = talentState != null ? talentState.Level : 0;
+        int level = talentState != null ? (int)talentState.Level : 0;
         int slotCount = PWD.ConstantData.GetShipCrewSize(level);
         return slotCount;
     }
@@ -519,7 +519,7 @@ public sealed class ShipManager
     public bool IsDeckSlotLocked(int slotIndex)
     {
         var talentState = GetTalentState(PWD.ShipTalentType.UnlockCabin);
-        int level = talentState != null ? talentState.Level : 0;
+        int level = talentState != null ? (int)talentState.Level : 0;
         bool isLocked = slotIndex >= PWD.ConstantData.GetShipCrewSize(level);
         return isLocked;
     }

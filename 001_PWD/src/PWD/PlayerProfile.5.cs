@@ -52,7 +52,7 @@ namespace PWD
 
       if ( data.ActualLevel == 0 )
       {
-        data.ActualLevel = data.WasLevelUp ? data.Level - 1 : data.Level;
+        data.ActualLevel = data.WasLevelUp ? data.Level - 1 : (int)data.Level;
         Log.Warning( LogChannels.ProfileData, "Profile level counter upgrade level={0} actual_level={1}", data.Level, data.ActualLevel );
       }
 

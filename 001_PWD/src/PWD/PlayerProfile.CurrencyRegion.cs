@@ -502,7 +502,7 @@ namespace PWD
 		public int GetSimpleResourceStatistic(ResourceTypes type, int defaultValue)
 		{
 			SecureInt v;
-			defaultValue = _data.SimpleResources.TryGetValue(type, out v) ? v : 0;
+			defaultValue = _data.SimpleResources.TryGetValue(type, out v) ? (int)v : 0;
 			return defaultValue;
 		}
 

@@ -1073,7 +1073,7 @@ namespace PWD
 				creepHPBase = activeEvent.ChallengeCreepHPBase;
 			}
 
-			var fixedPlayerLevel = _sessionProgress.Mode == SessionMode.ZoneEvent ? _sessionProgress.DifficultyLevel + Mathf.RoundToInt(_sessionProgress.ChallengeNumber * difficultyMult) : _sessionProgress.DifficultyLevel;
+			var fixedPlayerLevel = _sessionProgress.Mode == SessionMode.ZoneEvent ? _sessionProgress.DifficultyLevel + Mathf.RoundToInt(_sessionProgress.ChallengeNumber * difficultyMult) : (int)_sessionProgress.DifficultyLevel;
 			MapLevel.SpawnSettings = MapLevelGenerator.GenerateSpawnSettings(
 				MapLevel.BaseSpawnSettings, _sessionProgress.Mode, MapPointState.DifficultyMode, aura, fixedPlayerLevel, null, false
 				, (int)minPrime

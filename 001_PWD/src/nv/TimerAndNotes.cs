@@ -32,7 +32,13 @@ namespace nv
 
         public void Dump(LogChannels channel)
         {
-            Log.Info(channel, string.Join("\n", _notes.ToArray()));
+            Log.Info(channel, "{0}", string.Join("\n", _notes.ToArray()));
+            _notes.Clear();
+        }
+
+        public void DumpAsError(LogChannels channel)
+        {
+            Log.Error(channel, "{0}", string.Join("\n", _notes.ToArray()));
             _notes.Clear();
         }
     }

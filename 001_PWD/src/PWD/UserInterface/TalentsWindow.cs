@@ -625,7 +625,7 @@ namespace PWD.UserInterface
             {
                 return 0;
             }
-            return talent.Boost ? talent.Value * 3 / 2 : talent.Value;
+            return talent.Boost ? talent.Value * 3 / 2 : (int)talent.Value;
         }
     }
 
