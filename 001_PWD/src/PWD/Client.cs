@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Lessing;
 using System.Text;
 using System.Security.Cryptography;
-using Nival.TransparentDataContracts;
 using static Spark;
 using System.Diagnostics;
 

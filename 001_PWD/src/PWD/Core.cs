@@ -1,10 +1,8 @@
-using Code.AUXSystems.TasksAndRewards.Runtime;
 using UnityEngine;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using Code.Client.Services;
-using PWD.Net;
 using PWD.UserInterface;
 using PWD.Utils;
 using ThirdParty.AppsFlyer;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MongoDB.Bson.Serialization.Attributes;
-using Spark;
+using static Spark;
 
 namespace PWD
 {

@@ -1,13 +1,6 @@
 namespace PWD {
     using System.Collections;
     using Code.Client.Services;
-    using Code.Common.Gameplay;
-    using Code.Common.Player;
-    using Code.Content.Common.Types;
-    using Code.Content.Common.Types.Accessors;
-    using Code.Gameplay.Common;
-    using Code.Services;
-    using PWD.Exts;
     using PWD.UserInterface;
     using UnityEngine;
 

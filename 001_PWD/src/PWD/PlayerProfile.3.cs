@@ -985,7 +985,7 @@ namespace PWD
 
         bool CheckIfMineWasConverted(string mineName)
         {
-            return global::PvpManager.LeagueMinePointNames.IndexOf(mineName) >= 0;
+            return PvpManager.LeagueMinePointNames.IndexOf(mineName) >= 0;
         }
 
         void SendMineLostStatistic(string mineName, MinePointState state)

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using NivalNetwork.Protocol.PlayerProfile;
 using System;
 using System.Collections.Generic;
 using System.Linq;

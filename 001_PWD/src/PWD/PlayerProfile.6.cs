@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Code.Client.Resources;
 using Code.Client.Services;
 using SharedTypes;
 using static Spark;

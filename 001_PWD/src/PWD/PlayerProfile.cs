@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-using PWD.ServiceClient;
 
 
 using NivalCrypt;
-using NivalNet;
 
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 
-using Stores;
 using BELVANEX;
 
 namespace PWD

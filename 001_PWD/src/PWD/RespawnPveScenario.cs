@@ -2,7 +2,6 @@ namespace PWD {
   using System;
   using System.Collections;
   using Code.Client.Services;
-  using Code.Common.Gameplay;
   using PWD.UserInterface;
   using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Linq;
-using PWD.Help;
 using PWD.UserInterface;
-using PWD.UserInterface.Shipyard;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class CommitMethodCode
+    {
+        public const int CraftTalent = 10;
+    }
+}

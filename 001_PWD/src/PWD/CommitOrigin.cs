@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class CommitOrigin
+    {
+        public const int RuneSell = 10;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class CommitPriority
+    {
+        public const int Immediate = 0;
+    }
+}

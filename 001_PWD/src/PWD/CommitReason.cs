@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class CommitReason
+    {
+        public const int ReasonProfileMagicRuneSell = 10;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class ProfileConflictResolutionState
+    {
+        public const ProfileConflict None = ProfileConflict.None;
+    }
+}

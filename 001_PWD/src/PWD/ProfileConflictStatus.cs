@@ -1,0 +1,7 @@
+namespace PWD
+{
+    public static class ProfileConflictStatus
+    {
+        public const ProfileConflict NoConflict = ProfileConflict.None;
+    }
+}
