@@ -1,0 +1,4 @@
+namespace PWD.UserInterface {
+    public interface IInfoCardBoosterSwipe : IInfoCardSwipe<ShopItemSetting> {
+    }
+}

@@ -1,0 +1,4 @@
+namespace PWD.UserInterface {
+    public interface IInfoCardCardSwipe : IInfoCardSwipe<ICardInstance> {
+    }
+}
