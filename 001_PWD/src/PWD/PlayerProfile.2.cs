@@ -445,7 +445,7 @@ namespace PWD
 
     private void DoSaveLocal(byte[] rawBytes)
     {
-      if (_localSaveMode == PlayerProfile.LocalSaveMode.SinglePlayerProfile)
+      if (_localSaveMode == PlayerProfile.LocalSaveMode.Regular)
       {
         Stopwatch stopwatch = new Stopwatch();
         stopwatch.Start();
