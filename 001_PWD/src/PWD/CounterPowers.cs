@@ -6,6 +6,7 @@ namespace PWD
         Low,
         NoNorm,
         Norm,
-        Strong
+        Strong,
+        Minor = Low
     }
 }

@@ -2038,7 +2038,7 @@ namespace PWD
             {
                 Paths = baseSpawnSettings.Paths,
                 StartEntities = baseSpawnSettings.StartEntities,
-                Waves = GenerateSpawnWaves(baseSpawnSettings, bossName, sessionMode, ref primeSum, out nextSessionCurrency, isNormal ? (int)baseSpawnSettings.StartPrime : currencyAtSessionStart, currencyAfterNormal, isNormal, random)
+                Waves = GenerateSpawnWaves(baseSpawnSettings, bossName, sessionMode, ref primeSum, out nextSessionCurrency, isNormal ? (int)baseSpawnSettings.StartPrime : (int)currencyAtSessionStart, currencyAfterNormal, isNormal, random)
             };
             result.PrimeSum = primeSum;
             result.PrimeThisSession = (int) nextSessionCurrency;

@@ -1489,7 +1489,7 @@ namespace PWD
 			
 			if (entity == null)
 			{
-				entity = EntityManager.Instance.GetEntitiesInNode(filter: node).FirstOrDefault();
+				entity = EntityManager.Instance.GetEntitiesInNode(null, node).FirstOrDefault();
 			}
 
 			if (entity != null && !string.IsNullOrEmpty(entity.Key) && entity.State == EntityStates.Alive && ((long)entity.Modifiers.Flags & 775) > 0)
