@@ -12,6 +12,7 @@ using System.Runtime.InteropServices;
 using UnityEngine;
 using Facebook.Unity.Settings;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 public static class OSXNative
 {

@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 using PWD;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 public class RuneInfoWindow : BaseWindow
 {

@@ -5,6 +5,8 @@ using PWD.Utils;
 
 using UnityEngine;
 using PWD;
+using BELVANEX.UserInterface;
+using PWD.UserInterface;
 
 public class RuneItemView : UIDragDropItem
 {

@@ -2,6 +2,7 @@ using System;
 
 using UnityEngine;
 using PWD;
+using BELVANEX.UserInterface;
 
 public class RuneItemViewSelectable : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using PWD;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class SessionIndicatorsController : UIControllerSubordinate<SessionUiController>
 {

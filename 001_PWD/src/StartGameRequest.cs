@@ -3,6 +3,7 @@ using PWD.UserInterface;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 public class StartGameRequest : MonoBehaviour
 {

@@ -4,6 +4,7 @@ using System;
 using BELVANEX;
 using BELVANEX.UserInterface;
 using PWD;
+using PWD.UserInterface;
 
 public class TalentWidget : MonoBehaviour {
 

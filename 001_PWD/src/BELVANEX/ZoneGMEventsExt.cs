@@ -3,6 +3,7 @@ using System.Linq;
 using BELVANEX.UserInterface;
 using PWD;
 using UnityEngine;
+using PWD.UserInterface;
 
 namespace BELVANEX
 {

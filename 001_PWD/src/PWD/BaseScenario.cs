@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 
 namespace PWD

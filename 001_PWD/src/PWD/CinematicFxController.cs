@@ -8,6 +8,7 @@
 using UnityEngine;
 
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

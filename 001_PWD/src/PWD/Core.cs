@@ -8,6 +8,8 @@ using PWD.Net;
 using PWD.UserInterface;
 using PWD.Utils;
 using ThirdParty.AppsFlyer;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD {
 	public class Core : MonoBehaviour, ICoroutineController {

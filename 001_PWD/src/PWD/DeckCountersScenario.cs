@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using PWD.UserInterface;
 using UnityEngine;
 using UnityEngine.Profiling;
+using BELVANEX.UserInterface;
 
 namespace PWD {
     public class DiagnosticManager : MonoBehaviour {        

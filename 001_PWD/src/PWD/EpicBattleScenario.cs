@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {
@@ -35,7 +37,7 @@ namespace PWD
 
             CollectionCardView.InteractionMode = CollectionCardView.InteractionModes.ClickOnly;
             StartScenarioStatistic(16, "tutorial_evolution");
-            var cw = UserInterface.Ui.Get<WindowController>().CollectionWindow;
+            var cw = Ui.Get<WindowController>().CollectionWindow;
             TutorialUi.ShowFilledTint();
 
             yield return TutorialUi.ShowMsgAndWaitClick("tutorial_evolution_0", UserInterface.TMAlign.HalfTop);
@@ -142,23 +144,23 @@ namespace PWD
             TutorialUi.RestoreDepth("MaxFuseLevelStat");
 
             TutorialUi.BringToFront("EvolutionBtn");
-            UserInterface.Ui.Get<WindowController>().NewInfocard.EvolvePanel.SetConfirmationSkipping(true);
+            Ui.Get<WindowController>().NewInfocard.EvolvePanel.SetConfirmationSkipping(true);
             TutorialUi.ShowMessage("tutorial_evolution_13", UserInterface.TMAlign.HalfTop);
             TutorialUi.ClickItMark.Show("EvolutionBtn", new Vector2(0f, 0f));
             yield return WaitForClickOn("EvolutionBtn");
-            UserInterface.Ui.Get<WindowController>().NewInfocard.EvolvePanel.SetConfirmationSkipping(false);
+            Ui.Get<WindowController>().NewInfocard.EvolvePanel.SetConfirmationSkipping(false);
             TutorialUi.ClickItMark.Hide();
             TutorialUi.Message.Hide();
             TutorialUi.RestoreDepth("EvolutionBtn");
 
             Finish();
 
-            while (UserInterface.Ui.Get<WindowController>().NewInfocard.EvolveAnimationPlaying)
+            while (Ui.Get<WindowController>().NewInfocard.EvolveAnimationPlaying)
             {
                 yield return null;
             }
 
-            AddTutorialElementToGo(UserInterface.Ui.Get<WindowController>().NewInfocard.CardLevelProgressGO, "InfocardCardLevelProgress");
+            AddTutorialElementToGo(Ui.Get<WindowController>().NewInfocard.CardLevelProgressGO, "InfocardCardLevelProgress");
             TutorialUi.BringToFront("InfocardCardLevelProgress");
             TutorialUi.Glow.Show("InfocardCardLevelProgress", Vector2.zero);
             yield return TutorialUi.ShowMsgAndWaitClick("tutorial_evolution_14", UserInterface.TMAlign.HalfTop);

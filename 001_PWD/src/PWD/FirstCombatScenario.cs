@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

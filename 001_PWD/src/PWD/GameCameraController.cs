@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -1,3 +1,4 @@
+using BELVANEX.UserInterface;
 namespace PWD {
   using System.Collections;
   using System.Collections.Generic;

@@ -14,6 +14,7 @@ using System.IO;
 using UnityEngine;
 
 using nv;
+using BELVANEX;
 
 #pragma warning disable 414
 namespace PWD

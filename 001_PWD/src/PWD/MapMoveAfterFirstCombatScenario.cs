@@ -1,5 +1,6 @@
 using System.Collections;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -1,3 +1,4 @@
+using BELVANEX;
 namespace PWD
 {
     public class ObmenoOfferSetting : ContextOfferSetting

@@ -7,6 +7,7 @@ using SharedTypes;
 using static Spark;
 using UnityEngine;
 using Utils;
+using BELVANEX;
 
 namespace PWD
 {

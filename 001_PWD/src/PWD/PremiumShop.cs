@@ -11,6 +11,7 @@ using static SharedConsts;
 using SharedTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

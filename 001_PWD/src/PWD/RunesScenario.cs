@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {
@@ -51,7 +53,7 @@ namespace PWD
             CollectionCardView.InteractionMode = CollectionCardView.InteractionModes.ClickOnly;
             StartScenarioStatistic(15, "tutorial_runes");
 
-            var cw = UserInterface.Ui.Get<WindowController>().CollectionWindow;
+            var cw = Ui.Get<WindowController>().CollectionWindow;
 
             TutorialUi.ShowFilledTint();
 
@@ -129,7 +131,7 @@ namespace PWD
 
 
 
-            var panel = UserInterface.Ui.Get<WindowController>().NewInfocard.RunesPanel;
+            var panel = Ui.Get<WindowController>().NewInfocard.RunesPanel;
 
             TutorialUi.BringToFront("RunesPanel");
             TutorialUi.Glow.Show("RunesPanel", new Vector2(0f, -220f));

@@ -1,5 +1,6 @@
 using PWD.Help;
 using SharedTypes;
+using BELVANEX.Help;
 
 namespace PWD
 {

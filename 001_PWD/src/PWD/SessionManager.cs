@@ -5,6 +5,8 @@ using PWD.UserInterface;
 using UnityEngine;
 using Time = UnityEngine.Time;
 using PWD.Utils;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using PWD.Utils;
 using Random = UnityEngine.Random;
+using BELVANEX;
 
 namespace PWD
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {
@@ -23,7 +25,7 @@ namespace PWD
 
         ICardInstance GetShardFromCollection()
         {
-            var context = UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
+            var context = Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
             if (context == null)
                 return null;
 
@@ -39,7 +41,7 @@ namespace PWD
             CollectionCardView.InteractionMode = CollectionCardView.InteractionModes.ClickOnly;
             StartScenarioStatistic(17, "tutorial_shards");
 
-            var cw = UserInterface.Ui.Get<WindowController>().CollectionWindow;
+            var cw = Ui.Get<WindowController>().CollectionWindow;
             var shards = GetShardFromCollection();
             if (shards == null)
             {

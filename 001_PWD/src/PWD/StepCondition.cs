@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {
@@ -227,7 +228,7 @@ namespace PWD
 					s = (!_boolData || profile.BonusManager.CompleteCount == 0) && (_numData < 0 || profile.Resources.Keys >= _numData);
 					if (s)
 					{
-						var takeCardWindow = UserInterface.Ui.Get<WindowController>().TakeCardWindow;
+						var takeCardWindow = Ui.Get<WindowController>().TakeCardWindow;
 						s = takeCardWindow.gameObject.activeSelf && takeCardWindow.Context.IsChest;
 					}
 				}
@@ -235,21 +236,21 @@ namespace PWD
 
 				case StepConditionType.InRatingsWindow:
 			    {
-			        var context = UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueGroupLeaderboardWindowContext;
+			        var context = Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueGroupLeaderboardWindowContext;
                     s = context != null;
 			    }
 				    break;
 			    
                 case StepConditionType.InLeaguesWindow:
 			    {
-			        var context = UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueWindowContext;
+			        var context = Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueWindowContext;
                     s = context != null;
 			    }
 				    break;
 
 				case StepConditionType.InLeagueLeaderboardWindow:
 				{
-					var context = UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueGroupLeaderboardWindowContext;
+					var context = Ui.Get<WindowController>().ActiveContext as UserInterface.LeagueGroupLeaderboardWindowContext;
 					s = context != null;
 				}
 					break;
@@ -261,7 +262,7 @@ namespace PWD
 
 				case StepConditionType.InDeckWindow:
 					{
-						var context = UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
+						var context = Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
 						s = context != null && context.Mode == UserInterface.CollectionWindow.Mode.Deck;
 					}
 					break;
@@ -316,7 +317,7 @@ namespace PWD
 				case StepConditionType.HasShardInCurrentTab:
 				{
 					var context =
-						UserInterface.Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
+						Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
 					if (context != null && context.Mode == UserInterface.CollectionWindow.Mode.Collection)
 					{
 						if (context.ActiveTab == UserInterface.CollectionWindow.TabKind.Towers)
@@ -379,7 +380,7 @@ namespace PWD
 					break;
 				case StepConditionType.RateUsCondition:
 					{
-						if (UserInterface.Ui.LastClosedWindowType != typeof (UserInterface.LevelUpScreen))
+						if (Ui.LastClosedWindowType != typeof (UserInterface.LevelUpScreen))
 							break;
 						var currentLevel = profile.Level;
 						var levels = new[] {9, 20, 35, 45, 55, 65, 75, 80, 90};

@@ -2,6 +2,7 @@ using PWD.UserInterface;
 using System;
 using System.Collections;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {

@@ -4,6 +4,7 @@ using PWD;
 using PWD.UserInterface;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD2
 {

@@ -7,6 +7,7 @@ using PWD.UserInterface.NewInfocard;
 using UnityEngine;
 using PWD;
 using Debug = UnityEngine.Debug;
+using BELVANEX.UserInterface;
 
 namespace PWD2
 {

@@ -9,6 +9,7 @@ using UnityEngine;
 
 using Facebook.Unity;
 using UnityEngine.SocialPlatforms;
+using BELVANEX.UserInterface;
 
 /// <summary>
 /// Class for single collection tab ui settings.
@@ -677,14 +678,14 @@ namespace PWD2
         {
             int level = ConstantData.GetLevelForNextGameBonus(Core.PlayerProfile.Level, GameBonus.UnlockFriendCards);
             
-            PWD.UserInterface.Ui.Get<ModalController>().Tooltip.Show(trans, TextManager.ParseAndFormat("locked_friend_cards", level));
+            Ui.Get<ModalController>().Tooltip.Show(trans, TextManager.ParseAndFormat("locked_friend_cards", level));
         }
 
         public void HideFriendsTooltip()
         {
             _blockFriendsToggle = false;
             _friendsTogglePressed = false;
-            PWD.UserInterface.Ui.Get<ModalController>().Tooltip.Hide();
+            Ui.Get<ModalController>().Tooltip.Hide();
         }
 
         private void OnToggleInfo()
@@ -757,10 +758,10 @@ namespace PWD2
                 if (Time.realtimeSinceStartup - _lastFriendsTooltipTime >= 0.5f)
                 {
                     _blockFriendsToggle = true;
-                    PWD.UserInterface.Tooltip toolTip = PWD.UserInterface.Ui.Get<PWD.UserInterface.ModalController>().Tooltip;
+                    PWD.UserInterface.Tooltip toolTip = Ui.Get<PWD.UserInterface.ModalController>().Tooltip;
                     if (!toolTip.Enabled)
                     {
-                        PWD.UserInterface.Ui.Get<PWD.UserInterface.ModalController>().Tooltip.Show(_friendsActiveButton.transform,
+                        Ui.Get<PWD.UserInterface.ModalController>().Tooltip.Show(_friendsActiveButton.transform,
                                     TextManager.ParseAndFormat("friends_toggle_tooltip", 0));
                     }
                 }

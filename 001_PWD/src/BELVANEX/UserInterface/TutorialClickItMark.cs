@@ -13,7 +13,7 @@ namespace BELVANEX.UserInterface {
             _marker.SetActive(false);
         }
 
-        public void Show(string tutorialElement, Vector2 offset) {
+        public void Show(string tutorialElement, Vector2 offset = new Vector2()) {
             var tutorialButtonObject = TutorialUi.GetTutorialElement(tutorialElement);
             if (tutorialButtonObject == null) {
                 return;

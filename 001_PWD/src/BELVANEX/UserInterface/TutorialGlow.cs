@@ -22,7 +22,7 @@ namespace BELVANEX.UserInterface {
             _glow.gameObject.SetActive(false);
         }
 
-        public void Show(string tutorialElement, Vector2 offset, Vector2 sizeOffset = new Vector2()) {
+        public void Show(string tutorialElement, Vector2 offset = new Vector2(), Vector2 sizeOffset = new Vector2()) {
             var tutorialButtonObject = TutorialUi.GetTutorialElement(tutorialElement);
             if (tutorialButtonObject == null) {
                 return;
@@ -30,7 +30,7 @@ namespace BELVANEX.UserInterface {
             Show(tutorialButtonObject.gameObject, offset, sizeOffset);
         }
 
-        public void Show(GameObject traget, Vector2 offset, Vector2 sizeOffset = new Vector2()) {
+        public void Show(GameObject traget, Vector2 offset = new Vector2(), Vector2 sizeOffset = new Vector2()) {
             Enable();
             var bounds = NGUIMath.CalculateRelativeWidgetBounds(transform.parent, traget.transform); 
             transform.localPosition = bounds.center + new Vector3(offset.x, offset.y, 0);

@@ -7,6 +7,7 @@ using BELVANEX.UserInterface;
 using PWD.Utils;
 using UnityEngine;
 using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

@@ -6,6 +6,7 @@ using PWD.Utils;
 using Settings;
 using UnityEngine;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

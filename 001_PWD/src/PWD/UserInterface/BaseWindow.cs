@@ -2,6 +2,7 @@ using System;
 
 using PWD.Core;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

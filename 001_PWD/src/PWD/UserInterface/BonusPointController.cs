@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SharedTypes;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using PWD;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

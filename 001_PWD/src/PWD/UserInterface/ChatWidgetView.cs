@@ -1,6 +1,7 @@
 using System.Collections;
 
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

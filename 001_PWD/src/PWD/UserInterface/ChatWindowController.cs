@@ -7,6 +7,7 @@
  */
 using System;
 using System.Linq;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -6,6 +6,7 @@
  * list, so the two must line up.
  */
 using System.Collections.Generic;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

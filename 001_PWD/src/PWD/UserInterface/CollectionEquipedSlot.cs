@@ -1,5 +1,6 @@
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

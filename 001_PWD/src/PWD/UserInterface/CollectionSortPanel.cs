@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using PWD;
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
 public class CollectionSortPanel : MonoBehaviour, IDismissOnMissClick {

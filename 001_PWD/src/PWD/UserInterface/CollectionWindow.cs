@@ -4,6 +4,8 @@ using FenbenixGameClientCore;
 using PWD.Core;
 using PWD2;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

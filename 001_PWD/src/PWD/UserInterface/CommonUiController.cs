@@ -8,6 +8,7 @@ namespace PWD.UserInterface
     {
         public WindowsBackground WindowBg;
         public NotificationAlert Notification;
+        public ForceTouchMark TouchMark;
 
         public override void CreateSubordinates()
         {
@@ -16,6 +17,9 @@ namespace PWD.UserInterface
 
             WindowBg = CreateSubordinate<CommonUiController, WindowsBackground>("WindowsBackground");
             WindowBg.SetActive(false);
+
+            TouchMark = CreateSubordinate<CommonUiController, ForceTouchMark>("Common/ForceTouchMark");
+            TouchMark.Disable();
         }
 
         public GameObject CreateExternalSubordinate(string prefName)

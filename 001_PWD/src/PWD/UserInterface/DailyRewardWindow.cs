@@ -6,6 +6,7 @@ using SharedTypes;
 using UnityEngine;
 using Action = System.Action;
 using Random = UnityEngine.Random;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

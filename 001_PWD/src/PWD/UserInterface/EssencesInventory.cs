@@ -4,6 +4,7 @@ using System;
 using PWD.Utils;
 using UnityEngine;
 using Action = System.Action;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

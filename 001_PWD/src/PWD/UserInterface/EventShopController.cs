@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using PWD.Utils;
 using SharedTypes;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

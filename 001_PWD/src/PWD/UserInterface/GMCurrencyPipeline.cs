@@ -1,6 +1,7 @@
 using System;
 using Cards;
 using SharedTypes;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

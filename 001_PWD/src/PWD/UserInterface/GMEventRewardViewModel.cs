@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SharedTypes;
 using UnityEngine;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {

@@ -3,6 +3,7 @@ using PWD.Model;
 using Platforms;
 using SharedTypes;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,3 +1,4 @@
+using BELVANEX.UserInterface;
 namespace PWD.UserInterface
 {
 	public class HelpWindowController : Window<HelpWindowContext>

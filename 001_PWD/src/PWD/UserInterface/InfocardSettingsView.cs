@@ -1,4 +1,5 @@
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -6,6 +6,7 @@ using static PWD.ConstantData;
 using PWD.UserInterface.New_infocard;
 using PWD.UserInterface.Window;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using BELVANEX.UserInterface;
 namespace PWD.UserInterface
 {
 	public class JobItemView : MonoBehaviour

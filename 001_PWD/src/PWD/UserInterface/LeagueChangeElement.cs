@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
     public class LeagueChangeElement : MonoBehaviour {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
 

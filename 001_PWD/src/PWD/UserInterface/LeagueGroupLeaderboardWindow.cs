@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 namespace PWD.UserInterface {
     public class LeagueGroupLeaderboardWindow : Window<LeagueGroupLeaderboardWindowContext> {
         [SerializeField]

@@ -4,6 +4,8 @@ using System.Linq;
 using PWD.DataModel;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 
 namespace PWD.UserInterface
@@ -110,7 +112,7 @@ namespace PWD.UserInterface
             }
 
             //монстряки выскакивают снизу в начале
-            NewItemNotifications newItemNotificationPanel = this.Ui.Get<SessionUiController>().NewItemNotificationPanel;
+            NewItemNotifications newItemNotificationPanel = Ui.Get<SessionUiController>().NewItemNotificationPanel;
 
             newItemNotificationPanel.FillCreeps(_creepsGrid.GetChildList().Select((tr, i) => tr.GetComponent<EntityPreview>()).ToList());
             newItemNotificationPanel.FillEntities();
@@ -181,7 +183,7 @@ namespace PWD.UserInterface
 
             UpdateIconForWave(Core.SessionManager.PreviewEnemyModifiers);
 
-            NewItemNotifications newItemNotificationPanel = this.Ui.Get<SessionUiController>().NewItemNotificationPanel;
+            NewItemNotifications newItemNotificationPanel = Ui.Get<SessionUiController>().NewItemNotificationPanel;
 
             newItemNotificationPanel.FillCreeps(_creepsGrid.GetChildList().Select((tr, i) => tr.GetComponent<EntityPreview>()).ToList());
             newItemNotificationPanel.FillEntities();

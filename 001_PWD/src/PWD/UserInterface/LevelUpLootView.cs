@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using PWD.Constant;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

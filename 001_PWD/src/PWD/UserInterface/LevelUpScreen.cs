@@ -4,6 +4,7 @@ using System.Linq;
 using PWD.Constant;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -2,6 +2,7 @@ using System;
 using Contexts;
 using NewInfocard;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

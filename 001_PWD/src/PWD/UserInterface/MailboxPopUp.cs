@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using NewInfocard;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

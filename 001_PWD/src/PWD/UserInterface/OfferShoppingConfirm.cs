@@ -2,6 +2,7 @@ using System.Collections;
 using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -15,6 +15,7 @@ using System.Linq;
 using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

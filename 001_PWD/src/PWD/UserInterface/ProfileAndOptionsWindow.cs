@@ -1,3 +1,4 @@
+using BELVANEX.UserInterface;
 namespace PWD.UserInterface
 {
     using PWD.Utils;

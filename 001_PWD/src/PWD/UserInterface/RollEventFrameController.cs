@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
     public class RollEventFrameController : CommonView {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.Serialization;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -7,6 +7,7 @@
  */
 using System.Collections;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -3,6 +3,7 @@ using PWD.UserInterface;
 using UnityEngine;
 using System;
 using System.Collections;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using PWD2;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,6 @@
 using System.Linq;
 using PWD;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

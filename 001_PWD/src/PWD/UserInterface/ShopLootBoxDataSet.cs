@@ -4,6 +4,7 @@ using Platforms;
 using Settings;
 using PWD.UserInterface;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

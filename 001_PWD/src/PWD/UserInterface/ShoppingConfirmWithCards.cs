@@ -6,6 +6,7 @@ using PWD.Audio.Auto;
 using PWD.Core.Server;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using GameBonus = Assets.Scripts.Meta.GameBonus;
+using BELVANEX.UserInterface;
 
 
 namespace PWD.UserInterface

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {
@@ -79,6 +80,12 @@ namespace PWD.UserInterface
 			Left = 1,
 			Center = 2,
 			Right = 3,
+		}
+
+		public static CabinInteriorSet GetCabinInteriorForTalent(CabinTalentType talent)
+		{
+			CabinInteriorSet interior;
+			return CabinInteriors.TryGetValue(talent, out interior) ? interior : null;
 		}
 
 		#endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
 	// defines standart window behavior.

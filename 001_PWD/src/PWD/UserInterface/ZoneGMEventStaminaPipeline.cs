@@ -1,6 +1,7 @@
 using BELVANEX;
 using System;
 using SharedTypes;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {
     public static class ZoneGMEventStaminaPipeline {
