@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using PWD.UserInterface;
 using BELVANEX.UserInterface;
+using BELVANEX;
 
 
 namespace PWD

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using BELVANEX;
 using System.Linq;
 using UnityEngine;
+using BELVANEX;
 
 
 namespace PWD

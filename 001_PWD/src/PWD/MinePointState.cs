@@ -5,6 +5,37 @@ using static Spark;
 
 namespace PWD
 {
+    [BsonIgnoreExtraElements]
+    public class MinePointState : MapPointState
+    {
+        [Member(10)] public MiningGroup MiningGroup;
+        [Member(11)] public MineState MineState;
+        [Member(12)] public PvpOpponentKind OpponentKind;
+        [Member(13)] public DateTime CanChangeOpponentTimeUtc;
+
+        public override MapLevel MapLevel
+        {
+            get { return MiningGroup == null ? null : MiningGroup.State.MapLevel; }
+            set
+            {
+                if (MiningGroup != null)
+                {
+                    MiningGroup.State.MapLevel = value;
+                }
+            }
+        }
+
+        public override SessionMode SessionMode
+        {
+            get { return MineState == MineState.Mining ? SessionMode.PvpSetup : SessionMode.PvpAttack; }
+        }
+
+        public PlayerResourceType GetResourceType()
+        {
+            return CachedInfo.MineResource;
+        }
+    }
+
     public static class MinePointStateExt
     {
 		public static double GetResourcePerHour(this MinePointState state)

@@ -1,3 +1,4 @@
+using BELVANEX;
 namespace PWD
 {
   using System;
@@ -52,7 +53,7 @@ namespace PWD
 
       if ( data.ActualLevel == 0 )
       {
-        data.ActualLevel = data.WasLevelUp ? data.Level - 1 : data.Level;
+        data.ActualLevel = data.WasLevelUp ? data.Level - 1 : (int)data.Level;
         Log.Warning( LogChannels.ProfileData, "Profile level counter upgrade level={0} actual_level={1}", data.Level, data.ActualLevel );
       }
 
@@ -314,7 +315,7 @@ namespace PWD
 
       MapLevel mapLevel = null;
 
-      if ( sessionMode == SessionMode.Single )
+      if ( sessionMode == SessionMode.Regular )
       {
         var storyState = GetStoryPointState( pointName );
         if ( storyState.MapLevel == null )

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using BELVANEX.UserInterface;
+using BELVANEX;
 
 namespace PWD
 {

@@ -12,6 +12,7 @@ using System.Linq;
 using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Serialization;
+using BELVANEX;
 using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface {

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using BELVANEX.UserInterface;
+using PWD.Utils;
 
 namespace PWD.UserInterface
 {

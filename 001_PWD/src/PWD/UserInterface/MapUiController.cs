@@ -1,4 +1,5 @@
 using BELVANEX.UserInterface;
+using BELVANEX;
 namespace PWD.UserInterface
 {
     using JetBrains.Annotations;
@@ -6,7 +7,6 @@ namespace PWD.UserInterface
     using System.Linq;
     using System.Collections;
     using System.Collections.Generic;
-    using Core;
     using Facebook.Unity;
     using UnityEngine;
     using PWD;

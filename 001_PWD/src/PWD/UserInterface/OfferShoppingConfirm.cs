@@ -3,6 +3,7 @@ using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using BELVANEX.UserInterface;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using BELVANEX.UserInterface;
+using BELVANEX;
 
 namespace PWD.UserInterface
 {
