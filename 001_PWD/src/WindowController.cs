@@ -338,10 +338,10 @@ public class WindowController : UIController
 	{
 		Ui.PlaySound("sunduk_click");
 
-		StatisticProvider.BonusChestOpenedEvent(loot);
+		Core.StatisticProvider.BonusChestOpenedEvent(loot);
 
 		Ui.Get<WindowController>().TakeCardWindow.Show(new TakeCardWindowContext(loot, LootType.BOOSTER, null, true, () =>
-			PlayerProfile.TaskManager.OpenChest()
+			Core.PlayerProfile.TaskManager.OpenChest()
 		, onCardTaken));
 	}
 

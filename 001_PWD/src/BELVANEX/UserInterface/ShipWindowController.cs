@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using PWD;
 using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface

@@ -80,7 +80,7 @@ namespace PWD.UserInterface
 			return this;
 		}
 
-		public AlertDialog SetNegativeButton(string text, System.Action onClick, string sound = null)
+		public AlertDialog SetNegativeButton(string text, System.Action onClick = null, string sound = null)
 		{
 			if (_buttons.Any(button => button.Type == AlertButton.AlertButtonType.Negative))
 			{

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using BELVANEX.UserInterface;
+using PWD.UserInterface;
+using UnityEngine;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class UiTests
+    {
+        private class ProbeController : UIController
+        {
+        }
+
+        [Fact]
+        public void UiFindsTheControllerThatRegisteredItself()
+        {
+            var probe = new GameObject("Probe").AddComponent<ProbeController>();
+
+            Assert.Same(probe, Ui.Get<ProbeController>());
+        }
+
+        [Fact]
+        public void ConfirmCallsTheCallbackOfTheChosenButtonAndShowsQueuedDialogsInTurn()
+        {
+            var modal = new GameObject("Modal").AddComponent<ModalController>();
+            var view = NewDialogView(modal);
+            Set(modal, "_dialogView", view);
+            var onClose = typeof(ModalController).GetMethod("OnDialogClosed", BindingFlags.NonPublic | BindingFlags.Instance);
+            view.SetOnClose((Action)onClose.CreateDelegate(typeof(Action), modal));
+
+            string chosen = null;
+            modal.Confirm("first", "m", () => chosen += "first-yes;", () => chosen += "first-no;");
+            modal.Confirm("second", "m", () => chosen += "second-yes;", () => chosen += "second-no;");
+
+            Click(view, int.MaxValue);
+            Assert.Equal("first-yes;", chosen);
+            Assert.True(view.gameObject.activeSelf);
+
+            Click(view, int.MinValue);
+            Assert.Equal("first-yes;second-no;", chosen);
+            Assert.False(view.gameObject.activeSelf);
+        }
+
+        private static CommonModalDialogView NewDialogView(ModalController modal)
+        {
+            var go = new GameObject("Dialog");
+            go.SetActive(false);
+            go.transform.SetParent(modal.transform);
+            var view = go.AddComponent<CommonModalDialogView>();
+            var buttonPrefab = new GameObject("Button").AddComponent<AlertDialogButtonView>();
+            Set(buttonPrefab, "_name", buttonPrefab.gameObject.AddComponent<UILabel>());
+            Set(view, "_title", go.AddComponent<UILabel>());
+            Set(view, "_message", new GameObject("Message").AddComponent<UILabel>());
+            Set(view, "_buttonsGrid", new GameObject("Grid").AddComponent<UIGrid>());
+            Set(view, "_buttonsTable", new GameObject("Table").AddComponent<UITable>());
+            Set(view, "_customContentRoot", new GameObject("Content"));
+            Set(view, "_separator", new GameObject("Separator"));
+            Set(view, "_alertDialogButtonViewPrefab", buttonPrefab);
+            return view;
+        }
+
+        private static void Click(CommonModalDialogView view, int priority)
+        {
+            var grid = (UIGrid)view.GetType().GetField("_buttonsGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            var button = grid.GetComponentsInChildren<AlertDialogButtonView>(true).Single(b => b.Priority == priority);
+            button.gameObject.SendMessage("OnClick");
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+    }
+}
