@@ -14,16 +14,18 @@ namespace PWD.UserInterface
 		public static void Show(LootInventoryType inventory, Action onExpanded)
 		{
 			var collection = Core.PlayerProfile.Collection;
-			var price = inventory == LootInventoryType.Runes
+			var runes = inventory == LootInventoryType.Runes;
+			var price = runes
 				? ConstantData.GetPriceForIncreaseRunesInventory(UnitsCount, collection.RunesInventoryIncreasedTimes)
 				: ConstantData.GetPriceForIncreaseOtherCardInventory(UnitsCount, collection.OtherCardInventoryIncreasedTimes);
+			var slots = (runes ? ConstantData.RuneInventoryIncreaseUnitSize : ConstantData.OtherCardInventoryIncreaseUnitSize) * UnitsCount;
 
 			Ui.Get<ModalController>().BuyConfirm(AlertDialog.WarningTitle,
-				TextManager.ParseAndFormat(ExpandMessage, ConstantData.OtherCardInventoryIncreaseUnitSize * UnitsCount),
+				TextManager.ParseAndFormat(ExpandMessage, slots),
 				ResourceTypes.Premium, price,
 				() => ResourcesModalWindows.CheckPremiumAndBuy(price, () =>
 				{
-					if (inventory == LootInventoryType.Runes)
+					if (runes)
 						collection.IncreaseRunesInventory(UnitsCount, ResourceTypes.Premium);
 					else
 						collection.IncreaseOtherCardsInventory(UnitsCount, ResourceTypes.Premium);
