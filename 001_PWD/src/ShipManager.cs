@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Code.Client.Services;
 using UnityEngine;
+using PWD;
 
 
 public sealed class ShipManager
