@@ -7,6 +7,7 @@ using PWD.UserInterface;
 using PWD.Utils;
 using ThirdParty.AppsFlyer;
 using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD {
 	public class Core : MonoBehaviour, ICoroutineController {
