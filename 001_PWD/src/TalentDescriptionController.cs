@@ -2,7 +2,6 @@ using System;
 using JetBrains.Annotations;
 using PWD;
 using PWD.UserInterface;
-using Scripts.Sources.UserData.Configs;
 using UnityEngine;
 
 public class TalentDescriptionController : MonoBehaviour

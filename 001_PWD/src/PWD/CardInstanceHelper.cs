@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SharedInterfaces;
 using UnityEngine;
 
 namespace PWD

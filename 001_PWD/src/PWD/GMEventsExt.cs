@@ -8,7 +8,7 @@ namespace PWD
     /// GM event progression kept in a GMEventProgression: LootRandom counts each item's drops in IntParams,
     /// LootTask keeps two flags per task in BoolParams (ready, then taken).
     /// </summary>
-    public static class GMEventsExt
+    public static partial class GMEventsExt
     {
         public static bool PremiumRollAvailable(this RollGMEvent rollEvent)
         {

@@ -5,7 +5,6 @@
  * owner's Range modifier. With a cooldown, this sweep runs at most once per cooldown period;
  * without one, it runs on every update.
  */
-using PWD.Extensions;
 using UnityEngine;
 
 

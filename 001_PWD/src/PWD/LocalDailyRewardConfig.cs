@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PWD;
-using PWD.Metagame;
 using SharedTypes;
 
 namespace PWD

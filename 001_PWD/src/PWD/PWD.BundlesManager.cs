@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using Combat.Data;
-using Combat.UI;
-using Fenbenix.DotNet.Networking;
 using PWD.UserInterface;
 using WebClient = System.Net.WebClient;
 

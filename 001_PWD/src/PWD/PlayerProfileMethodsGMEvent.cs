@@ -596,7 +596,7 @@ namespace PWD
         #endregion
     }
 
-    public static class GMEventsExt
+    public static partial class GMEventsExt
     {
         #region bullshitting
 

@@ -1,4 +1,3 @@
-using PWD.Help;
 using SharedTypes;
 using BELVANEX.Help;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Fenbenix.GameKit.Core.Activities;
-using Fenbenix.GameKit.Core.Activities.Portal;
 using UnityEngine;
 using PWD.Utils;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 using PWD.UserInterface;
 using PWD.Utils;
-using PWD.UserInterface.NewInfocard;
+using static PWD.UserInterface.NewInfocard;
 using UnityEngine;
 using PWD;
 using Debug = UnityEngine.Debug;

@@ -1,4 +1,3 @@
-using NivalCore.Configs;
 using System.Collections.Generic;
 using UnityEngine;
 

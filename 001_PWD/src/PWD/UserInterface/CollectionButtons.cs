@@ -6,7 +6,6 @@
  */
 using System;
 using System.Collections.Generic;
-using PWD.CatalogIds;
 using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using FenbenixGameClientCore;
 using PWD2;
 using UnityEngine;
 using BELVANEX;

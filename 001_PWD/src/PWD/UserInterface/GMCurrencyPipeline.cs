@@ -1,5 +1,4 @@
 using System;
-using Cards;
 using SharedTypes;
 using BELVANEX.UserInterface;
 

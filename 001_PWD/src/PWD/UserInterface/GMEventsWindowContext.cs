@@ -1,4 +1,3 @@
-using PWD.Model;
 
 namespace PWD.UserInterface
 {

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using PWD.Model;
 using Platforms;
 using SharedTypes;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Core.Configs;
 using UnityEngine;
 
 namespace PWD.UserInterface

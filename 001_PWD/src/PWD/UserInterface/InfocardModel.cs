@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PWD.Stats;
 
 namespace PWD.UserInterface
 {

@@ -10,7 +10,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Combat.Data;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Code._CardsAndStats.Modifiers.Types;
 using static PWD.ConstantData;
-using PWD.UserInterface.New_infocard;
 using PWD.UserInterface.Window;
 using UnityEngine;
 using BELVANEX.UserInterface;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using PWD.LocalConstant;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

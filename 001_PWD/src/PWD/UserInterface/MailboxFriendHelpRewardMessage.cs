@@ -1,6 +1,5 @@
 using System;
-using Contexts;
-using NewInfocard;
+using static Contexts;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

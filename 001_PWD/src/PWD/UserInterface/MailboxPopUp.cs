@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using NewInfocard;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

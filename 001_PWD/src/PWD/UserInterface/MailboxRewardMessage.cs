@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Contexts;
+using static Contexts;
 using UnityEngine;
 
 namespace PWD.UserInterface

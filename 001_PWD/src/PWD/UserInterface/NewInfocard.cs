@@ -1,13 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PWD.RuneSystem;
-using PWD.UI;
-using PWD.UI.ScenarioWindow;
 using PWD.Utils;
 using PWD2;
-using PWD2.Api.Common;
-using PWD2.Api.GamePressenter;
 using UnityEngine;
 using System.Linq;
 using BELVANEX.UserInterface;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Sources.Core;
 using PWD.UserInterface;
 using UnityEngine;
 using System;

@@ -1,8 +1,6 @@
-using PWD.Core.Governor;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static PWD.Core.Settings;
 using Settings;
 
 namespace PWD.UserInterface

@@ -1,9 +1,6 @@
 using System;
 using Data;
 using Data.LootBox;
-using PWD.Audio;
-using PWD.Audio.Auto;
-using PWD.Core.Server;
 using PWD.Utils;
 using UnityEngine;
 using BELVANEX.UserInterface;
