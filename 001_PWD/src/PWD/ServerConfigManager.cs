@@ -1,5 +1,5 @@
-using PWD.Help;
 using SharedTypes;
+using BELVANEX.Help;
 
 namespace PWD
 {

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using System.Collections;
 using PWD.UserInterface;
 using PWD.Utils;
-using PWD.UserInterface.NewInfocard;
+using static PWD.UserInterface.NewInfocard;
 using UnityEngine;
 using PWD;
 using Debug = UnityEngine.Debug;
+using BELVANEX.UserInterface;
 
 namespace PWD2
 {

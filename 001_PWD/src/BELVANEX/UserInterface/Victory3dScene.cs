@@ -1,12 +1,11 @@
 using System;
 using System.Collections;
 using System.Linq;
-using BELVANEX.Common;
-using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;
 using PWD.Utils;
 using UnityEngine;
 using PWD;
+using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {

@@ -1,6 +1,7 @@
 using System;
 
 using PWD.UserInterface;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

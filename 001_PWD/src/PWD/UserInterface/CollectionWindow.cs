@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using FenbenixGameClientCore;
 using PWD2;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,8 +1,8 @@
 using JetBrains.Annotations;
-using PWD.Model;
 using Platforms;
 using SharedTypes;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using PWD.LocalConstant;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PWD.Constant;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,7 +1,7 @@
 using System;
-using Contexts;
-using NewInfocard;
+using static Contexts;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,3 +1,4 @@
+using BELVANEX.UserInterface;
 using BELVANEX;
 namespace PWD.UserInterface
 {

@@ -1,8 +1,8 @@
-using Assets.Scripts.Sources.Core;
 using PWD.UserInterface;
 using UnityEngine;
 using System;
 using System.Collections;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -1,11 +1,9 @@
 using System;
 using Data;
 using Data.LootBox;
-using PWD.Audio;
-using PWD.Audio.Auto;
-using PWD.Core.Server;
 using PWD.Utils;
 using UnityEngine;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {
