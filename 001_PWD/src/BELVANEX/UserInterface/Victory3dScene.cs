@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using BELVANEX.Common;
-using BELVANEX.UnityExtentions;
 using BELVANEX.UserInterface;
 using PWD.Utils;
 using UnityEngine;
