@@ -219,7 +219,7 @@ namespace PWD
 
         public static int NumCommitsInFlight { get; private set; }
 
-        public void RequestProfileCommit(int noLaterThan)
+        public void RequestProfileCommit(int noLaterThan = 0, PlayerProfile.CommitProfileContext commitProfileContext = PlayerProfile.CommitProfileContext.None)
         {
             if (noLaterThan == 0)
             {
@@ -227,7 +227,7 @@ namespace PWD
 
                 if (_commitStatus == ProfileCommitStatus.None)
                 {
-                    Log.Info(LogChannels.Client, "Requested profile commit id=[{0}]", PlayerId);
+                    Log.Info(LogChannels.Client, "Requested profile commit id=[{0}] {1}", PlayerId, commitProfileContext);
                     _commitStatus = ProfileCommitStatus.Pending;
                 }
             }
@@ -744,7 +744,7 @@ namespace PWD
             {
                 UpdateProfileTime(false);
 
-                _playerProfile.Update();
+                _playerProfile.Update(Time.deltaTime);
             }
         }
 

@@ -9,7 +9,7 @@ namespace PWD
         public DeckCountersScenario()
         {
             AddStep(Step1, StepCondition.NotFinished(), StepCondition.HasLevel(2, 5),
-                StepCondition.InSession("rats_creep", "swarm_creep"),
+                StepCondition.InSession(new[] { "rats_creep", "swarm_creep" }),
                 StepCondition.InDeckWindow(), StepCondition.HasAnyCard("collapsible_tower"));
         }
 

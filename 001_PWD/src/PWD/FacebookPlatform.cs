@@ -31,7 +31,7 @@ namespace PWD
         /// <value>The local user.</value>
         public ILocalUser localUser { get; protected set; }
 
-        public abstract void Init(Action<bool> OnInitCompleted);
+        public abstract void Init(Action<bool> OnInitCompleted = null);
 
         /// <summary>
         /// Finds or creates an IUserProfile from an id.

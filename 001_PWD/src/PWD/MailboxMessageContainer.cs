@@ -79,7 +79,7 @@ namespace PWD
 		{
 		}
 		
-		public static MailboxMessageContainer WrapMessage(MailboxMessage msg, int ordinalNumber)
+		public static MailboxMessageContainer WrapMessage(MailboxMessage msg, int ordinalNumber = 0)
 		{
 			var t = msg.GetType();
 			var typeName = t.Name;

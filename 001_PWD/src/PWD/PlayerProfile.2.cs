@@ -397,7 +397,7 @@ namespace PWD
 
 		private bool DoAddToUnlockTable(List<UnlockElement> table, UnlockElement element)
 		{
-			CardType cardType = this.SettingsStorage.GetCardType(element.Id);
+			CardType cardType = SettingsStorage.GetCardType(element.Id);
 			if (cardType == null)
 			{
 				throw new Exception("Attempt to add invalid card id to loot " + element.Id);

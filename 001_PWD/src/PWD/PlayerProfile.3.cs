@@ -792,7 +792,7 @@ namespace PWD
                     Log.Error(LogChannels.Core, "Opponent not found in pvp assigments");
                 }
 
-                var kind = opponent.OwnerPlayerId == 0 ? PvpOpponentKind.Bot : PvpOpponentKind.Remote;
+                var kind = opponent.OwnerPlayerId == 0 ? PvpOpponentKind.Fake : PvpOpponentKind.Remote;
                 ShowOpponentMine(mine, opponent, kind, PointVisibilityReason.ZoneUnlock, true);
                 Log.Info(LogChannels.Core, "Added PVP opponent to mine {0} from priority list", pointName);
 

@@ -673,7 +673,7 @@ namespace PWD
 					StartPlayerHp = 20,
 					PlayerHp = 10,
 					WavesDefended = 3,
-					Result = defenderWon ? SessionResult.SessionWin : SessionResult.SessionLoss,
+					Result = defenderWon ? SessionResult.Win : SessionResult.Loss,
 					OpponentKind = PvpOpponentKind.Fake,
 					MiningGroup = new MiningGroup {
 						PointName = mineState.PointName,

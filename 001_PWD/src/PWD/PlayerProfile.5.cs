@@ -746,7 +746,7 @@ namespace PWD
     {
       MapZoneState zoneState = _data.ZonesState["Zone01_Start"];
 
-      if (zoneState == MapZoneState.Closed)
+      if (zoneState == MapZoneState.Locked)
       {
         return;
       }

@@ -649,7 +649,8 @@ namespace PWD
 		public enum LocalSaveMode
 		{
 			Regular,
-			NoLocalSaves
+			NoLocalSaves,
+			SinglePlayerProfile
 		}
 
 		private class LocalProfile
@@ -701,7 +702,9 @@ namespace PWD
 		public enum SessionRewardMode
 		{
 			Regular,
-			ToMailbox
+			ToMailbox,
+			Normal = Regular,
+			Direct = Regular
 		}
 
 		public enum MineCaptureMode

@@ -59,7 +59,7 @@ namespace PWD
         /// <summary>
         /// Returns defaultValue when the key is absent, so a stored 0 is still returned as 0.
         /// </summary>
-        public int GetNumberValue(ProfileRegistryKeys key, int defaultValue) {
+        public int GetNumberValue(ProfileRegistryKeys key, int defaultValue = 0) {
             int result = 0;
             if(_data.NumberKeys.TryGetValue(key, out result)){
                 return result;

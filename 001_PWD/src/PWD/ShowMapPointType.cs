@@ -10,6 +10,9 @@ namespace PWD
     {
         Active,         // Normal point.
         Inactive,       // Locked.
-        DifficultyUp    // Increase difficulty: more enemies, special waves, ...
+        DifficultyUp,   // Increase difficulty: more enemies, special waves, ...
+        Alt,
+        Show,
+        Reset
     }
 }

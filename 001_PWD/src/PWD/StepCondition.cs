@@ -497,6 +497,11 @@ namespace PWD
 			return new StepCondition(StepConditionType.HasCard) { _data = cardName };
 		}
 
+		public static StepCondition HasAnyCard(params string[] cards)
+		{
+			return HasAnyCard(cards, false);
+		}
+
 		public static StepCondition HasAnyCard(string[] cards, bool notInDeck)
 		{
 			return new StepCondition(StepConditionType.HasAnyCard) { _strings = cards, _boolData = notInDeck };
@@ -552,7 +557,7 @@ namespace PWD
 			return new StepCondition(StepConditionType.HasPrime) { _numData = prime };
 		}
 
-		public static StepCondition IsMapPointVisible(string pointName, bool notCompleted)
+		public static StepCondition IsMapPointVisible(string pointName, bool notCompleted = false)
 		{
 			return new StepCondition(StepConditionType.IsMapPointVisible) { _data = pointName, _boolData = notCompleted };
 		}
@@ -590,9 +595,9 @@ namespace PWD
 			return new StepCondition(StepConditionType.InSession) { _sessionStates = sessionStates, _strings = creeps };
 		}
 
-		public static StepCondition HasLevel(int level, int maxLevel = -1)
+		public static StepCondition HasLevel(int minLevel, int maxLevel = -1)
 		{
-			return new StepCondition(StepConditionType.HasLevel) { _numData = level, _numData2 = maxLevel };
+			return new StepCondition(StepConditionType.HasLevel) { _numData = minLevel, _numData2 = maxLevel };
 		}
 
 		public static StepCondition InLeaguesWindow()
@@ -605,7 +610,7 @@ namespace PWD
 			return new StepCondition(StepConditionType.NotFinished) { _numData = noBlocked ? 1 : 0 };
 		}
 
-		public static StepCondition ChestsOnMap(int minCount, bool noCompleted)
+		public static StepCondition ChestsOnMap(int minCount, bool noCompleted = false)
 		{
 			return new StepCondition(StepConditionType.ChestsOnMap) { _numData = minCount, _boolData = noCompleted };
 		}
@@ -615,7 +620,7 @@ namespace PWD
 			return new StepCondition(StepConditionType.InRatingsWindow);
 		}
 
-		public static StepCondition InOpenChestWindow(int keys, bool noCompleted)
+		public static StepCondition InOpenChestWindow(int keys, bool noCompleted = false)
 		{
 			return new StepCondition(StepConditionType.InOpenChestWindow) { _numData = keys, _boolData = noCompleted };
 		}
@@ -630,7 +635,7 @@ namespace PWD
 			return new StepCondition(StepConditionType.InDeckWindow);
 		}
 
-		public static StepCondition HasActivePve(int maxCount)
+		public static StepCondition HasActivePve(int maxCount = 0)
 		{
 			return new StepCondition(StepConditionType.HasActivePve) {_numData = maxCount};
 		}

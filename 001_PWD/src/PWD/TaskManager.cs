@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Fenbenix.GameKit.Core.Activities;
-using Fenbenix.GameKit.Core.Activities.Portal;
 using UnityEngine;
 using PWD.Utils;
 
@@ -1750,7 +1748,7 @@ namespace PWD
         public void WinLevel(SessionMode mode, DifficultyMode difficultyMode, int difficulty, int challengeNumber, int startHp, int hp, string[] allEntities)
         {
             bool isPve = false;
-            if (mode == SessionMode.Story)
+            if (mode == SessionMode.Regular)
             {
                 isPve = true;
                 _profile.SetTutorialTrigger(TutorialHelperTriggers.CompletedStoryLevel);

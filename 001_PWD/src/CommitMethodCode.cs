@@ -1,0 +1,4 @@
+public static class CommitMethodCode
+{
+    public const int CraftTalent = 10;
+}

@@ -1,7 +1,0 @@
-namespace PWD
-{
-    public static class CommitMethodCode
-    {
-        public const int CraftTalent = 10;
-    }
-}

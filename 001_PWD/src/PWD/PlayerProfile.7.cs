@@ -1,0 +1,687 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PWD
+{
+	public partial class PlayerProfile
+	{
+		public enum CommitProfileContext
+		{
+			None,
+			MailReward
+		}
+
+		public System.Random Random
+		{
+			get { return _random; }
+		}
+
+		#region Map points
+
+		public MapPointState GetPointState(string pointName)
+		{
+			foreach (IPointsStateContainer container in _data.PointsContainers())
+			{
+				MapPointState state;
+				if (container.TryGet(pointName, out state))
+				{
+					return state;
+				}
+			}
+
+			if (PvpManager != null)
+			{
+				var leagueState = PvpManager.MineStates.GetOrDefault(pointName);
+				if (leagueState != null)
+				{
+					return leagueState;
+				}
+			}
+
+			MapPointState friendState;
+			if (_data.FriendPvesState.TryGetValue(pointName, out friendState))
+			{
+				return friendState;
+			}
+
+			throw new Exception("Requested invalid point " + pointName);
+		}
+
+		public MinePointState GetMinePointState(string pointName)
+		{
+			return _data.MinesState.GetOrDefault(pointName);
+		}
+
+		public StoryPointState GetStoryPointState(string pointName)
+		{
+			return _data.StoriesState.GetOrDefault(pointName);
+		}
+
+		public LeagueMinePointState GetLeagueMinePointState(string pointName)
+		{
+			return PvpManager.MineStates.GetOrDefault(pointName);
+		}
+
+		public void SetPointVisibility(MapPointState state, MapPointVisibility visibility, PointVisibilityReason reason)
+		{
+			if (state.Visibility != visibility)
+			{
+				Log.Info(LogChannels.Map, "Point {0} visibility {1} -> {2} ({3})", state.PointName, state.Visibility, visibility, reason);
+			}
+			state.Visibility = visibility;
+			_activePves = null;
+			_friendHelpPointStates = null;
+		}
+
+		public void HideMapPoint(MapPointState state, PointVisibilityReason reason)
+		{
+			SetPointVisibility(state, MapPointVisibility.Locked, reason);
+			state.Status = MapPointStatus.None;
+			SendUpdatePointState(state);
+		}
+
+		public void ShowStoryPoint(StoryPointState state, PointVisibilityReason reason)
+		{
+			state.Status = MapPointStatus.Next;
+			SetPointVisibility(state, MapPointVisibility.Visible, reason);
+			SendUpdatePointState(state);
+		}
+
+		public void ShowPvePoint(MapPointState state, ShowMapPointType type, PointVisibilityReason reason)
+		{
+			if (type == ShowMapPointType.Inactive)
+			{
+				state.Status = MapPointStatus.Normal;
+				SetPointVisibility(state, MapPointVisibility.VisibleDeactive, reason);
+				SendUpdatePointState(state);
+				return;
+			}
+
+			if (type == ShowMapPointType.DifficultyUp)
+			{
+				state.BattleDifficulty = state.BattleDifficulty + 1;
+			}
+
+			state.Status = type == ShowMapPointType.Show ? MapPointStatus.CanReset : type == ShowMapPointType.Alt ? MapPointStatus.New : MapPointStatus.Normal;
+			state.MapLevel = GenerateMapLevel(state, state.SessionMode);
+
+			if (state is EpvePointState)
+			{
+				CreateEpvePointLoot(state as EpvePointState);
+			}
+			else if (state is RpvePointState)
+			{
+				UpdateRpvePointLoot(state as RpvePointState, Level, true);
+			}
+			else if (state is RaidPointState)
+			{
+				var raidState = state as RaidPointState;
+				raidState.LootResource = ConstantData.GetRaidLoot(Level, state.DifficultyMode, ConstantData.UnlockedEssences(Level));
+			}
+
+			SetPointVisibility(state, MapPointVisibility.Visible, reason);
+			SendUpdatePointState(state);
+		}
+
+		public void ActivateMapPoint(MapPointState state)
+		{
+			if (state is StoryPointState)
+			{
+				ShowStoryPoint(state as StoryPointState, PointVisibilityReason.Activate);
+			}
+			else if (state is EpvePointState || state is RpvePointState || state is RaidPointState)
+			{
+				ShowPvePoint(state, ShowMapPointType.Active, PointVisibilityReason.Activate);
+			}
+			else
+			{
+				SetPointVisibility(state, MapPointVisibility.Visible, PointVisibilityReason.Activate);
+				SendUpdatePointState(state);
+			}
+			SaveLocalDeferred();
+		}
+
+		private void ProcessWinUnlocks(List<MapPointInfo> unlocks)
+		{
+			if (unlocks == null)
+			{
+				return;
+			}
+
+			foreach (var info in unlocks)
+			{
+				var state = GetPointState(info.Name);
+				if (state.Visibility != MapPointVisibility.Locked)
+				{
+					continue;
+				}
+
+				if (state is StoryPointState)
+				{
+					ShowStoryPoint(state as StoryPointState, PointVisibilityReason.Progress);
+				}
+				else if (state is MinePointState)
+				{
+					SetPointVisibility(state, MapPointVisibility.Unlocked, PointVisibilityReason.Progress);
+					RequestOpponentForMine(state as MinePointState, OpponentRequestType.UnlockZone, true);
+					SendUpdatePointState(state);
+				}
+				else if (state is EpvePointState || state is RpvePointState || state is RaidPointState)
+				{
+					ShowPvePoint(state, ShowMapPointType.Show, PointVisibilityReason.Progress);
+				}
+				else
+				{
+					SetPointVisibility(state, MapPointVisibility.Visible, PointVisibilityReason.Progress);
+					SendUpdatePointState(state);
+				}
+			}
+		}
+
+		public MapLevel GenerateMapLevel(MapPointState state, SessionMode sessionMode, System.Random random = null)
+		{
+			return MapLevelGenerator.GenerateMapLevel(state, this, sessionMode, random ?? _random);
+		}
+
+		public MapLevelParameters GetMapLevelParameters(SessionMode sessionMode, DifficultyMode difficultyMode)
+		{
+			return Content.GetSessionParameters(sessionMode, difficultyMode).Parameters;
+		}
+
+		public string GetPrefabNameForPoint(string pointName)
+		{
+			var settings = SettingsStorage.GetMapLevelSettings(GetPointLevelName(pointName));
+			return settings == null ? null : settings.PrefabName;
+		}
+
+		public void PrepareMapPointStateLoot(MapPointState state)
+		{
+			var epve = state as EpvePointState;
+			if (epve != null && (epve.Loot == null || epve.Loot.Count == 0))
+			{
+				CreateEpvePointLoot(epve);
+			}
+
+			var rpve = state as RpvePointState;
+			if (rpve != null && (rpve.Loot == null || rpve.Loot.Count == 0))
+			{
+				UpdateRpvePointLoot(rpve, Level, true);
+			}
+		}
+
+		public void UpdateRpvePointLoot(RpvePointState state, int level, bool regenerate)
+		{
+			var slots = ConstantData.GetTotalLevelBonus(GameBonus.IncreaseRpveLootSlotsCount, level);
+			if (regenerate || state.Loot == null)
+			{
+				state.Loot = new List<LootElement>();
+			}
+			state.PredefinedLootIndex = -1;
+			var quality = ConstantData.GetTotalLevelBonus(GameBonus.IncreaseRpveLootQuality, level);
+			for (var i = state.Loot.Count; i < slots; i++)
+			{
+				state.Loot.Add(LootSystem.GenerateLootElementForRpveLootSlot(i, quality, state.DifficultyMode));
+			}
+		}
+
+		public void UpgradeRarityEpvePointLoot(EpvePointState state, int level)
+		{
+			var rarityBonus = ConstantData.GetTotalLevelBonus(GameBonus.IncreaseEpveLootRarity, level);
+			foreach (var le in state.Loot)
+			{
+				if (le.Amount == 0)
+				{
+					le.Rarity = SettingsStorage.GetCardType(le.Id).GetNearRarity(Math.Min(le.Rarity + rarityBonus, ConstantData.MaxRarity));
+				}
+			}
+		}
+
+		public void UpdateAllNextPveSpawn(bool force)
+		{
+			foreach (SessionMode mode in new[] { SessionMode.Endless, SessionMode.Raid, SessionMode.Replayable })
+			{
+				foreach (DifficultyMode difficulty in new[] { DifficultyMode.Easy, DifficultyMode.Normal, DifficultyMode.Hard })
+				{
+					var next = GetNextPveSpawnTime(mode, difficulty);
+					if (!force && next != default(DateTime) && next > CurrentTime)
+					{
+						continue;
+					}
+					var activeCount = ActivePves.Count(s => s.SessionMode == mode && s.DifficultyMode == difficulty);
+					SetNextPveSpawnTime(mode, difficulty, CurrentTime + ConstantData.GetPveSpawnCooldown(mode, difficulty, activeCount));
+				}
+			}
+		}
+
+		private void FireSessionEndTriggers(SessionEndReport report)
+		{
+			if (report.Result != SessionResult.Win)
+			{
+				return;
+			}
+
+			foreach (var trigger in _data.WinTriggers)
+			{
+				if (trigger.PointName == report.PointName)
+				{
+					Registry.SetNumberValue(trigger.RegistryKey, 1);
+				}
+			}
+
+			if (report.Mode == SessionMode.Regular)
+			{
+				SetTutorialTrigger(TutorialHelperTriggers.CompletedStoryLevel);
+			}
+			else if (report.Mode == SessionMode.PvpAttack)
+			{
+				SetTutorialTrigger(TutorialHelperTriggers.CompletePVPLevel);
+			}
+		}
+
+		private void TryFixPveSpawn()
+		{
+			if (_data.NextPveSpawnTimeList.Count == 0)
+			{
+				UpdateAllNextPveSpawn(false);
+			}
+		}
+
+		private void TryFixRpveLoot()
+		{
+			foreach (var point in _data.RpvesState.Points)
+			{
+				if (point.Visibility != MapPointVisibility.Locked && (point.Loot == null || point.Loot.Count == 0))
+				{
+					UpdateRpvePointLoot(point, Level, true);
+				}
+			}
+		}
+
+		private void ReduceChanceOfLevelPrefab(string prefabName, float percent)
+		{
+			SecureFloat weight;
+			float current = _data.LevelPrefabsWeight.TryGetValue(prefabName, out weight) ? (float)weight : 1f;
+			_data.LevelPrefabsWeight[prefabName] = current * (1f - percent / 100f);
+		}
+
+		#endregion
+
+		#region Zones
+
+		public string FindAvailableZone()
+		{
+			foreach (var zone in _worldMapInfo.Zones)
+			{
+				MapZoneState state;
+				if (_data.ZonesState.TryGetValue(zone.Name, out state) && state == MapZoneState.ForSale && zone.UnlockLevel <= Level)
+				{
+					return zone.Name;
+				}
+			}
+			return null;
+		}
+
+		public int GetZoneUnlockPrice(string zoneName)
+		{
+			var zone = _worldMapInfo.GetZone(zoneName);
+			return ShipManager == null ? zone.UnlockPrice : ShipManager.CalculateZoneUnlockPrice(zone.UnlockPrice);
+		}
+
+		public void UnlockZone(string zoneName, bool testZone, bool free, bool showPoints)
+		{
+			if (!testZone && zoneName == MapPointState.TestZoneName)
+			{
+				Log.Error(LogChannels.Map, "Test zone {0} cannot be unlocked", zoneName);
+				return;
+			}
+
+			if (!free)
+			{
+				Resources.UpdateResource(ResourceTypes.Prime, -GetZoneUnlockPrice(zoneName), CurrencyAction.ZoneUnlock);
+			}
+
+			_data.ZonesState[zoneName] = MapZoneState.Unlocked;
+			_forSaleZonesCount = -1;
+			SendUpdateZoneState(zoneName);
+
+			if (showPoints)
+			{
+				var zone = _worldMapInfo.GetZone(zoneName);
+				var unlockedByOthers = new HashSet<string>(_worldMapInfo.Points.SelectMany(p => p.Unlocks).Select(p => p.Name));
+				foreach (var info in _worldMapInfo.Points.Where(p => p.Name.StartsWith(zoneName + "/")))
+				{
+					var state = GetPointState(info.Name);
+					if (state.Visibility != MapPointVisibility.Locked || state is BonusPointState || state is LeagueMinePointState)
+					{
+						continue;
+					}
+
+					if (state is StoryPointState)
+					{
+						if (!unlockedByOthers.Contains(info.Name))
+						{
+							ShowStoryPoint(state as StoryPointState, PointVisibilityReason.ZoneUnlock);
+						}
+					}
+					else if (state is MinePointState)
+					{
+						SetPointVisibility(state, MapPointVisibility.Unlocked, PointVisibilityReason.ZoneUnlock);
+						RequestOpponentForMine(state as MinePointState, OpponentRequestType.UnlockZone, true);
+						SendUpdatePointState(state);
+					}
+					else if (state is EpvePointState || state is RpvePointState || state is RaidPointState)
+					{
+						ShowPvePoint(state, ShowMapPointType.Show, PointVisibilityReason.ZoneUnlock);
+					}
+				}
+			}
+
+			SaveLocalDeferred();
+		}
+
+		#endregion
+
+		#region Mines
+
+		public int CountWorkingMines()
+		{
+			return _data.MinesState.Points.Count(s => s.Visibility == MapPointVisibility.Visible && s.MineState == MineState.Mining);
+		}
+
+		public void SendUpdateMiningState()
+		{
+			if (ChangeListener != null)
+			{
+				ChangeListener.UpdatePlayerMinesState(CountWorkingMines());
+			}
+		}
+
+		public bool IsWaitingForMineOpponent(string pointName)
+		{
+			return _data.PriorityPvpAssignments.Contains(pointName);
+		}
+
+		public void RequestOpponentForMine(MinePointState state, OpponentRequestType type, bool first)
+		{
+			if (!_data.PriorityPvpAssignments.Contains(state.PointName))
+			{
+				_data.PriorityPvpAssignments.Add(state.PointName);
+			}
+
+			var level = state.MiningGroup == null ? 0 : (int)state.MiningGroup.State.ResourceStorage.Level;
+			PushMessageToServer(new ClientNotificationMessage
+			{
+				Notification = ClientNotification.RequestOpponentOnPoint,
+				StringValue = state.PointName,
+				BoolValue = first,
+				OpReqContext = new OpponentRequestContext
+				{
+					MineLevel = level,
+					LevelMode = type == OpponentRequestType.ChangeMine ? FindMineLevelMode.Lower : FindMineLevelMode.Greater,
+					Type = type
+				}
+			});
+		}
+
+		public void HideMine(MinePointState state, PointVisibilityReason reason)
+		{
+			if (state.MineState == MineState.Mining)
+			{
+				DeassignCardFromMine(state.PointName);
+			}
+			state.MiningGroup = null;
+			SetPointVisibility(state, MapPointVisibility.Unlocked, reason);
+			SendUpdatePointState(state);
+		}
+
+		public void ShowOpponentMine(MinePointState state, MiningGroup group, PvpOpponentKind kind, PointVisibilityReason reason, bool sendUpdate = true)
+		{
+			state.MiningGroup = group;
+			state.OpponentKind = kind;
+			state.MineState = MineState.PvpTarget;
+			_data.PriorityPvpAssignments.Remove(state.PointName);
+			SetPointVisibility(state, MapPointVisibility.Visible, reason);
+			if (sendUpdate)
+			{
+				SendUpdatePointState(state);
+			}
+		}
+
+		public void ShowOwnMine(DateTime time, MinePointState state, MiningGroup group, PointVisibilityReason reason, bool sendUpdate = true)
+		{
+			state.MiningGroup = group;
+			state.OpponentKind = PvpOpponentKind.Owner;
+			state.MineState = MineState.Mining;
+			if (group.State.ResourceStorage != null && group.State.ResourceStorage.MiningStartTime == default(DateTime))
+			{
+				group.State.ResourceStorage.MiningStartTime = time;
+			}
+			SetPointVisibility(state, MapPointVisibility.Visible, reason);
+			if (sendUpdate)
+			{
+				SendUpdatePointState(state);
+			}
+			SendUpdateMiningState();
+		}
+
+		private void AddBotToPoint(MinePointState state, PointVisibilityReason reason, int forceLevel, int maxLevel)
+		{
+			var pars = SetupPVPOpponentParamsForGame(state.CachedInfo, forceLevel, 0, maxLevel);
+			AddFakePvpOpponentToPoint(state, pars, reason);
+		}
+
+		private void DeassignCardFromMine(string pointName)
+		{
+			var card = Collection.GetBossOnMine(pointName) as RegularCardInstance;
+			if (card != null)
+			{
+				card.AssignedToMine = string.Empty;
+			}
+		}
+
+		private MineResourceStorage GetWorkingMineStorage(string pointName)
+		{
+			var state = GetMinePointState(pointName);
+			if (state == null || state.MineState != MineState.Mining || state.MiningGroup == null)
+			{
+				return null;
+			}
+			return state.MiningGroup.State.ResourceStorage;
+		}
+
+		public int GetMinedPrimeAmount(string pointName)
+		{
+			var storage = GetWorkingMineStorage(pointName);
+			return storage == null ? 0 : storage.GetAmountInStorage(CurrentTime);
+		}
+
+		public int GetSecondsUntilMiningStopped(string pointName)
+		{
+			var storage = GetWorkingMineStorage(pointName);
+			return storage == null ? 0 : storage.SecondsUntilMiningStopped(CurrentTime);
+		}
+
+		public bool CanDisplayMineAsFilledWithPrime(string pointName)
+		{
+			return GetMinedPrimeAmount(pointName) > 0;
+		}
+
+		public int CollectResorceFromMine(string pointName)
+		{
+			var storage = GetWorkingMineStorage(pointName);
+			if (storage == null)
+			{
+				return 0;
+			}
+
+			var amount = storage.TakeAllPrime(CurrentTime, true);
+			if (amount > 0)
+			{
+				Resources.UpdateResource(storage.ResourceType, amount, CurrencyAction.CollectedFromMine);
+			}
+			SendUpdatePointState(GetMinePointState(pointName));
+			SaveLocalDeferred();
+			return amount;
+		}
+
+		public void CollectResourcesFromMines()
+		{
+			foreach (var state in _data.MinesState.Points.ToArray())
+			{
+				CollectResorceFromMine(state.PointName);
+			}
+		}
+
+		private void SetPvpRating(double rating)
+		{
+			_data.CachedPvpRating = rating;
+			if (ChangeListener != null)
+			{
+				ChangeListener.UpdatePlayerPvpRating(rating);
+			}
+		}
+
+		private void SendRivalRepickedStatistic(string pointName)
+		{
+			Log.Info(LogChannels.Core, "Rival repicked on mine {0}", pointName);
+		}
+
+		#endregion
+
+		#region League mines
+
+		public MiningLeagueGroup GetMiningLeagueGroup(string pointName)
+		{
+			var state = GetLeagueMinePointState(pointName);
+			return state == null ? null : state.Group;
+		}
+
+		public bool LeagueMineHasPendingReward(string pointName)
+		{
+			var state = GetLeagueMinePointState(pointName);
+			return state != null && state.Record != null && state.Record.PendingReward != null && state.Record.PendingReward.Length > 0;
+		}
+
+		public void CollectRewardFromLeagueMine(string pointName)
+		{
+			var state = GetLeagueMinePointState(pointName);
+			if (!LeagueMineHasPendingReward(pointName))
+			{
+				return;
+			}
+
+			foreach (var lootId in state.Record.PendingReward)
+			{
+				Collection.AddPurchasedCard(LootSystem.GenerateLootCard(lootId, CurrencyAction.PVPAttackReward));
+			}
+			state.Record.PendingReward = null;
+			SendUpdatePointState(state);
+			SaveLocalDeferred();
+		}
+
+		public void RequestLeagueGroup(LeagueMinePointState state)
+		{
+			state.MineState = LeagueMineState.WaitingInfo;
+			PushMessageToServer(new ClientNotificationMessage { Notification = ClientNotification.RequestLeagueGroup, StringValue = state.PointName });
+			SendUpdatePointState(state);
+		}
+
+		public void ReportLeagueBattleEnd(string pointName)
+		{
+			var group = GetMiningLeagueGroup(pointName);
+			PushMessageToServer(new ClientNotificationMessage
+			{
+				Notification = ClientNotification.ReportLeagueBattleEnd,
+				StringList = new List<string> { pointName, group == null ? string.Empty : group.Id }
+			});
+		}
+
+		public void CheatRequestLeagueRunEnd(LeagueMinePointState state)
+		{
+			PushMessageToServer(new ClientNotificationMessage
+			{
+				Notification = ClientNotification.ReportLeagueBattleEnd,
+				StringList = new List<string> { state.PointName, state.Group == null ? string.Empty : state.Group.Id },
+				BoolValue = true
+			});
+		}
+
+		private void HideLeagueMine(LeagueMinePointState state, PointVisibilityReason reason)
+		{
+			SetPointVisibility(state, MapPointVisibility.Unlocked, reason);
+			SendUpdatePointState(state);
+		}
+
+		private void ShowLeagueMine(LeagueMinePointState state, MiningLeagueGroup group, PointVisibilityReason reason)
+		{
+			state.Group = group;
+			SetPointVisibility(state, MapPointVisibility.Visible, reason);
+			SendUpdatePointState(state);
+		}
+
+		#endregion
+
+		#region Time
+
+		public void UpdateTime(DateTime time, bool forceUpdate)
+		{
+			var newTime = time.AddMinutes(_data.AdvancedTimeMinutes).AddSeconds(_data.AdvanceTimeSeconds);
+			if (!forceUpdate && newTime <= _currentTime)
+			{
+				return;
+			}
+
+			_currentTime = newTime;
+			_data.LastUpdatedTimeUtc = newTime;
+
+			foreach (var pve in ActivePves.ToArray())
+			{
+				if (pve.FriendHelpId != null && pve.FriendHelpFinishTime != default(DateTime) && pve.FriendHelpFinishTime <= newTime)
+				{
+					FinishFriendHelp(pve.FriendHelpId);
+				}
+			}
+
+			BonusManager.Update();
+		}
+
+		public void FullUpdateUI()
+		{
+			if (ChangeListener == null)
+			{
+				return;
+			}
+
+			foreach (var zone in _data.ZonesState.Keys.ToArray())
+			{
+				SendUpdateZoneState(zone);
+			}
+			foreach (var point in EnumerateAllPoints().ToArray())
+			{
+				SendUpdatePointState(point.Value);
+			}
+			ChangeListener.UpdateBonusPointViews();
+			SendUpdateMiningState();
+			ChangeListener.UpdatePlayerPvpRating(_data.CachedPvpRating);
+			ChangeListener.UpdateLevel(_data.Level);
+			ChangeListener.UpdateUIMessages();
+			ChangeListener.ProfileUpdated();
+		}
+
+		private void ProfileReseted()
+		{
+			if (ChangeListener != null)
+			{
+				ChangeListener.ProfileReseted();
+			}
+		}
+
+		private void DumpDebugInfo()
+		{
+			Log.Info(LogChannels.Profile, "Level {0}, exp {1}, prime {2}, points {3}, mines {4}", Level, Resources.Exp, Resources.Prime, EnumerateAllPoints().Count(), CountWorkingMines());
+		}
+
+		#endregion
+	}
+}
