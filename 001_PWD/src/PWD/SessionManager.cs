@@ -5,6 +5,8 @@ using PWD.UserInterface;
 using UnityEngine;
 using Time = UnityEngine.Time;
 using PWD.Utils;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD
 {
@@ -1073,7 +1075,7 @@ namespace PWD
 				creepHPBase = activeEvent.ChallengeCreepHPBase;
 			}
 
-			var fixedPlayerLevel = _sessionProgress.Mode == SessionMode.ZoneEvent ? _sessionProgress.DifficultyLevel + Mathf.RoundToInt(_sessionProgress.ChallengeNumber * difficultyMult) : _sessionProgress.DifficultyLevel;
+			var fixedPlayerLevel = _sessionProgress.Mode == SessionMode.ZoneEvent ? _sessionProgress.DifficultyLevel + Mathf.RoundToInt(_sessionProgress.ChallengeNumber * difficultyMult) : (int)_sessionProgress.DifficultyLevel;
 			MapLevel.SpawnSettings = MapLevelGenerator.GenerateSpawnSettings(
 				MapLevel.BaseSpawnSettings, _sessionProgress.Mode, MapPointState.DifficultyMode, aura, fixedPlayerLevel, null, false
 				, (int)minPrime
@@ -1489,7 +1491,7 @@ namespace PWD
 			
 			if (entity == null)
 			{
-				entity = EntityManager.Instance.GetEntitiesInNode(filter: node).FirstOrDefault();
+				entity = EntityManager.Instance.GetEntitiesInNode(null, node).FirstOrDefault();
 			}
 
 			if (entity != null && !string.IsNullOrEmpty(entity.Key) && entity.State == EntityStates.Alive && ((long)entity.Modifiers.Flags & 775) > 0)

@@ -8,10 +8,10 @@ namespace PWD
 		public string st3;
 		public string st4;
 		public string st5;
-		public string CustomMessage;
-		public ICardInstance CardInstance;
+		public string st6;
 
-		public StatisticData(string st0 = null, string st1 = null, string st2 = null, string st3 = null, string st4 = null, string st5 = null, string customMessage = null, ICardInstance cardInstance = null)
+		public StatisticData(string st0 = null, string st1 = null, string st2 = null, string st3 = null, string st4 = null,
+			string st5 = null, string st6 = null, ICardInstance cardInstance = null, string customMessage = null)
 		{
 			this.st0 = st0;
 			this.st1 = st1;
@@ -19,8 +19,9 @@ namespace PWD
 			this.st3 = st3;
 			this.st4 = st4;
 			this.st5 = st5;
-			CustomMessage = customMessage;
+			this.st6 = st6;
 			CardInstance = cardInstance;
+			CustomMessage = customMessage;
 		}
 
 		public string CurrencyAction
@@ -28,5 +29,8 @@ namespace PWD
 			get { return st2; }
 			set { st2 = value; }
 		}
+
+		public ICardInstance CardInstance { get; set; }
+		public string CustomMessage { get; set; }
 	}
 }

@@ -3,6 +3,8 @@ using System.Linq;
 using FenbenixGameClientCore;
 using PWD2;
 using UnityEngine;
+using BELVANEX;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using PWD.Utils;
+using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {
@@ -625,7 +626,7 @@ namespace PWD.UserInterface
             {
                 return 0;
             }
-            return talent.Boost ? talent.Value * 3 / 2 : talent.Value;
+            return talent.Boost ? talent.Value * 3 / 2 : (int)talent.Value;
         }
     }
 
