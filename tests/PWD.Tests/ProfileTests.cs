@@ -1,0 +1,83 @@
+using System;
+using PWD;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class ProfileTests
+    {
+        [Fact]
+        public void SavedProfileKeepsMapPointAndMineStates()
+        {
+            var data = new PlayerProfileData
+            {
+                MinesState = new PointsStateContainer<MinePointState>(),
+                EpvesState = new PointsStateContainer<EpvePointState>(),
+                StoriesState = new PointsStateContainer<StoryPointState>(),
+                BonusesState = new PointsStateContainer<BonusPointState>(),
+                RaidsState = new PointsStateContainer<RaidPointState>(),
+                RpvesState = new PointsStateContainer<RpvePointState>()
+            };
+            foreach (var container in data.PointsContainers())
+            {
+                container.Init();
+            }
+
+            var start = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+            data.StoriesState["Zone01_Start/Story1"] = new StoryPointState { PointName = "Zone01_Start/Story1", Visibility = MapPointVisibility.Visible, WinCount = 2 };
+            data.MinesState["Zone01_Start/Mine1"] = new MinePointState
+            {
+                PointName = "Zone01_Start/Mine1",
+                Visibility = MapPointVisibility.Visible,
+                MineState = MineState.Mining,
+                OpponentKind = PvpOpponentKind.Owner,
+                MiningGroup = new MiningGroup
+                {
+                    Id = "group-7",
+                    PointName = "Zone01_Start/Mine1",
+                    State = new MiningGroupState
+                    {
+                        OwnerName = "Ann",
+                        SequenceIdx = 3,
+                        ResourceStorage = new MineResourceStorage(start, PlayerResourceType.Prime(), 4) { PrimeTakenByOwner = 120 }
+                    }
+                }
+            };
+
+            foreach (var container in data.PointsContainers())
+            {
+                container.Pack();
+            }
+            var saved = Spark.SerializeNoCompression(new VersionedPlayerProfileData { Data = data });
+            var loaded = Spark.Deserialize<VersionedPlayerProfileData>(saved).Data;
+            foreach (var container in loaded.PointsContainers())
+            {
+                container.Unpack();
+            }
+
+            var story = loaded.StoriesState.Get("Zone01_Start/Story1");
+            Assert.Equal(MapPointVisibility.Visible, story.Visibility);
+            Assert.Equal(2, story.WinCount);
+
+            var mine = loaded.MinesState.Get("Zone01_Start/Mine1");
+            Assert.Equal(MineState.Mining, mine.MineState);
+            Assert.Equal("group-7", mine.MiningGroup.Id);
+            Assert.Equal(3, (int)mine.MiningGroup.State.SequenceIdx);
+            Assert.Equal(4, (int)mine.MiningGroup.State.ResourceStorage.Level);
+            Assert.Equal(start, mine.MiningGroup.State.ResourceStorage.MiningStartTime);
+            Assert.Equal(120, mine.MiningGroup.State.ResourceStorage.PrimeTakenByOwner);
+            Assert.Equal(SessionMode.PvpSetup, mine.SessionMode);
+        }
+
+        [Fact]
+        public void TextManagerFormatsKeyWithArguments()
+        {
+            TextManager.AddText("test_reward_line", "{0} got {1} chests", "English");
+            TextManager.AddText("test_hero_title", "The hero", "English");
+
+            Assert.Equal("The hero got 3 chests", TextManager.ParseAndFormat("test_reward_line", "test_hero_title", 3));
+            Assert.Equal("Ann got 1 chests", TextManager.ParseAndFormat("test_reward_line", "Ann", 1));
+            Assert.Equal("test_no_such_text", TextManager.ParseAndFormat("test_no_such_text", 5));
+        }
+    }
+}
