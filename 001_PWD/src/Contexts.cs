@@ -184,7 +184,7 @@ public partial class Contexts
                 }
                 else
                 {
-                    value = TextManager.LocalizeEntityModifierType(_entityModifiers.UnivarsalModifier);
+                    value = PWD.TextManager.LocalizeEntityModifierType(_entityModifiers.UnivarsalModifier);
                 }
 
                 result = true;
@@ -340,7 +340,7 @@ public partial class Contexts
                     {
                         // The target card's own ability text replaces the rune's generic effect
                         // name.
-                        value = TextManager.GetText(card.RuneAbilityLocalizationKey);
+                        value = PWD.TextManager.GetText(card.RuneAbilityLocalizationKey);
                         result = true;
                     }
                 }
@@ -1301,7 +1301,7 @@ public partial class Contexts
             if (key == "rarity_level_name")
             {
                 // The text key is the prefix followed by the rarity as text.
-                value = TextManager.GetText("rarity_level_name_" + this._parameters.CardInstance.Upgrades.Rarity);
+                value = PWD.TextManager.GetText("rarity_level_name_" + this._parameters.CardInstance.Upgrades.Rarity);
                 result = true;
             }
         }

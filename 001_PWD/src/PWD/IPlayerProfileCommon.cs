@@ -28,7 +28,7 @@ namespace PWD
         MapPointState GetPointState(string pointName);
         void SetPointVisibility(MapPointState state, MapPointVisibility visibility, PointVisibilityReason reason);
 
-        void AddRewardMessage(ICardInstance cardInstance, string localizationKey, int clientTimeToLiveDays);
+        void AddRewardMessage(ICardInstance cardInstance, string localizationKey, int clientTimeToLiveDays = 0);
         /// <summary>
         /// Takes both the old and the new amount, so the receiver works out the change itself
         /// rather than being handed a delta.

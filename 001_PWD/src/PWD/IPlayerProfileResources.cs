@@ -17,7 +17,7 @@ namespace PWD
 
         int Prime { get; }
         int Premium { get; }
-        int GetEssenceCount(EssenceTypes type, int quality);
+        int GetEssenceCount(EssenceTypes type, int quality = 0);
         int GetCrystalCount(int level);
 
     }

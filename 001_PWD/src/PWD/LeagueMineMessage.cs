@@ -22,5 +22,6 @@ namespace PWD
         UpdateLeagueMineGroup  = 1,
         EndGroupRun            = 2,
         CheatRequestEndGroupRun  = 3,
+        None = -1,
     }
 }

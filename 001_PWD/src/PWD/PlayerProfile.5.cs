@@ -441,7 +441,7 @@ namespace PWD
       return pointState.BattleDifficulty;
     }
 
-    public void AddRewardMessage( ICardInstance cardInstance, string localizationKey, int clientTimeToLiveDays )
+    public void AddRewardMessage( ICardInstance cardInstance, string localizationKey, int clientTimeToLiveDays = 0 )
     {
       AddRewardMessage( cardInstance, new ExternalLocalizedString { LocalizationKey = localizationKey }, CurrentTime );
 

@@ -625,7 +625,7 @@ namespace PWD
 					return CreateRandomBooster(new string[] {shopItemSetting.LootId}, sourceAction);
 				}
 				string[] lootIds;
-				if (shopItemSetting.RegistryKey != RegistryKeys.None)
+				if (shopItemSetting.RegistryKey != ProfileRegistryKeys.None)
 				{
 					int index;
 					if (!Registry.GetNumberValue(shopItemSetting.RegistryKey, out index)) index = 0;

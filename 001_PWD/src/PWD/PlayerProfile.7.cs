@@ -622,6 +622,149 @@ namespace PWD
 
 		#endregion
 
+		#region Sessions
+
+		public static CardUpgrades CreateCardUpgrades(int fuseLevel)
+		{
+			return new CardUpgrades { FuseExp = ConstantData.GetTotalExpForFuse(fuseLevel) };
+		}
+
+		public int SessionStart(int entryCost, PlayerResourceType entryResource, ICardCollection cardCollection)
+		{
+			if (entryCost > 0)
+			{
+				Resources.UpdateResource(entryResource, -entryCost, CurrencyAction.SessionEntryFee);
+			}
+			cardCollection.UpdateDeckLastUse(CurrentTime);
+			SaveLocalDeferred();
+			return entryCost;
+		}
+
+		public void UpdateStateAfterChallenge(string pointName, int difficulty)
+		{
+			var state = GetPointState(pointName);
+			state.BattleDifficulty = difficulty;
+			SendUpdatePointState(state);
+			SaveLocalDeferred();
+		}
+
+		public SessionEndReport GenerateSessionEndReport(SessionProgress progress, MapPointState state, int bossHpPercent)
+		{
+			var won = progress.Result == SessionResult.Win;
+			var mine = state as MinePointState;
+			var report = new SessionEndReport
+			{
+				WavesDefended = progress.WavesDefended,
+				WavesTotal = progress.WavesTotal,
+				StartPlayerHp = progress.StartPlayerHp,
+				PlayerHp = progress.PlayerHp,
+				MiningGroup = progress.MiningGroup,
+				MiningLeagueGroup = progress.MiningLeagueGroup,
+				Result = progress.Result,
+				Mode = progress.Mode,
+				OpponentKind = mine == null ? PvpOpponentKind.Owner : mine.OpponentKind,
+				PointName = progress.PointName,
+				LevelName = GetPointLevelName(progress.PointName),
+				PrimeLeft = progress.LeftCurrency,
+				SessionEndTimeUtc = CurrentTime,
+				AllEntities = progress.AllEntities,
+				StartPlayerPrime = progress.StartCurrency,
+				EntryFee = progress.EntryFee,
+				ChallengeNumber = progress.ChallengeNumber,
+				Difficulty = progress.DifficultyLevel,
+				SessionDuration = progress.SessionDuration,
+				LengthSeconds = (int)(double)progress.SessionDuration,
+				BossHpPercent = bossHpPercent,
+				SessionUid = VersionedPlayerProfileData.GenerateCommitId(),
+				BattleUid = progress.BattleUid,
+				StatisticContext = progress.StatisticContext ?? new SessionEndStatistic { WavesDefended = progress.WavesDefended, PlayerHp = progress.PlayerHp },
+				DifficultyMode = progress.DifficultyMode,
+				PlayerLevel = progress.PlayerLevel,
+				FriendHelpId = progress.FriendHelpId,
+				FriendId = progress.FriendId,
+				SessionRewards = new SessionRewards
+				{
+					ResourceReward = won ? progress.LootResource : null,
+					Action = progress.Mode == SessionMode.Raid ? CurrencyAction.RaidPveReward : CurrencyAction.SessionReward
+				}
+			};
+
+			report.ExpBonus = ConstantData.CalculateSessionExp(progress.Mode, progress.DifficultyMode, progress.WavesDefended, progress.WavesTotal,
+				progress.DifficultyLevel, progress.PlayerLevel, won, progress.ChallengeNumber);
+			if (won && progress.EntryFee > 0)
+			{
+				var primeReward = ConstantData.GetSessionPrimeReward(progress.EntryFee, progress.StartPlayerHp, progress.PlayerHp, progress.StartCurrency, progress.LeftCurrency);
+				report.BonusPrime = primeReward.Item1 + primeReward.Item2;
+			}
+
+			foreach (var card in progress.CardCollection.InternalCardsInDeck())
+			{
+				report.Deck.Add(card);
+			}
+			return report;
+		}
+
+		public SessionEndReport CreateFakeSessionEndReport(string pointName, bool win, int challengeNumber)
+		{
+			var state = GetPointState(pointName);
+			var progress = new SessionProgress(pointName, Level, Collection, null, 0)
+			{
+				Mode = state.SessionMode,
+				DifficultyMode = state.DifficultyMode,
+				DifficultyLevel = state.BattleDifficulty,
+				ChallengeNumber = challengeNumber,
+				Result = win ? SessionResult.Win : SessionResult.Loss,
+				WavesTotal = 10,
+				WavesDefended = win ? 10 : 5,
+				StartPlayerHp = 20,
+				PlayerHp = win ? 20 : 0,
+				BattleUid = VersionedPlayerProfileData.GenerateCommitId()
+			};
+			progress.SetLootFromMapPointState(state);
+			if (progress.Mode == SessionMode.PvpAttack || progress.Mode == SessionMode.PvpSetup)
+			{
+				progress.MiningGroup = GetMiningGroup(pointName, MineState.PvpTarget);
+			}
+			else if (progress.Mode == SessionMode.PvpLeague)
+			{
+				progress.MiningLeagueGroup = GetMiningLeagueGroup(pointName);
+			}
+			return GenerateSessionEndReport(progress, state, win ? 0 : 100);
+		}
+
+		private string GetAvailablePoint<T>(IEnumerable<T> points, Func<T, bool> available) where T : MapPointState
+		{
+			var point = points.FirstOrDefault(available);
+			return point == null ? null : point.PointName;
+		}
+
+		public string GetAvailablePVP()
+		{
+			return GetAvailablePoint(_data.MinesState.Points, s => s.Visibility == MapPointVisibility.Visible && s.MineState == MineState.PvpTarget && s.MiningGroup != null);
+		}
+
+		public string GetAvailableStory()
+		{
+			return GetAvailablePoint(_data.StoriesState.Points, s => s.Visibility == MapPointVisibility.Visible);
+		}
+
+		public string GetAvailableRaid()
+		{
+			return GetAvailablePoint(_data.RaidsState.Points, s => s.Visibility == MapPointVisibility.Visible);
+		}
+
+		public string GetAvailableRpve()
+		{
+			return GetAvailablePoint(_data.RpvesState.Points, s => s.Visibility == MapPointVisibility.Visible);
+		}
+
+		public string GetAvailableEpve()
+		{
+			return GetAvailablePoint(_data.EpvesState.Points, s => s.Visibility == MapPointVisibility.Visible);
+		}
+
+		#endregion
+
 		#region Time
 
 		public void UpdateTime(DateTime time, bool forceUpdate)
@@ -669,7 +812,7 @@ namespace PWD
 			ChangeListener.ProfileUpdated();
 		}
 
-		private void ProfileReseted()
+		public void ProfileReseted()
 		{
 			if (ChangeListener != null)
 			{

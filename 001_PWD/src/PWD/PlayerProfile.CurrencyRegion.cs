@@ -215,7 +215,7 @@ namespace PWD
 			return m;
 		}
 
-		public int GetEssenceCount(EssenceTypes type, int quality)
+		public int GetEssenceCount(EssenceTypes type, int quality = 0)
 		{
 			return FindOrCreateEssenceRecord(type, quality).Count;
 		}

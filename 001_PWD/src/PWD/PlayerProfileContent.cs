@@ -183,7 +183,7 @@ namespace PWD
 			return _sessionParametersList;
 		}
 
-		public SessionParameters GetSessionParameters(SessionMode sessionMode, DifficultyMode difficultyMode)
+		public SessionParameters GetSessionParameters(SessionMode sessionMode, DifficultyMode difficultyMode = DifficultyMode.None)
 		{
 			SessionParameters session = null;
 			for (int i = 0; i < _sessionParametersList.Count; i++)

@@ -4,5 +4,6 @@ namespace PWD {
         Completed,
         Activated,
         New,
+        WaitingForActivation,
     }
 }
