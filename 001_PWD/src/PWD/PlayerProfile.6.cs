@@ -625,7 +625,7 @@ namespace PWD
 					return CreateRandomBooster(new string[] {shopItemSetting.LootId}, sourceAction);
 				}
 				string[] lootIds;
-				if (shopItemSetting.RegistryKey != RegistryKeys.None)
+				if (shopItemSetting.RegistryKey != ProfileRegistryKeys.None)
 				{
 					int index;
 					if (!Registry.GetNumberValue(shopItemSetting.RegistryKey, out index)) index = 0;
@@ -650,7 +650,8 @@ namespace PWD
 		public enum LocalSaveMode
 		{
 			Regular,
-			NoLocalSaves
+			NoLocalSaves,
+			SinglePlayerProfile
 		}
 
 		private class LocalProfile
@@ -702,7 +703,9 @@ namespace PWD
 		public enum SessionRewardMode
 		{
 			Regular,
-			ToMailbox
+			ToMailbox,
+			Normal = Regular,
+			Direct = Regular
 		}
 
 		public enum MineCaptureMode

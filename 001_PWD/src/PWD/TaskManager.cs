@@ -1748,7 +1748,7 @@ namespace PWD
         public void WinLevel(SessionMode mode, DifficultyMode difficultyMode, int difficulty, int challengeNumber, int startHp, int hp, string[] allEntities)
         {
             bool isPve = false;
-            if (mode == SessionMode.Story)
+            if (mode == SessionMode.Regular)
             {
                 isPve = true;
                 _profile.SetTutorialTrigger(TutorialHelperTriggers.CompletedStoryLevel);
