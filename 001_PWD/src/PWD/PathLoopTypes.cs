@@ -10,7 +10,7 @@ namespace PWD
         Loop,
         PingPong,
         Free = None,
-        BoundClose,
-        GoToTunnelEnd
+        BoundClose = Free,
+        GoToTunnelEnd = Free
     }
 }
