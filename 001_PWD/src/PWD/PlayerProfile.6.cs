@@ -6,6 +6,7 @@ using SharedTypes;
 using static Spark;
 using UnityEngine;
 using Utils;
+using BELVANEX;
 
 namespace PWD
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using PWD.Utils;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using BELVANEX.UserInterface;
 using BELVANEX;
 
 namespace PWD.UserInterface
