@@ -104,6 +104,7 @@ namespace PWD {
 						_targetPosition = targetTransform.position;
 					}
 					break;
+				case BulletTypes.Target:
 				case BulletTypes.Point:
 					Target = target;
 					TargetTransform = targetTransform;
