@@ -1,4 +1,3 @@
-using PWD.Code.UI;
 using UnityEngine;
 using Code.UI;
 
