@@ -44,6 +44,29 @@ namespace PWD.Tests
             Assert.False(view.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void TutorialWaitsForTheClickOnItsElementAndRestoresWhatItBroughtToFront()
+        {
+            var button = new GameObject("Button");
+            button.AddComponent<UIEventTrigger>();
+            button.AddComponent<TutorialElement>().ApplyTutorialElementId("TestButton");
+            var widget = new GameObject("Widget").AddComponent<UIWidget>();
+            widget.transform.SetParent(button.transform);
+            widget.depth = 3;
+            var tutorial = new GameObject("Tutorial").AddComponent<TutorialUi>();
+
+            tutorial.BringToFront("TestButton");
+            Assert.NotEqual(3, widget.depth);
+            var wait = tutorial.WaitForClickOn("TestButton");
+            Assert.True(wait.MoveNext());
+            Assert.True(wait.MoveNext());
+            button.SendMessage("OnClick");
+            Assert.False(wait.MoveNext());
+            Assert.Equal("TestButton", tutorial.LastClicked);
+            tutorial.RestoreDepth("TestButton");
+            Assert.Equal(3, widget.depth);
+        }
+
         private static CommonModalDialogView NewDialogView(ModalController modal)
         {
             var go = new GameObject("Dialog");
