@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using NewRarityDialog = PWD.UserInterface.NewRarityDialog;
-using NewCardDialog = PWD.UserInterface.NewCardDialog;
 using PWD.UserInterface;
 using PWD.Utils;
 using UnityEngine;

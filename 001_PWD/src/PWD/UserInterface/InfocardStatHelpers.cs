@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using static PWD.ConstantData;
-using PWD.UserInterface.Window;
 using UnityEngine;
 using BELVANEX.UserInterface;
 

@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using PWD;
+using PWD.UserInterface;
+
+namespace BELVANEX.UserInterface
+{
+    public class WorldMapZoneUnlockIcon : MonoBehaviour
+    {
+    }
+}
