@@ -302,6 +302,7 @@ namespace UnityEngine
 		{
 			Component component = (Component)Activator.CreateInstance(type, true);
 			component.m_GameObject = go;
+			FillSerializedFields(component, 0);
 			go.m_Components.Add(component);
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null)
@@ -309,6 +310,44 @@ namespace UnityEngine
 				s_Behaviours.Add(behaviour);
 			}
 			return component;
+		}
+
+		// As the engine deserializes a component, it leaves no serialized field of a [Serializable] class, array or list null.
+		private static void FillSerializedFields(object target, int depth)
+		{
+			if (depth > 6)
+			{
+				return;
+			}
+			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					if (field.IsInitOnly || field.GetValue(target) != null || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.IsDefined(typeof(NonSerializedAttribute), true))
+					{
+						continue;
+					}
+					Type ft = field.FieldType;
+					object value = null;
+					if (ft.IsArray && ft.GetArrayRank() == 1)
+					{
+						value = Array.CreateInstance(ft.GetElementType(), 0);
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						value = Activator.CreateInstance(ft);
+					}
+					else if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						value = Activator.CreateInstance(ft);
+						FillSerializedFields(value, depth + 1);
+					}
+					if (value != null)
+					{
+						field.SetValue(target, value);
+					}
+				}
+			}
 		}
 
 		internal static void RefreshHierarchy(GameObject go)
