@@ -313,7 +313,7 @@ namespace UnityEngine
 		}
 
 		// As the engine deserializes a component, it leaves no serialized field of a [Serializable] class, array or list null.
-		private static void FillSerializedFields(object target, int depth)
+		internal static void FillSerializedFields(object target, int depth)
 		{
 			if (depth > 6)
 			{
@@ -321,7 +321,7 @@ namespace UnityEngine
 			}
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			{
-				foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				foreach (FieldInfo field in t.GetFields(InstanceMembers))
 				{
 					if (field.IsInitOnly || field.GetValue(target) != null || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) || field.IsDefined(typeof(NonSerializedAttribute), true))
 					{

@@ -116,6 +116,7 @@ namespace UnityEngine
 		{
 			ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
 			instance.name = string.Empty;
+			EngineHost.FillSerializedFields(instance, 0);
 			EngineHost.RegisterAsset(instance);
 			EngineHost.CallMagic(instance, "Awake");
 			EngineHost.CallMagic(instance, "OnEnable");
