@@ -748,7 +748,7 @@ namespace PWD
                         int maxLevel = int.MaxValue; // no coef if player level over 90
                         if (Level < 90)
                         {
-                            maxLevel = Level + ConstantData.GetPvpMineLevelMaxDifference(Level);
+                            maxLevel = (int)(Level + ConstantData.GetPvpMineLevelMaxDifference(Level));
                         }
                         level = Mathf.Min(curLevel, maxLevel) - 1;
                     }

@@ -298,6 +298,33 @@ namespace PWD
 			}
 		}
 
+		private void TryFixCrewStorage()
+		{
+			var crew = _data.ShipTalentsData.CrewMembers;
+			var slots = new PlayerProfileShipTalentsData().CrewMembers.Length;
+			if (crew == null || crew.Length < slots)
+			{
+				var fixedCrew = new RegularCardInstance[slots];
+				if (crew != null)
+				{
+					Array.Copy(crew, fixedCrew, crew.Length);
+				}
+				_data.ShipTalentsData.CrewMembers = fixedCrew;
+			}
+		}
+
+		private void TryFixCrewUpgrades()
+		{
+			var crew = _data.ShipTalentsData.CrewMembers;
+			for (var i = 0; i < crew.Length; i++)
+			{
+				if (crew[i] != null)
+				{
+					crew[i] = Collection.GetCardByUniqueId(crew[i].UniqueId) as RegularCardInstance;
+				}
+			}
+		}
+
 		private void ReduceChanceOfLevelPrefab(string prefabName, float percent)
 		{
 			SecureFloat weight;

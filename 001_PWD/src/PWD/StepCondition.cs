@@ -606,9 +606,9 @@ namespace PWD
 			return new StepCondition(StepConditionType.InLeaguesWindow);
 		}
 
-		public static StepCondition NotFinished(bool noBlocked = true)
+		public static StepCondition NotFinished(bool onlyForCurrentScenario = true)
 		{
-			return new StepCondition(StepConditionType.NotFinished) { _numData = noBlocked ? 1 : 0 };
+			return new StepCondition(StepConditionType.NotFinished) { _numData = onlyForCurrentScenario ? 1 : 0 };
 		}
 
 		public static StepCondition ChestsOnMap(int minCount, bool noCompleted = false)
