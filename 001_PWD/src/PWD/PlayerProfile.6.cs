@@ -134,7 +134,7 @@ namespace PWD
 			_data.SpenderGroup = string.Format("Max: {0}({1}), Avg: {2}({3}), NextGT: {4}", maxGroup, maxSpendingAmount, avgGroup, avgSpendingAmount, _data.NextGreaterSpenderGroupTime);
 
 			var result = new List<SpenderGroup>();
-			if (avgGroup < SpenderGroup.Spender5 && IsGreaterSpenderGroupTime && ConstantData.OfferConfig.InSpenderGroup(avgGroup, avgSpendingAmount))
+			if (avgGroup < SpenderGroup.V && IsGreaterSpenderGroupTime && ConstantData.OfferConfig.InSpenderGroup(avgGroup, avgSpendingAmount))
 			{
 				result.Add(avgGroup + 1);
 			}
