@@ -112,7 +112,7 @@ namespace PWD
 		void CardLevelUpEvent(ICardInstance card, int isShared);
 		void LoadedEvent();
 		void NodeReactivatedEvent(MapPointState state, string currency);
-		void NodeRerolledEvent(MapPointState state, string currency, int value);
+		void NodeRerolledEvent(MapPointState state, string currency, int value = 0);
 		void MailReadEvent(MailboxMessage msg);
 		void MailReceivedEvent(MailboxMessage msg);
 		void MailRewardTakenEvent(MailboxMessage msg);
