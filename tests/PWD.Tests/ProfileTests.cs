@@ -72,6 +72,7 @@ namespace PWD.Tests
         [Fact]
         public void TextManagerFormatsKeyWithArguments()
         {
+            Log.Initialize(5, 3);
             TextManager.AddText("test_reward_line", "{0} got {1} chests", "English");
             TextManager.AddText("test_hero_title", "The hero", "English");
 
