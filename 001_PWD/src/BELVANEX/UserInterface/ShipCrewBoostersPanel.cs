@@ -1,13 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using PWD;
-using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
 {
     public class ShipCrewBoostersPanel : MonoBehaviour
     {
+        public void Show()
+        {
+            gameObject.SetActive(true);
+        }
+
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+
+        public void Close()
+        {
+            Hide();
+        }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using PWD;
 using PWD.UserInterface;
@@ -9,5 +7,31 @@ namespace BELVANEX.UserInterface
 {
     public class WorldMapZoneUnlockIcon : MonoBehaviour
     {
+        [SerializeField]
+        private GameObject _lockedRoot;
+
+        [SerializeField]
+        private GameObject _availableRoot;
+
+        [SerializeField]
+        private UILabel _levelLabel;
+
+        public Action<Transform> ClickDelegate;
+
+        public void SetState(int playerLevel, int unlockLevel)
+        {
+            bool available = playerLevel >= unlockLevel;
+            _availableRoot.SetActive(available);
+            _lockedRoot.SetActive(!available);
+            _levelLabel.text = unlockLevel.ToString();
+        }
+
+        private void OnClick()
+        {
+            if (ClickDelegate != null)
+            {
+                ClickDelegate(transform);
+            }
+        }
     }
 }

@@ -1,6 +1,5 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using BELVANEX.UserInterface;
 
@@ -8,5 +7,31 @@ namespace PWD.UserInterface
 {
     public class MinesPanelController : MonoBehaviour
     {
+        [SerializeField]
+        private MineInfoItem _itemTemplate;
+
+        [SerializeField]
+        private UIGrid _grid;
+
+        private readonly List<MineInfoItem> _items = new List<MineInfoItem>();
+
+        public int OpenCounter { get; set; }
+
+        public void Open()
+        {
+            ++OpenCounter;
+            if (_items.Count == 0)
+            {
+                foreach (var point in Core.WorldMapInfo.Points.Where(p => p.Type == MapPointType.Mine))
+                {
+                    var item = NGUITools.AddChild(_grid.gameObject, _itemTemplate.gameObject).GetComponent<MineInfoItem>();
+                    item.gameObject.SetActive(true);
+                    item.SetItemInfo(point.Name);
+                    _items.Add(item);
+                }
+
+                _grid.Reposition();
+            }
+        }
     }
 }
