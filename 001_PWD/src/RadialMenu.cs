@@ -17,6 +17,7 @@ public class RadialMenu : UIControllerSubordinate<SessionUiController>, IDismiss
     Action<ICardInstance, Node, bool> _confirmCallback;
     IRadialMenuPresentation _activePresentation;
     Node _activeNode;
+    SessionManager SessionManager { get { return Core.SessionManager; } }
     public bool IsActive { get; private set; }
     public const float MenuRadius = 245f;
     // если игра была "на паузе" с самого начала, то не нужно её снимать по закрытию меню

@@ -396,7 +396,7 @@ namespace BELVANEX.UserInterface
             var ses = Get<SessionUiController>();
             ses.Enable();
       
-            if (previewMode == SessionManager.PreviewMode.Off)
+            if (previewMode == SessionManager.PreviewMode.None)
             {
                 ses.SetGame();
             }

@@ -75,7 +75,7 @@ namespace BELVANEX.UserInterface
 		/// </summary>
 		public void SwitchToGmEventArea(Action onFinished = null)
 		{
-			if (!_mapAreasCache.TryGetValue(ConstantData.WorldMapAreas.GmEventArea.Name, out ZoneGMEventWorldMapArea gmArea))
+			if (!_mapAreasCache.TryGetValue(ConstantData.WorldMapAreas.GmEventArea.Name, out var mapArea) || !(mapArea is ZoneGMEventWorldMapArea gmArea))
 			{
 				return;
 			}

@@ -42,7 +42,7 @@ namespace PWD.UserInterface
 
       _crewMembersInventory.ForEach(
         cm => cm.SetViewMode(
-          cm == _selectedHero ? CrewMemberItemView.ViewMode.Selected : CrewMemberItemView.ViewMode.Unselected));
+          cm == _selectedHero ? CrewMemberItemView.ViewMode.Selected : CrewMemberItemView.ViewMode.WithoutGlow));
     }
 
     public void RemoveSelection()

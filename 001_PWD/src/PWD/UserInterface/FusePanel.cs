@@ -246,7 +246,7 @@ namespace PWD.UserInterface
                 for (int i = 0; i < _cardInDeck.Count; i++)
                 {
                     cards.Add(sortedCards[i].CardInstance);
-                    sortedCards[i].Mode = IsFuseOverlimit(cards.ToArray()) || IsMaxFuseReached(cards.ToArray()) ? CollectionCardView.ViewMode.CantFuse : CollectionCardView.ViewMode.ChoosedForCrafting;
+                    sortedCards[i].Mode = IsFuseOverlimit(cards.ToArray()) || IsMaxFuseReached(cards.ToArray()) ? CollectionCardView.ViewMode.SelectedForFuseRed : CollectionCardView.ViewMode.SelectedForFuse;
                 }
 
                 foreach (var view in _currentTab.CreatedCards)
@@ -262,7 +262,7 @@ namespace PWD.UserInterface
                 StartCoroutine(PlaySelectCardAnimation(collectionCardView.gameObject));
 
                 _cardInDeck.Add(collectionCardView);
-                collectionCardView.Mode = IsFuseOverlimit() || IsMaxFuseReached() ? CollectionCardView.ViewMode.CantFuse : CollectionCardView.ViewMode.ChoosedForCrafting;
+                collectionCardView.Mode = IsFuseOverlimit() || IsMaxFuseReached() ? CollectionCardView.ViewMode.SelectedForFuseRed : CollectionCardView.ViewMode.SelectedForFuse;
 
                 foreach (var view in _currentTab.CreatedCards)
                 {

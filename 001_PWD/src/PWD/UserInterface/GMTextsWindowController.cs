@@ -57,7 +57,7 @@ namespace PWD.UserInterface
 
 		private void Init()
 		{
-			this.view.Init(this.Core.TextureCache);
+			this.view.Init(Core.TextureCache);
 			this.view.OnExitEvent += OnExitHandler;
 			this.view.OnInfoEvent += this.OnInfoHandler;
 			this.view.OnTabSwitchEvent += this.OnTabHandler;

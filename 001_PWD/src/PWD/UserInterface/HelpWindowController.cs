@@ -42,7 +42,7 @@ namespace PWD.UserInterface
 
 		private void Init()
 		{
-			this.view.ItemFrameView.Init(this.Core.TextureCache);
+			this.view.ItemFrameView.Init(Core.TextureCache);
 			this._isReady = true;
 		}
 
@@ -70,7 +70,7 @@ namespace PWD.UserInterface
 			var title = TextManager.GetText(WindowTitleKey);
 			this.view.SetTitle(title);
 
-			var helpData = this.Core.Client.Config.Help;
+			var helpData = Core.Client.Config.Help;
 			if (helpData == null)
 				return;
 
@@ -91,7 +91,7 @@ namespace PWD.UserInterface
 
 		private void FillItemFrame()
 		{
-			var helpData = this.Core.Client.Config.Help;
+			var helpData = Core.Client.Config.Help;
 			if (helpData == null || helpData.pages.Count == 0)
 				return;
 

@@ -151,7 +151,7 @@ namespace PWD.UserInterface
         }
 
         // Both orders are ascending by the comparer, so priorities 3, 1, 2 are listed as 1, 2, 3.
-        var sortedItems = sortPanelState == SortPanelState.SortByPriority
+        var sortedItems = sortPanelState == SortPanelState.PrioritySort
           ? Core.PremiumShop.PremiumItems().Where(ItemsFilter).Sorted(SortByPriority).ToArray()
           : Core.PremiumShop.PremiumItems().Where(ItemsFilter).Sorted(SortByPrice).ToArray();
 
@@ -241,7 +241,7 @@ namespace PWD.UserInterface
     {
       // Uses the same filter and sort as FillItems, so this list is what a full rebuild would
       // show.
-      var sortedItems = sortPanelState == SortPanelState.SortByPriority
+      var sortedItems = sortPanelState == SortPanelState.PrioritySort
         ? Core.PremiumShop.PremiumItems().Where(ItemsFilter).Sorted(SortByPriority).ToArray()
         : Core.PremiumShop.PremiumItems().Where(ItemsFilter).Sorted(SortByPrice).ToArray();
 
@@ -309,12 +309,12 @@ namespace PWD.UserInterface
         return false;
       }
 
-      // Normal items ignore the sale state; other items must match it, as OnSale while a sale runs
+      // Always items ignore the sale state; other items must match it, as ForSale while a sale runs
       // and NoSale otherwise.
-      if (item.SaleMode != PremiumShopSaleMode.Normal)
+      if (item.SaleMode != PremiumShopSaleMode.Always)
       {
         var modeForSale = Core.PremiumShop.Sale
-          ? PremiumShopSaleMode.OnSale
+          ? PremiumShopSaleMode.ForSale
           : PremiumShopSaleMode.NoSale;
         if (item.SaleMode != modeForSale)
         {

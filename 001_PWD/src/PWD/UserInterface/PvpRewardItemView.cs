@@ -89,7 +89,7 @@ namespace PWD.UserInterface
 								: _pvpRewardSettings.SecondWeekendRewardCardTypeId,
 							(int) _pvpRewardSettings.RewardCount, CurrencyAction.Temporary, _pvpRewardSettings.Rarity);
 						
-						if (cardInstance.Kind == CardKind.Warrior)
+						if (cardInstance.Kind == CardInstanceKind.Magic)
 						{
 							_enchant1Icon.SetActive(false);
 							_enchant2Icon.SetActive(true);

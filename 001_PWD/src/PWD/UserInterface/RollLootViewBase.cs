@@ -11,6 +11,12 @@ namespace PWD.UserInterface
 
         public event Action Rerolled;
 
+        public event Action Shown;
+
+        public event Action<ICardInstance> CardClicked;
+
+        protected bool Skipped { get; set; }
+
         public bool Opened { get; protected set; }
 
         public abstract int Price { get; set; }
@@ -32,6 +38,24 @@ namespace PWD.UserInterface
         public void Roll()
         {
             StartCoroutine(RollCoroutine());
+        }
+
+        protected void OnShow()
+        {
+            var handler = Shown;
+            if (handler != null)
+            {
+                handler();
+            }
+        }
+
+        protected void OnCardClick(SmallCardView view)
+        {
+            var handler = CardClicked;
+            if (handler != null && view.CardInstance != null)
+            {
+                handler(view.CardInstance);
+            }
         }
 
         protected void OnReroll()

@@ -170,7 +170,7 @@ namespace PWD.UserInterface
             // mark crew cards
             foreach (CollectionCardView cardView in _collection.CreatedCards)
             {
-                cardView.Mode = cardView.CardInstance.IsInDeck ? CollectionCardView.ViewMode.Crew : CollectionCardView.ViewMode.Default;
+                cardView.Mode = cardView.CardInstance.IsInDeck ? CollectionCardView.ViewMode.InDeck : CollectionCardView.ViewMode.Idle;
                 cardView.ShowEvol();
             }
 

@@ -188,9 +188,9 @@ namespace PWD.UserInterface
 				return false;
 			}
 
-			if (item.SaleMode != PremiumShopSaleMode.All)
+			if (item.SaleMode != PremiumShopSaleMode.Always)
 			{
-				var currentMode = Core.PremiumShop.Sale ? PremiumShopSaleMode.OnSale : PremiumShopSaleMode.NotOnSale;
+				var currentMode = Core.PremiumShop.Sale ? PremiumShopSaleMode.ForSale : PremiumShopSaleMode.NoSale;
 				if (item.SaleMode != currentMode)
 				{
 					return false;

@@ -40,7 +40,7 @@ namespace PWD.UserInterface
 
         public Mode ViewMode { get; private set; }
 
-        public void SetCardType(ICardInstance card, Mode mode)
+        public void SetCardType(ICardInstance card, Mode mode = Mode.None)
         {
             CardInstance = card;
             ViewMode = mode;

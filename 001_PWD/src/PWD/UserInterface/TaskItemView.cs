@@ -194,7 +194,7 @@ namespace PWD.UserInterface
                 {
                     dummyCard = CardInstanceHelper.InstantiateCardShards(PlayerProfile.TaskManager.IsEvenWeek ? setting.WeekendRewardCardTypeId : setting.SecondWeekendRewardCardTypeId
                         , (int) setting.RewardCount, CurrencyAction.Temporary, setting.Rarity);
-                    _cardSlot.sptire.SetSpriteName(dummyCard.Kind == CardKind.Spell ? "enchant2" : "enchant1");
+                    _cardSlot.sptire.SetSpriteName(dummyCard.Kind == CardInstanceKind.Magic ? "enchant2" : "enchant1");
                     _cardSlot.CardEvol.color = UiUtils.GetBackgroundRarityColor(dummyCard.Upgrades.Rarity);
                     _cardSlot.Lock.SetActive(false);
                     _cardSlot.Card = dummyCard;

@@ -717,7 +717,7 @@ namespace PWD.UserInterface
 		/// <param name="text"></param>
 		/// <param name="isoCurrency"></param>
 		/// <returns></returns>
-		public static string FixRubleSign(string text, string isoCurrency)
+		public static string FixRubleSign(this string text, string isoCurrency)
 		{
 			var result = text;
 
@@ -1010,7 +1010,7 @@ namespace PWD.UserInterface
 			}
 		}
 
-		public static void DarkenTint(GameObject gameObject, bool darken)
+		public static void DarkenTint(this GameObject gameObject, bool darken)
 		{
 			var sprites = gameObject.GetComponentsInChildren<UIBasicSprite>();
 

@@ -46,6 +46,19 @@ namespace PWD.UserInterface
             get { return _report; }
         }
 
+        private void Awake()
+        {
+            if (_lootView != null)
+            {
+                _lootView.CardClicked += OnLootCardClick;
+            }
+        }
+
+        private void OnLootCardClick(ICardInstance card)
+        {
+            Ui.ShowWindow(new InfocardWindowContext(card));
+        }
+
         public bool HasState(States state)
         {
             return (_state & state) == state;

@@ -228,7 +228,7 @@ namespace PWD.UserInterface {
 		public Action<NewInfocard.Buttons, Action<bool>> PreCloseCallback;
 		public bool NeedPlayShardAnimation;
 
-		public InfocardWindowContext(ICardInstance cardInstance, EntityModifiers entityModifiers, NewInfocard.Buttons buttons,
+		public InfocardWindowContext(ICardInstance cardInstance, EntityModifiers entityModifiers = null, NewInfocard.Buttons buttons = NewInfocard.Buttons.None,
 			Action<NewInfocard.Buttons> callback = null, NewInfocard.OpenedFromPlace from = NewInfocard.OpenedFromPlace.Unknown) {
 			CardInstance = cardInstance;
 			EntityModifiers = entityModifiers;
@@ -406,7 +406,7 @@ namespace PWD.UserInterface {
 			OnCardTaken = onCardTaken;
 		}
 
-		public TakeCardWindowContext(ICardInstance[][] loot, LootType lootType, string lootId, Action callback) {
+		public TakeCardWindowContext(ICardInstance[][] loot, LootType lootType, string lootId = null, Action callback = null) {
 			AnimOptions.TintColliderEnabled = false;
 			Loots = loot;
 			LootType = lootType;
