@@ -662,7 +662,7 @@ namespace PWD
             return localizationKey;
         }
 
-        public static string GetCurrencyIconName(string currencyCode)
+        public static string GetCurrencyIconName(this string currencyCode)
         {
             string textureName = string.Format(CurrencyIcon, currencyCode).ToLower();
             return textureName;

@@ -717,7 +717,7 @@ namespace PWD.UserInterface
 		/// <param name="text"></param>
 		/// <param name="isoCurrency"></param>
 		/// <returns></returns>
-		public static string FixRubleSign(string text, string isoCurrency)
+		public static string FixRubleSign(this string text, string isoCurrency)
 		{
 			var result = text;
 
