@@ -655,7 +655,7 @@ namespace PWD
             return localizationKey;
         }
 
-        public static string GetCurrencyDescriptionKey(string currencyCode, bool infocard = false)
+        public static string GetCurrencyDescriptionKey(this string currencyCode, bool infocard = false)
         {
             string template = infocard ? CurrencyDescriptionInfocard : CurrencyDescription;
             string localizationKey = string.Format(template, currencyCode);

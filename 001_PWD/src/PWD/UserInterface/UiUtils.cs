@@ -1010,7 +1010,7 @@ namespace PWD.UserInterface
 			}
 		}
 
-		public static void DarkenTint(GameObject gameObject, bool darken)
+		public static void DarkenTint(this GameObject gameObject, bool darken)
 		{
 			var sprites = gameObject.GetComponentsInChildren<UIBasicSprite>();
 
