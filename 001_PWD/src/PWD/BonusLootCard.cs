@@ -1,8 +1,10 @@
+using static Spark;
+
 namespace PWD
 {
     public class BonusLootCard
     {
-        public ICardInstance Card;
-        public int MinigameValue;
+        [Member(1)] public ICardInstance Card;
+        [Member(2)] public int MinigameValue;
     }
 }

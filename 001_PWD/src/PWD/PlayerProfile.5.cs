@@ -128,7 +128,7 @@ namespace PWD
               // hack for fixing shards with wrong flag
               if (t1.Card.ShardsCount > 0 && !t1.Card.IsShard)
               {
-                t1.Card.IsShard = true;
+                ((RegularCardInstance)t1.Card).IsShard = true;
               }
             }
           }
