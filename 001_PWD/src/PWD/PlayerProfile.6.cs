@@ -7,6 +7,7 @@ using static Spark;
 using UnityEngine;
 using Utils;
 using BELVANEX;
+using Settings;
 
 namespace PWD
 {
