@@ -190,9 +190,8 @@ namespace PWD
                             Log.Error(LogChannels.Core, "Card is null in UpdateStateAfterSession id={0} diag={1}",
                                       cardChange.CardUniqueId,
                                       cardChange.Diagnostics);
-                            for (int i = 0, count = Collection.InternalAllCards.Count; i < count; ++i)
+                            foreach (var card2 in Collection.InternalAllCards)
                             {
-                                var card2 = Collection.InternalAllCards[i];
                                 Log.Error(LogChannels.Core, card2.TypeId + " " + card2.UniqueId);
                             }
                             continue;
