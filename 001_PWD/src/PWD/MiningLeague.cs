@@ -73,7 +73,7 @@ namespace PWD
             return CalculateRewardState(miningLeaderboardEntry, sortedLeaderboard, config, useServerRewardSettings);
         }
         
-        public static LeagueRewardState CalculateRewardState(MiningLeaderboardEntry entry, List<MiningLeaderboardEntry> sortedLeaderboard, PvpConfig config, bool useServerRewardSettings)
+        public static LeagueRewardState CalculateRewardState(MiningLeaderboardEntry entry, List<MiningLeaderboardEntry> sortedLeaderboard, PvpConfig config, bool useServerRewardSettings = false)
         {
             if (entry == null || sortedLeaderboard == null || config == null)
             {

@@ -534,22 +534,22 @@ namespace PWD
 			return GetMinedPrimeAmount(pointName) > 0;
 		}
 
-		public int CollectResorceFromMine(string pointName)
+		public PlayerResource CollectResorceFromMine(string pointName)
 		{
 			var storage = GetWorkingMineStorage(pointName);
 			if (storage == null)
 			{
-				return 0;
+				return null;
 			}
 
-			var amount = storage.TakeAllPrime(CurrentTime, true);
-			if (amount > 0)
+			var reward = new PlayerResource(storage.ResourceType, storage.TakeAllPrime(CurrentTime, true));
+			if (reward.Amount > 0)
 			{
-				Resources.UpdateResource(storage.ResourceType, amount, CurrencyAction.CollectedFromMine);
+				Resources.UpdateResource(reward, CurrencyAction.CollectedFromMine);
 			}
 			SendUpdatePointState(GetMinePointState(pointName));
 			SaveLocalDeferred();
-			return amount;
+			return reward;
 		}
 
 		public void CollectResourcesFromMines()
@@ -590,21 +590,38 @@ namespace PWD
 			return state != null && state.Record != null && state.Record.PendingReward != null && state.Record.PendingReward.Length > 0;
 		}
 
-		public void CollectRewardFromLeagueMine(string pointName)
+		public PlayerResource CollectRewardFromLeagueMine(string pointName)
 		{
-			var state = GetLeagueMinePointState(pointName);
 			if (!LeagueMineHasPendingReward(pointName))
 			{
-				return;
+				return null;
 			}
 
+			var state = GetLeagueMinePointState(pointName);
+			PlayerResource collected = null;
 			foreach (var lootId in state.Record.PendingReward)
 			{
-				Collection.AddPurchasedCard(LootSystem.GenerateLootCard(lootId, CurrencyAction.PVPAttackReward));
+				var card = LootSystem.GenerateLootCard(lootId, CurrencyAction.LeagueLoot);
+				if (card.Kind != CardInstanceKind.Resource)
+				{
+					Collection.AddPurchasedCard(card);
+					continue;
+				}
+
+				Resources.UpdateResource(card.Resource, CurrencyAction.LeagueLoot);
+				if (collected == null)
+				{
+					collected = new PlayerResource(card.Resource.Type, 0);
+				}
+				if (collected.Type.Type == card.Resource.Type.Type)
+				{
+					collected.Amount += card.Resource.Amount;
+				}
 			}
 			state.Record.PendingReward = null;
 			SendUpdatePointState(state);
 			SaveLocalDeferred();
+			return collected;
 		}
 
 		public void RequestLeagueGroup(LeagueMinePointState state)

@@ -1,0 +1,7 @@
+namespace PWD
+{
+	public static class ResourceType
+	{
+		public const ResourceTypes ResearchPoints = ResourceTypes.Crystals;
+	}
+}
