@@ -830,7 +830,36 @@ namespace PWD
 				}
 			}
 
+			if (!IsTimeProgressBlocked)
+			{
+				SpawnPvePoints();
+			}
 			BonusManager.Update();
+		}
+
+		private void SpawnPvePoints()
+		{
+			foreach (var spawn in _data.NextPveSpawnTimeList.ToArray())
+			{
+				if (spawn.Time == default(DateTime) || spawn.Time > CurrentTime)
+				{
+					continue;
+				}
+
+				var candidates = _data.GetPvePointsState(spawn.SessionMode)
+					.Where(s => s.Visibility == MapPointVisibility.Locked && !s.IsTest && IsZoneUnlocked(s.PointName.Split('/')[0]))
+					.ToList();
+				if (candidates.Count > 0)
+				{
+					var state = candidates[_random.Next(candidates.Count)];
+					state.DifficultyMode = spawn.DifficultyMode;
+					ShowPvePoint(state, ShowMapPointType.Active, PointVisibilityReason.Spawn);
+				}
+
+				var activeCount = ActivePves.Count(s => s.SessionMode == spawn.SessionMode && s.DifficultyMode == spawn.DifficultyMode);
+				SetNextPveSpawnTime(spawn.SessionMode, spawn.DifficultyMode, CurrentTime + ConstantData.GetPveSpawnCooldown(spawn.SessionMode, spawn.DifficultyMode, activeCount));
+				SaveLocalDeferred();
+			}
 		}
 
 		public void FullUpdateUI()
