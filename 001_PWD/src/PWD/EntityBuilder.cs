@@ -321,7 +321,7 @@ namespace PWD
         /// <param name="rarity"></param>
         /// <param name="source">Сорс (если есть сорс, то будут построены модификаторы с ModifiersFromSource)</param>
         /// <returns></returns>
-        public static EntityModifiers BuildEntityModifiers(EntitySettings settings, int rarity, int foilLevel, EntityModifiers source)
+        public static EntityModifiers BuildEntityModifiers(EntitySettings settings, int rarity, int foilLevel, EntityModifiers source = null)
         {
             var modifiers = new EntityModifiers(settings.Flags, rarity, foilLevel, settings.FuseSettings);
             if (settings.ModifiersFromSource != null && settings.ModifiersFromSource.Length > 0 && source != null)

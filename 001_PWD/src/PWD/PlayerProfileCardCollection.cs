@@ -753,7 +753,7 @@ namespace PWD
         /// <param name="card">Карта, из которой вытаскивают руну</param>
         /// <param name="slot">Номер слота руны</param>
         /// <param name="destroy">Уничтожить поставленную руну</param>
-        public bool RemoveRuneFromCard(ICardInstance card, int slot, bool destroy)
+        public bool RemoveRuneFromCard(ICardInstance card, int slot, bool destroy = false)
         {
             if (card.FriendInfo != null)
                 throw new ArgumentException();

@@ -930,7 +930,7 @@ using Random = UnityEngine.Random;
 			if (!_roleTable.gameObject.activeSelf) _roleTable.gameObject.SetActive(true);
 
 			var oldFuse = Ui.Get<WindowController>().NewInfocard.FusePanel.OldFuse;
-			Contexts.ContextKeyResolverParams ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
+			Contexts.ContextKeyResolver ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
 			{
 				CardInstance = CardInstance,
 				Id = CardInstance.CardType.Id,
@@ -946,7 +946,7 @@ using Random = UnityEngine.Random;
 		{
 			if (!_roleTable.gameObject.activeSelf) _roleTable.gameObject.SetActive(true);
 
-			Contexts.ContextKeyResolverParams ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
+			Contexts.ContextKeyResolver ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
 			{
 				CardInstance = CardInstance,
 				Id = CardInstance.CardType.Id,

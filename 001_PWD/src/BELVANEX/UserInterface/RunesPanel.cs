@@ -128,7 +128,7 @@ namespace BELVANEX.UserInterface
             
         }
 
-        public IEnumerable<ICardInstance> GetRunesActiveRunes(out bool itIsAllFromCard, out bool itIsOneFromCard, out bool itIsOneFromInventory, ICardInstance[] runesInCard)
+        public IEnumerable<ICardInstance> GetRunesActiveRunes(out bool itIsAllFromCard, out bool itIsOneFromCard, out bool itIsOneFromInventory, ICardInstance[] runesInCard = null)
         {
             itIsAllFromCard = false;
             itIsOneFromCard = false;
