@@ -558,7 +558,7 @@ namespace BELVANEX
                 // try get group using another spender group
                 for (var i = 0; i < spenderGroups.Count; i++)
                 {
-                    if (spenderGroups[i] > SpenderGroup.Zero)
+                    if (spenderGroups[i] > SpenderGroup.NP)
                     {
                         spenderGroups[i] = spenderGroups[i] - 1;
                     }
@@ -726,11 +726,11 @@ namespace BELVANEX
 
             if (bought)
             {
-                state.Status = state.Setting.Rebuyable ? ContextOfferStatus.NoActive : ContextOfferStatus.UsedUp;
+                state.Status = state.Setting.Rebuyable ? ContextOfferStatus.NoActive : ContextOfferStatus.Bought;
             }
             else
             {
-                state.Status = state.Setting.Repeatable ? ContextOfferStatus.NoActive : ContextOfferStatus.Missed;
+                state.Status = state.Setting.Repeatable ? ContextOfferStatus.NoActive : ContextOfferStatus.Off;
             }
             state.Time = default;
             

@@ -231,7 +231,7 @@ namespace PWD
             foreach (var material in materials)
             {
                 // копируем опит
-                var value = ConstantData.GetCardCostForBaseRarity(material.CardType.BaseRarity);
+                float value = ConstantData.GetCardCostForBaseRarity(material.CardType.BaseRarity);
                 if (material.CardType == card.CardType)
                 {
                     value = value * 3f +

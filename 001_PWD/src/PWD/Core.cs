@@ -917,7 +917,7 @@ namespace PWD {
 				Ui.Get<SessionUiController>().Disable();
 				SessionManager.PreviewMode previewMode = _sessionManager.StartPreviewMode == SessionManager.PreviewMode.None ? 
 					SessionManager.PreviewMode.None : 
-					SessionManager.PreviewMode.Short;
+					SessionManager.PreviewMode.Fast;
 
 				SessionManager oldSessionManager = _sessionManager;
 				

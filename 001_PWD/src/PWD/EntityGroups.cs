@@ -17,6 +17,7 @@ namespace PWD
     LayerGroupsBase = Air | Ground | Underground, // 0x000000000000001C
     LayerGroupsLight = AirLight | UndergroundLight | GroundLight, // 0x00000000000000E0
     LayerGroups = LayerGroupsLight | LayerGroupsBase, // 0x00000000000000FC
+    LayersAndService = LayerGroupsLight | Service,
     Single = 256, // 0x0000000000000100
     Swarm = 512, // 0x0000000000000200
     Boss = 1024, // 0x0000000000000400
@@ -41,6 +42,7 @@ namespace PWD
     Summon = 67108864, // 0x0000000004000000
     AggroTotemsSpawn = 134217728, // 0x0000000008000000
     Totems = 268435456, // 0x0000000010000000
+    DefIsUnit = 536870912,
     CounterGroups = Totems | AggroTotemsSpawn | Summon | Fog | SelfBuff | Buffing | Necromancy | StealthAlways | Stealth | AOEDamage | TargetDamage, // 0x000000001FFC0000
   }
 }

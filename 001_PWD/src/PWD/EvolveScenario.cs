@@ -68,7 +68,7 @@ namespace PWD
                 cw.SelectMagic();
 
             yield return null;
-            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells)
+            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic)
                 .CreatedCards
                 .FirstOrDefault(view => view.CardInstance == cardForEvolve);
             if (cardView == null)
@@ -80,7 +80,7 @@ namespace PWD
             cardView.SetEnabledDragScrollView(false);
 
             var ci = cw.GetCurrentCollectionInfo();
-            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells);
+            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic);
             tab.FocusOn(cardView.transform, true);
 
             AddTutorialElementToGo(cardView.gameObject, "CardForEvolution");

@@ -4,8 +4,8 @@ namespace PWD
     {
         public string SettingsName;
         public TopologySetting[] SettingsPool;
-        public int BattleDifficulty;
-        public DifficultyMode DifficultyMode;
+        public int? BattleDifficulty;
+        public DifficultyMode? DifficultyMode;
         public SpawnGeneratorSettings SpawnGeneratorSettings;
         public SpawnSettings SpawnSettings;
     }

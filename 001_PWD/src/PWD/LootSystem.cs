@@ -739,7 +739,7 @@ namespace PWD
                         (int)content.MaxResource + (content.MaxResourceAtTopLevel.HasValue ? (int)((content.MaxResourceAtTopLevel.Value - content.MaxResource) * lerp) : 0))
                 };
 
-                if (sourceAction == CurrencyAction.FirstPurchase && resource.Type.Type == ResourceType.ResearchPoints)
+                if (sourceAction == CurrencyAction.FirstPurchase && resource.Type.Type == ResourceTypes.Premium)
                 {
                     resource.Amount *= 2;
                 }

@@ -2022,7 +2022,7 @@ namespace PWD
             return ConstantData.GetDifficultyInFromCreepTypes(typeCounter);
         }
 
-        public static SpawnSettings GenerateSpawnSettings(BaseSpawnSettings baseSpawnSettings, SessionMode sessionMode, DifficultyMode difficultyMode, string bossName, int baseDifficulty, System.Random random, bool isNormal = true, int currencyAtSessionStart = 0, int currencyAfterNormal = 0)
+        public static SpawnSettings GenerateSpawnSettings(BaseSpawnSettings baseSpawnSettings, SessionMode sessionMode, DifficultyMode difficultyMode, string bossName, int baseDifficulty, System.Random random = null, bool isNormal = true, int currencyAtSessionStart = 0, int currencyAfterNormal = 0)
         {
             int primeSum;
             if (isNormal)

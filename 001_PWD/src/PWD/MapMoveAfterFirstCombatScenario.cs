@@ -13,7 +13,7 @@ namespace PWD
         public MapMoveAfterFirstCombatScenario()
         {
             AddOnMapStep(Step,
-                StepCondition.NotFinished(onlyForCurrentScenario: true),
+                StepCondition.NotFinished(true),
                 StepCondition.HasLevel(1),
                 StepCondition.IsZoneLocked("Zone05_1"),
                 StepCondition.IsMapPointVisible("Zone01_Start/Raid"));

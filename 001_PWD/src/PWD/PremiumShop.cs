@@ -707,7 +707,7 @@ namespace PWD
                 _playerProfileAsync.Commit();
             }
 
-            var action = Core.PlayerProfile.IsFirstPremiumPurchase(item) ? CurrencyAction.BuyFromFirstPremium : CurrencyAction.Purchase;
+            var action = Core.PlayerProfile.IsFirstPremiumPurchase(item) ? CurrencyAction.FirstPurchase : CurrencyAction.Purchase;
             var loot = Core.PlayerProfile.GenerateLoot(item, action);
 #if !SALOON
             var title = GetTitle(item, loot);

@@ -159,7 +159,7 @@ namespace PWD
 			}
 		}
 
-		CardType ICardInstance.CardType
+		public CardType CardType
 		{
 			get
 			{
@@ -196,7 +196,7 @@ namespace PWD
 			}
 		}
         
-		CardInstanceKind Kind
+		public CardInstanceKind Kind
 		{
 			get
 			{

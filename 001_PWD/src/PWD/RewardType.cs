@@ -7,6 +7,7 @@ namespace PWD
     public enum RewardType
     {
         Resource,
-        Regular
+        Regular,
+        LostItem
     }
 }

@@ -67,7 +67,7 @@ namespace PWD
                         }
                     }
 
-                    var forCategory = card.Kind == CardInstanceKind.Tower ? UseCategories.TowerMander : UseCategories.SpellMander;
+                    var forCategory = card.Kind == CardInstanceKind.Tower ? UseCategories.ForTower : UseCategories.ForMagic;
                     var cards = profile.Collection.AllCards();
                     var runes = from c in cards
                                 where c.Kind == CardInstanceKind.Rune

@@ -82,7 +82,7 @@ namespace PWD
                 cw.SelectMagic();
 
             yield return null;
-            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells)
+            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic)
                 .CreatedCards
                 .FirstOrDefault(view => view.CardInstance == cardForRune);
 
@@ -91,7 +91,7 @@ namespace PWD
                 throw new Exception("Runes tutorial. Scenario has started, but card for rune wasn't found in collection tab.");
             }
             
-            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells);
+            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic);
 
             cardView.SetEnabledDragScrollView(false);
             tab.FocusOn(cardView.transform, true);

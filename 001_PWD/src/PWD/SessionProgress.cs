@@ -91,19 +91,19 @@ namespace PWD
 		{
 			if (state is RaidPointState)
 			{
-				LootResource = (state as RaidPointState).LootResource.CloneObject();
+				LootResource = Spark.CloneObject((state as RaidPointState).LootResource);
 			}
             else if (state is EpvePointState)
 			{
                 var epv = state as EpvePointState;
                 PredefinedLootIndex = epv.PredefinedLootIndex;
-                Loot = epv.Loot.CloneObject();
+                Loot = Spark.CloneObject(epv.Loot);
 			}
             else if (state is RpvePointState)
 			{
                 var epv = state as RpvePointState;
                 PredefinedLootIndex = epv.PredefinedLootIndex;
-                Loot = epv.Loot.CloneObject();
+                Loot = Spark.CloneObject(epv.Loot);
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace PWD
 		{
 			if (!disposed && View != null)
 			{
-				View.RestoreShaderAndColor(restoreColor: true);
+				View.RestoreShaderAndColor(true);
 			}
 		}
 	}

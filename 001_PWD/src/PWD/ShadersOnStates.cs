@@ -33,7 +33,7 @@ namespace PWD
 					}
 					else
 					{
-						View.RestoreShaderAndColor(restoreColor: true);
+						View.RestoreShaderAndColor(true);
 					}
 				}
 			}

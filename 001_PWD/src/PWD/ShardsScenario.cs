@@ -30,7 +30,7 @@ namespace PWD
                 return null;
 
             return Core.PlayerProfile.Collection.AllCards().FirstOrDefault(instance => instance.IsShard &&
-                           instance.Kind == (context.ActiveTab == CollectionWindow.TabKind.Towers
+                           instance.Kind == (context.ActiveTab == CollectionWindow.TabKind.Tower
                                ? CardInstanceKind.Tower
                                : CardInstanceKind.Magic));
         }
@@ -51,7 +51,7 @@ namespace PWD
             var isTower = shards.Kind == CardInstanceKind.Tower;
 
 
-            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells)
+            var cardView = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic)
                 .CreatedCards
                 .FirstOrDefault(view => view.CardInstance == shards);
 
@@ -60,7 +60,7 @@ namespace PWD
                 throw new Exception("Shards tutorial. Scenario has started, but shard wasn't found in collection tab.");
             }
 
-            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Towers : CollectionWindow.TabKind.Spells);
+            var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic);
             tab.FocusOn(cardView.transform, true);
             cw.TrySetInfoFosuc(tab.Kind, cardView.CardInstance);
 

@@ -319,9 +319,9 @@ namespace PWD
 				{
 					var context =
 						Ui.Get<WindowController>().ActiveContext as UserInterface.CollectionWindowContext;
-					if (context != null && context.Mode == UserInterface.CollectionWindow.Mode.Collection)
+					if (context != null && context.Mode == UserInterface.CollectionWindow.Mode.CollectionWithInfo)
 					{
-						if (context.ActiveTab == UserInterface.CollectionWindow.TabKind.Towers)
+						if (context.ActiveTab == UserInterface.CollectionWindow.TabKind.Tower)
 						{
 							var index = profile.Collection.AllCards().Any(instance => instance.Kind == CardInstanceKind.Tower && instance.IsShard );
 							s = index;

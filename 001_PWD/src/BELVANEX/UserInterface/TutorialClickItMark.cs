@@ -21,7 +21,7 @@ namespace BELVANEX.UserInterface {
             Show(tutorialButtonObject.gameObject, offset);
         }
 
-        public Vector3 Show(GameObject traget, Vector2 offset) {
+        public Vector3 Show(GameObject traget, Vector2 offset = new Vector2()) {
             Enable();
             var bounds = NGUIMath.CalculateRelativeWidgetBounds(transform, traget != null);
             var position = TutorialUi.OverlayCoordinates(transform, traget.transform);
