@@ -6,7 +6,7 @@ using BELVANEX.UserInterface;
 
 namespace PWD.UserInterface
 {
-    public class SelectBossPanel : UIControllerSubordinate<SessionUiController>
+    public class SelectBossPanel : UIControllerSubordinate<SessionUiController>, IDismissOnMissClick
     {
         const int MAX_HEIGHT = 941;
         [SerializeField]
@@ -226,6 +226,8 @@ namespace PWD.UserInterface
             Cancel();
             Ui.MissClickController.ControlledObject = null;
         }
+
+        public void ForceReset() { }
 
         public GameObject GObject
         {
