@@ -16,6 +16,7 @@ namespace PWD2
 		private readonly Vector3 s_viewDefaultPosition = Vector3.zero;
 
 		private ViewMode _currentMode;
+		private PlayerProfile PlayerProfile { get { return Core.PlayerProfile; } }
 
 		[SerializeField]
 		private CollectionInfoView _viewPrefab;

@@ -653,7 +653,7 @@ namespace PWD.UserInterface
             }
 
             var price = ConstantData.GetPriceForAssemble(Model[InfocardCountData.Rarity]);
-            ResourcesModalWindows.CheckCurrencyAndBuy(ResourceTypes.Crystal, price, () =>
+            ResourcesModalWindows.CheckCurrencyAndBuy(ResourceTypes.Crystals, price, () =>
             {
                 var card = Core.PlayerProfile.Collection.AssembleCard(_cardView.CardInstance.CardType, (int)_cardView.CardInstance.Upgrades.Rarity); 
                 FillAssemble();

@@ -48,6 +48,14 @@ namespace PWD.UserInterface
             return message;
         }
 
+        public void Remove(MailboxMessage message)
+        {
+            _messages.Remove(message);
+            message.transform.parent = null;
+            Destroy(message.gameObject);
+            Reposition();
+        }
+
         public void RemoveAll()
         {
             foreach (var message in _messages.Where(m => m != null))

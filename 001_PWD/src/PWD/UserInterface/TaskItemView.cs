@@ -35,6 +35,7 @@ namespace PWD.UserInterface
 
         public TasksWindow.Category Category { get; private set; }
         public string TaskName { get; private set; }
+        private PlayerProfile PlayerProfile { get { return Core.PlayerProfile; } }
         public bool IsLocked { get; private set; }
 
         private ResourceTypes _resource;
@@ -225,7 +226,7 @@ namespace PWD.UserInterface
             _getShowClaimBtn = () => progress.Completed && !progress.Claimed;
             _getProgress = () => 0;
             _rewardsNum = (int) setting.RewardCount;
-            _resource = progress.IsWeekendReward ? ResourceTypes.EquipmentKeys : ResourceTypes.Premium;
+            _resource = progress.IsWeekendReward ? ResourceTypes.Keys : ResourceTypes.Premium;
             Priority = (int) progress.PvPRank;
             _essenceAmount.text = _rewardsNum.ToString();;
             UpdateProgress();
