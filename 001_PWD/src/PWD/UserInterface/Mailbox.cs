@@ -238,7 +238,7 @@ namespace PWD.UserInterface
             gameObject.SetActive(false);
             Ui.Get<WindowController>().MailboxPopUp.Hide();
             RemoveMsgs();
-            Ui.Get<WorldmapUIController>().ConstrainCameraToBounds(constrain: true);
+            Ui.Get<WorldmapUIController>().ConstrainCameraToBounds(true);
         }
 
         public override void Enable()
@@ -561,7 +561,7 @@ namespace PWD.UserInterface
 				Ui.Get<ModalController>().Alert(
 					TextManager.ParseAndFormat("warning_title"),
 					TextManager.ParseAndFormat("warning_friend_help_daily_limmit_msg", 3),
-					closeAction: null);
+					onClose: null);
 				return;
 			}
 
@@ -582,14 +582,14 @@ namespace PWD.UserInterface
                         Ui.Get<ModalController>().Alert(
                             TextManager.ParseAndFormat("warning_title"),
                             TextManager.ParseAndFormat("fetch_friend_help_error_msg"),
-                            closeAction: null);
+                            onClose: null);
                     }
                     else if (result.Expired)
                     {
                         Ui.Get<ModalController>().Alert(
                             TextManager.ParseAndFormat("warning_title"),
                             TextManager.ParseAndFormat("friend_help_expired_msg"),
-                            closeAction: null);
+                            onClose: null);
                         // An expired request is removed from the profile by HelpId, its view is
                         // dropped, and the profile is saved.
                         Core.PlayerProfile.HelpFriendMsgRemove(msg.HelpId);
@@ -611,10 +611,10 @@ namespace PWD.UserInterface
                             var collection = new FriendCardCollection(container.TowerDeckSize, container.MagicDeckSize, container.MaxOtherCardCount, container.Collection);
 
                             // The mailbox closes before the session starts. The session ends with
-                            // Core.OnReturnedToMap, and msg.PlayerId is passed as the preferred
-                            // attacker.
+                            // Core.OnReturnedToMap, and msg.PlayerId is passed as the friend
+                            // id.
                             Ui.Get<WindowController>().CloseWindow();
-                            Core.GoToSession(state, msg.PlayerLevel, collection, previewMode: SessionManager.PreviewMode.Normal, sessionEndAction: Core.OnReturnedToMap, preferredAttackerPlayerId: msg.PlayerId);
+                            Core.GoToSession(state, msg.PlayerLevel, collection, previewMode: SessionManager.PreviewMode.Normal, sessionEndCallback: Core.OnReturnedToMap, friendId: msg.PlayerId);
                         }
                         else
                         {
