@@ -319,7 +319,7 @@ namespace PWD.UserInterface
                 }
             }
 
-            List<Entity> notificationItems = EntityManager.Instance.GetAllForNotification();
+            var notificationItems = EntityManager.Instance.GetAllForNotification();
             foreach (Entity item in notificationItems)
             {
                 if (item.Settings != null
@@ -478,7 +478,7 @@ namespace PWD.UserInterface
         public void Exit()
         {
             _pointInfo = null;
-            Core.GoToMap();
+            Core.GoToMap(null);
         }
 
         private EntityPreview CreateEntityPreviewIcon()
@@ -580,7 +580,7 @@ namespace PWD.UserInterface
         {
             foreach (EntityPreview ep in EntityPreviews)
             {
-                if (ep.CountersValue == CounterPowers.Low || ep.CountersValue == CounterPowers.Error
+                if (ep.CountersValue == CounterPowers.Low || ep.CountersValue == CounterPowers.No
                     || ep.CountersValue == CounterPowers.NoNorm)
                 {
                     return ep.gameObject;
