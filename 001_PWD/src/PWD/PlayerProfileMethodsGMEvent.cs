@@ -655,14 +655,14 @@ namespace PWD
             return localizationKey;
         }
 
-        public static string GetCurrencyDescriptionKey(string currencyCode, bool infocard = false)
+        public static string GetCurrencyDescriptionKey(this string currencyCode, bool infocard = false)
         {
             string template = infocard ? CurrencyDescriptionInfocard : CurrencyDescription;
             string localizationKey = string.Format(template, currencyCode);
             return localizationKey;
         }
 
-        public static string GetCurrencyIconName(string currencyCode)
+        public static string GetCurrencyIconName(this string currencyCode)
         {
             string textureName = string.Format(CurrencyIcon, currencyCode).ToLower();
             return textureName;

@@ -112,7 +112,7 @@ namespace PWD.UserInterface
 
         int GetUnlockLevel()
         {
-            var bonus = _slotState == State.MagicLocked ? GameBonus.MagicCards : GameBonus.TowerCards;
+            var bonus = _slotState == State.MagicLocked ? GameBonus.IncreaseMagicDeck : GameBonus.IncreaseTowerDeck;
             var collection = Core.PlayerProfile.Collection;
             var cardcount = _slotState == State.MagicLocked ? collection.MagicDeckSize : collection.TowerDeckSize;
             var level = Core.PlayerProfile.Level;

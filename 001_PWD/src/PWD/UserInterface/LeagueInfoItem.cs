@@ -41,7 +41,7 @@ namespace PWD.UserInterface {
                 _leagueName.text = TextManager.LocalizeLeagueTitle(league);
             }
 
-            var leagueToDraw = league == 0 ? League.First : league;
+            var leagueToDraw = league == 0 ? League.Stone3 : league;
             if (_leagueSprite != null) {
                 _leagueSprite.SetSpriteName(Library.Instance.GetLeagueSpriteName(leagueToDraw));
             }

@@ -387,13 +387,13 @@ namespace PWD.UserInterface
 
         private void SetGraphicsForCenterIcon(League league)
         {
-            var visibleLeague = league == League.NoLeague ? League.Copper : league;
+            var visibleLeague = league == League.None ? League.Stone3 : league;
             _centerIcon.SetSpriteName(Library.Instance.GetLeagueSpriteName(visibleLeague));
         }
 
         private void SetGraphicsForLeague(League league)
         {
-            var visibleLeague = league == League.NoLeague ? League.Copper : league;
+            var visibleLeague = league == League.None ? League.Stone3 : league;
             _subleagueIcon.SetSpriteName(Library.Instance.GetSubleagueSpriteName(visibleLeague));
             _backGround.SetSpriteName(Library.Instance.GetLeagueBackgroundSpriteName(visibleLeague));
         }

@@ -96,7 +96,7 @@ namespace PWD.UserInterface
             _hardView.Root.SetActive(false);
             _easyView.Root.SetActive(false);
             DifficultyModeView modeView = null;
-            if (state.DifficultyMode == DifficultyMode.Normal || state.DifficultyMode == DifficultyMode.Null)
+            if (state.DifficultyMode == DifficultyMode.Normal || state.DifficultyMode == DifficultyMode.None)
             {
                 modeView = _normalView;
             }

@@ -44,7 +44,7 @@ namespace PWD.UserInterface
 
         private List<CollectionCardView> _selectedCards = new List<CollectionCardView>();
 
-        public void Show(ICardInstance cardInstance, Action<ICardInstance[]> onSellConfirmation, Action onChangeDeck)
+        public void Show(ICardInstance cardInstance, Action<ICardInstance[]> onSellConfirmation, Action onChangeDeck = null)
         {
             transform.SetLocalY(176f);
             _selectedCards.Clear();

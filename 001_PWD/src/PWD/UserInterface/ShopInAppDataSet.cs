@@ -243,7 +243,7 @@ namespace PWD.UserInterface
 
 			if (item.Limits.RatingLimitEnabled)
 			{
-				int rating = Core.PlayerProfile.PVPRating;
+				int rating = (int)Core.PlayerProfile.PVPRating;
 				if (rating < item.Limits.MinRating)
 				{
 					return false;

@@ -301,7 +301,7 @@ namespace PWD.UserInterface
 
             if (upgradeComponentSettings != null)
             {
-                var upgraded = upgradeComponentSettings.GetModifiersDifferenceOnUpgradeLevel(mods, upgradeLevel);
+                var upgraded = upgradeComponentSettings.GetModifiersDifferenceOnUpgradeLevel(mods, upgradeLevel, false);
                 var damage = upgraded.FirstOrDefault(t => t.Item1 == ModifierTypes.Damage);
                 if (damage != null)
                     return damage.Item3;
@@ -410,7 +410,7 @@ namespace PWD.UserInterface
             _tapToCancel.gameObject.SetActive(false);
 
             EntityModifiers clonedModifiers = entity.Upgrade.GetCloneModifiersOnUpgrade(levels);
-            Tuple<ModifierTypes, float, float>[] difs = entity.Modifiers.GetModifiersDifference(clonedModifiers);
+            Tuple<ModifierTypes, float, float>[] difs = entity.Modifiers.GetModifiersDifference(clonedModifiers, false);
 
             _updates[0].gameObject.SetActive(true);
             _updates[0].Key.text = TextManager.GetText("level").ToUpper();
