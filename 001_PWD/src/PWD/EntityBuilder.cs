@@ -246,7 +246,7 @@ namespace PWD
             return entityModifiers;
         }
 
-        public static EntityModifiers BuildEntityModifiers(ICardInstance card)
+        public static EntityModifiers BuildEntityModifiers(this ICardInstance card)
         {
             return BuildEntityModifiers(card.CardType.Id, card.Upgrades.FuseLevel, (int)card.Upgrades.Rarity, card.CardType.BaseFoilLevel, card.Upgrades.ActiveRunes);
         }

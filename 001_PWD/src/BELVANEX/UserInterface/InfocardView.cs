@@ -930,7 +930,7 @@ using Random = UnityEngine.Random;
 			if (!_roleTable.gameObject.activeSelf) _roleTable.gameObject.SetActive(true);
 
 			var oldFuse = Ui.Get<WindowController>().NewInfocard.FusePanel.OldFuse;
-			Contexts.ContextKeyResolverParams ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
+			var ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
 			{
 				CardInstance = CardInstance,
 				Id = CardInstance.CardType.Id,
@@ -946,7 +946,7 @@ using Random = UnityEngine.Random;
 		{
 			if (!_roleTable.gameObject.activeSelf) _roleTable.gameObject.SetActive(true);
 
-			Contexts.ContextKeyResolverParams ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
+			var ctx = Contexts.GetEntityContext(new Contexts.ContextKeyResolverParams
 			{
 				CardInstance = CardInstance,
 				Id = CardInstance.CardType.Id,
@@ -1013,7 +1013,7 @@ using Random = UnityEngine.Random;
 				var es = SettingsStorage.GetEntitySettingsByCardType(cardType);
 				var rarity = cardType.BaseRarity;
 				var foil = cardType.BaseFoilLevel;
-				var modifiers = EntityBuilder.BuildEntityModifiers(es, rarity, foil);
+				var modifiers = EntityBuilder.BuildEntityModifiers(es, rarity, foil, null);
 				var key = InfocardHelpers.GetShortDescription(cardType, modifiers);
 				Ui.Get<ModalController>().Tooltip.Show(view.transform, string.Format("[b]{0}[/b]\n\n{1}", title, key), cardType.BaseRarity + 1);
 			}

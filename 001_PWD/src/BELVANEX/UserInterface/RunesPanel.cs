@@ -128,7 +128,7 @@ namespace BELVANEX.UserInterface
             
         }
 
-        public IEnumerable<ICardInstance> GetRunesActiveRunes(out bool itIsAllFromCard, out bool itIsOneFromCard, out bool itIsOneFromInventory, ICardInstance[] runesInCard)
+        public IEnumerable<ICardInstance> GetRunesActiveRunes(out bool itIsAllFromCard, out bool itIsOneFromCard, out bool itIsOneFromInventory, ICardInstance[] runesInCard = null)
         {
             itIsAllFromCard = false;
             itIsOneFromCard = false;
@@ -554,7 +554,7 @@ namespace BELVANEX.UserInterface
             var price = ConstantData.GetPriceForRemoveRune(rarity);
             ResourcesModalWindows.CheckPrimeAndBuy(price, () =>
             {
-                if (!Core.PlayerProfile.Collection.RemoveRuneFromCard(cardInstance, (int)socket.Slot))
+                if (!Core.PlayerProfile.Collection.RemoveRuneFromCard(cardInstance, (int)socket.Slot, false))
                 {
                     Ui.Get<ModalController>().Alert(
                         TextManager.ParseAndFormat("warning_title"),

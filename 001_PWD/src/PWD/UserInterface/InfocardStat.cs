@@ -203,7 +203,7 @@ namespace PWD.UserInterface
         /// <summary>
         /// Reapplies the last mode so the labels show the new card immediately.
         /// </summary>
-        public void SetCardInstance(ICardInstance cardInstance, EntityModifiers entityModifiers)
+        public void SetCardInstance(ICardInstance cardInstance, EntityModifiers entityModifiers = null)
         {
             _cardInstance = cardInstance;
             _entityModifiers = entityModifiers;

@@ -910,7 +910,7 @@ namespace PWD.UserInterface
 				select rune).Select((ActiveRune rune) => CardInstanceHelper.InstantiateCardWithRarity(rune.CardTypeId, (int)rune.Rarity, CurrencyAction.Temporary)).ToArray();
 		}
 
-		public static bool HasRuneValue(ICardInstance cardInstance, CardStat stat, IEnumerable<ICardInstance> runes)
+		public static bool HasRuneValue(this ICardInstance cardInstance, CardStat stat, IEnumerable<ICardInstance> runes)
 		{
 			ICardInstance[] array = runes as ICardInstance[] ?? runes.ToArray();
 			if (array.Length == 0)
