@@ -110,7 +110,7 @@ namespace PWD.UserInterface
                 return;
             }
 
-            if (!Core.PlayerProfile.GMEventManager.AcquireCurrency(_gmEvent, _pack, "currency_drop_buy_pack"))
+            if (!Core.PlayerProfile.GMEventManager.AcquireCurrency(_gmEvent, _pack, "currency_drop_buy_pack", false))
             {
                 Log.Error(LogChannels.Drop, "Can't get currency pack for event {0}", _gmEvent.EventId);
                 InvokeFail();

@@ -101,7 +101,7 @@ namespace PWD.UserInterface {
 
             var groups = new Dictionary<LeagueRewardState, List<MiningLeaderboardEntry>>();
             foreach (var entry in _context.Leaderboard) {
-                var group = MiningLeaderboardEntry.CalculateRewardState(entry, _context.Leaderboard, _context.Config);
+                var group = MiningLeaderboardEntry.CalculateRewardState(entry, _context.Leaderboard, _context.Config, false);
                 if (!groups.ContainsKey(group)) groups[group] = new List<MiningLeaderboardEntry>();
                 groups[group].Add(entry);
             }

@@ -506,7 +506,7 @@ namespace PWD.UserInterface {
             int currencyNewValue = _progression.GetCurrencyValue() - _event.LootRandom.Price;
             view.eventCurrencyView.SetValueText(currencyNewValue.ToString());
 
-            _lastRollResult = _manager.RollEventPeekRandom(_event);
+            _lastRollResult = _manager.RollEventPeekRandom(_event, false);
 
             if (_lastRollResult != -1) {
                 view.SetSkipTrigger(true);
@@ -522,7 +522,7 @@ namespace PWD.UserInterface {
             int lastResult = 0;
 
             for (int i = 0; i < BulkRollMultiplier; i++) {
-                lastResult = _manager.RollEventPeekRandom(_event);
+                lastResult = _manager.RollEventPeekRandom(_event, false);
 
                 if (lastResult == -1) {
                     _modal.Alert("warning_title", RollFailGenericMessage);
