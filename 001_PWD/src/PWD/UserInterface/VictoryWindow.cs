@@ -19,7 +19,10 @@ namespace PWD.UserInterface
         }
 
         [SerializeField]
-        private UILabel _titleLabel;
+        private GameObject _winRoot;
+
+        [SerializeField]
+        private GameObject _lossRoot;
 
         [SerializeField]
         private UILabel _wavesLabel;
@@ -78,7 +81,8 @@ namespace PWD.UserInterface
 
             Enable();
 
-            _titleLabel.text = TextManager.GetText(report.Result == SessionResult.Win ? "victory_title" : "defeat_title");
+            _winRoot.SetActive(report.Result == SessionResult.Win);
+            _lossRoot.SetActive(report.Result != SessionResult.Win);
             _wavesLabel.text = string.Format("{0}/{1}", (int)report.WavesDefended, (int)report.WavesTotal);
             _expLabel.text = ((int)report.ExpBonus).ToString();
             _primeLabel.text = ((int)report.BonusPrime).ToString();
