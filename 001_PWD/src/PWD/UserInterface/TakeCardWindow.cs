@@ -99,10 +99,6 @@ namespace PWD.UserInterface
             }
 
             OpenCard(index);
-            if (Context.OnCardTaken != null)
-            {
-                Context.OnCardTaken();
-            }
         }
 
         public void OnShuffle()
@@ -127,6 +123,11 @@ namespace PWD.UserInterface
             ShowCompleted = false;
             Context.RevertTransition();
             Disable();
+
+            if (Context.OnCardTaken != null)
+            {
+                Context.OnCardTaken();
+            }
 
             if (Context.Callback != null)
             {
