@@ -554,7 +554,7 @@ namespace BELVANEX.UserInterface
             var price = ConstantData.GetPriceForRemoveRune(rarity);
             ResourcesModalWindows.CheckPrimeAndBuy(price, () =>
             {
-                if (!Core.PlayerProfile.Collection.RemoveRuneFromCard(cardInstance, (int)socket.Slot))
+                if (!Core.PlayerProfile.Collection.RemoveRuneFromCard(cardInstance, (int)socket.Slot, false))
                 {
                     Ui.Get<ModalController>().Alert(
                         TextManager.ParseAndFormat("warning_title"),
