@@ -55,5 +55,16 @@ namespace PWD
 
             return result.ToArray();
         }
+
+        public static void Shuffle<T>(this IList<T> items, Random random)
+        {
+            for (int i = items.Count - 1; i > 0; i--)
+            {
+                int j = random.Next(i + 1);
+                T item = items[i];
+                items[i] = items[j];
+                items[j] = item;
+            }
+        }
     }
 }
