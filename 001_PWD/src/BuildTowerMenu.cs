@@ -55,11 +55,6 @@ public class BuildTowerMenu : MonoBehaviour, IRadialMenuPresentation
 
     public void Deactivate()
     {
-        if (_selected != null && _confirmCallback != null)
-        {
-            _confirmCallback(_selected.Card, false);
-        }
-
         ResetCards();
         gameObject.SetActive(false);
     }
