@@ -7,7 +7,7 @@ namespace PWD2
         public static bool IsLootBoxPoint(MapPointType type)
         {
             return type == MapPointType.RaidPve ||
-                   type == MapPointType.Pve ||
+                   type == MapPointType.Story ||
                    type == MapPointType.Endless ||
                    type == MapPointType.ReplayablePve ||
                    type == MapPointType.LeagueMine ||
