@@ -1310,7 +1310,7 @@ namespace PWD
             if (IsCardShared(card))
                 _data.IsSharedCardsDirty = true;
             
-            _common.TaskManager.AddNewEntityCard(card, defaultNew : true);
+            _common.TaskManager.AddNewEntityCard(card, evolve: true);
             _common.ContextOfferManager.NewCard(card);
             foreach (var e in er)
                 _resources.UpdateResource(ResourceTypes.Essence, -e.NeedCount, CurrencyAction.Evolve, e.Type, e.Quality);
@@ -1545,7 +1545,7 @@ namespace PWD
                 {
                     if (card.Upgrades != null && card.Upgrades.FuseExp > 0)
                     {
-                        int fuseLevel = ConstantData.GetFuseLevel(card.Upgrades.FuseExp, skipZeroLevel: true);
+                        int fuseLevel = ConstantData.GetFuseLevel(card.Upgrades.FuseExp, old: true);
                         if (fuseLevel >= ConstantData.GetMaxFuseLevel(6))
                         {
                             fuseLevel = ConstantData.GetMaxFuseLevel(6);
@@ -1554,7 +1554,7 @@ namespace PWD
                         else
                         {
                             // Old to new migration - saving exp points, now fuse upgrades uses timer and more new experience
-                            float experience = 1 * (card.Upgrades.FuseExp - ConstantData.GetTotalExpForFuse(fuseLevel, skipLastLevelExp: true));
+                            float experience = 1 * (card.Upgrades.FuseExp - ConstantData.GetTotalExpForFuse(fuseLevel, old: true));
                             experience = Math.Max(0, experience);
                             card.Upgrades.FuseExp = ConstantData.GetTotalExpForFuse(fuseLevel) + experience;
                         }
