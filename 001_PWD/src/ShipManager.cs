@@ -509,6 +509,16 @@ public sealed class ShipManager
         return totalAmount;
     }
 
+    public static bool CrewMemberFilter(PWD.ICardInstance card)
+    {
+        return card.Kind == PWD.CardInstanceKind.Crew && !card.IsInDeck;
+    }
+
+    public int NewHeroesCount
+    {
+        get { return _profile.Collection.AllCards().Where(CrewMemberFilter).Count(card => card.IsNew); }
+    }
+
     public int GetCabinCount()
     {
         var talentState = GetTalentState(PWD.ShipTalentType.UnlockCabin);
