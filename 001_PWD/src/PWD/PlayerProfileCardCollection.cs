@@ -1310,7 +1310,7 @@ namespace PWD
             if (IsCardShared(card))
                 _data.IsSharedCardsDirty = true;
             
-            _common.TaskManager.AddNewEntityCard(card, evolve : true);
+            _common.TaskManager.AddNewEntityCard(card, evolve: true);
             _common.ContextOfferManager.NewCard(card);
             foreach (var e in er)
                 _resources.UpdateResource(ResourceTypes.Essence, -e.NeedCount, CurrencyAction.Evolve, e.Type, e.Quality);
