@@ -502,6 +502,13 @@ public sealed class ShipManager
         }
     }
 
+    public bool HeroColorMatchesCabin(int cabinNumber)
+    {
+        var hero = GetCrewInCabin(cabinNumber);
+        var cabinColor = PWD.ConstantData.GetCabinColor(cabinNumber, GetTalentLevel(PWD.ShipTalentType.CabinLevel));
+        return hero != null && (PWD.CabinColor)(int)hero.Upgrades.Rarity == cabinColor;
+    }
+
     public int GetActiveHeroesCount()
     {
         int totalAmount = _profile.Collection.AllCards()

@@ -455,6 +455,11 @@ namespace PWD
 
 		#endregion
 
+		public int GetCrystalCount(CrystalType type)
+		{
+			return GetCrystalCount((int)type);
+		}
+
 		public int GetCrystalCount(int level)
 		{
 			if (_data.Crystals.Count <= level)

@@ -197,7 +197,7 @@ namespace PWD.UserInterface
 		                    boolValue = InfocardHelpers.HasMaxUseCount( card );
 		                    break;
 		                case InfocardBoolData.MaxEvolveReached:
-		                    boolValue = card.Upgrades.Rarity >= Rarity.Mythic;
+		                    boolValue = card.Upgrades.Rarity >= CardRarity.Mythic;
 		                    break;
 		                case InfocardBoolData.IsEnchante:
 		                    boolValue = Kind == CardKind.Enchant;

@@ -3,9 +3,18 @@ using UnityEngine;
 
 public class UIAtlasedSprite : UI2DSprite
 {
+    public static bool PrecacheOnAwake = true;
+
     [SerializeField] private string _atlasName = AtlasDataManager.CommonAtlasName;
     [SerializeField] private string _spriteName;
     private bool _dirty = true;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (PrecacheOnAwake)
+            ForceRedraw();
+    }
 
     public void SetAtlasName(string atlasName)
     {
