@@ -5,6 +5,12 @@ namespace PWD.Tests
 {
     public class CombatTests
     {
+        public CombatTests()
+        {
+            Log.Initialize(5, 3);
+            ConstantData.Initialize();
+        }
+
         static Entity NewEntity(EntityFlags flags, Vector3 position, params EntityComponentSettings[] components)
         {
             var settings = new EntitySettings { Key = "test", PrefabName = "test", Flags = flags, Components = components };
