@@ -182,6 +182,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+		{
+			return null;
+		}
+
 		public static RaycastHit2D GetRayIntersection(Ray ray)
 		{
 			return new RaycastHit2D();
