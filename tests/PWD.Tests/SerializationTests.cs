@@ -13,6 +13,12 @@ using static SharedConsts;
 
 namespace PWD.Tests
 {
+    [CollectionDefinition("Serialization", DisableParallelization = true)]
+    public class SerializationCollection
+    {
+    }
+
+    [Collection("Serialization")]
     public class SerializationTests
     {
         private static ChatGetRequestResult ChatReply()
