@@ -39,7 +39,7 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void ChatProxyRequestReachesTheServerAndItsReplyDecodes()
+        public async Task ChatProxyRequestReachesTheServerAndItsReplyDecodes()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -77,7 +77,7 @@ namespace PWD.Tests
                 frames.MoveNext();
                 Thread.Sleep(5);
             }
-            server.Wait(1000);
+            await Task.WhenAny(server, Task.Delay(1000));
             listener.Stop();
 
             Assert.Equal("/ChatService/Get", path);
