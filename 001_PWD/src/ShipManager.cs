@@ -502,11 +502,28 @@ public sealed class ShipManager
         }
     }
 
+    public bool HeroColorMatchesCabin(int cabinNumber)
+    {
+        var hero = GetCrewInCabin(cabinNumber);
+        var cabinColor = PWD.ConstantData.GetCabinColor(cabinNumber, GetTalentLevel(PWD.ShipTalentType.CabinLevel));
+        return hero != null && (PWD.CabinColor)(int)hero.Upgrades.Rarity == cabinColor;
+    }
+
     public int GetActiveHeroesCount()
     {
         int totalAmount = _profile.Collection.AllCards()
             .Count(card => card.IsInDeck && card.Kind == PWD.CardInstanceKind.Crew);
         return totalAmount;
+    }
+
+    public static bool CrewMemberFilter(PWD.ICardInstance card)
+    {
+        return card.Kind == PWD.CardInstanceKind.Crew && !card.IsInDeck;
+    }
+
+    public int NewHeroesCount
+    {
+        get { return _profile.Collection.AllCards().Where(CrewMemberFilter).Count(card => card.IsNew); }
     }
 
     public int GetCabinCount()
