@@ -12,6 +12,7 @@ namespace PWD
         Crystals,
         Exp,
         EventCurrency,
-        BoostHour
+        BoostHour,
+        Tickets
     }
 }

@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class UIAtlasedSprite : UI2DSprite
 {
+    public static bool PrecacheOnAwake = true;
+
     [SerializeField] private string _atlasName = AtlasDataManager.CommonAtlasName;
     [SerializeField] private string _spriteName;
     private bool _dirty = true;
@@ -38,6 +40,13 @@ public class UIAtlasedSprite : UI2DSprite
             width = sprite2D.texture.width;
             height = sprite2D.texture.height;
         }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (PrecacheOnAwake && !string.IsNullOrEmpty(_spriteName))
+            ForceRedraw();
     }
 
     protected override void OnUpdate()
