@@ -49,6 +49,13 @@ public class UIAtlasedSprite : UI2DSprite
         }
     }
 
+    protected override void Awake()
+    {
+        base.Awake();
+        if (PrecacheOnAwake && !string.IsNullOrEmpty(_spriteName))
+            ForceRedraw();
+    }
+
     protected override void OnUpdate()
     {
         if (_dirty)
