@@ -618,7 +618,7 @@ namespace BELVANEX.UserInterface
             Ui.Get<ModalController>().Confirm(
             TextManager.ParseAndFormat("warning_title"),
             TextManager.ParseAndFormat("warning_rune_merge_confirm", mergedRunesCount),
-                () => { ResourcesModalWindows.CheckCurrencyAndBuy(ResourceTypes.Keys, mergedRunesCount, 
+                () => { ResourcesModalWindows.CheckCurrencyAndBuy(ResourceTypes.Tickets, mergedRunesCount, 
                      () =>
                      {
                          Core.PlayerProfile.Collection.MergeRunes(runeInstance);

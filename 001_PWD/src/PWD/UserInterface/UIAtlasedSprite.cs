@@ -9,13 +9,6 @@ public class UIAtlasedSprite : UI2DSprite
     [SerializeField] private string _spriteName;
     private bool _dirty = true;
 
-    protected override void Awake()
-    {
-        base.Awake();
-        if (PrecacheOnAwake)
-            ForceRedraw();
-    }
-
     public void SetAtlasName(string atlasName)
     {
         _atlasName = atlasName;
