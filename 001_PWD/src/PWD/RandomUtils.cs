@@ -39,6 +39,17 @@ namespace PWD
             return items.Count == 0 ? default(T) : items.GetRandomItem(weight, random);
         }
 
+        public static void Shuffle<T>(this IList<T> items, Random random)
+        {
+            for (int i = items.Count - 1; i > 0; i--)
+            {
+                int j = random.Next(i + 1);
+                T item = items[i];
+                items[i] = items[j];
+                items[j] = item;
+            }
+        }
+
         public static T[] GetRandomItems<T>(IEnumerable<T> items, int count, Func<T, double> weight, bool unique, Random random = null)
         {
             List<T> source = items.ToList();
