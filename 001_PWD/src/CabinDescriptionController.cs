@@ -95,7 +95,7 @@ public class CabinDescriptionController : MonoBehaviour
       item.gameObject.SetActive(true);
       // Each view gets its cabin number and whichever card ShipManager has placed there, with null
       // meaning empty.
-      item.Init(i, Core.PlayerProfile.ShipManager.GetHeroAtCabin(i));
+      item.Init(i, Core.PlayerProfile.ShipManager.GetCrewInCabin(i));
       _cabins.Add(item);
     }
   }

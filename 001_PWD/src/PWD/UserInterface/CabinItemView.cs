@@ -51,7 +51,7 @@ namespace PWD.UserInterface
     /// <summary>
     /// Read from ShipManager on every access, so it follows unlocks without calling Init again.
     /// </summary>
-    public bool IsLocked { get { return Core.PlayerProfile.ShipManager.GetCabinLockState(CabinNumber); } }
+    public bool IsLocked { get { return Core.PlayerProfile.ShipManager.IsDeckSlotLocked(CabinNumber); } }
 
     public bool IsEmpty { get { return CardInstance == null; } }
 
