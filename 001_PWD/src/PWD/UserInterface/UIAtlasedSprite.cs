@@ -7,6 +7,15 @@ public class UIAtlasedSprite : UI2DSprite
     [SerializeField] private string _spriteName;
     private bool _dirty = true;
 
+    public static bool PrecacheOnAwake = true;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (PrecacheOnAwake)
+            AtlasDataManager.AtlasExists(_atlasName);
+    }
+
     public void SetAtlasName(string atlasName)
     {
         _atlasName = atlasName;
