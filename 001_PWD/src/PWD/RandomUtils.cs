@@ -41,12 +41,12 @@ namespace PWD
 
         public static void Shuffle<T>(this IList<T> items, Random random)
         {
-            for (int i = items.Count - 1; i > 0; i--)
+            for (int i = 0; i < items.Count - 1; i++)
             {
-                int j = random.Next(i + 1);
+                int index = random.Next(i, items.Count);
                 T item = items[i];
-                items[i] = items[j];
-                items[j] = item;
+                items[i] = items[index];
+                items[index] = item;
             }
         }
 

@@ -3,17 +3,17 @@ using UnityEngine;
 
 public class UIAtlasedSprite : UI2DSprite
 {
+    public static bool PrecacheOnAwake = true;
+
     [SerializeField] private string _atlasName = AtlasDataManager.CommonAtlasName;
     [SerializeField] private string _spriteName;
     private bool _dirty = true;
-
-    public static bool PrecacheOnAwake = true;
 
     protected override void Awake()
     {
         base.Awake();
         if (PrecacheOnAwake)
-            AtlasDataManager.AtlasExists(_atlasName);
+            ForceRedraw();
     }
 
     public void SetAtlasName(string atlasName)
