@@ -456,16 +456,6 @@ public sealed class ShipManager
         return val;
     }
     
-    public bool HeroColorMatchesCabin(int cabinNumber)
-    {
-        var hero = GetCrewInCabin(cabinNumber);
-        if (hero == null)
-            return false;
-
-        var cabinColor = PWD.ConstantData.GetCabinColor(cabinNumber, GetTalentLevel(PWD.ShipTalentType.CabinLevel));
-        return (PWD.CabinColor)(int)hero.Upgrades.Rarity == cabinColor;
-    }
-
     public float GetTotalCabinBonus(PWD.CabinTalentType talent)
     {
         float val = PWD.ConstantData.GetCabinTalentBaseValue(talent);
