@@ -41,6 +41,7 @@ namespace PWD.Tests
         [Fact]
         public async Task ChatProxyRequestReachesTheServerAndItsReplyDecodes()
         {
+            Log.Initialize(5, 3);
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
