@@ -84,9 +84,18 @@ namespace UnityEngine
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			LogCallback handler = logMessageReceived;
-			if (handler != null)
+			if (handler == null)
+			{
+				return;
+			}
+			// As in the engine, a failing log handler does not reach the code that logged.
+			try
 			{
 				handler(condition, stackTrace, type);
+			}
+			catch (System.Exception e)
+			{
+				System.Console.Error.WriteLine("Exception in a log handler: " + e.Message);
 			}
 		}
 

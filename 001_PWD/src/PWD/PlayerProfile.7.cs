@@ -813,13 +813,17 @@ namespace PWD
 
 		public void UpdateTime(DateTime time, bool forceUpdate)
 		{
-			var newTime = time.AddMinutes(_data.AdvancedTimeMinutes).AddSeconds(_data.AdvanceTimeSeconds);
+			var newTime = IsValid ? time.AddMinutes(_data.AdvancedTimeMinutes).AddSeconds(_data.AdvanceTimeSeconds) : time;
 			if (!forceUpdate && newTime <= _currentTime)
 			{
 				return;
 			}
 
 			_currentTime = newTime;
+			if (!IsValid)
+			{
+				return;
+			}
 			_data.LastUpdatedTimeUtc = newTime;
 
 			foreach (var pve in ActivePves.ToArray())
