@@ -651,8 +651,7 @@ namespace PWD
 		public enum LocalSaveMode
 		{
 			Regular,
-			NoLocalSaves,
-			SinglePlayerProfile
+			NoLocalSaves
 		}
 
 		private class LocalProfile
