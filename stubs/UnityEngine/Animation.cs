@@ -54,12 +54,6 @@ namespace UnityEngine
 
 		public float time { get; set; }
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		public float speed { get; set; }
 
 		public float length
@@ -147,21 +141,6 @@ namespace UnityEngine
 		public bool Play(string animation, PlayMode mode)
 		{
 			return Finish(animation);
-		}
-
-		public void CrossFade(string animation)
-		{
-			Finish(animation);
-		}
-
-		public void CrossFade(string animation, float fadeLength)
-		{
-			Finish(animation);
-		}
-
-		public void CrossFade(string animation, float fadeLength, PlayMode mode)
-		{
-			Finish(animation);
 		}
 
 		public AnimationState PlayQueued(string animation)
@@ -293,16 +272,6 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			m_State = stateNameHash;
-		}
-
-		public void CrossFade(string stateName, float transitionDuration)
-		{
-			m_State = StringToHash(stateName);
-		}
-
-		public void CrossFade(string stateName, float transitionDuration, int layer)
-		{
-			m_State = StringToHash(stateName);
 		}
 
 		public void Update(float deltaTime)

@@ -15,11 +15,6 @@ namespace UnityEngine
 
 	public class Debug
 	{
-		public static bool isDebugBuild
-		{
-			get { return true; }
-		}
-
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
 			if (type == LogType.Log)

@@ -203,23 +203,6 @@ namespace UnityEngine
 			s_Assets.Add(asset);
 		}
 
-		internal static int RootIndex(Transform t)
-		{
-			int index = 0;
-			foreach (GameObject go in s_GameObjects)
-			{
-				if ((object)go.m_Transform == (object)t)
-				{
-					return index;
-				}
-				if ((object)go.m_Transform.m_Parent == null)
-				{
-					index++;
-				}
-			}
-			return index;
-		}
-
 		internal static IEnumerable<Type> TypesOf(Assembly assembly)
 		{
 			try

@@ -137,14 +137,6 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-
-		public int height { get; set; }
-
-		public int refreshRate { get; set; }
-	}
 
 	public class Screen
 	{

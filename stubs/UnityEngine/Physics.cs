@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 
-		public bool isTrigger { get; set; }
-
 		public Bounds bounds
 		{
 			get { return new Bounds(transform.position, Vector3.zero); }
@@ -51,8 +49,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
-
 		public Vector2 offset { get; set; }
 
 		public Bounds bounds
@@ -185,21 +181,6 @@ namespace UnityEngine
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
 		{
 			return null;
-		}
-
-		public static RaycastHit2D GetRayIntersection(Ray ray)
-		{
-			return new RaycastHit2D();
-		}
-
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
-		{
-			return new RaycastHit2D();
-		}
-
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
-		{
-			return new RaycastHit2D();
 		}
 	}
 }

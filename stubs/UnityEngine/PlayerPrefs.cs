@@ -145,17 +145,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-		}
-
 		public static string GetString(string key)
 		{
 			return GetString(key, string.Empty);

@@ -179,8 +179,6 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		public int sortingOrder { get; set; }
-
 		public bool receiveShadows { get; set; }
 
 		public bool useLightProbes { get; set; }

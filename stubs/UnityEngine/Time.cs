@@ -13,11 +13,6 @@ namespace UnityEngine
 			get { return EngineHost.s_DeltaTime; }
 		}
 
-		public static float unscaledTime
-		{
-			get { return EngineHost.s_UnscaledTime; }
-		}
-
 		public static float unscaledDeltaTime
 		{
 			get { return EngineHost.s_UnscaledDeltaTime; }
