@@ -8,6 +8,12 @@ using Xunit;
 
 namespace PWD.Tests
 {
+    [CollectionDefinition("Log files", DisableParallelization = true)]
+    public class LogFilesCollection
+    {
+    }
+
+    [Collection("Log files")]
     public class LogAndHelpersTests
     {
         [Fact]
