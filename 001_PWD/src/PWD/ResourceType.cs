@@ -1,7 +1,0 @@
-namespace PWD
-{
-	public static class ResourceType
-	{
-		public const ResourceTypes ResearchPoints = ResourceTypes.Crystals;
-	}
-}
