@@ -25,6 +25,7 @@ namespace PWD.Tests
         [Fact]
         public void ConfirmCallsTheCallbackOfTheChosenButtonAndShowsQueuedDialogsInTurn()
         {
+            Log.Initialize(5, 3);
             var modal = new GameObject("Modal").AddComponent<ModalController>();
             var view = NewDialogView(modal);
             Set(modal, "_dialogView", view);
