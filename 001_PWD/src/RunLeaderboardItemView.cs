@@ -1,7 +1,6 @@
 using PWD;
 using UnityEngine;
 using System.Collections.Generic;
-using PWD;
 
 public class RunLeaderboardItemView : MonoBehaviour
 {

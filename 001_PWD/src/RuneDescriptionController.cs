@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 
 using PWD.Common;
-using PWD;
 
 public class RuneDescriptionController : MonoBehaviour
 {

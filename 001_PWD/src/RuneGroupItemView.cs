@@ -2,7 +2,6 @@ using PWD;
 using System;
 using System.Linq;
 using UnityEngine;
-using PWD;
 
 public class RuneGroupItemView : MonoBehaviour
 {

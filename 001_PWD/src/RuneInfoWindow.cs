@@ -2,7 +2,6 @@ using PWD;
 using System;
 
 using UnityEngine;
-using PWD;
 using PWD.UserInterface;
 using BELVANEX.UserInterface;
 

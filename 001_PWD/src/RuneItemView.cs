@@ -4,7 +4,6 @@ using System;
 using PWD.Utils;
 
 using UnityEngine;
-using PWD;
 using BELVANEX.UserInterface;
 using PWD.UserInterface;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using BELVANEX;
 using BELVANEX.UserInterface;
-using PWD;
 using PWD.UserInterface;
 
 public class TalentWidget : MonoBehaviour {

@@ -14,6 +14,11 @@ namespace PWD.Tests
         {
         }
 
+        public UiTests()
+        {
+            Log.Initialize(5, 3);
+        }
+
         [Fact]
         public void UiFindsTheControllerThatRegisteredItself()
         {

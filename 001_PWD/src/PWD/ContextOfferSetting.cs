@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using BELVANEX;
 using System.Linq;
 using UnityEngine;
-using BELVANEX;
 
 
 namespace PWD

@@ -1,7 +1,6 @@
 using PWD;
 using UnityEngine;
 using JetBrains.Annotations;
-using PWD;
 
 namespace BELVANEX.UserInterface
 {

@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using PWD.Utils;
 using UnityEngine;
-using PWD;
 using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface

@@ -16,7 +16,6 @@ using Code.Utils;
 using PWD.Utils;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using PWD;
 using PWD.UserInterface;
 
 namespace BELVANEX.UserInterface
