@@ -810,7 +810,7 @@ public static class Log
     {
         if (!_bufferBuilder.ToString().Contains(logString))
         {
-            string formattedRecord = FormatLogRecord(type, LogChannels.Unity, logString + " " + stackTrace);
+            string formattedRecord = FormatLogRecord(type, LogChannels.Unity, "{0}", logString + " " + stackTrace);
             _bufferBuilder.AppendLine(formattedRecord);
         }
     }
