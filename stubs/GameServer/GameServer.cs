@@ -38,7 +38,7 @@ namespace GameServer
                 { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData(), true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(new FetchPvpDataResult(), true) },
-                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = new List<MailboxMessageContainer>() }, true) },
+                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = new List<MailboxMessageContainer>(), MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
                 { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(new SessionEndServerResult(), true) },
                 { "ProfileService/GetRank", (s, a) => Spark.Serialize(0, true) },
                 { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(new List<ScoreData>(), true) },

@@ -27,6 +27,7 @@ namespace Player
         {
             string resources = Path.Combine(GameRoot, "001_PWD", "Resources");
             EngineHost.ResourcesPath = resources;
+            EngineHost.StreamingAssetsPath = Path.Combine(GameRoot, "001_PWD", "StreamingAssets");
 
             var logo = new GameObject("Logo");
             new GameObject("Image").transform.SetParent(logo.transform);

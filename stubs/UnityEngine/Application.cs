@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		public static string streamingAssetsPath
 		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
+			get { return EngineHost.StreamingAssetsPath ?? Path.Combine(dataPath, "StreamingAssets"); }
 		}
 
 		public static SystemLanguage systemLanguage

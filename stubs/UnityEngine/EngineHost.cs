@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		public static string ResourcesPath { get; set; }
 
+		public static string StreamingAssetsPath { get; set; }
+
 		public static string PersistentDataPath
 		{
 			get

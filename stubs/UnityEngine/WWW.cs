@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's downloads and bundles (UnityEngine.WWW, AssetBundle): WWW reads file:// URLs and fetches http(s) ones; a bundle holds its bytes and no engine assets.
+// Stands in for the Unity engine's downloads and bundles (UnityEngine.WWW, AssetBundle): WWW reads file:// URLs and fetches http(s) ones; a bundle holds no engine assets, only a blank placeholder of the ScriptableObject class its text names (a GameObject otherwise).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -214,7 +214,17 @@ namespace UnityEngine
 
 		public Object[] LoadAssetWithSubAssets(string name)
 		{
-			return new Object[0];
+			if (m_Bytes == null)
+			{
+				return new Object[0];
+			}
+			Object asset = ScriptableObject.CreateInstance(Encoding.UTF8.GetString(m_Bytes).Trim());
+			if ((object)asset == null)
+			{
+				asset = GameObject.CreateAsset(name);
+			}
+			asset.name = name;
+			return new[] { asset };
 		}
 
 		public AssetBundleRequest LoadAssetWithSubAssetsAsync(string name)

@@ -744,7 +744,7 @@ namespace PWD {
 
         // In which order to put the character element on the map.
         // When the order is reached, the spell tower is considered unlocked.
-        public static Tuple<int, EssenceTypes>[] EssenceTypesUnlockLevel;
+        public static Tuple<int, EssenceTypes>[] EssenceTypesUnlockLevel = { };
 
 
     #region Daily Reward

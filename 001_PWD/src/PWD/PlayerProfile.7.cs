@@ -820,6 +820,7 @@ namespace PWD
 			}
 
 			_currentTime = newTime;
+			IsCurrentTimeValid = true;
 			if (!IsValid)
 			{
 				return;
