@@ -5,7 +5,7 @@ namespace PWD {
     public static partial class ConstantData {
         public const int StartupSessionEntryCurrency = 60;
 
-        public static BattleConfig BattleConfig;
+        public static BattleConfig BattleConfig = new BattleConfig();
         public static SharedTypes.OfferConfig OfferConfig;
         public static RandomShopConfig RandomShopConfig;
         public static VideoRewardConfig VideoRewardConfig;
