@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,11 +40,20 @@ namespace PWD.Tests
             }
         }
 
+        // Core.GoToSession as far as the engine content allows: the map art and the session UI are
+        // prefabs, so the test takes the session manager's steps on the generated level itself.
         [Fact]
-        public void CreepsOfTheFirstWaveWalkThePathAndTheResultReachesTheServer()
+        public void CreepsOfTheFirstStoryLevelWalkToTheFinishAndTheLossReachesTheServer()
         {
             GameStart.Run();
             var profile = Core.PlayerProfile;
+            var state = profile.GetPointState(Story1);
+            var progress = new SessionProgress(Story1, profile.Level, profile.Collection, state.FriendHelpId, 0) { Mode = SessionMode.Regular };
+            var session = new SessionManager();
+            typeof(SessionManager).GetField("_sessionProgress", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(session, progress);
+            typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameStart.Run(), session);
+            progress.StartPlayerHp = progress.PlayerHp = profile.Talents.SessionEntryHp;
+
             MapLevel level = profile.GetPointSessionMapLevel(Story1, SessionMode.Regular, true);
             LoadBlankPrefabs(level.SpawnSettings);
             EntityManager.Init();
@@ -52,18 +62,29 @@ namespace PWD.Tests
             {
                 SpawnManager.Instance.Start(false);
                 SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 300; i++)
+                for (int i = 0; i < 600 && progress.PlayerHp == progress.StartPlayerHp; i++)
                 {
                     SpawnManager.Instance.Update(0.1f);
                     EntityManager.Instance.Update(0.1f);
                 }
-                System.Console.WriteLine("PROBE spawned " + SpawnManager.Instance.SpawnedWavesCount);
             }
             finally
             {
                 SpawnManager.Dispose();
                 EntityManager.Dispose();
+                typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameStart.Run(), null);
             }
+            Assert.True(progress.PlayerHp < progress.StartPlayerHp);
+
+            progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
+            progress.Result = SessionResult.Loss;
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, state, -1);
+            Client.SessionEndProcessingCode? code = null;
+            SessionEndServerResult result = null;
+            Core.Client.ProcessSessionEndAsync(report, (c, r) => { code = c; result = r; });
+            GameStart.Tick(() => code != null);
+            Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
+            profile.UpdateStateAfterSession(report, result, false, PlayerProfile.SessionRewardMode.Regular);
         }
     }
 }

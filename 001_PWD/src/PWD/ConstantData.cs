@@ -65,7 +65,7 @@ namespace PWD {
 
     #endregion
 
-        public static int BaseSessionEntryHp;
+        public static int BaseSessionEntryHp = 20;
         public static int MinSessionWavesCount;
 
     #region RPVE
