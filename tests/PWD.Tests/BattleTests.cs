@@ -23,7 +23,7 @@ namespace PWD.Tests
             Assert.Equal("bronnerog_boss_creep", level.SpawnSettings.BossAura.BossKey);
         }
 
-        // The level's creep prefabs are art: blank ones stand for them in the Library.
+        // The Library and the creep prefabs are art: blank ones stand for them.
         static void LoadBlankPrefabs(SpawnSettings spawnSettings)
         {
             if (Library.Instance == null)
@@ -40,24 +40,23 @@ namespace PWD.Tests
             }
         }
 
-        // Core.GoToSession as far as the engine content allows: the map art and the session UI are
-        // prefabs, so the test takes the session manager's steps on the generated level itself.
+        // Core.GoToSession as far as the engine content allows: the session starts initializing,
+        // then waits for the level art, so the test takes the steps that follow it (Core holding
+        // the session manager, the managers, the player's HP) on the generated level.
         [Fact]
         public void CreepsOfTheFirstStoryLevelWalkToTheFinishAndTheLossReachesTheServer()
         {
-            GameStart.Run();
+            Core core = GameStart.Run();
             var profile = Core.PlayerProfile;
-            var state = profile.GetPointState(Story1);
-            var progress = new SessionProgress(Story1, profile.Level, profile.Collection, state.FriendHelpId, 0) { Mode = SessionMode.Regular };
+            var progress = new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
             var session = new SessionManager();
-            typeof(SessionManager).GetField("_sessionProgress", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(session, progress);
-            typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameStart.Run(), session);
+            LoadBlankPrefabs(profile.GetPointSessionMapLevel(Story1, SessionMode.Regular, true).SpawnSettings);
+            session.StartInitializing(progress, SessionManager.PreviewMode.None);
+            FieldInfo coreSession = typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic);
+            coreSession.SetValue(core, session);
             progress.StartPlayerHp = progress.PlayerHp = profile.Talents.SessionEntryHp;
-
-            MapLevel level = profile.GetPointSessionMapLevel(Story1, SessionMode.Regular, true);
-            LoadBlankPrefabs(level.SpawnSettings);
             EntityManager.Init();
-            SpawnManager.Init(level.SpawnSettings, MapLevelGenerator.GetMapNodes(level).Values, new SessionResourceManager());
+            SpawnManager.Init(session.MapLevel.SpawnSettings, MapLevelGenerator.GetMapNodes(session.MapLevel).Values, new SessionResourceManager());
             try
             {
                 SpawnManager.Instance.Start(false);
@@ -72,19 +71,17 @@ namespace PWD.Tests
             {
                 SpawnManager.Dispose();
                 EntityManager.Dispose();
-                typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameStart.Run(), null);
+                coreSession.SetValue(core, null);
             }
             Assert.True(progress.PlayerHp < progress.StartPlayerHp);
 
             progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
             progress.Result = SessionResult.Loss;
-            SessionEndReport report = profile.GenerateSessionEndReport(progress, state, -1);
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, session.MapPointState, -1);
             Client.SessionEndProcessingCode? code = null;
-            SessionEndServerResult result = null;
-            Core.Client.ProcessSessionEndAsync(report, (c, r) => { code = c; result = r; });
+            Core.Client.ProcessSessionEndAsync(report, (c, r) => code = c);
             GameStart.Tick(() => code != null);
             Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
-            profile.UpdateStateAfterSession(report, result, false, PlayerProfile.SessionRewardMode.Regular);
         }
     }
 }
