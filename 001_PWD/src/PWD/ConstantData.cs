@@ -5,7 +5,7 @@ namespace PWD {
     public static partial class ConstantData {
         public const int StartupSessionEntryCurrency = 60;
 
-        public static BattleConfig BattleConfig;
+        public static BattleConfig BattleConfig = new BattleConfig();
         public static SharedTypes.OfferConfig OfferConfig;
         public static RandomShopConfig RandomShopConfig;
         public static VideoRewardConfig VideoRewardConfig;
@@ -65,7 +65,7 @@ namespace PWD {
 
     #endregion
 
-        public static int BaseSessionEntryHp;
+        public static int BaseSessionEntryHp = 20;
         public static int MinSessionWavesCount;
 
     #region RPVE
