@@ -28,6 +28,16 @@ namespace GameServer
 
         public int Port { get; private set; }
 
+        // What the server holds for the player, handed in by a test.
+        public readonly List<MailboxMessageContainer> Mailbox = new List<MailboxMessageContainer>();
+        public readonly List<ChatMessage> Chat = new List<ChatMessage>();
+        public GetGMEventsResult GMEvents = new GetGMEventsResult();
+        public FetchPvpDataResult PvpData = new FetchPvpDataResult();
+        public int Rank;
+        public ScoresDataResponse Scores = new ScoresDataResponse();
+        public List<ScoreData> FriendsScores = new List<ScoreData>();
+        public SyncData SyncData = new SyncData();
+
         public GameServer(int port)
         {
             Port = port;
@@ -35,20 +45,22 @@ namespace GameServer
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData(), true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig(), RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true } }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
-                { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(new FetchPvpDataResult(), true) },
-                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = new List<MailboxMessageContainer>(), MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
+                { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
+                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
                 { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(new SessionEndServerResult(), true) },
-                { "ProfileService/GetRank", (s, a) => Spark.Serialize(0, true) },
-                { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(new List<ScoreData>(), true) },
-                { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(new ScoresDataResponse(), true) },
+                { "ProfileService/GetRank", (s, a) => Spark.Serialize(Rank, true) },
+                { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(FriendsScores, true) },
+                { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(Scores, true) },
+                { "ProfileService/GetSyncData", (s, a) => Spark.Serialize(SyncData, true) },
                 { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
                 { "ProfileService/SendLog", (s, a) => new byte[0] },
                 { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
                 { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
-                { "ChatService/Get", (s, a) => Spark.Serialize(new ChatGetRequestResult(), true) },
-                { "GMEventService/GetGMEvents", (s, a) => Spark.Serialize(new GetGMEventsResult(), true) },
+                { "ChatService/Get", ChatGet },
+                { "ChatService/SendText", ChatSendText },
+                { "GMEventService/GetGMEvents", (s, a) => Spark.Serialize(GMEvents, true) },
                 { "CrashReportsService/ProcessCrashData", (s, a) => new byte[0] },
             };
         }
@@ -171,6 +183,20 @@ namespace GameServer
         {
             _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
             return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+        }
+
+        private byte[] ChatGet(Session session, List<byte[]> args)
+        {
+            int lastMessageId = Spark.Deserialize<int>(args[1]);
+            List<ChatMessage> messages = Chat.FindAll(m => m.Id > lastMessageId);
+            return Spark.Serialize(new ChatGetRequestResult { NewMessagesCount = messages.Count, Messages = messages }, true);
+        }
+
+        private byte[] ChatSendText(Session session, List<byte[]> args)
+        {
+            var message = new ChatMessage { Id = Chat.Count + 1, Sender = session.PlayerId, SenderName = Spark.Deserialize<string>(args[1]), Message = Spark.Deserialize<string>(args[2]) };
+            Chat.Add(message);
+            return Spark.Serialize(new ChatSendRequestResult { SentMessage = message }, true);
         }
 
         public byte[] GetProfile(uint playerId)

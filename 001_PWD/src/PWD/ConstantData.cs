@@ -241,7 +241,7 @@ namespace PWD {
         public static string[] StartupBosses = new string[0];
 
 
-        private static int[] MinEvolveFuseLevelForRarity;
+        private static int[] MinEvolveFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
         private static int[] MaxFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
 
         public const int MaxEntityLevelForInterpolation = 80;

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SharedTypes;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class OnlineTests
+    {
+        private static int _ordinal = 1000;
+
+        private static void Mail(MailboxMessage message)
+        {
+            GameStart.Server.Mailbox.Add(MailboxMessageContainer.WrapMessage(message, ++_ordinal));
+        }
+
+        [Fact]
+        public void MailboxMessagesFromTheServerReachTheProfile()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            int premium = profile.Resources.Premium;
+            Mail(new RewardMessage { PlayerResource = PlayerResource.CreatePremuim(10), CreatedUtc = DateTime.UtcNow });
+            Mail(new ForceServerSetMessage { SimpleResources = new Dictionary<ResourceTypes, int> { { ResourceTypes.Premium, premium + 5 } } });
+            Mail(new ServerNotificationMessage());
+
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 3);
+            var unhandled = new List<MailboxMessage>();
+            Core.Client.ProcessServerMessages(unhandled.Add, null);
+
+            Assert.Equal(0, profile.IncomingMessagesCount());
+            Assert.Contains(profile.UIMessages, m => m.Container.Message is RewardMessage);
+            Assert.Equal(premium + 5, profile.Resources.Premium);
+            Assert.IsType<ServerNotificationMessage>(Assert.Single(unhandled));
+        }
+
+        [Fact]
+        public void ChatSendsALineAndFetchesTheChannel()
+        {
+            GameStart.Run();
+            GameStart.Server.Chat.Add(new ChatMessage { Id = GameStart.Server.Chat.Count + 1, Sender = 999, SenderName = "Ann", Message = "hi all" });
+            IChatManager chat = Core.PlayerProfile.ChatManager;
+            chat.SetConfig(Core.Client.ChatConfig);
+            chat.SetChannel(TextManager.GetLanguageAbbreviation());
+
+            chat.SendMessage("hello");
+            chat.ForceUpdate();
+            GameStart.Tick(() => chat.MessageHistory.Any(m => m.Message == "hello"));
+
+            Assert.Contains(chat.MessageHistory, m => m.SenderName == "Ann" && m.Message == "hi all");
+            Assert.Equal(Core.Client.PlayerId, chat.MessageHistory.Single(m => m.Message == "hello").Sender);
+        }
+
+        [Fact]
+        public void RollEventFromTheServerRollsItsLootForEventCurrency()
+        {
+            GameStart.Run();
+            DateTime now = DateTime.UtcNow;
+            string lootId = SettingsStorage.LootSettings.Keys.First();
+            var roll = new RollGMEvent
+            {
+                EventId = 7, Name = "roll", Enabled = true, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now,
+                CurrencyCode = "coin", CurrencyDropDue = now.AddDays(1),
+                LootRandom = new LootRandom { Id = "roll7", Price = 1, Items = new List<LootRandomItem> { LootRandomItem.Create(lootId, 1f) } },
+                LootTask = new LootTask { Id = "task7", Items = new List<LootTaskItem>() }
+            };
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 1, RollEvents = new List<RollGMEvent> { roll } };
+            IGMEventManager events = Core.PlayerProfile.GMEventManager;
+            GameStart.Tick(() => events.GetEventById<RollGMEvent>(7) != null);
+            RollGMEvent fetched = events.GetEventById<RollGMEvent>(7);
+            int cards = Core.PlayerProfile.Collection.AllCards().Count();
+
+            Assert.Equal(-1, events.RollEventPeekRandom(fetched, false));
+            Assert.True(events.AcquireCurrency(fetched, 1, "test", true));
+            Assert.Equal(0, events.RollEventPeekRandom(fetched, false));
+            Assert.Equal(cards + 1, Core.PlayerProfile.Collection.AllCards().Count());
+        }
+
+        [Fact]
+        public void LeaderboardsComeFromTheServer()
+        {
+            GameStart.Run();
+            GameStart.Server.Rank = 5;
+            GameStart.Server.Scores = new ScoresDataResponse { LocationCode = "RU", ScoresData = new List<ScoreData> { new ScoreData { Name = "Ann", Rank = 1, PvpRating = 1500 } } };
+            int rank = 0;
+            ScoresDataResponse scores = null;
+            Core.Client.GetRank(true, r => rank = r);
+            Core.Client.GetPlayersScoreData(1, 10, true, r => scores = r);
+            GameStart.Tick(() => rank != 0 && scores != null);
+
+            Assert.Equal(5, Core.Client.PvpRank);
+            Assert.Equal("Ann", scores.ScoresData.Single().Name);
+        }
+
+        [Fact]
+        public void RenamedProfileIsCommittedAndSyncDataComesFromTheServer()
+        {
+            GameStart.Run();
+            GameStart.Server.SyncData = new SyncData { CurrentProfileDevices = new List<DeviceSyncData> { new DeviceSyncData { DeviceOrdinal = 2 } } };
+            Core.PlayerProfile.SetName("Neo");
+            SyncData sync = null;
+            Core.Client.GetSyncInfoAsync(data => sync = data);
+
+            GameStart.Tick(() => sync != null && Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "Neo");
+            Assert.Equal(2u, sync.CurrentProfileDevices.Single().DeviceOrdinal);
+        }
+    }
+}
