@@ -60,6 +60,7 @@ namespace GameServer
                 { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
                 { "ChatService/Get", ChatGet },
                 { "ChatService/SendText", ChatSendText },
+                { "ChatService/SendAnnounce", ChatSendAnnounce },
                 { "GMEventService/GetGMEvents", (s, a) => Spark.Serialize(GMEvents, true) },
                 { "CrashReportsService/ProcessCrashData", (s, a) => new byte[0] },
             };
@@ -195,6 +196,14 @@ namespace GameServer
         private byte[] ChatSendText(Session session, List<byte[]> args)
         {
             var message = new ChatMessage { Id = Chat.Count + 1, Sender = session.PlayerId, SenderName = Spark.Deserialize<string>(args[1]), Message = Spark.Deserialize<string>(args[2]) };
+            Chat.Add(message);
+            return Spark.Serialize(new ChatSendRequestResult { SentMessage = message }, true);
+        }
+
+        private byte[] ChatSendAnnounce(Session session, List<byte[]> args)
+        {
+            var announce = new ChatMessageAnnounceData { Operation = Spark.Deserialize<string>(args[2]), StrParam = Spark.Deserialize<string>(args[3]), IntParam = Spark.Deserialize<int>(args[4]) };
+            var message = new ChatMessage { Id = Chat.Count + 1, Sender = session.PlayerId, SenderName = Spark.Deserialize<string>(args[1]), Announce = announce };
             Chat.Add(message);
             return Spark.Serialize(new ChatSendRequestResult { SentMessage = message }, true);
         }

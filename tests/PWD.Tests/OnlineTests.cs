@@ -54,28 +54,39 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void RollEventFromTheServerRollsItsLootForEventCurrency()
+        public void GMEventsFromTheServerRollLootTellNewsAndSpendZoneStamina()
         {
             GameStart.Run();
             DateTime now = DateTime.UtcNow;
             string lootId = SettingsStorage.LootSettings.Keys.First();
             var roll = new RollGMEvent
             {
-                EventId = 7, Name = "roll", Enabled = true, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now,
-                CurrencyCode = "coin", CurrencyDropDue = now.AddDays(1),
+                EventId = 7, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, CurrencyCode = "coin", CurrencyDropDue = now.AddDays(1),
                 LootRandom = new LootRandom { Id = "roll7", Price = 1, Items = new List<LootRandomItem> { LootRandomItem.Create(lootId, 1f) } },
                 LootTask = new LootTask { Id = "task7", Items = new List<LootTaskItem>() }
             };
-            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 1, RollEvents = new List<RollGMEvent> { roll } };
+            var news = new TextGMEvent { EventId = 8, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, ShowOnStart = true };
+            var zone = new ZoneGMEvent { EventId = 9, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2 };
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 1, RollEvents = new List<RollGMEvent> { roll }, TextEvents = new List<TextGMEvent> { news }, ZoneEvents = new List<ZoneGMEvent> { zone } };
             IGMEventManager events = Core.PlayerProfile.GMEventManager;
-            GameStart.Tick(() => events.GetEventById<RollGMEvent>(7) != null);
-            RollGMEvent fetched = events.GetEventById<RollGMEvent>(7);
-            int cards = Core.PlayerProfile.Collection.AllCards().Count();
+            GameStart.Tick(() => events.GetTotalEventsCount() == 3);
 
-            Assert.Equal(-1, events.RollEventPeekRandom(fetched, false));
-            Assert.True(events.AcquireCurrency(fetched, 1, "test", true));
-            Assert.Equal(0, events.RollEventPeekRandom(fetched, false));
+            roll = events.GetEventById<RollGMEvent>(7);
+            int cards = Core.PlayerProfile.Collection.AllCards().Count();
+            Assert.Equal(-1, events.RollEventPeekRandom(roll, false));
+            Assert.True(events.AcquireCurrency(roll, 1, "test", true));
+            Assert.Equal(0, events.RollEventPeekRandom(roll, false));
             Assert.Equal(cards + 1, Core.PlayerProfile.Collection.AllCards().Count());
+
+            Assert.True(events.TextEventStartDialogNeedShow());
+            Assert.Equal(8, events.TextEventToShowFirst());
+
+            zone = events.Zones.GetActive();
+            Assert.True(events.Zones.DecreaseStamina(zone));
+            Assert.True(events.Zones.DecreaseStamina(zone));
+            Assert.False(events.Zones.DecreaseStamina(zone));
+            events.Zones.RefillStamina(zone);
+            Assert.True(events.Zones.DecreaseStamina(zone));
         }
 
         [Fact]
@@ -92,6 +103,16 @@ namespace PWD.Tests
 
             Assert.Equal(5, Core.Client.PvpRank);
             Assert.Equal("Ann", scores.ScoresData.Single().Name);
+
+            GameStart.Server.Rank = -1;
+            GameStart.Server.FriendsScores = new List<ScoreData> { new ScoreData { Name = "Bob" } };
+            rank = 0;
+            List<ScoreData> friends = null;
+            Core.Client.GetRank(true, r => rank = r);
+            Core.Client.GetFriendsScoreData(r => friends = r);
+            GameStart.Tick(() => rank != 0 && friends != null);
+            Assert.Equal(int.MaxValue - 1, Core.Client.PvpRank);
+            Assert.Equal("Bob", friends.Single().Name);
         }
 
         [Fact]
@@ -105,6 +126,64 @@ namespace PWD.Tests
 
             GameStart.Tick(() => sync != null && Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "Neo");
             Assert.Equal(2u, sync.CurrentProfileDevices.Single().DeviceOrdinal);
+        }
+
+        [Fact]
+        public void SilverEarnsAnAchievementAndServerRankAPvpReward()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            TaskManager tasks = profile.TaskManager;
+            TaskSettings silver = SettingsStorage.AchieveDictionary.Values.Where(a => a.QuestCondition == QuestCondition.GainSilver).OrderBy(a => (int)a.MaxProgress).First();
+            int premium = profile.Resources.Premium;
+
+            profile.Resources.UpdateResource(ResourceTypes.Prime, silver.MaxProgress, CurrencyAction.ForceServer);
+            Assert.True(tasks.GetAchievement(silver.Name).Completed);
+            Assert.True(tasks.ClaimAchievementReward(silver.Name));
+            Assert.False(tasks.ClaimAchievementReward(silver.Name));
+            Assert.Equal(premium + silver.Reward, profile.Resources.Premium);
+
+            GameStart.Server.Rank = 4;
+            tasks.BeginRecalculatePvPRewards();
+            GameStart.Tick(() => tasks.LastPvpRank == 5);
+            PvPRewardProgress reward = tasks.GetPvPRewards().Single(p => p.Completed);
+            Assert.Equal(10, (int)reward.PvPRank);
+            Assert.True(tasks.ClaimPvPReward(reward));
+            Assert.False(tasks.ClaimPvPReward(reward));
+        }
+
+        [Fact]
+        public void PvpRatingChangeFromTheServerSetsTheRating()
+        {
+            GameStart.Run();
+            Mail(new PvpRatingChangeMessage { NewPvpRating = 1234.5, NewNumSessionsPlayed = 3 });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+
+            Assert.Equal(1234.5, Core.PlayerProfile.PVPRating);
+        }
+
+        [Fact]
+        public void ManyWaitingMessagesAreProcessedInStepsWithProgress()
+        {
+            GameStart.Run();
+            for (int i = 0; i < 25; i++)
+            {
+                Mail(new RewardMessage { PlayerResource = PlayerResource.CreatePremuim(1), CreatedUtc = DateTime.UtcNow });
+            }
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == 25);
+            var progress = new List<string>();
+            var unhandled = new List<MailboxMessage>();
+            for (int call = 0; call < 3; call++)
+            {
+                Core.Client.ProcessServerMessages(unhandled.Add, (left, total) => progress.Add(left + "/" + total));
+            }
+
+            Assert.Equal(new[] { "25/25", "6/25", "0/25" }, progress);
+            Assert.Equal(0, Core.PlayerProfile.IncomingMessagesCount());
+            Assert.Empty(unhandled);
         }
     }
 }
