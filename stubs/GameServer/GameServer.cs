@@ -23,6 +23,7 @@ namespace GameServer
         private readonly Dictionary<string, uint> _players = new Dictionary<string, uint>();
         private readonly Dictionary<uint, byte[]> _profiles = new Dictionary<uint, byte[]>();
         private readonly Dictionary<string, Func<Session, List<byte[]>, byte[]>> _calls;
+        private readonly Dictionary<string, byte[]> _friendHelps = new Dictionary<string, byte[]>();
         private readonly Random _random = new Random();
         private uint _nextPlayerId = 1;
 
@@ -54,6 +55,8 @@ namespace GameServer
                 { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(FriendsScores, true) },
                 { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(Scores, true) },
                 { "ProfileService/GetSyncData", (s, a) => Spark.Serialize(SyncData, true) },
+                { "ProfileService/FriendHelp", FriendHelp },
+                { "ProfileService/FetchFriendHelpData", FetchFriendHelpData },
                 { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
                 { "ProfileService/SendLog", (s, a) => new byte[0] },
                 { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
@@ -184,6 +187,20 @@ namespace GameServer
         {
             _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
             return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+        }
+
+        private byte[] FriendHelp(Session session, List<byte[]> args)
+        {
+            string helpId = "help" + (_friendHelps.Count + 1);
+            _friendHelps[helpId] = Spark.Deserialize<byte[]>(args[1]);
+            return Spark.Serialize(helpId, true);
+        }
+
+        private byte[] FetchFriendHelpData(Session session, List<byte[]> args)
+        {
+            byte[] data;
+            bool kept = _friendHelps.TryGetValue(Spark.Deserialize<string>(args[0]), out data);
+            return Spark.Serialize(new FetchFriendHelpResult { Expired = !kept, Data = data }, true);
         }
 
         private byte[] ChatGet(Session session, List<byte[]> args)

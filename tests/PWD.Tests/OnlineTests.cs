@@ -37,6 +37,28 @@ namespace PWD.Tests
         }
 
         [Fact]
+        public void FriendHelpDataReachesTheHelperThroughTheServer()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            string helpId = null;
+            Core.Client.FriendHelp("Zone01_Start/Epve1", profile.GenerateFriendHelpData(new EpvePointState { PointName = "Zone01_Start/Epve1" }), id => helpId = id);
+            GameStart.Tick(() => helpId != null);
+            Mail(new FriendHelpMessage { HelpId = helpId, PlayerName = "Ann", CreatedUtc = DateTime.UtcNow });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+            var asked = (FriendHelpMessage)profile.UIMessages.Last(m => m.Container.Message is FriendHelpMessage).Container.Message;
+
+            FetchFriendHelpResult help = null;
+            Core.Client.FetchFriendHelpData(asked.HelpId, r => help = r);
+            GameStart.Tick(() => help != null);
+            Assert.False(help.Expired);
+            Assert.Equal("Zone01_Start/Epve1", profile.LoadFriendHelpData(help.Data).State.PointName);
+            Assert.True(profile.HelpFriendMsgRemove(helpId));
+        }
+
+        [Fact]
         public void ChatSendsALineAndFetchesTheChannel()
         {
             GameStart.Run();
