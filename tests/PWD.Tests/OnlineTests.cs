@@ -109,6 +109,11 @@ namespace PWD.Tests
             Assert.False(events.Zones.DecreaseStamina(zone));
             events.Zones.RefillStamina(zone);
             Assert.True(events.Zones.DecreaseStamina(zone));
+
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 2, TextEvents = new List<TextGMEvent> { news } };
+            GameStart.Tick(() => events.GetTotalEventsCount() == 1);
+            Assert.Equal(0, events.GetEventsCount<RollGMEvent>());
+            Assert.Null(events.Zones.GetActive());
         }
 
         [Fact]
