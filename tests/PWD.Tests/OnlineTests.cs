@@ -23,16 +23,18 @@ namespace PWD.Tests
             int premium = profile.Resources.Premium;
             Mail(new RewardMessage { PlayerResource = PlayerResource.CreatePremuim(10), CreatedUtc = DateTime.UtcNow });
             Mail(new ForceServerSetMessage { SimpleResources = new Dictionary<ResourceTypes, int> { { ResourceTypes.Premium, premium + 5 } } });
+            Mail(new PvpRatingChangeMessage { NewPvpRating = 1234.5, NewNumSessionsPlayed = 3 });
             Mail(new ServerNotificationMessage());
 
             Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => profile.IncomingMessagesCount() == 3);
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 4);
             var unhandled = new List<MailboxMessage>();
             Core.Client.ProcessServerMessages(unhandled.Add, null);
 
             Assert.Equal(0, profile.IncomingMessagesCount());
             Assert.Contains(profile.UIMessages, m => m.Container.Message is RewardMessage);
             Assert.Equal(premium + 5, profile.Resources.Premium);
+            Assert.Equal(1234.5, profile.PVPRating);
             Assert.IsType<ServerNotificationMessage>(Assert.Single(unhandled));
         }
 
@@ -177,18 +179,6 @@ namespace PWD.Tests
             Assert.Equal(10, (int)reward.PvPRank);
             Assert.True(tasks.ClaimPvPReward(reward));
             Assert.False(tasks.ClaimPvPReward(reward));
-        }
-
-        [Fact]
-        public void PvpRatingChangeFromTheServerSetsTheRating()
-        {
-            GameStart.Run();
-            Mail(new PvpRatingChangeMessage { NewPvpRating = 1234.5, NewNumSessionsPlayed = 3 });
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == 1);
-            Core.Client.ProcessServerMessages(null, null);
-
-            Assert.Equal(1234.5, Core.PlayerProfile.PVPRating);
         }
 
         [Fact]
