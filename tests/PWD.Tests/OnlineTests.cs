@@ -87,7 +87,7 @@ namespace PWD.Tests
             {
                 EventId = 7, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, CurrencyCode = "coin", CurrencyDropDue = now.AddDays(1),
                 LootRandom = new LootRandom { Id = "roll7", Price = 1, Items = new List<LootRandomItem> { LootRandomItem.Create(lootId, 1f) } },
-                LootTask = new LootTask { Id = "task7", Items = new List<LootTaskItem>() }
+                LootTask = new LootTask { Id = "task7", Items = new List<LootTaskItem> { new LootTaskItem { ItemKey = lootId, CountRequired = 1 } } }
             };
             var news = new TextGMEvent { EventId = 8, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, ShowOnStart = true };
             var zone = new ZoneGMEvent { EventId = 9, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2 };
@@ -100,7 +100,10 @@ namespace PWD.Tests
             Assert.Equal(-1, events.RollEventPeekRandom(roll, false));
             Assert.True(events.AcquireCurrency(roll, 1, "test", true));
             Assert.Equal(0, events.RollEventPeekRandom(roll, false));
-            Assert.Equal(cards + 1, Core.PlayerProfile.Collection.AllCards().Count());
+            events.RollEventUpdateTaskProgression(roll, 0);
+            events.RollEventTakeTaskReward(roll, 0);
+            events.RollEventTakeTaskReward(roll, 0);
+            Assert.Equal(cards + 2, Core.PlayerProfile.Collection.AllCards().Count());
 
             Assert.True(events.TextEventStartDialogNeedShow());
             Assert.Equal(8, events.TextEventToShowFirst());
