@@ -32,10 +32,14 @@ namespace PWD.Tests
             Core.Client.ProcessServerMessages(unhandled.Add, null);
 
             Assert.Equal(0, profile.IncomingMessagesCount());
-            Assert.Contains(profile.UIMessages, m => m.Container.Message is RewardMessage);
             Assert.Equal(premium + 5, profile.Resources.Premium);
             Assert.Equal(1234.5, profile.PVPRating);
             Assert.IsType<ServerNotificationMessage>(Assert.Single(unhandled));
+
+            var reward = (RewardMessage)profile.UIMessages.Last(m => m.Container.Message is RewardMessage).Container.Message;
+            profile.TakeMessageReward(reward, profile.GetRewardMessageCard(reward));
+            Assert.DoesNotContain(profile.UIMessages, m => m.Container.Message == reward);
+            Assert.Equal(premium + 15, profile.Resources.Premium);
         }
 
         [Fact]
