@@ -1,0 +1,213 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SharedTypes;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class OnlineTests
+    {
+        private static int _ordinal = 1000;
+
+        private static void Mail(MailboxMessage message)
+        {
+            GameStart.Server.Mailbox.Add(MailboxMessageContainer.WrapMessage(message, ++_ordinal));
+        }
+
+        [Fact]
+        public void MailboxMessagesFromTheServerReachTheProfile()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            int premium = profile.Resources.Premium;
+            Mail(new RewardMessage { PlayerResource = PlayerResource.CreatePremuim(10), CreatedUtc = DateTime.UtcNow });
+            Mail(new ForceServerSetMessage { SimpleResources = new Dictionary<ResourceTypes, int> { { ResourceTypes.Premium, premium + 5 } } });
+            Mail(new PvpRatingChangeMessage { NewPvpRating = 1234.5, NewNumSessionsPlayed = 3 });
+            Mail(new ServerNotificationMessage());
+
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 4);
+            var unhandled = new List<MailboxMessage>();
+            Core.Client.ProcessServerMessages(unhandled.Add, null);
+
+            Assert.Equal(0, profile.IncomingMessagesCount());
+            Assert.Equal(premium + 5, profile.Resources.Premium);
+            Assert.Equal(1234.5, profile.PVPRating);
+            Assert.IsType<ServerNotificationMessage>(Assert.Single(unhandled));
+
+            var reward = (RewardMessage)profile.UIMessages.Last(m => m.Container.Message is RewardMessage).Container.Message;
+            profile.TakeMessageReward(reward, profile.GetRewardMessageCard(reward));
+            Assert.DoesNotContain(profile.UIMessages, m => m.Container.Message == reward);
+            Assert.Equal(premium + 15, profile.Resources.Premium);
+        }
+
+        [Fact]
+        public void FriendHelpDataReachesTheHelperThroughTheServer()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            string helpId = null;
+            Core.Client.FriendHelp("Zone01_Start/Epve1", profile.GenerateFriendHelpData(new EpvePointState { PointName = "Zone01_Start/Epve1" }), id => helpId = id);
+            GameStart.Tick(() => helpId != null);
+            Mail(new FriendHelpMessage { HelpId = helpId, PlayerName = "Ann", CreatedUtc = DateTime.UtcNow });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+            var asked = (FriendHelpMessage)profile.UIMessages.Last(m => m.Container.Message is FriendHelpMessage).Container.Message;
+
+            FetchFriendHelpResult help = null;
+            Core.Client.FetchFriendHelpData(asked.HelpId, r => help = r);
+            GameStart.Tick(() => help != null);
+            Assert.False(help.Expired);
+            Assert.Equal("Zone01_Start/Epve1", profile.LoadFriendHelpData(help.Data).State.PointName);
+            Assert.True(profile.HelpFriendMsgRemove(helpId));
+        }
+
+        [Fact]
+        public void ChatSendsALineAndFetchesTheChannel()
+        {
+            GameStart.Run();
+            GameStart.Server.Chat.Add(new ChatMessage { Id = GameStart.Server.Chat.Count + 1, Sender = 999, SenderName = "Ann", Message = "hi all" });
+            IChatManager chat = Core.PlayerProfile.ChatManager;
+            chat.SetConfig(Core.Client.ChatConfig);
+            chat.SetChannel(TextManager.GetLanguageAbbreviation());
+
+            chat.SendMessage("hello");
+            chat.ForceUpdate();
+            GameStart.Tick(() => chat.MessageHistory.Any(m => m.Message == "hello"));
+
+            Assert.Contains(chat.MessageHistory, m => m.SenderName == "Ann" && m.Message == "hi all");
+            Assert.Equal(Core.Client.PlayerId, chat.MessageHistory.Single(m => m.Message == "hello").Sender);
+        }
+
+        [Fact]
+        public void GMEventsFromTheServerRollLootTellNewsAndSpendZoneStamina()
+        {
+            GameStart.Run();
+            DateTime now = DateTime.UtcNow;
+            string lootId = SettingsStorage.LootSettings.Keys.First();
+            var roll = new RollGMEvent
+            {
+                EventId = 7, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, CurrencyCode = "coin", CurrencyDropDue = now.AddDays(1),
+                LootRandom = new LootRandom { Id = "roll7", Price = 1, Items = new List<LootRandomItem> { LootRandomItem.Create(lootId, 1f) } },
+                LootTask = new LootTask { Id = "task7", Items = new List<LootTaskItem> { new LootTaskItem { ItemKey = lootId, CountRequired = 1 } } }
+            };
+            var news = new TextGMEvent { EventId = 8, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, ShowOnStart = true };
+            var zone = new ZoneGMEvent { EventId = 9, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2 };
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 1, RollEvents = new List<RollGMEvent> { roll }, TextEvents = new List<TextGMEvent> { news }, ZoneEvents = new List<ZoneGMEvent> { zone } };
+            IGMEventManager events = Core.PlayerProfile.GMEventManager;
+            GameStart.Tick(() => events.GetTotalEventsCount() == 3);
+
+            roll = events.GetEventById<RollGMEvent>(7);
+            int cards = Core.PlayerProfile.Collection.AllCards().Count();
+            Assert.Equal(-1, events.RollEventPeekRandom(roll, false));
+            Assert.True(events.AcquireCurrency(roll, 1, "test", true));
+            Assert.Equal(0, events.RollEventPeekRandom(roll, false));
+            events.RollEventUpdateTaskProgression(roll, 0);
+            events.RollEventTakeTaskReward(roll, 0);
+            events.RollEventTakeTaskReward(roll, 0);
+            Assert.Equal(cards + 2, Core.PlayerProfile.Collection.AllCards().Count());
+
+            Assert.True(events.TextEventStartDialogNeedShow());
+            Assert.Equal(8, events.TextEventToShowFirst());
+
+            zone = events.Zones.GetActive();
+            Assert.True(events.Zones.DecreaseStamina(zone));
+            Assert.True(events.Zones.DecreaseStamina(zone));
+            Assert.False(events.Zones.DecreaseStamina(zone));
+            events.Zones.RefillStamina(zone);
+            Assert.True(events.Zones.DecreaseStamina(zone));
+
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 2, TextEvents = new List<TextGMEvent> { news } };
+            GameStart.Tick(() => events.GetTotalEventsCount() == 1);
+            Assert.Equal(0, events.GetEventsCount<RollGMEvent>());
+            Assert.Null(events.Zones.GetActive());
+        }
+
+        [Fact]
+        public void LeaderboardsComeFromTheServer()
+        {
+            GameStart.Run();
+            GameStart.Server.Rank = 5;
+            GameStart.Server.Scores = new ScoresDataResponse { LocationCode = "RU", ScoresData = new List<ScoreData> { new ScoreData { Name = "Ann", Rank = 1, PvpRating = 1500 } } };
+            int rank = 0;
+            ScoresDataResponse scores = null;
+            Core.Client.GetRank(true, r => rank = r);
+            Core.Client.GetPlayersScoreData(1, 10, true, r => scores = r);
+            GameStart.Tick(() => rank != 0 && scores != null);
+
+            Assert.Equal(5, Core.Client.PvpRank);
+            Assert.Equal("Ann", scores.ScoresData.Single().Name);
+
+            GameStart.Server.Rank = -1;
+            GameStart.Server.FriendsScores = new List<ScoreData> { new ScoreData { Name = "Bob" } };
+            rank = 0;
+            List<ScoreData> friends = null;
+            Core.Client.GetRank(true, r => rank = r);
+            Core.Client.GetFriendsScoreData(r => friends = r);
+            GameStart.Tick(() => rank != 0 && friends != null);
+            Assert.Equal(int.MaxValue - 1, Core.Client.PvpRank);
+            Assert.Equal("Bob", friends.Single().Name);
+        }
+
+        [Fact]
+        public void RenamedProfileIsCommittedAndSyncDataComesFromTheServer()
+        {
+            GameStart.Run();
+            GameStart.Server.SyncData = new SyncData { CurrentProfileDevices = new List<DeviceSyncData> { new DeviceSyncData { DeviceOrdinal = 2 } } };
+            Core.PlayerProfile.SetName("Neo");
+            SyncData sync = null;
+            Core.Client.GetSyncInfoAsync(data => sync = data);
+
+            GameStart.Tick(() => sync != null && Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "Neo");
+            Assert.Equal(2u, sync.CurrentProfileDevices.Single().DeviceOrdinal);
+        }
+
+        [Fact]
+        public void SilverEarnsAnAchievementAndServerRankAPvpReward()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            TaskManager tasks = profile.TaskManager;
+            TaskSettings silver = SettingsStorage.AchieveDictionary.Values.Where(a => a.QuestCondition == QuestCondition.GainSilver).OrderBy(a => (int)a.MaxProgress).First();
+            int premium = profile.Resources.Premium;
+
+            profile.Resources.UpdateResource(ResourceTypes.Prime, silver.MaxProgress, CurrencyAction.ForceServer);
+            Assert.True(tasks.GetAchievement(silver.Name).Completed);
+            Assert.True(tasks.ClaimAchievementReward(silver.Name));
+            Assert.False(tasks.ClaimAchievementReward(silver.Name));
+            Assert.Equal(premium + silver.Reward, profile.Resources.Premium);
+
+            GameStart.Server.Rank = 4;
+            tasks.BeginRecalculatePvPRewards();
+            GameStart.Tick(() => tasks.LastPvpRank == 5);
+            PvPRewardProgress reward = tasks.GetPvPRewards().Single(p => p.Completed);
+            Assert.Equal(10, (int)reward.PvPRank);
+            Assert.True(tasks.ClaimPvPReward(reward));
+            Assert.False(tasks.ClaimPvPReward(reward));
+        }
+
+        [Fact]
+        public void ManyWaitingMessagesAreProcessedInStepsWithProgress()
+        {
+            GameStart.Run();
+            for (int i = 0; i < 25; i++)
+            {
+                Mail(new RewardMessage { PlayerResource = PlayerResource.CreatePremuim(1), CreatedUtc = DateTime.UtcNow });
+            }
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == 25);
+            var progress = new List<string>();
+            var unhandled = new List<MailboxMessage>();
+            for (int call = 0; call < 3; call++)
+            {
+                Core.Client.ProcessServerMessages(unhandled.Add, (left, total) => progress.Add(left + "/" + total));
+            }
+
+            Assert.Equal(new[] { "25/25", "6/25", "0/25" }, progress);
+            Assert.Equal(0, Core.PlayerProfile.IncomingMessagesCount());
+            Assert.Empty(unhandled);
+        }
+    }
+}
