@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Code.Client.Services;
+using UnityEngine;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class PlatformTests
+    {
+        private static List<string> CaptureLog()
+        {
+            var lines = new List<string>();
+            Application.logMessageReceived += (text, stack, type) => { lock (lines) lines.Add(text); };
+            return lines;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        [Fact]
+        public void OptionsMuteTheMusicAndTheLanguageIsKept()
+        {
+            GameStart.Run();
+            var music = Options.GetSettingsList().Single(o => o.LocalizationKey == "option_music");
+
+            music.ValueAction(!music.ValueFunc());
+            Assert.False(music.ValueFunc());
+            Assert.True(AudioManager.Instance.GetComponent<AudioSource>().mute);
+            music.ValueAction(true);
+            Assert.False(AudioManager.Instance.GetComponent<AudioSource>().mute);
+
+            TextManager.Language = "Russian";
+            Assert.Equal("ru", TextManager.GetLanguageAbbreviation());
+            Assert.Equal("Russian", PlayerPrefs.GetString("Language"));
+            TextManager.Language = null;
+            Assert.Equal("English", TextManager.Language);
+        }
+
+        [Fact]
+        public void SignInAnswersNotSignedInAndSetsNoSocialId()
+        {
+            GameStart.Run();
+            SocialPlatformsHelper.Init();
+            bool? googlePlay = null;
+            SocialPlatformsHelper.TryLoginWithUserRefuseCheck(ok => googlePlay = ok);
+            Assert.False(googlePlay);
+
+            var facebook = new FacebookPlatformMobile();
+            facebook.Init(null);
+            var called = false;
+            facebook.AuthAndLoadFriends(Core.PlayerProfile, () => called = true);
+            Assert.True(called);
+            Assert.False(facebook.localUser.authenticated);
+        }
+
+        [Fact]
+        public void CheatControlsCallTheirActions()
+        {
+            var button = new GameObject("Cheat").AddComponent<ConsoleButton>();
+            var label = button.gameObject.AddComponent<UILabel>();
+            Set(button, "_label", label);
+            ConsoleButton clicked = null;
+            button.SetAction(b => clicked = b);
+            button.SetLabel("add prime");
+            button.OnAction();
+            Assert.Same(button, clicked);
+            Assert.Equal("add prime", clicked.Name);
+
+            var group = new GameObject("Group").AddComponent<ToggleGroupControl>();
+            var toggle = group.gameObject.AddComponent<UIToggle>();
+            Set(group, "_toggle", toggle);
+            group.value = "English";
+            string chosen = null;
+            group.SetActionKeyCallback(v => chosen = v);
+            toggle.value = false;
+            group.ValueChange();
+            Assert.Null(chosen);
+            toggle.value = true;
+            group.ValueChange();
+            Assert.Equal("English", chosen);
+        }
+
+        [Fact]
+        public void LevelUpReachesTheAnalyticsAndTheBugContextReachesTheCrashReport()
+        {
+            GameStart.Run();
+            var log = CaptureLog();
+            Core.StatisticProvider.Start(true);
+            var profile = Core.PlayerProfile;
+            var exp = ConstantData.GetExpByLevel(profile.Level + 1) - profile.Resources.Exp;
+            profile.Resources.UpdateResource(ResourceTypes.Exp, exp, CurrencyAction.Cheat, EssenceTypes.Air);
+            profile.GiveLevelUpBonuses(null);
+
+            Core.UpdateCustomBugContext("startup", "test");
+            Bugsnag.Notify(new Exception("probe"));
+
+            lock (log)
+            {
+                Assert.Contains(log, l => l.Contains("[Firebase] event level_up") && l.Contains("level=" + profile.Level));
+                Assert.Contains(log, l => l.Contains("[Bugsnag]") && l.Contains("startup=test"));
+            }
+        }
+    }
+}
