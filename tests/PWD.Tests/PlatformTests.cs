@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Reflection;
 using Code.Client.Services;
 using UnityEngine;
@@ -104,6 +107,74 @@ namespace PWD.Tests
                 Assert.Contains(log, l => l.Contains("[Firebase] event level_up") && l.Contains("level=" + profile.Level));
                 Assert.Contains(log, l => l.Contains("[Bugsnag]") && l.Contains("startup=test"));
             }
+        }
+
+        [Fact]
+        public void BundlesDownloadOverHttpAfterTheZipFailsAndTheLoaderOpensThem()
+        {
+            GameStart.Run();
+            var bundle = Encoding.UTF8.GetBytes("ShopSettings");
+            var files = new Dictionary<string, byte[]>
+            {
+                { "/b/v1/BundlesInfo.xml", Encoding.UTF8.GetBytes("<BundleInfoCollection><Version>v1</Version><ZipFileSize>10</ZipFileSize><Bundles>" +
+                    "<BundleInfo Name=\"shopbundle\" Revision=\"r1\" Size=\"" + bundle.Length + "\" /></Bundles></BundleInfoCollection>") },
+                { "/b/r1/shopbundle", bundle },
+            };
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            http.BeginGetContext(Serve, Tuple.Create(http, files));
+            BuildInfo.Instance.BundlesUrl = "http://127.0.0.1:" + port + "/";
+            BuildInfo.Instance.BundlePrefix = "b";
+            BuildInfo.Instance.BundlesVersion = "v1";
+            try
+            {
+                var manager = new BundlesManager();
+                manager.Process();
+                GameStart.Tick(() => PlayerPrefs.GetInt("ignore_zip_download", 0) == 1);
+                manager.Process();
+                GameStart.Tick(() => manager.Finished);
+
+                BuildInfo.Instance.BundlesIncluded = false;
+                Settings.ShopSettings loaded = null;
+                Core.Loader.Load<Settings.ShopSettings>("shopbundle", r => loaded = r);
+                GameStart.Tick(() => loaded != null);
+                Assert.Equal("shopbundle", loaded.name);
+            }
+            finally
+            {
+                BuildInfo.Instance.BundlesIncluded = true;
+                http.Close();
+            }
+        }
+
+        private static void Serve(IAsyncResult ar)
+        {
+            var state = (Tuple<HttpListener, Dictionary<string, byte[]>>)ar.AsyncState;
+            HttpListenerContext context;
+            try
+            {
+                context = state.Item1.EndGetContext(ar);
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            state.Item1.BeginGetContext(Serve, state);
+            byte[] body;
+            if (state.Item2.TryGetValue(context.Request.Url.AbsolutePath, out body))
+            {
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }
+            else
+            {
+                context.Response.StatusCode = 404;
+            }
+            context.Response.Close();
         }
     }
 }
