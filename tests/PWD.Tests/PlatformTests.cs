@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Reflection;
+using BELVANEX.UserInterface;
 using Code.Client.Services;
 using UnityEngine;
 using Xunit;
@@ -175,6 +176,40 @@ namespace PWD.Tests
                 context.Response.StatusCode = 404;
             }
             context.Response.Close();
+        }
+
+        [Fact]
+        public void TutorialScenariosStartAsCoreStartsThemAndOpeningTheSettingsBreaksTheCurrentOne()
+        {
+            var core = GameStart.Run();
+            if (Ui.Get<TutorialUi>() != null)
+            {
+                Ui.UnRegisterController(Ui.Get<TutorialUi>());
+            }
+            var controller = new ScenarioController(Core.PlayerProfile);
+            Set(core, "_scenarioController", controller);
+            var first = NewScenario("FirstCombatScenario");
+            var fuse = NewScenario("FuseScenario");
+            controller.InitScenario(first);
+            controller.InitScenario(fuse);
+            Core.CheckStartFirstScenario(true);
+            GameStart.Tick(() => true);
+
+            string index;
+            Assert.True(Core.PlayerProfile.Registry.GetTextValue(ProfileRegistryKeys.DemoStepIndex, out index));
+            Assert.Equal("0", index);
+            first.Lock();
+            Assert.True(fuse.Blocked);
+            Core.ScenarioController.Break();
+            Assert.Null(BaseScenario.CurrentScenario);
+            Assert.False(fuse.Blocked);
+            controller.Stop();
+            Assert.True(controller.Stopped);
+        }
+
+        private static BaseScenario NewScenario(string name)
+        {
+            return (BaseScenario)Activator.CreateInstance(typeof(Core).Assembly.GetType("PWD." + name), true);
         }
     }
 }
