@@ -211,5 +211,27 @@ namespace PWD.Tests
         {
             return (BaseScenario)Activator.CreateInstance(typeof(Core).Assembly.GetType("PWD." + name), true);
         }
+
+        [Fact]
+        public void BotLogsInAndPlaysAStoryMission()
+        {
+            GameStart.Run();
+            var go = new GameObject("Bots");
+            go.SetActive(false);
+            var bots = go.AddComponent<BotScript>();
+            Set(bots, "_botConfigs", new List<BotConfig> { new BotConfig { PVPFrequency = 0, RaidFrequency = 0, RpveFrequency = 0, EpveFrequency = 0, StoryWinChance = 1f } });
+            go.SetActive(true);
+            try
+            {
+                var all = (Dictionary<string, Bot>)typeof(BotScript).GetField("_bots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bots);
+                GameStart.Tick(() => all.Count > 0);
+                var bot = all["bot_0_0"];
+                GameStart.Tick(() => bot.Profile.IsValid && bot.Profile.GetPointState("Zone01_Start/Story1").CompleteCount > 0);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+            }
+        }
     }
 }
