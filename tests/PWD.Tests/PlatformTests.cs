@@ -46,6 +46,24 @@ namespace PWD.Tests
         }
 
         [Fact]
+        public void MusicTurnedOffStaysOffWhenTheGameStartsAgain()
+        {
+            GameStart.Run();
+            var music = Options.GetSettingsList().Single(o => o.LocalizationKey == "option_music");
+            music.ValueAction(false);
+            UnityEngine.Object.DestroyImmediate(AudioManager.Instance.gameObject);
+            try
+            {
+                AudioManager.Instance.PlayMenu();
+                Assert.True(AudioManager.Instance.GetComponent<AudioSource>().mute);
+            }
+            finally
+            {
+                music.ValueAction(true);
+            }
+        }
+
+        [Fact]
         public void SignInAnswersNotSignedInAndSetsNoSocialId()
         {
             GameStart.Run();

@@ -27,6 +27,8 @@ namespace PWD
 					var go = new GameObject("AudioManager");
 					DontDestroyOnLoad(go);
 					_instance = go.AddComponent<AudioManager>();
+					_instance._soundMuted = !Options.IsSoundEnabled;
+					_instance._musicMuted = !Options.IsMusicEnabled;
 				}
 				return _instance;
 			}
