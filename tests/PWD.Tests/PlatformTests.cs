@@ -77,7 +77,12 @@ namespace PWD.Tests
             var called = false;
             facebook.AuthAndLoadFriends(Core.PlayerProfile, () => called = true);
             Assert.True(called);
-            Assert.False(facebook.localUser.authenticated);
+            bool? shared = null;
+            SharingHelper.CheckFbAuth(facebook, ok => shared = ok);
+            Assert.False(shared);
+            shared = null;
+            facebook.PostFeed("win", "text", SharingHelper.GetPictureUrl("win"), ok => shared = ok);
+            Assert.False(shared);
         }
 
         [Fact]
@@ -124,6 +129,7 @@ namespace PWD.Tests
             lock (log)
             {
                 Assert.Contains(log, l => l.Contains("[Firebase] event level_up") && l.Contains("level=" + profile.Level));
+                Assert.Contains(log, l => l.Contains("[Facebook] event fb_mobile_level_achieved " + profile.Level));
                 Assert.Contains(log, l => l.Contains("[Bugsnag]") && l.Contains("startup=test"));
             }
         }
