@@ -169,6 +169,13 @@ namespace PWD.Tests
                 Core.Loader.Load<Settings.ShopSettings>("shopbundle", r => loaded = r);
                 GameStart.Tick(() => loaded != null);
                 Assert.Equal("shopbundle", loaded.name);
+
+                files["/b/v2/BundlesInfo.xml"] = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(files["/b/v1/BundlesInfo.xml"]).Replace("v1", "v2").Replace("r1", "r2"));
+                files["/b/r2/shopbundle"] = bundle;
+                var update = new BundlesManager();
+                update.Process("v2");
+                GameStart.Tick(() => update.Finished);
+                Assert.Equal("shopbundle:r2", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, BundlesManager.LoadedBundlesManifest)).Trim());
             }
             finally
             {
