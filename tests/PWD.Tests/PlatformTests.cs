@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Reflection;
 using BELVANEX.UserInterface;
-using Code.Client.Services;
 using UnityEngine;
 using Xunit;
 
@@ -64,7 +63,7 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void SignInAnswersNotSignedInAndSetsNoSocialId()
+        public void SignInAndSharingAnswerNotSignedIn()
         {
             GameStart.Run();
             SocialPlatformsHelper.Init();
@@ -89,8 +88,7 @@ namespace PWD.Tests
         public void CheatControlsCallTheirActions()
         {
             var button = new GameObject("Cheat").AddComponent<ConsoleButton>();
-            var label = button.gameObject.AddComponent<UILabel>();
-            Set(button, "_label", label);
+            Set(button, "_label", button.gameObject.AddComponent<UILabel>());
             ConsoleButton clicked = null;
             button.SetAction(b => clicked = b);
             button.SetLabel("add prime");
