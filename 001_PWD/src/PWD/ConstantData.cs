@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PWD {
     public static partial class ConstantData {
@@ -241,33 +242,33 @@ namespace PWD {
         public static string[] StartupBosses = new string[0];
 
 
-        private static int[] MinEvolveFuseLevelForRarity;
+        private static int[] MinEvolveFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
         private static int[] MaxFuseLevelForRarity = { 15, 30, 45, 60, 75, 90, 105 };
 
         public const int MaxEntityLevelForInterpolation = 80;
 
-        private static int[] PriceForFuse;
-        private static int[] PriceForEvolve;
-        private static int[] RunesCountForMerge;
-        private static int[] PriceForAssemble;
+        private static int[] PriceForFuse = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] PriceForEvolve = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] RunesCountForMerge = { 2, 2, 2, 2, 2, 2, 2 };
+        private static int[] PriceForAssemble = { 0, 0, 0, 0, 0, 0, 0 };
 
-        private static int[] CardCost;
+        private static int[] CardCost = { 65, 65, 65, 65, 65, 65, 65 };
 
         private static float[] ProbablityToIncreaseRarityInRPVE;
 
-        private static int[] RuneRemoveCost;
-        private static int[] RuneSellCost;
-        private static readonly PlayerResource[] CommonCardSellCost;
-        private static readonly PlayerResource[] TowerCardSellCost;
-        private static readonly PlayerResource[] MagicCardSellCost;
-        private static readonly PlayerResource[] CrewCardSellCost;
+        private static int[] RuneRemoveCost = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] RuneSellCost = { MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice };
+        private static readonly PlayerResource[] CommonCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] TowerCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] MagicCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] CrewCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
         private static int[] EssenceSellCost;
         private static int[] CardOpenConst;
 
         private static int[] EssencesByJobQuality;
 
     #region Essence crafting
-        private static TimeSpan[] CraftingTime;
+        private static TimeSpan[] CraftingTime = { TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero };
 
         public const int MaxEssenceQuality = 2;
         public const int EssencesToTransform = 10;
@@ -749,7 +750,7 @@ namespace PWD {
 
     #region Daily Reward
         public static int MinDailyRewardPlayerLevel;
-        public static int DailyRewardsInMonthCount;
+        public static int DailyRewardsInMonthCount = 25;
         public static int AdditionalDailySilver;
     #endregion
 
