@@ -35,7 +35,7 @@ namespace GameServer
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData(), true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { DailyRewardsConfig = new DailyRewardsConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(new FetchPvpDataResult(), true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = new List<MailboxMessageContainer>(), MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },

@@ -839,6 +839,8 @@ namespace PWD
 			{
 				SpawnPvePoints();
 			}
+			Talents.InternalUpdate(newTime);
+			_shipManager.InternalUpdate(newTime);
 			BonusManager.Update();
 		}
 
