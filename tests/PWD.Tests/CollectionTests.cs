@@ -49,6 +49,26 @@ namespace PWD.Tests
         }
 
         [Fact]
+        public void FuseIsPaidInPrimeAndRefusedWithoutIt()
+        {
+            var collection = Profile.Collection;
+            var card = Add("l_frost_tower");
+            var copy = Add("l_frost_tower");
+            int price = ConstantData.GetPriceForFuse(card.Upgrades.Rarity, new[] { copy });
+            Assert.True(price > 0); // FusePanel reads a zero price as "no material chosen"
+            int prime = Profile.Resources.Prime;
+            Profile.Resources.UpdateResource(ResourceTypes.Prime, price - 1 - prime, CurrencyAction.Cheat);
+            collection.Fuse(card, Profile.Level, new[] { copy });
+            Assert.Equal(0f, (float)card.Upgrades.FuseExp);
+            Assert.Contains(copy, collection.AllCards());
+
+            Profile.Resources.UpdateResource(ResourceTypes.Prime, prime - price + 1, CurrencyAction.Cheat);
+            collection.Fuse(card, Profile.Level, new[] { copy });
+            Assert.Equal(prime - price, Profile.Resources.Prime);
+            Assert.DoesNotContain(copy, collection.AllCards());
+        }
+
+        [Fact]
         public void ShardsAssembleIntoCardOnceEnough()
         {
             var collection = Profile.Collection;

@@ -247,7 +247,7 @@ namespace PWD {
 
         public const int MaxEntityLevelForInterpolation = 80;
 
-        private static int[] PriceForFuse = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] PriceForFuse = { 1, 1, 1, 1, 1, 1, 1 };
         private static int[] PriceForEvolve = { 0, 0, 0, 0, 0, 0, 0 };
         private static int[] RunesCountForMerge = { 2, 2, 2, 2, 2, 2, 2 };
         private static int[] PriceForAssemble = { 0, 0, 0, 0, 0, 0, 0 };
