@@ -191,5 +191,23 @@ namespace PWD.Tests
             Assert.True(profile.ShipManager.TryProcessCabin(cabin, out moved));
             Assert.False(hero.IsInDeck);
         }
+        [Fact]
+        public void ShipGroupCraftsOneTalentAtATimeAndFastenFinishesIt()
+        {
+            var profile = Profile;
+            var ship = profile.ShipManager;
+            profile.Resources.UpdateResource(ResourceTypes.Essence, 13, CurrencyAction.Cheat, EssenceTypes.Air);
+            profile.Resources.UpdateResource(ResourceTypes.Essence, 6, CurrencyAction.Cheat, EssenceTypes.Poison);
+            profile.Resources.UpdateResource(ResourceTypes.Premium, 1, CurrencyAction.Cheat);
+            Assert.Contains(ShipTalentType.StartPrime, ConstantData.GetShipTalentTypes(ShipTalentGroup.Battle));
+            Assert.True(ship.CanCraft(ShipTalentType.StartPrime));
+            Assert.True(ship.StartCraft(ShipTalentType.StartPrime));
+
+            Assert.False(ship.CanCraft(ShipTalentType.MagicCDReduction));
+            Assert.True(ship.CanCraft(ShipTalentType.MineReward));
+            Assert.True(ship.FastenCraft(ShipTalentType.StartPrime));
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return ship.GetTalentLevel(ShipTalentType.StartPrime) == 1; });
+            Assert.True(ship.CanCraft(ShipTalentType.MagicCDReduction));
+        }
     }
 }

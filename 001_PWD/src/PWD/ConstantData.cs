@@ -425,6 +425,9 @@ namespace PWD {
             };
 
         static readonly Dictionary<ShipTalentGroup, ShipTalentType[]> ShipTalentGroups = new Dictionary<ShipTalentGroup, ShipTalentType[]> {
+            {ShipTalentGroup.Team, new []{ ShipTalentType.ComboBonus, ShipTalentType.CabinLevel, ShipTalentType.HeroEfficiency, ShipTalentType.UnlockCabin }},
+            {ShipTalentGroup.Battle, new []{ ShipTalentType.BaseHPRegen, ShipTalentType.MagicCDReduction, ShipTalentType.StartPrime, ShipTalentType.ReturnPrimeSpeed }},
+            {ShipTalentGroup.GlobalMap, new []{ ShipTalentType.OrdersQuantity, ShipTalentType.MineReward, ShipTalentType.LeagueMineCostCut, ShipTalentType.NodeSpawnCDReduction, ShipTalentType.NodesQuantity }},
             {ShipTalentGroup.CabinChamber, new []{ ShipTalentType.CabinChamber_Lv1, ShipTalentType.CabinChamber_Lv2, ShipTalentType.CabinChamber_Lv3 }},
             {ShipTalentGroup.CabinDorm, new []{ ShipTalentType.CabinDorm_Lv1, ShipTalentType.CabinDorm_Lv2, ShipTalentType.CabinDorm_Lv3 }},
             {ShipTalentGroup.CabinFactory, new []{ ShipTalentType.CabinFactory_Lv1, ShipTalentType.CabinFactory_Lv2, ShipTalentType.CabinFactory_Lv3 }},
