@@ -132,7 +132,7 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void RuneRulesRefuseFullSlotLoneRuneAndDestroyKeepsNothing()
+        public void RuneRulesRefuseFullSlotAndLoneRuneMergeAndDestroyKeepsNothing()
         {
             var collection = Profile.Collection;
             var card = Add("l_air_tower");
@@ -141,6 +141,8 @@ namespace PWD.Tests
             Assert.False(collection.InsertRuneInCard(card, 0, second));
             Assert.Contains(second, collection.AllCards());
             Assert.False(collection.HaveEnoughRunesForMerge(second));
+            Assert.ThrowsAny<Exception>(() => collection.MergeRunes(second));
+            Assert.Equal(0, (int)second.Upgrades.Rarity);
 
             Assert.True(collection.RemoveRuneFromCard(card, 0, true));
             Assert.Single(collection.AllCards(), c => c.CardType.Id == "damage_tower_rune1");

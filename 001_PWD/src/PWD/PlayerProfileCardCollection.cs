@@ -1258,7 +1258,7 @@ namespace PWD
 
             var copies = GetRuneCopiesForMerge(rune);
 
-            if (copies == null)
+            if (copies.Count == 0)
                 throw new Exception("Attempt to merge rune without other runes.");
 
             if (rune.Upgrades.Rarity >= 6)
