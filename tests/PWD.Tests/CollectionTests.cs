@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using PWD;
+using PWD.UserInterface;
 using Xunit;
 
 namespace PWD.Tests
@@ -17,8 +18,9 @@ namespace PWD.Tests
 
         private static ICardInstance Add(string typeId, int fuseLevel = 1)
         {
+            var collection = Profile.Collection;
             var card = CardInstanceHelper.InstantiateCardWithFuseLevel(typeId, fuseLevel, CurrencyAction.Cheat);
-            Core.PlayerProfile.Collection.AddCard(card);
+            collection.AddCard(card);
             return card;
         }
 
@@ -46,6 +48,15 @@ namespace PWD.Tests
             Assert.True(collection.SellCard(ripe));
             Assert.DoesNotContain(ripe, collection.AllCards());
             Assert.True(Profile.Resources.Prime > prime);
+        }
+
+        [Fact]
+        public void InfocardOpensFuseEvolveAndRunesForMagicCards()
+        {
+            var magic = Add("curse_magic");
+            Assert.True(InfocardHelpers.HasFuse(magic));
+            Assert.True(InfocardHelpers.HasEvolve(magic));
+            Assert.True(InfocardHelpers.HasRunes(magic));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace PWD.UserInterface
 				card.CardType.Role != CardRole.FuseEnchant &&
 				card.CardType.Role != CardRole.UseEnchant &&
 				!card.IsShard &&
-				(card.Kind == CardInstanceKind.My
+				(card.Kind == CardInstanceKind.Magic
 					|| card.Kind == CardInstanceKind.Creep
 					|| card.Kind == CardInstanceKind.Tower
 					|| card.Kind == CardInstanceKind.Crew
@@ -30,7 +30,7 @@ namespace PWD.UserInterface
 			return card.Kind != CardInstanceKind.Resource &&
 				card.CardType.Role != CardRole.FuseEnchant &&
 				card.CardType.Role != CardRole.UseEnchant &&
-				(card.Kind == CardInstanceKind.My ||
+				(card.Kind == CardInstanceKind.Magic ||
 				 card.Kind == CardInstanceKind.Tower ||
 				 card.Kind == CardInstanceKind.Crew) &&
 				!card.IsShard;
@@ -40,7 +40,7 @@ namespace PWD.UserInterface
 			return card.Kind != CardInstanceKind.Resource &&
 				card.CardType.Role != CardRole.FuseEnchant &&
 				card.CardType.Role != CardRole.UseEnchant &&
-				(card.Kind == CardInstanceKind.My || 
+				(card.Kind == CardInstanceKind.Magic || 
 				 card.Kind == CardInstanceKind.Tower) &&
 				!card.IsShard;
 		}

@@ -154,7 +154,7 @@ namespace PWD.UserInterface
 						boolValue = card.IsUsedInMining;
 						break;
 					case InfocardBoolData.IsMyCard:
-						boolValue = (card.Kind == PWD.CardInstanceKind.My ||
+						boolValue = (card.Kind == PWD.CardInstanceKind.Magic ||
 						             card.Kind == PWD.CardInstanceKind.Tower) && 
 									Kind != CardKind.Enchant;
 						break;
