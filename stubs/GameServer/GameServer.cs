@@ -46,7 +46,7 @@ namespace GameServer
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig(), RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true } }, true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig(), RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PWD {
     public static partial class ConstantData {
@@ -246,28 +247,28 @@ namespace PWD {
 
         public const int MaxEntityLevelForInterpolation = 80;
 
-        private static int[] PriceForFuse;
-        private static int[] PriceForEvolve;
-        private static int[] RunesCountForMerge;
-        private static int[] PriceForAssemble;
+        private static int[] PriceForFuse = { 1, 1, 1, 1, 1, 1, 1 };
+        private static int[] PriceForEvolve = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] RunesCountForMerge = { 2, 2, 2, 2, 2, 2, 2 };
+        private static int[] PriceForAssemble = { 0, 0, 0, 0, 0, 0, 0 };
 
-        private static int[] CardCost;
+        private static int[] CardCost = { 65, 65, 65, 65, 65, 65, 65 };
 
         private static float[] ProbablityToIncreaseRarityInRPVE;
 
-        private static int[] RuneRemoveCost;
-        private static int[] RuneSellCost;
-        private static readonly PlayerResource[] CommonCardSellCost;
-        private static readonly PlayerResource[] TowerCardSellCost;
-        private static readonly PlayerResource[] MagicCardSellCost;
-        private static readonly PlayerResource[] CrewCardSellCost;
+        private static int[] RuneRemoveCost = { 0, 0, 0, 0, 0, 0, 0 };
+        private static int[] RuneSellCost = { MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice, MinTowerSellPrice };
+        private static readonly PlayerResource[] CommonCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] TowerCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] MagicCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
+        private static readonly PlayerResource[] CrewCardSellCost = Enumerable.Repeat(new PlayerResource(ResourceTypes.Prime, MinTowerSellPrice), 7).ToArray();
         private static int[] EssenceSellCost;
         private static int[] CardOpenConst;
 
         private static int[] EssencesByJobQuality;
 
     #region Essence crafting
-        private static TimeSpan[] CraftingTime;
+        private static TimeSpan[] CraftingTime = { TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero };
 
         public const int MaxEssenceQuality = 2;
         public const int EssencesToTransform = 10;
@@ -424,6 +425,9 @@ namespace PWD {
             };
 
         static readonly Dictionary<ShipTalentGroup, ShipTalentType[]> ShipTalentGroups = new Dictionary<ShipTalentGroup, ShipTalentType[]> {
+            {ShipTalentGroup.Team, new []{ ShipTalentType.ComboBonus, ShipTalentType.CabinLevel, ShipTalentType.HeroEfficiency, ShipTalentType.UnlockCabin }},
+            {ShipTalentGroup.Battle, new []{ ShipTalentType.BaseHPRegen, ShipTalentType.MagicCDReduction, ShipTalentType.StartPrime, ShipTalentType.ReturnPrimeSpeed }},
+            {ShipTalentGroup.GlobalMap, new []{ ShipTalentType.OrdersQuantity, ShipTalentType.MineReward, ShipTalentType.LeagueMineCostCut, ShipTalentType.NodeSpawnCDReduction, ShipTalentType.NodesQuantity }},
             {ShipTalentGroup.CabinChamber, new []{ ShipTalentType.CabinChamber_Lv1, ShipTalentType.CabinChamber_Lv2, ShipTalentType.CabinChamber_Lv3 }},
             {ShipTalentGroup.CabinDorm, new []{ ShipTalentType.CabinDorm_Lv1, ShipTalentType.CabinDorm_Lv2, ShipTalentType.CabinDorm_Lv3 }},
             {ShipTalentGroup.CabinFactory, new []{ ShipTalentType.CabinFactory_Lv1, ShipTalentType.CabinFactory_Lv2, ShipTalentType.CabinFactory_Lv3 }},
@@ -749,7 +753,7 @@ namespace PWD {
 
     #region Daily Reward
         public static int MinDailyRewardPlayerLevel;
-        public static int DailyRewardsInMonthCount;
+        public static int DailyRewardsInMonthCount = 25;
         public static int AdditionalDailySilver;
     #endregion
 
