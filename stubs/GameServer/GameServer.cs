@@ -47,6 +47,8 @@ namespace GameServer
                 { "ProfileService/SendLog", (s, a) => new byte[0] },
                 { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
                 { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
+                { "ShopService/ValidateLimitedItem", (s, a) => Spark.Serialize(PremiumShopTransactionState.Successful, true) },
+                { "ShopService/UpdateLimitedItem", (s, a) => Spark.Serialize(true, true) },
                 { "ChatService/Get", (s, a) => Spark.Serialize(new ChatGetRequestResult(), true) },
                 { "GMEventService/GetGMEvents", (s, a) => Spark.Serialize(new GetGMEventsResult(), true) },
                 { "CrashReportsService/ProcessCrashData", (s, a) => new byte[0] },
