@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using BELVANEX;
 using BELVANEX.UserInterface;
+using SharedTypes;
 using PWD.UserInterface;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -14,10 +16,18 @@ namespace PWD.Tests
     {
         private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
 
+        // The offer config is server data; the server stand-in may send none.
+        private static Core Run()
+        {
+            var core = GameStart.Run();
+            ConstantData.OfferConfig = ConstantData.OfferConfig ?? new OfferConfig();
+            return core;
+        }
+
         // Core.Start's step after the UI layer: the premium shop, created as Core creates it.
         private static PremiumShop PremiumShop()
         {
-            var core = GameStart.Run();
+            var core = Run();
             Log.AddLogChannel(LogChannels.PremiumShop | LogChannels.Supersonic);
             if (Core.PremiumShop == null)
             {
@@ -67,6 +77,73 @@ namespace PWD.Tests
             Assert.Equal(PremiumShopTransactionState.Successful, result);
             Assert.Equal(premium - 10, resources.Premium);
             Assert.Equal(prime + (int)got.Single().Resource.Amount, resources.Prime);
+        }
+
+        [Fact]
+        public void RedBoosterOpensIntoItsFiveSlots()
+        {
+            GameStart.Run();
+            var booster = SettingsStorage.ShopSettings.First(s => s.Header == "RedBooster");
+
+            var cards = Core.PlayerProfile.GenerateRandomLoot(booster, CurrencyAction.Purchase);
+
+            Assert.Equal(booster.Loot[0].Length, cards.Length);
+            Assert.All(cards, c => Assert.NotNull(c));
+        }
+
+        [Fact]
+        public void ContextOfferAppearsInTheShopOnLevelUpAndLeavesWhenBought()
+        {
+            var shop = PremiumShop();
+            var offers = Core.PlayerProfile.ContextOfferManager;
+            var setting = SettingsStorage.ContextOfferSettings["starter_t_5"];
+            offers.SetConfig(new[] { new ContextOfferRecord { Id = setting.Product.ProductId, Enabled = true, AppearLevel = (int)Core.PlayerProfile.Level,
+                ForSpenders = (SpenderGroup[])Enum.GetValues(typeof(SpenderGroup)), Group = OfferGroup.Context, BuyCount = 1 } });
+
+            offers.LevelUp();
+            offers.InternalUpdate(Core.PlayerProfile.CurrentTime);
+
+            Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
+            Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);
+            offers.AfterBuy("starter_t_5");
+            Assert.Equal(ContextOfferStatus.Bought, offers.GetOfferState("starter_t_5").Status);
+            Assert.Null(shop.GetPremiumShopItemByOfferId("starter_t_5"));
+        }
+
+        [Fact]
+        public void TimeOffersFromTheServerComeInNewAndAreSeenOnce()
+        {
+            var shop = PremiumShop();
+            var offers = Core.PlayerProfile.TimeOfferManager;
+            var setting = SettingsStorage.ContextOfferSettings["Firstbuy (2_0)"];
+            ConstantData.OfferConfig.TimeOfferSettings = new TimeOfferSettings { DailyOffersEndTime = Core.PlayerProfile.CurrentTime.AddHours(1), WeeklyOffersEndTime = Core.PlayerProfile.CurrentTime.AddDays(1), OperatorEditTime = DateTime.UtcNow };
+
+            offers.SetServerRecords(new List<TimeOfferRecord> { new TimeOfferRecord { ProductId = setting.Product.ProductId, BuyCountLimit = 2, Category = TimeOfferCategory.Daily, IsEnabled = true } });
+
+            Assert.Equal(1, offers.NewCount(TimeOfferCategory.Daily));
+            offers.Shown(TimeOfferCategory.Daily);
+            Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
+            var state = offers.GetOfferStateByProduct(setting.Product.ProductId);
+            offers.AfterBuy(state);
+            Assert.Equal(1, state.BuyCountLeft);
+        }
+
+        [Fact]
+        public void RewardedVideoAndOfferwallFindNoAd()
+        {
+            var core = GameStart.Run();
+            Modal();
+            var ads = Core.SupersonicManager;
+            ads.Init(Core.PlayerProfile, Core.PlayerProfile, core);
+            bool? watched = null;
+
+            ads.ShowRewardedVideo(SupersonicManager.DEFAULT_REWARDED_VIDEO, true, "shop", ok => watched = ok);
+            ads.ShowOfferwall();
+
+            Assert.False(watched);
+            Assert.False(ads.RewardedVideoAvailability);
+            Assert.False(ads.OfferwallAvailability);
+            Assert.Equal(25, ads.RewardedVideoCount);
         }
 
         // Test-side UI: the waiter screen and the modal dialog the shop talks to.
