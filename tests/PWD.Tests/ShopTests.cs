@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BELVANEX;
+using Data;
+using Data.LootBox;
 using BELVANEX.UserInterface;
 using SharedTypes;
 using PWD.UserInterface;
+using Settings;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -80,15 +83,22 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void RedBoosterOpensIntoItsFiveSlots()
+        public void LootBoxesOpenInBulkWithTheirBonusBoxAndShopLootGivesItsCards()
         {
-            GameStart.Run();
-            var booster = SettingsStorage.ShopSettings.First(s => s.Header == "RedBooster");
+            Run();
+            var boxes = DataLoader.Get<LootBoxStorageKeeper>().Storage;
+            boxes.Add("test_box", new LootBoxData { Id = "test_box", Count = 2, Items = { new LootBoxItemData { CardId = "shoot_tower", IsShard = true, Amount = 3 } } });
+            boxes.Add("test_bonus", new LootBoxData { Id = "test_bonus", Items = { new LootBoxItemData { CardId = "frost_tower" } } });
+            var box = new LootBoxShopSettingsItem { lootBoxId = "test_box", bulkCount = 3, bonusLootBoxId = "test_bonus" };
 
-            var cards = Core.PlayerProfile.GenerateRandomLoot(booster, CurrencyAction.Purchase);
+            var opened = box.Open(true, CurrencyAction.Purchase);
+            var cards = Core.PlayerProfile.GenerateLoot(new PremiumShopItem { LootId = "RedBoosterTowerSlot", CardNum = 3, Category = PremiumShopCategory.Cash }, CurrencyAction.Purchase);
 
-            Assert.Equal(booster.Loot[0].Length, cards.Length);
-            Assert.All(cards, c => Assert.NotNull(c));
+            Assert.True(box.IsValid());
+            Assert.Equal(new[] { 2, 2, 2, 1 }, opened.Select(set => set.Length));
+            Assert.Equal(3, opened[0][0].ShardsCount);
+            Assert.Equal("frost_tower", opened[3][0].CardType.Id);
+            Assert.Equal(3, cards.Count(c => c != null));
         }
 
         [Fact]
