@@ -19,11 +19,12 @@ namespace PWD.Tests
     {
         private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        // The offer config is server data; the server stand-in may send none.
+        // The offer and random shop configs are server data; the server stand-in may send none.
         private static Core Run()
         {
             var core = GameStart.Run();
             ConstantData.OfferConfig = ConstantData.OfferConfig ?? new OfferConfig();
+            ConstantData.RandomShopConfig = ConstantData.RandomShopConfig ?? new RandomShopConfig();
             return core;
         }
 
@@ -99,6 +100,37 @@ namespace PWD.Tests
             Assert.Equal(3, opened[0][0].ShardsCount);
             Assert.Equal("frost_tower", opened[3][0].CardType.Id);
             Assert.Equal(3, cards.Count(c => c != null));
+        }
+
+        [Fact]
+        public void RandomShopSellsASlotAndRefreshesForFree()
+        {
+            Run();
+            // The server's random shop config names the slots' loot: the local RSL_* loot tables are not shipped.
+            foreach (var slots in ConstantData.RandomShopConfig.LootParams.SelectMany(p => p.Loot.Values))
+            {
+                for (int i = 0; i < slots.Length; i++)
+                {
+                    slots[i] = new RandomShopSlotLootParams { Enabled = true, LootId = "RedBoosterTowerSlot", CurrencyStr = "Prime" };
+                }
+            }
+            var shop = Core.PlayerProfile.RandomShop;
+            var resources = Core.PlayerProfile.Resources;
+            shop.RefreshSlots();
+            var slot = shop.RandomShopSlots[0];
+            resources.CheatAddPrime((int)slot.Price);
+            int prime = resources.Prime;
+
+            shop.PurchaseRandomShopSlot(slot);
+
+            Assert.True(slot.Purchased);
+            Assert.Equal(ResourceTypes.Prime, slot.Currency);
+            Assert.Equal(prime - ConstantData.GetSlotPriceWithDiscount(slot), resources.Prime);
+            shop.InternalUpdate(Core.PlayerProfile.CurrentTime);
+            int free = shop.FreeRefreshCount;
+            Assert.True(shop.RefreshSlotsForFree());
+            Assert.Equal(free - 1, shop.FreeRefreshCount);
+            Assert.False(shop.RandomShopSlots[0].Purchased);
         }
 
         [Fact]

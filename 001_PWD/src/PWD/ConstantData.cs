@@ -723,14 +723,39 @@ namespace PWD {
 
         const int PriceObservationalError = 10;
         static readonly Dictionary<SharedTypes.SpenderGroup, RandomShopDiscountParams> _discounts =
-            new Dictionary<SharedTypes.SpenderGroup, RandomShopDiscountParams>();
+            new Dictionary<SharedTypes.SpenderGroup, RandomShopDiscountParams>
+            {
+                { SharedTypes.SpenderGroup.NP, new RandomShopDiscountParams() },
+                { SharedTypes.SpenderGroup.I, new RandomShopDiscountParams() },
+                { SharedTypes.SpenderGroup.II, new RandomShopDiscountParams() },
+                { SharedTypes.SpenderGroup.III, new RandomShopDiscountParams() },
+                { SharedTypes.SpenderGroup.IV, new RandomShopDiscountParams() },
+                { SharedTypes.SpenderGroup.V, new RandomShopDiscountParams() }
+            };
 
         static readonly Dictionary<ResourceTypes, RandomShopPriceChance> _randomShopResourcesPrice =
             new Dictionary<ResourceTypes, RandomShopPriceChance>();
+        static readonly RandomShopPriceChance[] _rarityPrimePrice =
+        {
+            new RandomShopPriceChance(1, 0, 1, 1, 0, 0), new RandomShopPriceChance(1, 0, 1, 1, 0, 0), new RandomShopPriceChance(1, 0, 1, 1, 0, 0),
+            new RandomShopPriceChance(1, 0, 1, 1, 0, 0), new RandomShopPriceChance(1, 0, 1, 1, 0, 0), new RandomShopPriceChance(1, 0, 1, 1, 0, 0),
+            new RandomShopPriceChance(1, 0, 1, 1, 0, 0)
+        };
         static readonly Dictionary<CardInstanceKind, RandomShopPriceChance[]> _cardRarityPrice =
-            new Dictionary<CardInstanceKind, RandomShopPriceChance[]>();
+            new Dictionary<CardInstanceKind, RandomShopPriceChance[]>
+            {
+                { CardInstanceKind.Tower, _rarityPrimePrice },
+                { CardInstanceKind.Magic, _rarityPrimePrice },
+                { CardInstanceKind.Crew, _rarityPrimePrice },
+                { CardInstanceKind.Rune, _rarityPrimePrice }
+            };
         static readonly Dictionary<CardInstanceKind, RandomShopPriceChance[]> _shardsRarityPrice =
-            new Dictionary<CardInstanceKind, RandomShopPriceChance[]>();
+            new Dictionary<CardInstanceKind, RandomShopPriceChance[]>
+            {
+                { CardInstanceKind.Tower, _rarityPrimePrice },
+                { CardInstanceKind.Magic, _rarityPrimePrice },
+                { CardInstanceKind.Crew, _rarityPrimePrice }
+            };
         static readonly RandomShopPriceChance[] _useEnchantChances = new RandomShopPriceChance[ConstantData.MaxFoilLevel + 1];
         static readonly RandomShopPriceChance[] _fuseEnchantChances = new RandomShopPriceChance[ConstantData.MaxFoilLevel + 1];
 
