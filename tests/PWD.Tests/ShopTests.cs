@@ -126,7 +126,7 @@ namespace PWD.Tests
             Assert.True(slot.Purchased);
             Assert.Equal(ResourceTypes.Prime, slot.Currency);
             Assert.Equal(prime - ConstantData.GetSlotPriceWithDiscount(slot), resources.Prime);
-            shop.InternalUpdate(Core.PlayerProfile.CurrentTime);
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return shop.FreeRefreshCount > 0; });
             int free = shop.FreeRefreshCount;
             Assert.True(shop.RefreshSlotsForFree());
             Assert.Equal(free - 1, shop.FreeRefreshCount);
@@ -143,7 +143,7 @@ namespace PWD.Tests
                 ForSpenders = (SpenderGroup[])Enum.GetValues(typeof(SpenderGroup)), Group = OfferGroup.Context, BuyCount = 1 } });
 
             offers.LevelUp();
-            offers.InternalUpdate(Core.PlayerProfile.CurrentTime);
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });
 
             Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
             Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);

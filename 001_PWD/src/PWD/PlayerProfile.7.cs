@@ -840,6 +840,9 @@ namespace PWD
 				SpawnPvePoints();
 			}
 			BonusManager.Update();
+			_contextOfferManager.InternalUpdate(newTime);
+			RandomShop.InternalUpdate(newTime);
+			RewardedVideoManager.InternalUpdate(newTime);
 		}
 
 		private void SpawnPvePoints()
