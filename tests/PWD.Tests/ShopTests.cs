@@ -174,7 +174,6 @@ namespace PWD.Tests
         public void RewardedVideoAndOfferwallFindNoAd()
         {
             var core = GameStart.Run();
-            Modal();
             var ads = Core.SupersonicManager;
             ads.Init(Core.PlayerProfile, Core.PlayerProfile, core);
             bool? watched = null;
@@ -195,37 +194,24 @@ namespace PWD.Tests
             {
                 var waiter = new GameObject("Waiter");
                 waiter.SetActive(false);
-                var w = waiter.AddComponent<WaiterScreenController>();
-                Set(w, "_root", new GameObject("Root"));
-                Set(w, "_textLabel", waiter.AddComponent<UILabel>());
-                Set(w, "_bg", waiter.AddComponent<UITexture>());
-                Set(w, "_fadeTweener", waiter.AddComponent<TweenAlpha>());
-                Set(w, "_fadePanel", waiter.AddComponent<UIPanel>());
-                Set(w, "_sessionBg", new GameObject("SessionBg"));
-                Set(w, "_wheelRoot", new GameObject("Wheel").AddComponent<UIWidget>());
+                Set(waiter.AddComponent<WaiterScreenController>(), "_root", new GameObject(), "_textLabel", waiter.AddComponent<UILabel>(), "_bg", waiter.AddComponent<UITexture>(),
+                    "_fadeTweener", waiter.AddComponent<TweenAlpha>(), "_fadePanel", waiter.AddComponent<UIPanel>(), "_sessionBg", new GameObject(), "_wheelRoot", waiter.AddComponent<UIWidget>());
                 waiter.SetActive(true);
             }
             var modal = Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
-            if (Get(modal, "_dialogView") != null)
+            if (Get(modal, "_dialogView") == null)
             {
-                return (CommonModalDialogView)Get(modal, "_dialogView");
+                var go = new GameObject("Dialog");
+                go.SetActive(false);
+                var view = go.AddComponent<CommonModalDialogView>();
+                var button = new GameObject("Button").AddComponent<AlertDialogButtonView>();
+                Set(button, "_name", button.gameObject.AddComponent<UILabel>());
+                Set(view, "_title", go.AddComponent<UILabel>(), "_message", new GameObject().AddComponent<UILabel>(), "_buttonsGrid", new GameObject().AddComponent<UIGrid>(),
+                    "_buttonsTable", new GameObject().AddComponent<UITable>(), "_customContentRoot", new GameObject(), "_separator", new GameObject(), "_alertDialogButtonViewPrefab", button);
+                Set(modal, "_dialogView", view);
+                view.SetOnClose((Action)typeof(ModalController).GetMethod("OnDialogClosed", Members).CreateDelegate(typeof(Action), modal));
             }
-            var go = new GameObject("Dialog");
-            go.SetActive(false);
-            go.transform.SetParent(modal.transform);
-            var view = go.AddComponent<CommonModalDialogView>();
-            var buttonPrefab = new GameObject("Button").AddComponent<AlertDialogButtonView>();
-            Set(buttonPrefab, "_name", buttonPrefab.gameObject.AddComponent<UILabel>());
-            Set(view, "_title", go.AddComponent<UILabel>());
-            Set(view, "_message", new GameObject("Message").AddComponent<UILabel>());
-            Set(view, "_buttonsGrid", new GameObject("Grid").AddComponent<UIGrid>());
-            Set(view, "_buttonsTable", new GameObject("Table").AddComponent<UITable>());
-            Set(view, "_customContentRoot", new GameObject("Content"));
-            Set(view, "_separator", new GameObject("Separator"));
-            Set(view, "_alertDialogButtonViewPrefab", buttonPrefab);
-            Set(modal, "_dialogView", view);
-            view.SetOnClose((Action)typeof(ModalController).GetMethod("OnDialogClosed", Members).CreateDelegate(typeof(Action), modal));
-            return view;
+            return (CommonModalDialogView)Get(modal, "_dialogView");
         }
 
         private static string ShownDialog(CommonModalDialogView view)
@@ -244,9 +230,12 @@ namespace PWD.Tests
             return target.GetType().GetField(field, Members).GetValue(target);
         }
 
-        private static void Set(object target, string field, object value)
+        private static void Set(object target, params object[] fieldsAndValues)
         {
-            target.GetType().GetField(field, Members).SetValue(target, value);
+            for (int i = 0; i < fieldsAndValues.Length; i += 2)
+            {
+                target.GetType().GetField((string)fieldsAndValues[i], Members).SetValue(target, fieldsAndValues[i + 1]);
+            }
         }
     }
 }
