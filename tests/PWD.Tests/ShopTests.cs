@@ -134,13 +134,17 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void ContextOfferAppearsInTheShopOnLevelUpAndLeavesWhenBought()
+        public void ContextOfferForThePayersSpenderGroupAppearsOnLevelUpAndLeavesWhenBought()
         {
             var shop = PremiumShop();
             var offers = Core.PlayerProfile.ContextOfferManager;
             var setting = SettingsStorage.ContextOfferSettings["starter_t_5"];
+            // The test profile has no first login time, as a player of more than four weeks: 396 cents this week
+            // average 99 a week over four, low in group I (99..499), and only the group's top part counts as group II.
+            Core.PlayerProfile.UpdateLastPayment(396);
+            Assert.Equal(new[] { SpenderGroup.I }, Core.PlayerProfile.GetSpenderGroups());
             offers.SetConfig(new[] { new ContextOfferRecord { Id = setting.Product.ProductId, Enabled = true, AppearLevel = (int)Core.PlayerProfile.Level,
-                ForSpenders = (SpenderGroup[])Enum.GetValues(typeof(SpenderGroup)), Group = OfferGroup.Context, BuyCount = 1 } });
+                ForSpenders = new[] { SpenderGroup.I }, Group = OfferGroup.Context, BuyCount = 1 } });
 
             offers.LevelUp();
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });

@@ -102,7 +102,7 @@ namespace PWD
 						break;
 					}
 				}
-				_averageSpendingAmount = sum/weeks;
+				_averageSpendingAmount = sum/Math.Min(weeks, 4);
 			}
 			return _averageSpendingAmount;
 		}
@@ -135,7 +135,7 @@ namespace PWD
 			_data.SpenderGroup = string.Format("Max: {0}({1}), Avg: {2}({3}), NextGT: {4}", maxGroup, maxSpendingAmount, avgGroup, avgSpendingAmount, _data.NextGreaterSpenderGroupTime);
 
 			var result = new List<SpenderGroup>();
-			if (avgGroup < SpenderGroup.V && IsGreaterSpenderGroupTime && ConstantData.OfferConfig.InSpenderGroup(avgGroup, avgSpendingAmount))
+			if (avgGroup < SpenderGroup.V && IsGreaterSpenderGroupTime && ConstantData.OfferConfig.InSpenderGroup(avgGroup, avgSpendingAmount, true))
 			{
 				result.Add(avgGroup + 1);
 			}
