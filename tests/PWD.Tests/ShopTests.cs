@@ -150,6 +150,8 @@ namespace PWD.Tests
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });
 
             Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
+            var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", Members).GetValue(Core.PlayerProfile);
+            Assert.InRange(data.NextGreaterSpenderGroupTime - Core.PlayerProfile.CurrentTime, TimeSpan.Zero, TimeSpan.FromMinutes(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes));
             Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);
             offers.AfterBuy("starter_t_5");
             Assert.Equal(ContextOfferStatus.Bought, offers.GetOfferState("starter_t_5").Status);

@@ -46,7 +46,7 @@ namespace PWD
 		{
 			if (IsGreaterSpenderGroupTime)
 			{
-				_data.NextGreaterSpenderGroupTime = CurrentTime.AddHours(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes);
+				_data.NextGreaterSpenderGroupTime = CurrentTime.AddMinutes(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes);
 				SaveLocalDeferred();
 			}
 		}
