@@ -161,7 +161,7 @@ namespace PWD.Tests
         [Fact]
         public void TimeOffersFromTheServerComeInNewAndAreSeenOnce()
         {
-            var shop = PremiumShop();
+            PremiumShop();
             var offers = Core.PlayerProfile.TimeOfferManager;
             var setting = SettingsStorage.ContextOfferSettings["Firstbuy (2_0)"];
             ConstantData.OfferConfig.TimeOfferSettings = new TimeOfferSettings { DailyOffersEndTime = Core.PlayerProfile.CurrentTime.AddHours(1), WeeklyOffersEndTime = Core.PlayerProfile.CurrentTime.AddDays(1), OperatorEditTime = DateTime.UtcNow };
