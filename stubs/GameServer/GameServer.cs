@@ -60,6 +60,8 @@ namespace GameServer
                 { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
                 { "ProfileService/SendLog", (s, a) => new byte[0] },
                 { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
+                { "ShopService/ValidateLimitedItem", (s, a) => Spark.Serialize(PremiumShopTransactionState.Successful, true) },
+                { "ShopService/UpdateLimitedItem", (s, a) => Spark.Serialize(true, true) },
                 { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
                 { "ChatService/Get", ChatGet },
                 { "ChatService/SendText", ChatSendText },

@@ -842,6 +842,9 @@ namespace PWD
 			Talents.InternalUpdate(newTime);
 			_shipManager.InternalUpdate(newTime);
 			BonusManager.Update();
+			_contextOfferManager.InternalUpdate(newTime);
+			RandomShop.InternalUpdate(newTime);
+			RewardedVideoManager.InternalUpdate(newTime);
 		}
 
 		private void SpawnPvePoints()

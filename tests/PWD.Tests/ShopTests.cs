@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BELVANEX;
+using Data;
+using Data.LootBox;
+using BELVANEX.UserInterface;
+using SharedTypes;
+using PWD.UserInterface;
+using Settings;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+namespace PWD.Tests
+{
+    public class ShopTests
+    {
+        private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        // The offer and random shop configs are server data; the server stand-in may send none.
+        private static Core Run()
+        {
+            var core = GameStart.Run();
+            ConstantData.OfferConfig = ConstantData.OfferConfig ?? new OfferConfig();
+            ConstantData.RandomShopConfig = ConstantData.RandomShopConfig ?? new RandomShopConfig();
+            return core;
+        }
+
+        // Core.Start's step after the UI layer: the premium shop, created as Core creates it.
+        private static PremiumShop PremiumShop()
+        {
+            var core = Run();
+            Log.AddLogChannel(LogChannels.PremiumShop | LogChannels.Supersonic);
+            if (Core.PremiumShop == null)
+            {
+                ((HashSet<string>)SettingsStorage.PremiumItems).Add("test_gems_pack");
+                typeof(Core).GetField("_premiumShop", Members).SetValue(core,
+                    new PremiumShop(Core.PlayerProfile, Core.Client, core, Core.Client, Core.Client, Core.Platform.Store));
+            }
+            return Core.PremiumShop;
+        }
+
+        [Fact]
+        public void RealMoneyPurchaseEndsInTheFailurePathWhenTheStoreAnswersUnpaid()
+        {
+            var shop = PremiumShop();
+            var modal = Modal();
+            var item = new PremiumShopItem { ProductId = "test_gems_pack", ForReal = true, Category = PremiumShopCategory.Cash, TitleKey = "gems", Price = 99, LootId = "leagueMineBackupReward", CardNum = 1 };
+            PremiumShopTransactionState? result = null;
+
+            shop.PurchaseItem(item, (loot, state) => result = state);
+            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_failed_message");
+            Click(modal, int.MaxValue);
+
+            Assert.Equal(PremiumShopTransactionState.Failed, result);
+            var transaction = Core.PlayerProfile.PremiumShopTransactions.Last(t => t.ProductId == item.ProductId);
+            Assert.Equal(PremiumShopTransactionState.Failed, transaction.State);
+            Assert.Equal((int)PurchaseFailureReason.PaymentDeclined, transaction.FailureReason);
+        }
+
+        [Fact]
+        public void PurchaseForPremiumTakesThePriceAndGivesTheLoot()
+        {
+            var shop = PremiumShop();
+            var modal = Modal();
+            var item = new PremiumShopItem { ProductId = "test_prime_pack", Category = PremiumShopCategory.Rates, Currency = ResourceTypes.Premium, TitleKey = "prime", Price = 10, LootId = "leagueMineBackupReward", CardNum = 1 };
+            var resources = Core.PlayerProfile.Resources;
+            resources.CheatAddPremium(10);
+            int premium = resources.Premium, prime = resources.Prime;
+            ICardInstance[] got = null;
+            PremiumShopTransactionState? result = null;
+
+            shop.PurchaseItem(item, (loot, state) => { got = loot; result = state; });
+            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_buy_for_ingame_message");
+            Click(modal, int.MaxValue);
+            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_successful_message");
+            Click(modal, int.MaxValue);
+
+            Assert.Equal(PremiumShopTransactionState.Successful, result);
+            Assert.Equal(premium - 10, resources.Premium);
+            Assert.Equal(prime + (int)got.Single().Resource.Amount, resources.Prime);
+        }
+
+        [Fact]
+        public void LootBoxesOpenInBulkWithTheirBonusBoxAndShopLootGivesItsCards()
+        {
+            Run();
+            var boxes = DataLoader.Get<LootBoxStorageKeeper>().Storage;
+            boxes.Add("test_box", new LootBoxData { Id = "test_box", Count = 2, Items = { new LootBoxItemData { CardId = "shoot_tower", IsShard = true, Amount = 3 } } });
+            boxes.Add("test_bonus", new LootBoxData { Id = "test_bonus", Items = { new LootBoxItemData { CardId = "frost_tower" } } });
+            var box = new LootBoxShopSettingsItem { lootBoxId = "test_box", bulkCount = 3, bonusLootBoxId = "test_bonus" };
+
+            var opened = box.Open(true, CurrencyAction.Purchase);
+            var cards = Core.PlayerProfile.GenerateLoot(new PremiumShopItem { LootId = "RedBoosterTowerSlot", CardNum = 3, Category = PremiumShopCategory.Cash }, CurrencyAction.Purchase);
+
+            Assert.True(box.IsValid());
+            Assert.Equal(new[] { 2, 2, 2, 1 }, opened.Select(set => set.Length));
+            Assert.Equal(3, opened[0][0].ShardsCount);
+            Assert.Equal("frost_tower", opened[3][0].CardType.Id);
+            Assert.Equal(3, cards.Count(c => c != null));
+        }
+
+        [Fact]
+        public void RandomShopSellsASlotAndRefreshesForFree()
+        {
+            Run();
+            // The server's random shop config names the slots' loot: the local RSL_* loot tables are not shipped.
+            foreach (var slots in ConstantData.RandomShopConfig.LootParams.SelectMany(p => p.Loot.Values))
+            {
+                for (int i = 0; i < slots.Length; i++)
+                {
+                    slots[i] = new RandomShopSlotLootParams { Enabled = true, LootId = "RedBoosterTowerSlot", CurrencyStr = "Prime" };
+                }
+            }
+            var shop = Core.PlayerProfile.RandomShop;
+            var resources = Core.PlayerProfile.Resources;
+            shop.RefreshSlots();
+            var slot = shop.RandomShopSlots[0];
+            resources.CheatAddPrime((int)slot.Price);
+            int prime = resources.Prime;
+
+            shop.PurchaseRandomShopSlot(slot);
+
+            Assert.True(slot.Purchased);
+            Assert.Equal(ResourceTypes.Prime, slot.Currency);
+            Assert.Equal(prime - ConstantData.GetSlotPriceWithDiscount(slot), resources.Prime);
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return shop.FreeRefreshCount > 0; });
+            int free = shop.FreeRefreshCount;
+            Assert.True(shop.RefreshSlotsForFree());
+            Assert.Equal(free - 1, shop.FreeRefreshCount);
+            Assert.False(shop.RandomShopSlots[0].Purchased);
+        }
+
+        [Fact]
+        public void ContextOfferForThePayersSpenderGroupAppearsOnLevelUpAndLeavesWhenBought()
+        {
+            var shop = PremiumShop();
+            var offers = Core.PlayerProfile.ContextOfferManager;
+            var setting = SettingsStorage.ContextOfferSettings["starter_t_5"];
+            // The test profile has no first login time, as a player of more than four weeks: 396 cents this week
+            // average 99 a week over four, low in group I (99..499), and only the group's top part counts as group II.
+            Core.PlayerProfile.UpdateLastPayment(396);
+            Assert.Equal(new[] { SpenderGroup.I }, Core.PlayerProfile.GetSpenderGroups());
+            offers.SetConfig(new[] { new ContextOfferRecord { Id = setting.Product.ProductId, Enabled = true, AppearLevel = (int)Core.PlayerProfile.Level,
+                ForSpenders = new[] { SpenderGroup.I }, Group = OfferGroup.Context, BuyCount = 1 } });
+
+            offers.LevelUp();
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });
+
+            Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
+            var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", Members).GetValue(Core.PlayerProfile);
+            Assert.InRange(data.NextGreaterSpenderGroupTime - Core.PlayerProfile.CurrentTime, TimeSpan.Zero, TimeSpan.FromMinutes(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes));
+            Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);
+            offers.AfterBuy("starter_t_5");
+            Assert.Equal(ContextOfferStatus.Bought, offers.GetOfferState("starter_t_5").Status);
+            Assert.Null(shop.GetPremiumShopItemByOfferId("starter_t_5"));
+        }
+
+        [Fact]
+        public void TimeOffersFromTheServerComeInNewAndAreSeenOnce()
+        {
+            PremiumShop();
+            var offers = Core.PlayerProfile.TimeOfferManager;
+            var setting = SettingsStorage.ContextOfferSettings["Firstbuy (2_0)"];
+            ConstantData.OfferConfig.TimeOfferSettings = new TimeOfferSettings { DailyOffersEndTime = Core.PlayerProfile.CurrentTime.AddHours(1), WeeklyOffersEndTime = Core.PlayerProfile.CurrentTime.AddDays(1), OperatorEditTime = DateTime.UtcNow };
+
+            offers.SetServerRecords(new List<TimeOfferRecord> { new TimeOfferRecord { ProductId = setting.Product.ProductId, BuyCountLimit = 2, Category = TimeOfferCategory.Daily, IsEnabled = true } });
+
+            Assert.Equal(1, offers.NewCount(TimeOfferCategory.Daily));
+            offers.Shown(TimeOfferCategory.Daily);
+            Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
+            var state = offers.GetOfferStateByProduct(setting.Product.ProductId);
+            offers.AfterBuy(state);
+            Assert.Equal(1, state.BuyCountLeft);
+        }
+
+        [Fact]
+        public void RewardedVideoAndOfferwallFindNoAd()
+        {
+            var core = GameStart.Run();
+            var ads = Core.SupersonicManager;
+            ads.Init(Core.PlayerProfile, Core.PlayerProfile, core);
+            bool? watched = null;
+
+            ads.ShowRewardedVideo(SupersonicManager.DEFAULT_REWARDED_VIDEO, true, "shop", ok => watched = ok);
+            ads.ShowOfferwall();
+
+            Assert.False(watched);
+            Assert.False(ads.RewardedVideoAvailability);
+            Assert.False(ads.OfferwallAvailability);
+            Assert.Equal(25, ads.RewardedVideoCount);
+        }
+
+        // Test-side UI: the waiter screen and the modal dialog the shop talks to.
+        private static CommonModalDialogView Modal()
+        {
+            if (Ui.Get<WaiterScreenController>() == null)
+            {
+                var waiter = new GameObject("Waiter");
+                waiter.SetActive(false);
+                Set(waiter.AddComponent<WaiterScreenController>(), "_root", new GameObject(), "_textLabel", waiter.AddComponent<UILabel>(), "_bg", waiter.AddComponent<UITexture>(),
+                    "_fadeTweener", waiter.AddComponent<TweenAlpha>(), "_fadePanel", waiter.AddComponent<UIPanel>(), "_sessionBg", new GameObject(), "_wheelRoot", waiter.AddComponent<UIWidget>());
+                waiter.SetActive(true);
+            }
+            var modal = Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
+            if (Get(modal, "_dialogView") == null)
+            {
+                var go = new GameObject("Dialog");
+                go.SetActive(false);
+                var view = go.AddComponent<CommonModalDialogView>();
+                var button = new GameObject("Button").AddComponent<AlertDialogButtonView>();
+                Set(button, "_name", button.gameObject.AddComponent<UILabel>());
+                Set(view, "_title", go.AddComponent<UILabel>(), "_message", new GameObject().AddComponent<UILabel>(), "_buttonsGrid", new GameObject().AddComponent<UIGrid>(),
+                    "_buttonsTable", new GameObject().AddComponent<UITable>(), "_customContentRoot", new GameObject(), "_separator", new GameObject(), "_alertDialogButtonViewPrefab", button);
+                Set(modal, "_dialogView", view);
+                view.SetOnClose((Action)typeof(ModalController).GetMethod("OnDialogClosed", Members).CreateDelegate(typeof(Action), modal));
+            }
+            return (CommonModalDialogView)Get(modal, "_dialogView");
+        }
+
+        private static string ShownDialog(CommonModalDialogView view)
+        {
+            return ((UILabel)Get(view, "_message")).text;
+        }
+
+        private static void Click(CommonModalDialogView view, int priority)
+        {
+            var grid = (UIGrid)Get(view, "_buttonsGrid");
+            grid.GetComponentsInChildren<AlertDialogButtonView>(true).Last(b => b.Priority == priority).gameObject.SendMessage("OnClick");
+        }
+
+        private static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, Members).GetValue(target);
+        }
+
+        private static void Set(object target, params object[] fieldsAndValues)
+        {
+            for (int i = 0; i < fieldsAndValues.Length; i += 2)
+            {
+                target.GetType().GetField((string)fieldsAndValues[i], Members).SetValue(target, fieldsAndValues[i + 1]);
+            }
+        }
+    }
+}
