@@ -38,6 +38,7 @@ namespace GameServer
         public ScoresDataResponse Scores = new ScoresDataResponse();
         public List<ScoreData> FriendsScores = new List<ScoreData>();
         public SyncData SyncData = new SyncData();
+        public UpdatePlayerProfileResponse NextProfileResponse;
 
         public GameServer(int port)
         {
@@ -187,8 +188,13 @@ namespace GameServer
 
         private byte[] UpdatePlayerProfile(Session session, List<byte[]> args)
         {
-            _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
-            return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+            UpdatePlayerProfileResponse response = NextProfileResponse ?? new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok };
+            NextProfileResponse = null;
+            if (response.Result == UpdatePlayerProfileResponse.Code.Ok)
+            {
+                _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
+            }
+            return Spark.Serialize(response, true);
         }
 
         private byte[] FriendHelp(Session session, List<byte[]> args)

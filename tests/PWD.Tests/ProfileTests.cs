@@ -70,6 +70,31 @@ namespace PWD.Tests
         }
 
         [Fact]
+        public void ProfileSavedLocallyLoadsAgainAndAConflictTakesTheServersProfile()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            profile.SaveLocal();
+            Assert.True(profile.LoadLocal());
+
+            var serverData = Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data;
+            serverData.Name = "OtherDevice";
+            GameStart.Server.NextProfileResponse = new UpdatePlayerProfileResponse
+            {
+                Result = UpdatePlayerProfileResponse.Code.VersionConflict,
+                ConflictInfo = "other-device-commit",
+                ServerProfile = Spark.SerializeNoCompression(serverData)
+            };
+            Core.Client.RequestProfileCommit();
+            GameStart.Tick(() => Core.Client.Conflict != ProfileConflict.None);
+
+            Core.Client.ResolveConflict(ProfileConflictResolution.UseServerProfile);
+            Core.Client.RequestProfileCommit();
+            GameStart.Tick(() => Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "OtherDevice");
+            Assert.Equal("OtherDevice", profile.PlayerName);
+        }
+
+        [Fact]
         public void TextManagerFormatsKeyWithArguments()
         {
             Log.Initialize(5, 3);

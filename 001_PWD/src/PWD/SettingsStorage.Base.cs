@@ -96,6 +96,7 @@ namespace PWD
 
             InitializeShopItems();
             InitializeRandomShopItems();
+            InitializeRandomShopLoot();
             InitializeOfferShopSettings();
             InitializeSupersonicShopSettings();
             InitializeSaleShopSettings();
@@ -248,6 +249,23 @@ namespace PWD
 
         private static void InitializeCreepsResources()
         {
+        }
+
+        // The random shop's loot tables are not in the data: each table the slot table names gives one common tower card.
+        private static void InitializeRandomShopLoot()
+        {
+            foreach (var slot in _randomShopLoots.Values.SelectMany(rows => rows).SelectMany(row => row.Item2))
+            {
+                if (!_lootSettings.ContainsKey(slot.Loot))
+                {
+                    CreateLootSettings(slot.Loot, true, new LootRange(new LootBucket(slot.Loot + "_tower")
+                    {
+                        Content = new BucketContentSettings { Type = LootContentType.RandomCard, CardType = LootCardType.Tower, Rarity = 1 },
+                        BaseWeight = 1,
+                        CanReceiveLockedContent = true,
+                    }));
+                }
+            }
         }
     }
 }
