@@ -39,6 +39,7 @@ namespace GameServer
         public List<ScoreData> FriendsScores = new List<ScoreData>();
         public SyncData SyncData = new SyncData();
         public UpdatePlayerProfileResponse NextProfileResponse;
+        public SessionEndServerResult SessionEndResult = new SessionEndServerResult();
 
         public GameServer(int port)
         {
@@ -51,7 +52,7 @@ namespace GameServer
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
-                { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(new SessionEndServerResult(), true) },
+                { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(SessionEndResult, true) },
                 { "ProfileService/GetRank", (s, a) => Spark.Serialize(Rank, true) },
                 { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(FriendsScores, true) },
                 { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(Scores, true) },

@@ -58,6 +58,12 @@ namespace PWD.Tests
             var point = new GameObject("Story1");
             point.transform.SetParent(zone.transform);
             point.AddComponent<WorldMapPoint>().Info.LevelName = "sPVE_1";
+            var mine = new GameObject("Mine1");
+            mine.transform.SetParent(zone.transform);
+            mine.AddComponent<WorldMapPoint>().Info.Type = MapPointType.Mine;
+            var leagueMine = new GameObject("League1");
+            leagueMine.transform.SetParent(zone.transform);
+            leagueMine.AddComponent<WorldMapPoint>().Info.Type = MapPointType.LeagueMine;
             EngineHost.Tick(FrameTime);
         }
 

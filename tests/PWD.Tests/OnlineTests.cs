@@ -209,5 +209,59 @@ namespace PWD.Tests
             Assert.Equal(0, Core.PlayerProfile.IncomingMessagesCount());
             Assert.Empty(unhandled);
         }
+    
+
+        private const string Mine = "Zone01_Start/Mine1";
+
+        private static PlayerProfileData ServerProfile()
+        {
+            PlayerProfileData data = Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data;
+            data.MinesState.Unpack();
+            return data;
+        }
+
+        private static MiningGroup Group(string id, uint owner, double hoursMined)
+        {
+            var storage = new MineResourceStorage(DateTime.UtcNow.AddHours(-hoursMined), PlayerResourceType.Prime(), 1);
+            return new MiningGroup { Id = id, PointName = Mine, OwnerPlayerId = owner, State = new MiningGroupState { OwnerName = "Ann", ResourceStorage = storage } };
+        }
+
+        [Fact]
+        public void MineOfTheZoneGetsAnOpponentFromTheServerIsCapturedMinesAndIsCollected()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            MinePointState mine = profile.GetMinePointState(Mine);
+            Assert.Equal(MapPointVisibility.Unlocked, mine.Visibility);
+            Assert.True(profile.IsWaitingForMineOpponent(Mine));
+
+            Mail(new PvpAttackMessage { Type = PvpAttackMessageType.OpponentMatch, NewMiningGroup = Group("g1", 77, 0) });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+            Assert.False(profile.IsWaitingForMineOpponent(Mine));
+            Assert.Equal(Mine, profile.GetAvailablePVP());
+            Assert.Equal(PvpOpponentKind.Remote, mine.OpponentKind);
+
+            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = SessionMode.PvpAttack, Result = SessionResult.Win, MiningGroup = profile.GetMiningGroup(Mine) };
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, mine, 0);
+            GameStart.Server.SessionEndResult = new SessionEndServerResult { NewMiningGroup = Group("g2", Core.Client.PlayerId, 2), PvpRatingChange = 5 };
+            SessionEndServerResult result = null;
+            Core.Client.ProcessSessionEndAsync(report, (c, r) => result = r);
+            GameStart.Tick(() => result != null);
+            double rating = profile.PVPRating;
+            profile.UpdateStateAfterSession(report, result, false, PlayerProfile.SessionRewardMode.Regular);
+            Assert.Equal(MineState.Mining, mine.MineState);
+            Assert.Equal(rating + 5, profile.PVPRating);
+
+            int mined = profile.GetMinedPrimeAmount(Mine);
+            int prime = profile.Resources.Prime;
+            Assert.True(mined > 0);
+            Assert.Equal(mined, (int)profile.CollectResorceFromMine(Mine).Amount);
+            Assert.Equal(prime + mined, profile.Resources.Prime);
+            Assert.Equal(0, profile.GetMinedPrimeAmount(Mine));
+            Core.Client.RequestProfileCommit(0);
+            GameStart.Tick(() => ServerProfile().MinesState.GetOrDefault(Mine).MiningGroup.State.ResourceStorage.PrimeTakenByOwner == mined);
+        }
     }
 }

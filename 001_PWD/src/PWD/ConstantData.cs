@@ -356,16 +356,16 @@ namespace PWD {
         private enum LevelDependency { Flat, Group1, Group2, Group3, Custom };
         private static Dictionary<LevelDependentParameter, Tuple<int, int>> LevelDependentParameters;
 
-        private static MineTraits PrimeMineTraits = new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) };
+        private static MineTraits PrimeMineTraits = new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 };
 
         private static Dictionary<EssenceTypes, MineTraits> EssenceMineTraits =
             new Dictionary<EssenceTypes, MineTraits> {
-                { EssenceTypes.Fire, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.Water, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.Air, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.Stone, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.Wood, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }},
-                { EssenceTypes.Poison, new MineTraits { base_supply = 10, base_quality = 400, max_quality = 400, base_quantity = 100, max_quantity = 400, growth_time = new SecondsTimeUnit(3600), increase_quality_time = new SecondsTimeUnit(3600) }}
+                { EssenceTypes.Fire, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }},
+                { EssenceTypes.Water, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }},
+                { EssenceTypes.Air, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }},
+                { EssenceTypes.Stone, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }},
+                { EssenceTypes.Wood, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }},
+                { EssenceTypes.Poison, new MineTraits { BaseResourcePerHour = 10, BaseResourcePerHourTopLevel = 10, BaseCapacity = 100, BaseCapacityTopLevel = 400 }}
             };
 
         public static int TaletBonusRerollCount;
