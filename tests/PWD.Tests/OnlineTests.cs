@@ -227,7 +227,7 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void MineOfTheZoneGetsAnOpponentFromTheServerIsCapturedMinesAndIsCollected()
+        public void ZoneMineGetsAServerOpponentIsCapturedMinesAndIsCollectedAndALeagueRunGivesItsReward()
         {
             GameStart.Run();
             PlayerProfile profile = Core.PlayerProfile;
@@ -262,6 +262,22 @@ namespace PWD.Tests
             Assert.Equal(0, profile.GetMinedPrimeAmount(Mine));
             Core.Client.RequestProfileCommit(0);
             GameStart.Tick(() => ServerProfile().MinesState.GetOrDefault(Mine).MiningGroup.State.ResourceStorage.PrimeTakenByOwner == mined);
+
+            const string league = "Zone01_Start/League1";
+            profile.RequestLeagueGroup(profile.GetLeagueMinePointState(league));
+            var group = new MiningLeagueGroup { Id = "l1", PointName = league, League = League.Stone3, RunEndTime = DateTime.UtcNow.AddDays(1) };
+            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.UpdateLeagueMineGroup, UpdatedLeagueMineGroup = group });
+            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone3, PendingReward = new[] { SettingsStorage.LootSettings.Keys.First() } } });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 2);
+            Core.Client.ProcessServerMessages(null, null);
+            Assert.Equal(LeagueMineState.NotInRun, profile.GetLeagueMinePointState(league).MineState);
+            Assert.True(profile.LeagueMineHasPendingReward(league));
+            int cards = profile.Collection.AllCards().Count();
+            profile.CollectRewardFromLeagueMine(league);
+            profile.Collection.ApplyPurchasedCards();
+            Assert.False(profile.LeagueMineHasPendingReward(league));
+            Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
         }
     }
 }
