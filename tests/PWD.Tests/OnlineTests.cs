@@ -279,5 +279,32 @@ namespace PWD.Tests
             Assert.False(profile.LeagueMineHasPendingReward(league));
             Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
         }
+    
+
+        [Fact]
+        public void MineWonWhoseResultDidNotArriveIsCapturedWhenTheServerConfirmsTheSession()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            MinePointState mine = profile.GetMinePointState(Mine);
+            Mail(new PvpAttackMessage { Type = PvpAttackMessageType.OpponentMatch, NewMiningGroup = Group("g3", 78, 0) });
+            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = SessionMode.PvpAttack, Result = SessionResult.Win };
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+            progress.MiningGroup = profile.GetMiningGroup(Mine);
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, mine, 0);
+
+            var confirmation = new GameSessionConfirmation { StrippedReport = report, ServerResult = new SessionEndServerResult { NewMiningGroup = Group("g4", Core.Client.PlayerId, 0) } };
+            Mail(new ServiceMessage { MessageType = ServiceMessageType.ConfirmGameSession, GameSessionConfirmation = confirmation });
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
+            Core.Client.ProcessServerMessages(null, null);
+            Assert.Equal(MineState.Mining, mine.MineState);
+            Assert.Equal("g4", mine.MiningGroup.Id);
+
+            profile.HideMine(mine, PointVisibilityReason.Cheat);
+            profile.RequestOpponentForMine(mine, OpponentRequestType.UnlockZone, true);
+        }
     }
 }

@@ -745,6 +745,7 @@ namespace PWD
 			{
 				report.Deck.Add(card);
 			}
+			_data.UnconfirmedSessionUids.Add(report.SessionUid);
 			return report;
 		}
 
