@@ -213,6 +213,13 @@ namespace PWD.Tests
 
         private const string Mine = "Zone01_Start/Mine1";
 
+        private static void Deliver(int count)
+        {
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == count);
+            Core.Client.ProcessServerMessages(null, null);
+        }
+
         private static PlayerProfileData ServerProfile()
         {
             PlayerProfileData data = Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data;
@@ -226,6 +233,12 @@ namespace PWD.Tests
             return new MiningGroup { Id = id, PointName = Mine, OwnerPlayerId = owner, State = new MiningGroupState { OwnerName = "Ann", ResourceStorage = storage } };
         }
 
+        private static SessionEndReport WinOnMine(PlayerProfile profile)
+        {
+            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = SessionMode.PvpAttack, Result = SessionResult.Win, MiningGroup = profile.GetMiningGroup(Mine) };
+            return profile.GenerateSessionEndReport(progress, profile.GetMinePointState(Mine), 0);
+        }
+
         [Fact]
         public void ZoneMineGetsAServerOpponentIsCapturedMinesAndIsCollectedAndALeagueRunGivesItsReward()
         {
@@ -236,15 +249,12 @@ namespace PWD.Tests
             Assert.True(profile.IsWaitingForMineOpponent(Mine));
 
             Mail(new PvpAttackMessage { Type = PvpAttackMessageType.OpponentMatch, NewMiningGroup = Group("g1", 77, 0) });
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
-            Core.Client.ProcessServerMessages(null, null);
+            Deliver(1);
             Assert.False(profile.IsWaitingForMineOpponent(Mine));
             Assert.Equal(Mine, profile.GetAvailablePVP());
             Assert.Equal(PvpOpponentKind.Remote, mine.OpponentKind);
 
-            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = SessionMode.PvpAttack, Result = SessionResult.Win, MiningGroup = profile.GetMiningGroup(Mine) };
-            SessionEndReport report = profile.GenerateSessionEndReport(progress, mine, 0);
+            SessionEndReport report = WinOnMine(profile);
             GameStart.Server.SessionEndResult = new SessionEndServerResult { NewMiningGroup = Group("g2", Core.Client.PlayerId, 2), PvpRatingChange = 5 };
             SessionEndServerResult result = null;
             Core.Client.ProcessSessionEndAsync(report, (c, r) => result = r);
@@ -268,9 +278,7 @@ namespace PWD.Tests
             var group = new MiningLeagueGroup { Id = "l1", PointName = league, League = League.Stone3, RunEndTime = DateTime.UtcNow.AddDays(1) };
             Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.UpdateLeagueMineGroup, UpdatedLeagueMineGroup = group });
             Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone3, PendingReward = new[] { SettingsStorage.LootSettings.Keys.First() } } });
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => profile.IncomingMessagesCount() == 2);
-            Core.Client.ProcessServerMessages(null, null);
+            Deliver(2);
             Assert.Equal(LeagueMineState.NotInRun, profile.GetLeagueMinePointState(league).MineState);
             Assert.True(profile.LeagueMineHasPendingReward(league));
             int cards = profile.Collection.AllCards().Count();
@@ -279,7 +287,6 @@ namespace PWD.Tests
             Assert.False(profile.LeagueMineHasPendingReward(league));
             Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
         }
-    
 
         [Fact]
         public void MineWonWhoseResultDidNotArriveIsCapturedWhenTheServerConfirmsTheSession()
@@ -288,21 +295,16 @@ namespace PWD.Tests
             PlayerProfile profile = Core.PlayerProfile;
             MinePointState mine = profile.GetMinePointState(Mine);
             Mail(new PvpAttackMessage { Type = PvpAttackMessageType.OpponentMatch, NewMiningGroup = Group("g3", 78, 0) });
-            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = SessionMode.PvpAttack, Result = SessionResult.Win };
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
-            Core.Client.ProcessServerMessages(null, null);
-            progress.MiningGroup = profile.GetMiningGroup(Mine);
-            SessionEndReport report = profile.GenerateSessionEndReport(progress, mine, 0);
+            Deliver(1);
+            SessionEndReport report = WinOnMine(profile);
 
             var confirmation = new GameSessionConfirmation { StrippedReport = report, ServerResult = new SessionEndServerResult { NewMiningGroup = Group("g4", Core.Client.PlayerId, 0) } };
             Mail(new ServiceMessage { MessageType = ServiceMessageType.ConfirmGameSession, GameSessionConfirmation = confirmation });
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => profile.IncomingMessagesCount() == 1);
-            Core.Client.ProcessServerMessages(null, null);
+            Deliver(1);
             Assert.Equal(MineState.Mining, mine.MineState);
             Assert.Equal("g4", mine.MiningGroup.Id);
 
+            // the mine is left as the zone unlock leaves it, for the mine test
             profile.HideMine(mine, PointVisibilityReason.Cheat);
             profile.RequestOpponentForMine(mine, OpponentRequestType.UnlockZone, true);
         }
