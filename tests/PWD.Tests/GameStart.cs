@@ -50,7 +50,7 @@ namespace PWD.Tests
         }
 
         // The world map prefab holds the zones and their points; the test map has the first zone
-        // with one story point.
+        // with a story point, a mine and a league mine.
         private static void LoadWorldMap()
         {
             var zone = new GameObject("Zone01_Start");
