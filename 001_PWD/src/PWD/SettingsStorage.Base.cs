@@ -231,12 +231,74 @@ namespace PWD
             return _achievementsInfo.TryGetValue(gameAchieveId, out achievement) ? achievement.fbPictureName : null;
         }
 
+        // The tower and spell data are not in the tree: each card gets one plain tower that shoots creeps, or one plain spell that hits the creeps around it.
         private static void InitializaTowerEntitySettings()
         {
+            foreach (var cardType in _cardTypes.Values.OfType<TowerCardType>())
+            {
+                _entitySettings.Add(cardType.EntityId, new EntitySettings
+                {
+                    PrefabName = cardType.EntityId,
+                    Flags = EntityFlags.Tower | EntityFlags.GroundOccupier | EntityFlags.HasCard,
+                    Modifiers = new[] {
+                        new ModifierSettings { ModType = ModifierTypes.UsePrice, Value = 40f },
+                        new ModifierSettings { ModType = ModifierTypes.MaxUpgradeLevel, Value = 2f },
+                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 200f },
+                        new ModifierSettings { ModType = ModifierTypes.FireRate, Value = 1f },
+                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 50f }
+                    },
+                    Components = new EntityComponentSettings[] {
+                        new StateSwitcherSettings {
+                            SpawnDuration = 0f,
+                            AliveDuration = -1,
+                            DeadDuration = 0f,
+                            DespawnDuration = 0,
+                        },
+                        new OccupierComponentSettings(),
+                        new UpgradeComponentSettings {
+                            Modifiers = new[] { new ModifierSettings { ModType = ModifierTypes.Damage, Value = 25f } }
+                        },
+                        new ShooterSettings {
+                            ShooterName = cardType.EntityId,
+                            TargetsCount = 1,
+                            FilterSettings = new EntityFilterSettings { ContainsFlags = EntityFlags.Creep, States = new[] { EntityStates.Alive } }
+                        },
+                        new OnTargetHitDamagerSettings { Damage = new Damage { ModType = ModifierTypes.Damage, Value = 1f } }
+                    }
+                });
+            }
         }
 
         private static void InitializeMagicEntitySettings()
         {
+            foreach (var cardType in _cardTypes.Values.OfType<MagicCardType>())
+            {
+                _entitySettings.Add(cardType.EntityId, new EntitySettings
+                {
+                    PrefabName = cardType.EntityId,
+                    Flags = EntityFlags.Magic | EntityFlags.HasCard,
+                    Modifiers = new[] {
+                        new ModifierSettings { ModType = ModifierTypes.UseCooldown, Value = 20f },
+                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 150f },
+                        new ModifierSettings { ModType = ModifierTypes.FireRate, Value = 1f },
+                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 200f }
+                    },
+                    Components = new EntityComponentSettings[] {
+                        new StateSwitcherSettings {
+                            SpawnDuration = 0f,
+                            AliveDuration = 0.5f,
+                            DeadDuration = 0f,
+                            DespawnDuration = 0,
+                        },
+                        new ShooterSettings {
+                            ShooterName = cardType.EntityId,
+                            TargetsCount = -1,
+                            FilterSettings = new EntityFilterSettings { ContainsFlags = EntityFlags.Creep, States = new[] { EntityStates.Alive } }
+                        },
+                        new OnTargetHitDamagerSettings { Damage = new Damage { ModType = ModifierTypes.Damage, Value = 1f } }
+                    }
+                });
+            }
         }
 
         private static void InitializeAnomalyEntitySettings()
