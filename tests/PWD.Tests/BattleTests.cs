@@ -128,17 +128,22 @@ namespace PWD.Tests
                 int uses = session.GetCardUseCount(towerType.Id);
                 Assert.True(price > 0 && session.CanBuildTower(towerType.Id));
 
-                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+                Node node = nodes.First(n => n.CanBuild);
+                session.ConfirmCardBuild(towerCard, node, true);
                 Entity tower = started.Single(e => e.Key == towerType.EntityId);
+                Assert.False(node.CanBuild);
+                Assert.Equal(new[] { tower }, SpawnManager.Instance.PathManager.GetOccupierEntitiesInNode(node));
                 Assert.Equal(prime - price, session.SessionCurrency);
                 Assert.Equal(uses - 1, session.GetCardUseCount(towerType.Id));
                 Assert.True(session.CanUpgradeTower(tower));
                 session.UpgradeTower(tower, towerType);
                 Assert.Equal(1, tower.Upgrade.Level);
                 Assert.Equal(prime - price - price / 2, session.SessionCurrency);
+                // A sold tower gives back a quarter of what was paid for it (the default sell coefficient).
                 int sellPrice = session.GetTowerSellPrice(tower, towerType).Item1;
+                Assert.Equal((price + price / 2) / 4, sellPrice);
                 session.SellTower(tower, towerType);
-                Assert.Equal(EntityStates.Despawn, tower.State);
+                Assert.True(node.CanBuild);
                 Assert.Equal(prime - price - price / 2 + sellPrice, session.SessionCurrency);
 
                 SpawnManager.Instance.Active = true;
@@ -152,7 +157,7 @@ namespace PWD.Tests
                 float hp = creep.Health.Value;
                 session.UseMagic(magicCard, creep.CurrentNode);
                 EntityManager.Instance.Update(0.1f);
-                Assert.True(creep.Health.Value < hp);
+                Assert.True(creep.Health.Value < hp && progress.MagicDamage > 0);
                 Assert.Equal(1, (int)progress.UsedMagics);
             }
             finally
