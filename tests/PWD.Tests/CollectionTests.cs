@@ -34,6 +34,8 @@ namespace PWD.Tests
             var c = P.Collection;
             var card = Add("cone_tower");
             var copy = Add("cone_tower");
+            if (c.GetCardInDeckSlot(CardInstanceKind.Tower, 0) != null)
+                c.RemoveCardFromDeckSlot(CardInstanceKind.Tower, 0);
             c.AssignCardToDeckSlot(card, 0);
             Assert.Same(card, c.GetCardInDeckSlot(CardInstanceKind.Tower, 0));
             c.Fuse(card, P.Level, new[] { copy });
