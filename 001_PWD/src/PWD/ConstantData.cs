@@ -236,8 +236,8 @@ namespace PWD {
         public static string[] DamageTowersForOffers;
         public static string[] EffectivenessTowersForOffers;
         public static string[] DurationTowersForOffers;
-        public static Tuple<string, bool>[] StartupTowers = new Tuple<string, bool>[0];
-        public static Tuple<string, bool>[] StartupMagic = new Tuple<string, bool>[0];
+        public static Tuple<string, bool>[] StartupTowers = { Tuple.Create("shoot_tower", true) };
+        public static Tuple<string, bool>[] StartupMagic = { Tuple.Create("fireball_magic", true) };
         public static string[] StartupRunes = new string[0];
         public static string[] StartupBosses = new string[0];
 
