@@ -9,7 +9,6 @@ namespace PWD
         Crew,
         Rune,
         Resource,
-        Other,
-        My
+        Other
     }
 }
