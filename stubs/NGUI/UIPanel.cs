@@ -107,18 +107,6 @@ public class UIPanel : UIRect
 		}
 	}
 
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] corners = localCorners;
-			Transform t = transform;
-			for (int i = 0; i < 4; ++i)
-				corners[i] = t.TransformPoint(corners[i]);
-			return corners;
-		}
-	}
-
 	Vector2 GetViewSize()
 	{
 		if (mClipping != UIDrawCall.Clipping.None)

@@ -64,7 +64,17 @@ public abstract class UIRect : MonoBehaviour
 
 	protected abstract Vector3[] localCorners { get; }
 
-	public abstract Vector3[] worldCorners { get; }
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector3[] corners = localCorners;
+			Transform t = transform;
+			for (int i = 0; i < 4; ++i)
+				corners[i] = t.TransformPoint(corners[i]);
+			return corners;
+		}
+	}
 
 	public virtual void Invalidate(bool includeChildren)
 	{

@@ -120,18 +120,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] corners = localCorners;
-			Transform t = transform;
-			for (int i = 0; i < 4; ++i)
-				corners[i] = t.TransformPoint(corners[i]);
-			return corners;
-		}
-	}
-
 	public virtual Texture mainTexture
 	{
 		get { return mWidgetTexture; }
