@@ -4,10 +4,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Reflection;
 using BELVANEX.UserInterface;
 using UnityEngine;
 using Xunit;
+using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
 {
@@ -18,11 +18,6 @@ namespace PWD.Tests
             var lines = new List<string>();
             Application.logMessageReceived += (text, stack, type) => { lock (lines) lines.Add(text); };
             return lines;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         [Fact]
@@ -252,7 +247,7 @@ namespace PWD.Tests
             go.SetActive(true);
             try
             {
-                var all = (Dictionary<string, Bot>)typeof(BotScript).GetField("_bots", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bots);
+                var all = (Dictionary<string, Bot>)Get(bots, "_bots");
                 GameStart.Tick(() => all.Count > 0);
                 var bot = all["bot_0_0"];
                 GameStart.Tick(() => bot.Profile.IsValid && bot.Profile.GetPointState("Zone01_Start/Story1").CompleteCount > 0);

@@ -12,6 +12,7 @@ using Settings;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
 {
@@ -207,15 +208,7 @@ namespace PWD.Tests
             var modal = Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
             if (Get(modal, "_dialogView") == null)
             {
-                var go = new GameObject("Dialog");
-                go.SetActive(false);
-                var view = go.AddComponent<CommonModalDialogView>();
-                var button = new GameObject("Button").AddComponent<AlertDialogButtonView>();
-                Set(button, "_name", button.gameObject.AddComponent<UILabel>());
-                Set(view, "_title", go.AddComponent<UILabel>(), "_message", new GameObject().AddComponent<UILabel>(), "_buttonsGrid", new GameObject().AddComponent<UIGrid>(),
-                    "_buttonsTable", new GameObject().AddComponent<UITable>(), "_customContentRoot", new GameObject(), "_separator", new GameObject(), "_alertDialogButtonViewPrefab", button);
-                Set(modal, "_dialogView", view);
-                view.SetOnClose((Action)typeof(ModalController).GetMethod("OnDialogClosed", Members).CreateDelegate(typeof(Action), modal));
+                NewDialogView(modal);
             }
             return (CommonModalDialogView)Get(modal, "_dialogView");
         }
@@ -229,19 +222,6 @@ namespace PWD.Tests
         {
             var grid = (UIGrid)Get(view, "_buttonsGrid");
             grid.GetComponentsInChildren<AlertDialogButtonView>(true).Last(b => b.Priority == priority).gameObject.SendMessage("OnClick");
-        }
-
-        private static object Get(object target, string field)
-        {
-            return target.GetType().GetField(field, Members).GetValue(target);
-        }
-
-        private static void Set(object target, params object[] fieldsAndValues)
-        {
-            for (int i = 0; i < fieldsAndValues.Length; i += 2)
-            {
-                target.GetType().GetField((string)fieldsAndValues[i], Members).SetValue(target, fieldsAndValues[i + 1]);
-            }
         }
     }
 }

@@ -1,10 +1,9 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using BELVANEX.UserInterface;
 using PWD.UserInterface;
 using UnityEngine;
 using Xunit;
+using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
 {
@@ -33,9 +32,6 @@ namespace PWD.Tests
             Log.Initialize(5, 3);
             var modal = new GameObject("Modal").AddComponent<ModalController>();
             var view = NewDialogView(modal);
-            Set(modal, "_dialogView", view);
-            var onClose = typeof(ModalController).GetMethod("OnDialogClosed", BindingFlags.NonPublic | BindingFlags.Instance);
-            view.SetOnClose((Action)onClose.CreateDelegate(typeof(Action), modal));
 
             string chosen = null;
             modal.Confirm("first", "m", () => chosen += "first-yes;", () => chosen += "first-no;");
@@ -73,34 +69,11 @@ namespace PWD.Tests
             Assert.Equal(3, widget.depth);
         }
 
-        private static CommonModalDialogView NewDialogView(ModalController modal)
-        {
-            var go = new GameObject("Dialog");
-            go.SetActive(false);
-            go.transform.SetParent(modal.transform);
-            var view = go.AddComponent<CommonModalDialogView>();
-            var buttonPrefab = new GameObject("Button").AddComponent<AlertDialogButtonView>();
-            Set(buttonPrefab, "_name", buttonPrefab.gameObject.AddComponent<UILabel>());
-            Set(view, "_title", go.AddComponent<UILabel>());
-            Set(view, "_message", new GameObject("Message").AddComponent<UILabel>());
-            Set(view, "_buttonsGrid", new GameObject("Grid").AddComponent<UIGrid>());
-            Set(view, "_buttonsTable", new GameObject("Table").AddComponent<UITable>());
-            Set(view, "_customContentRoot", new GameObject("Content"));
-            Set(view, "_separator", new GameObject("Separator"));
-            Set(view, "_alertDialogButtonViewPrefab", buttonPrefab);
-            return view;
-        }
-
         private static void Click(CommonModalDialogView view, int priority)
         {
-            var grid = (UIGrid)view.GetType().GetField("_buttonsGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            var grid = (UIGrid)Get(view, "_buttonsGrid");
             var button = grid.GetComponentsInChildren<AlertDialogButtonView>(true).Single(b => b.Priority == priority);
             button.gameObject.SendMessage("OnClick");
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
     }
 }
