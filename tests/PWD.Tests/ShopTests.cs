@@ -20,19 +20,10 @@ namespace PWD.Tests
     {
         private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        // The offer and random shop configs are server data; the server stand-in may send none.
-        private static Core Run()
-        {
-            var core = GameStart.Run();
-            ConstantData.OfferConfig = ConstantData.OfferConfig ?? new OfferConfig();
-            ConstantData.RandomShopConfig = ConstantData.RandomShopConfig ?? new RandomShopConfig();
-            return core;
-        }
-
         // Core.Start's step after the UI layer: the premium shop, created as Core creates it.
         private static PremiumShop PremiumShop()
         {
-            var core = Run();
+            var core = GameStart.Run();
             Log.AddLogChannel(LogChannels.PremiumShop | LogChannels.Supersonic);
             if (Core.PremiumShop == null)
             {
@@ -87,7 +78,7 @@ namespace PWD.Tests
         [Fact]
         public void LootBoxesOpenInBulkWithTheirBonusBoxAndShopLootGivesItsCards()
         {
-            Run();
+            GameStart.Run();
             var boxes = DataLoader.Get<LootBoxStorageKeeper>().Storage;
             boxes.Add("test_box", new LootBoxData { Id = "test_box", Count = 2, Items = { new LootBoxItemData { CardId = "shoot_tower", IsShard = true, Amount = 3 } } });
             boxes.Add("test_bonus", new LootBoxData { Id = "test_bonus", Items = { new LootBoxItemData { CardId = "frost_tower" } } });
@@ -106,15 +97,7 @@ namespace PWD.Tests
         [Fact]
         public void RandomShopSellsASlotAndRefreshesForFree()
         {
-            Run();
-            // The server's random shop config names the slots' loot: the local RSL_* loot tables are not shipped.
-            foreach (var slots in ConstantData.RandomShopConfig.LootParams.SelectMany(p => p.Loot.Values))
-            {
-                for (int i = 0; i < slots.Length; i++)
-                {
-                    slots[i] = new RandomShopSlotLootParams { Enabled = true, LootId = "RedBoosterTowerSlot", CurrencyStr = "Prime" };
-                }
-            }
+            GameStart.Run();
             var shop = Core.PlayerProfile.RandomShop;
             var resources = Core.PlayerProfile.Resources;
             shop.RefreshSlots();
