@@ -52,6 +52,10 @@ namespace PWD
 		{
 			var state = _data.BonusesState.Get(pointName);
 			state.CompleteCount += 1;
+			foreach (var loot in state.Loot)
+			{
+				_profile.Collection.AddCard(loot.Card);
+			}
 			state.Loot = new List<BonusLootCard>();
 			_common.SetPointVisibility(state, MapPointVisibility.Locked, PointVisibilityReason.Complete);
 			if (_common.ChangeListener != null)

@@ -192,9 +192,9 @@ namespace PWD {
 
         public const int StartupMaxQuestCount = 0;
 
-        public static System.TimeSpan TimeBetweenQuests;
+        public static System.TimeSpan TimeBetweenQuests = TimeSpan.FromHours(1);
         public static System.TimeSpan TimeBetweenJobs;
-        public static System.TimeSpan MaxQuestTime;
+        public static System.TimeSpan MaxQuestTime = TimeSpan.FromDays(1);
 
         public const int MaxBonusesOnMap = 5;
         public const int MinBonusSpawnTime = 3;
@@ -265,7 +265,7 @@ namespace PWD {
         private static int[] EssenceSellCost;
         private static int[] CardOpenConst;
 
-        private static int[] EssencesByJobQuality;
+        private static int[] EssencesByJobQuality = { 10 };
 
     #region Essence crafting
         private static TimeSpan[] CraftingTime = { TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero };
@@ -303,8 +303,8 @@ namespace PWD {
         public static float[] OldTotalExpForFuse { get { return _oldTotalExpForFuse; } }
 
         //  Linear interpolation for card level
-        public static double LevelUpLinearMultiplier;
-        public static double LevelUpExpMultiplier;
+        public static double LevelUpLinearMultiplier = 100;
+        public static double LevelUpExpMultiplier = 0.05;
 
         public const int MaxLevel = 90;
     #endregion
@@ -338,14 +338,23 @@ namespace PWD {
         public const int TalentDestroyBonusCrystalsWithUpgrade = 2;
         public const int MaxTalentTier = 3;
 
-        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier1;
-        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier2;
-        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier3;
-        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier4;
+        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier1 = TalentBonusTier(1, 5);
+        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier2 = TalentBonusTier(5, 10);
+        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier3 = TalentBonusTier(10, 15);
+        private static Dictionary<PlayerTalentBonus, int[]> PlayerTalentBonusTier4 = TalentBonusTier(15, 20);
+
+        static Dictionary<PlayerTalentBonus, int[]> TalentBonusTier(int min, int max) {
+            return new Dictionary<PlayerTalentBonus, int[]> {
+                { PlayerTalentBonus.MagicCooldown, new[] { min, max } },
+                { PlayerTalentBonus.PlayerHealthRegeneration, new[] { min, max } },
+                { PlayerTalentBonus.SessionEntryHp, new[] { min, max } },
+                { PlayerTalentBonus.PrimeReturnMoveSpeed, new[] { min, max } },
+            };
+        }
 
     #endregion
 
-        public static Tuple<int, string>[] BonusLootByLevel;
+        public static Tuple<int, string>[] BonusLootByLevel = { Tuple.Create(1, "BonusPointLoot") };
 
         public static string[] TestPointsNames = { "x1", "x2", "x4", "x8" };
 
@@ -773,7 +782,9 @@ namespace PWD {
 
         // In which order to put the character element on the map.
         // When the order is reached, the spell tower is considered unlocked.
-        public static Tuple<int, EssenceTypes>[] EssenceTypesUnlockLevel = { };
+        public static Tuple<int, EssenceTypes>[] EssenceTypesUnlockLevel = {
+            Tuple.Create(UnlockEvolveLevel, EssenceTypes.Wood), Tuple.Create(UnlockEvolveLevel, EssenceTypes.Air), Tuple.Create(UnlockEvolveLevel, EssenceTypes.Poison)
+        };
 
 
     #region Daily Reward
@@ -795,7 +806,17 @@ namespace PWD {
             new LevelUpBonus {Name="PREMIUM", Price=new PlayerResource(ResourceTypes.Premium, 5) },
             new LevelUpBonus {Name="CHALLENGE", Price=new PlayerResource(ResourceTypes.Keys, 3) },
             new LevelUpBonus {Name="Rune", Price=new PlayerResource(ResourceTypes.Keys, 4) },
-        };
+            LevelUpBonus.General(2, GameBonus.IncreaseTowerDeck, 1),
+            LevelUpBonus.General(3, GameBonus.IncreaseMagicDeck, 1),
+            LevelUpBonus.General(UnlockQuestsLevel, GameBonus.IncreaseMaxQuestCount, 2),
+            LevelUpBonus.General(6, GameBonus.IncreaseTowerDeck, 1),
+            LevelUpBonus.General(7, GameBonus.IncreaseMagicDeck, 1),
+            LevelUpBonus.General(10, GameBonus.IncreaseTowerDeck, 1),
+            LevelUpBonus.General(11, GameBonus.IncreaseMagicDeck, 1),
+            LevelUpBonus.General(UnlockEvolveLevel, GameBonus.UnlockEvolve, 0),
+            LevelUpBonus.General(14, GameBonus.IncreaseTowerDeck, 1),
+            LevelUpBonus.General(18, GameBonus.IncreaseTowerDeck, 1),
+        }.Concat(Enumerable.Range(2, MaxLevel - 1).Select(level => LevelUpBonus.RandomLoot(level, "LevelUpLoot"))).ToArray();
 
     #endregion
 

@@ -914,7 +914,7 @@ namespace PWD
       }
       else if (!string.IsNullOrEmpty(curItemSettings.GmolKey))
       {
-        LootSystem.GetAndAddCard(curItemSettings.GmolKey, CurrencyAction.DailyReward);
+        retVal = LootSystem.GetAndAddCard(curItemSettings.GmolKey, CurrencyAction.DailyReward);
       }
       else
       {

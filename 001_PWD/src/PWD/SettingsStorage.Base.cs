@@ -97,6 +97,7 @@ namespace PWD
             InitializeShopItems();
             InitializeRandomShopItems();
             InitializeRandomShopLoot();
+            InitializeProgressionLoot();
             InitializeOfferShopSettings();
             InitializeSupersonicShopSettings();
             InitializeSaleShopSettings();
@@ -105,6 +106,7 @@ namespace PWD
 
             InitializePvpRewards();
             InitializeAchieves();
+            InitializeQuestsAndJobs();
             InitializeAchievementsInfo();
             InitializeTutorialSettings();
 
@@ -318,15 +320,40 @@ namespace PWD
         {
             foreach (var slot in _randomShopLoots.Values.SelectMany(rows => rows).SelectMany(row => row.Item2))
             {
-                if (!_lootSettings.ContainsKey(slot.Loot))
+                CreateCommonTowerLoot(slot.Loot);
+            }
+        }
+
+        // Nor are the map chest, level-up and rPvE loot tables that ConstantData names: each gives one common tower card too.
+        private static void InitializeProgressionLoot()
+        {
+            var rpveLoot = new[] { DifficultyMode.Easy, DifficultyMode.Normal, DifficultyMode.Hard }.SelectMany(ConstantData.RpveLootByQuality).SelectMany(ids => ids);
+            var levelUpLoot = ConstantData.LevelUpBonuses.Where(b => b.Bonus == GameBonus.RandomLoot).Select(b => b.RandomLootName);
+            foreach (var id in ConstantData.BonusLootByLevel.Select(b => b.Item2).Concat(levelUpLoot).Concat(rpveLoot))
+            {
+                CreateCommonTowerLoot(id);
+            }
+        }
+
+        // The quest and job rows are not in the data: a new player's quests (open a chest, win a battle) and the jobs of the start deck's tower and spell.
+        private static void InitializeQuestsAndJobs()
+        {
+            AddQuest(new TaskSettings("quest_open_chest", 0, 1, 50, QuestCondition.OpenChest));
+            AddQuest(new TaskSettings("quest_win_level", 0, 1, 50, QuestCondition.WinLevel));
+            AddJob("shoot_tower", 0, 0, JobCondition.KillCreepsByTower, 10);
+            AddJob("fireball_magic", 0, 0, JobCondition.KillCreepsByMagic, 10);
+        }
+
+        private static void CreateCommonTowerLoot(string id)
+        {
+            if (!_lootSettings.ContainsKey(id))
+            {
+                CreateLootSettings(id, true, new LootRange(new LootBucket(id + "_tower")
                 {
-                    CreateLootSettings(slot.Loot, true, new LootRange(new LootBucket(slot.Loot + "_tower")
-                    {
-                        Content = new BucketContentSettings { Type = LootContentType.RandomCard, CardType = LootCardType.Tower, Rarity = 1 },
-                        BaseWeight = 1,
-                        CanReceiveLockedContent = true,
-                    }));
-                }
+                    Content = new BucketContentSettings { Type = LootContentType.RandomCard, CardType = LootCardType.Tower, Rarity = 1 },
+                    BaseWeight = 1,
+                    CanReceiveLockedContent = true,
+                }));
             }
         }
     }
