@@ -147,9 +147,10 @@ namespace PWD.Tests
             data.NextDailyRewardTime = p.CurrentTime.AddSeconds(-1);
             Assert.True(p.IsDailyRewardTime);
             int keys = p.Resources.Keys;
-            p.CollectDailyReward();
+            var reward = p.CollectDailyReward(); // the window shows the day's card
             Assert.False(p.IsDailyRewardTime);
-            p.CollectDailyReward();
+            Assert.Null(p.CollectDailyReward());
+            Assert.Equal(3, (int)reward.Resource.Amount);
             Assert.Equal(keys + 3, p.Resources.Keys);
         }
 
@@ -160,6 +161,8 @@ namespace PWD.Tests
             var ship = p.ShipManager;
             p.Resources.UpdateResource(PlayerResource.CreateCrystals(5, 0), CurrencyAction.Cheat);
             Assert.True(p.Talents.StartCraft(TalentType.Hangar, 0));
+            var talent = p.Talents.GetTalentCraftedState().CraftingTalent;
+            float bonus = p.Talents.GetTotalBonus(talent.Bonus);
             Give(ResourceTypes.Essence, 27, EssenceTypes.Poison);
             Give(ResourceTypes.Essence, 13, EssenceTypes.Wood);
             int cabins = ship.GetCabinCount();
@@ -168,6 +171,8 @@ namespace PWD.Tests
             Assert.True(ship.GetCabinCount() > cabins);
             Assert.True(p.Talents.InsertTalent());
             Assert.Single(p.Talents.GetActiveTalents(TalentType.Hangar));
+            Assert.True(talent.Value > 0);
+            Assert.Equal(bonus + talent.Value, p.Talents.GetTotalBonus(talent.Bonus));
 
             var hero = Add("ranger_crew");
             int cabin;

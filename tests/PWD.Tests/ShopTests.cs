@@ -79,18 +79,22 @@ namespace PWD.Tests
         public void LootBoxesOpenInBulkWithTheirBonusBoxAndShopLootGivesItsCards()
         {
             GameStart.Run();
-            var boxes = DataLoader.Get<LootBoxStorageKeeper>().Storage;
-            boxes.Add("test_box", new LootBoxData { Id = "test_box", Count = 2, Items = { new LootBoxItemData { CardId = "shoot_tower", IsShard = true, Amount = 3 } } });
-            boxes.Add("test_bonus", new LootBoxData { Id = "test_bonus", Items = { new LootBoxItemData { CardId = "frost_tower" } } });
-            var box = new LootBoxShopSettingsItem { lootBoxId = "test_box", bulkCount = 3, bonusLootBoxId = "test_bonus" };
+            var resources = Core.PlayerProfile.Resources;
+            new ShopLootBoxDataSet().Init(); // the shop's box panel
+            var box = Core.Settings.shopSettings.GetLootBoxes(Core.PlayerProfile.Level).lootBoxPrices[0];
+            resources.CheatAddPrime(box.bulkPrice);
+            int prime = resources.Prime;
 
+            // ShopLootBoxDataSet.OnPurchaseLootBox for a bulk purchase
+            Assert.True(resources.PurchaseItem(box.resourceType, box.bulkPrice, CurrencyAction.Purchase));
             var opened = box.Open(true, CurrencyAction.Purchase);
             var cards = Core.PlayerProfile.GenerateLoot(new PremiumShopItem { LootId = "RedBoosterTowerSlot", CardNum = 3, Category = PremiumShopCategory.Cash }, CurrencyAction.Purchase);
 
             Assert.True(box.IsValid());
-            Assert.Equal(new[] { 2, 2, 2, 1 }, opened.Select(set => set.Length));
-            Assert.Equal(3, opened[0][0].ShardsCount);
-            Assert.Equal("frost_tower", opened[3][0].CardType.Id);
+            Assert.Equal(prime - box.bulkPrice, resources.Prime);
+            Assert.Equal(box.bulkCount + 1, opened.Length);
+            Assert.All(opened, set => Assert.Equal(DataLoader.Get<LootBoxStorageKeeper>().Storage.Get(box.lootBoxId).Count, set.Length));
+            Assert.All(opened.SelectMany(set => set), c => Assert.NotNull(c.CardType));
             Assert.Equal(3, cards.Count(c => c != null));
         }
 

@@ -1,0 +1,106 @@
+using System.Linq;
+using System.Reflection;
+using BELVANEX.UserInterface;
+using PWD.UserInterface;
+using UnityEngine;
+using Xunit;
+
+namespace PWD.Tests
+{
+    // Levels and level-up bonuses (J8), map chests and battle loot (J8), quests and jobs (J14), with the shipped data.
+    public class ProgressionTests
+    {
+        private static PlayerProfile P
+        {
+            get { GameStart.Run(); return Core.PlayerProfile; }
+        }
+
+        // Exp as a battle gives it, then the level-up that Core gives when the level-up screen shows.
+        private static void GainExp(int exp)
+        {
+            P.Resources.UpdateResource(ResourceTypes.Exp, exp, CurrencyAction.Cheat, EssenceTypes.Air);
+            P.GiveLevelUpBonuses();
+        }
+
+        [Fact]
+        public void ExpRaisesTheLevelOneStepAtATimeAndEachLevelGivesItsBonus()
+        {
+            var p = P;
+            p.GiveLevelUpBonuses();
+            int level = p.Level;
+            int cards = p.Collection.AllCards().Count();
+            int toNext = ConstantData.GetExpByLevel(level + 1) - p.Resources.Exp;
+            Assert.True(toNext > 0);
+
+            GainExp(toNext - 1);
+            Assert.Equal(level, p.Level);
+            GainExp(1);
+
+            Assert.Equal(level + 1, p.Level);
+            Assert.Equal(cards + 1, p.Collection.AllCards().Count());
+            Assert.True(p.Collection.TowerDeckSize > ConstantData.StartupTowerDeckSize); // level 2 opens a fourth tower slot
+        }
+
+        // BonusPointController's click: the chest's loot, then TakeCardWindow.OnCollect (TakeBonus, then OpenChest).
+        [Fact]
+        public void CollectedChestAddsItsCardsAndBattleLootSlotsGiveCards()
+        {
+            var p = P;
+            string point = BonusPoint();
+            var loot = p.BonusManager.GetPointLoot(point);
+            int cards = p.Collection.AllCards().Count();
+
+            p.BonusManager.TakeBonus(point);
+            p.TaskManager.OpenChest();
+
+            Assert.Equal(ConstantData.NumCardsInChest, loot.Count);
+            Assert.Equal(cards + loot.Count, p.Collection.AllCards().Count());
+            Assert.All(loot, l => Assert.Contains(l.Card, p.Collection.AllCards()));
+            Assert.NotNull(p.LootSystem.GenerateLootElementForRpveLootSlot(0, 0, DifficultyMode.Normal).Id);
+        }
+
+        // The world map prefab's chest point; the profile takes up a new point as it loads.
+        private static string BonusPoint()
+        {
+            var p = P;
+            if (GameObject.Find("Bonus1") == null)
+            {
+                var bonus = new GameObject("Bonus1");
+                bonus.transform.SetParent(GameObject.Find("Zone01_Start").transform);
+                bonus.AddComponent<WorldMapPoint>().Info.Type = MapPointType.Bonus;
+                EngineHost.Tick(GameStart.FrameTime);
+                var info = Core.ValidateWorldMapAndGenerateInfo();
+                typeof(Core).GetField("_worldMapInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Object.FindObjectOfType<Core>(), info);
+                p.SetWorldMapInfo(info);
+                p.SaveLocal();
+                Assert.True(p.LoadLocal());
+            }
+            return "Zone01_Start/Bonus1";
+        }
+
+        [Fact]
+        public void QuestAndJobAreCompletedAndPaid()
+        {
+            var p = P;
+            var tasks = p.TaskManager;
+            GainExp(ConstantData.GetExpByLevel(ConstantData.UnlockEvolveLevel) - p.Resources.Exp);
+            Assert.True(p.IsUnlocked(GameBonus.UnlockEvolve)); // the jobs tab opens with evolve
+            tasks.Update(p.CurrentTime);
+
+            Assert.Contains("quest_open_chest", tasks.GetActiveQuests().Keys);
+            tasks.OpenChest();
+            int keys = p.Resources.Keys;
+            Assert.Equal(1, tasks.CompleteQuest("quest_open_chest"));
+            Assert.Equal(keys + 1, p.Resources.Keys);
+
+            var job = tasks.GetActiveJobs()["shoot_tower_0"];
+            var battle = new SessionProgress("Zone01_Start/Story1", p.Level, p.Collection, null, 0) { Mode = SessionMode.Regular, Result = SessionResult.Win };
+            battle.KilledBySource["shoot_tower"] = 10;
+            tasks.SessionOver(battle);
+            int essences = p.Resources.GetEssenceCount(job.EssenceType);
+            Assert.Equal(10, tasks.CompleteJob("shoot_tower_0"));
+            Assert.Equal(essences + 10, p.Resources.GetEssenceCount(job.EssenceType));
+            Assert.Equal(0, tasks.CompleteJob("shoot_tower_0"));
+        }
+    }
+}
