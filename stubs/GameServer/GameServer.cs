@@ -2,8 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
+using Newtonsoft.Json;
 using PWD;
 using SharedTypes;
 using ServerResponseCodes = SharedConsts.ServerResponseCodes;
@@ -16,14 +18,45 @@ namespace GameServer
         {
             public uint PlayerId;
             public byte[] Key;
+            public Device Device;
+        }
+
+        private class Device
+        {
+            public uint Ordinal;
+            public uint PlayerId;
+            public uint OriginalPlayerId;
+        }
+
+        // The shop catalogue shipped beside the server (Catalogue.json).
+        private class Catalogue
+        {
+            public List<PremiumShopItem> Items;
+            public TimeOfferSettings TimeOfferSettings;
+            public List<TimeOfferRecord> TimeOfferRecords;
+        }
+
+        private class SecureIntConverter : JsonConverter<SecureInt>
+        {
+            public override SecureInt ReadJson(JsonReader reader, Type objectType, SecureInt existingValue, bool hasExistingValue, JsonSerializer serializer)
+            {
+                return Convert.ToInt32(reader.Value);
+            }
+
+            public override void WriteJson(JsonWriter writer, SecureInt value, JsonSerializer serializer)
+            {
+                writer.WriteValue((int)value);
+            }
         }
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
-        private readonly Dictionary<string, uint> _players = new Dictionary<string, uint>();
+        private readonly Dictionary<string, Device> _devices = new Dictionary<string, Device>();
         private readonly Dictionary<uint, byte[]> _profiles = new Dictionary<uint, byte[]>();
         private readonly Dictionary<string, Func<Session, List<byte[]>, byte[]>> _calls;
         private readonly Dictionary<string, byte[]> _friendHelps = new Dictionary<string, byte[]>();
+        private readonly List<KeyValuePair<uint, string>> _purchases = new List<KeyValuePair<uint, string>>();
+        private readonly Catalogue _catalogue;
         private readonly Random _random = new Random();
         private uint _nextPlayerId = 1;
 
@@ -44,11 +77,12 @@ namespace GameServer
         public GameServer(int port)
         {
             Port = port;
+            _catalogue = JsonConvert.DeserializeObject<Catalogue>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Catalogue.json")), new SecureIntConverter());
             _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig(), RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig() }, true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
@@ -61,10 +95,12 @@ namespace GameServer
                 { "ProfileService/FetchFriendHelpData", FetchFriendHelpData },
                 { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
                 { "ProfileService/SendLog", (s, a) => new byte[0] },
-                { "ShopService/FetchShopSettings", (s, a) => Spark.Serialize(new PremiumShopSettings(), true) },
-                { "ShopService/ValidateLimitedItem", (s, a) => Spark.Serialize(PremiumShopTransactionState.Successful, true) },
-                { "ShopService/UpdateLimitedItem", (s, a) => Spark.Serialize(true, true) },
-                { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate(), true) },
+                { "ProfileService/SyncDeviceToOtherDevice", SyncDeviceToOtherDevice },
+                { "ProfileService/RestoreOriginalDevicePlayer", (s, a) => { s.Device.PlayerId = s.Device.OriginalPlayerId; return Spark.Serialize(true, true); } },
+                { "ShopService/FetchShopSettings", FetchShopSettings },
+                { "ShopService/ValidateLimitedItem", ValidateLimitedItem },
+                { "ShopService/UpdateLimitedItem", UpdateLimitedItem },
+                { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate { Settings = CurrentTimeOfferSettings(), TimeOfferRecords = _catalogue.TimeOfferRecords }, true) },
                 { "ChatService/Get", ChatGet },
                 { "ChatService/SendText", ChatSendText },
                 { "ChatService/SendAnnounce", ChatSendAnnounce },
@@ -165,13 +201,14 @@ namespace GameServer
         private byte[] Auth(List<byte[]> args)
         {
             string deviceId = Spark.Deserialize<string>(args[0]);
-            uint playerId;
-            if (!_players.TryGetValue(deviceId, out playerId))
+            Device device;
+            if (!_devices.TryGetValue(deviceId, out device))
             {
-                playerId = _nextPlayerId++;
-                _players[deviceId] = playerId;
+                device = new Device { Ordinal = (uint)_devices.Count + 1, PlayerId = _nextPlayerId, OriginalPlayerId = _nextPlayerId++ };
+                _devices[deviceId] = device;
             }
-            var session = new Session { PlayerId = playerId, Key = NewBytes(16) };
+            uint playerId = device.PlayerId;
+            var session = new Session { PlayerId = playerId, Key = NewBytes(16), Device = device };
             byte[] sessionId = NewBytes(16);
             _sessions[Convert.ToBase64String(sessionId)] = session;
 
@@ -180,7 +217,7 @@ namespace GameServer
                 PlayerId = playerId,
                 SessionId = sessionId,
                 SessionKey = session.Key,
-                DeviceOrdinal = 1,
+                DeviceOrdinal = device.Ordinal,
                 IpAddress = "127.0.0.1",
                 ClientConfig = new ClientConfig { MessagePollInterval = 60, PvpPollInterval = 60, LogTimeToLive = 7, MineCaptureWaitTime = 60 }
             };
@@ -196,6 +233,77 @@ namespace GameServer
                 _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
             }
             return Spark.Serialize(response, true);
+        }
+
+        // The device moves to the player of the device with the given ordinal; its next login gets that player.
+        private byte[] SyncDeviceToOtherDevice(Session session, List<byte[]> args)
+        {
+            uint ordinal = Spark.Deserialize<uint>(args[0]);
+            foreach (Device other in _devices.Values)
+            {
+                if (other.Ordinal == ordinal)
+                {
+                    session.Device.PlayerId = other.PlayerId;
+                    return Spark.Serialize(true, true);
+                }
+            }
+            return Spark.Serialize(false, true);
+        }
+
+        private byte[] FetchShopSettings(Session session, List<byte[]> args)
+        {
+            var purchaseData = new List<PremiumShopPurchaseData>();
+            foreach (PremiumShopItem item in _catalogue.Items)
+            {
+                int total = _purchases.Count(p => p.Value == item.ProductId);
+                if (total > 0)
+                {
+                    purchaseData.Add(new PremiumShopPurchaseData { ProductId = item.ProductId, TotalPurchased = total, PurchasedByPlayer = _purchases.Contains(new KeyValuePair<uint, string>(session.PlayerId, item.ProductId)) });
+                }
+            }
+            return Spark.Serialize(new PremiumShopSettings { Items = _catalogue.Items, PurchaseData = purchaseData, ServerConfig = new PremiumShopConfig() }, true);
+        }
+
+        private byte[] ValidateLimitedItem(Session session, List<byte[]> args)
+        {
+            string productId = Spark.Deserialize<string>(args[0]);
+            PremiumShopItem item = _catalogue.Items.FirstOrDefault(i => i.ProductId == productId);
+            PremiumShopTransactionState state = PremiumShopTransactionState.Successful;
+            if (item == null)
+            {
+                state = PremiumShopTransactionState.Failed;
+            }
+            else if (item.Limits != null && (item.Limits.CountLimitEnabled && _purchases.Count(p => p.Value == productId) >= item.Limits.CountLimit
+                || item.Limits.TimeLimitEnabled && (DateTime.UtcNow < item.Limits.StartTime || DateTime.UtcNow > item.Limits.EndTime)))
+            {
+                state = PremiumShopTransactionState.LimitReached;
+            }
+            return Spark.Serialize(state, true);
+        }
+
+        private byte[] UpdateLimitedItem(Session session, List<byte[]> args)
+        {
+            string productId = Spark.Deserialize<string>(args[0]);
+            bool known = _catalogue.Items.Any(i => i.ProductId == productId);
+            if (known)
+            {
+                _purchases.Add(new KeyValuePair<uint, string>(session.PlayerId, productId));
+            }
+            return Spark.Serialize(known, true);
+        }
+
+        // The catalogue's day and week end at its DayEndHour (UTC); the week on its WeekEndDay.
+        private TimeOfferSettings CurrentTimeOfferSettings()
+        {
+            TimeOfferSettings settings = _catalogue.TimeOfferSettings;
+            DateTime now = DateTime.UtcNow;
+            DateTime dayEnd = now.Date.AddHours(settings.DayEndHour);
+            if (dayEnd <= now)
+            {
+                dayEnd = dayEnd.AddDays(1);
+            }
+            DateTime weekEnd = dayEnd.AddDays(((int)settings.WeekEndDay - (int)dayEnd.DayOfWeek + 7) % 7);
+            return new TimeOfferSettings { DayEndHour = settings.DayEndHour, WeekEndDay = settings.WeekEndDay, DailyOffersEndTime = dayEnd, WeeklyOffersEndTime = weekEnd, OperatorEditTime = settings.OperatorEditTime };
         }
 
         private byte[] FriendHelp(Session session, List<byte[]> args)

@@ -20,18 +20,46 @@ namespace PWD.Tests
     {
         private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        // Core.Start's step after the UI layer: the premium shop, created as Core creates it.
+        // Core.Start's steps after the UI layer: the premium shop, created as Core creates it, and the
+        // server's time offers; the shop then holds the catalogue the server stand-in ships.
         private static PremiumShop PremiumShop()
         {
             var core = GameStart.Run();
             Log.AddLogChannel(LogChannels.PremiumShop | LogChannels.Supersonic);
             if (Core.PremiumShop == null)
             {
-                ((HashSet<string>)SettingsStorage.PremiumItems).Add("test_gems_pack");
                 typeof(Core).GetField("_premiumShop", Members).SetValue(core,
                     new PremiumShop(Core.PlayerProfile, Core.Client, core, Core.Client, Core.Client, Core.Platform.Store));
+                Core.PlayerProfile.TimeOfferManager.SetServerRecords(Core.Client.TimeOfferRecords);
             }
+            GameStart.Tick(() => Core.PremiumShop.PremiumItems().Any());
             return Core.PremiumShop;
+        }
+
+        private static PremiumShopItem Item(string productId)
+        {
+            return Core.PremiumShop.PremiumItems().Single(i => i.ProductId == productId);
+        }
+
+        [Fact]
+        public void PremiumShopListsTheCatalogueAndItsTimeOfferAfterTheStart()
+        {
+            var shop = PremiumShop();
+            var offers = Core.PlayerProfile.TimeOfferManager;
+            var setting = SettingsStorage.ContextOfferSettings["Fire Essense offer (1)"];
+
+            Assert.Equal(new[] { "keys_for_prime", "premium_pack", "prime_for_premium" },
+                shop.PremiumItems().Where(i => i.Category == PremiumShopCategory.Cash).Select(i => i.ProductId).OrderBy(id => id));
+            Assert.NotNull(shop.GetPurchasableItem("premium_pack"));
+            var offer = shop.PremiumItems().Single(i => i.IsOffer);
+            Assert.Equal(setting.Product.ProductId, offer.ProductId);
+            Assert.Equal(new object[] { false, ResourceTypes.Premium, 50 }, new object[] { offer.ForReal, offer.Currency, (int)offer.Price });
+            Assert.Equal(TimeOfferCategory.Daily, offers.GetOfferStateByProduct(offer.ProductId).Category);
+            Assert.False(offers.IsDailyExpired);
+
+            Assert.Equal(1, offers.NewCount(TimeOfferCategory.Daily));
+            offers.Shown(TimeOfferCategory.Daily);
+            Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
         }
 
         [Fact]
@@ -39,7 +67,7 @@ namespace PWD.Tests
         {
             var shop = PremiumShop();
             var modal = Modal();
-            var item = new PremiumShopItem { ProductId = "test_gems_pack", ForReal = true, Category = PremiumShopCategory.Cash, TitleKey = "gems", Price = 99, LootId = "leagueMineBackupReward", CardNum = 1 };
+            var item = Item("premium_pack");
             PremiumShopTransactionState? result = null;
 
             shop.PurchaseItem(item, (loot, state) => result = state);
@@ -57,7 +85,7 @@ namespace PWD.Tests
         {
             var shop = PremiumShop();
             var modal = Modal();
-            var item = new PremiumShopItem { ProductId = "test_prime_pack", Category = PremiumShopCategory.Rates, Currency = ResourceTypes.Premium, TitleKey = "prime", Price = 10, LootId = "leagueMineBackupReward", CardNum = 1 };
+            var item = Item("prime_for_premium");
             var resources = Core.PlayerProfile.Resources;
             resources.CheatAddPremium(10);
             int premium = resources.Premium, prime = resources.Prime;
@@ -73,6 +101,33 @@ namespace PWD.Tests
             Assert.Equal(PremiumShopTransactionState.Successful, result);
             Assert.Equal(premium - 10, resources.Premium);
             Assert.Equal(prime + (int)got.Single().Resource.Amount, resources.Prime);
+        }
+
+        [Fact]
+        public void OfferBoughtForInGameCurrencyGivesItsLootAndIsMarkedBought()
+        {
+            var shop = PremiumShop();
+            var modal = Modal();
+            var offer = shop.PremiumItems().Single(i => i.IsOffer);
+            var state = Core.PlayerProfile.TimeOfferManager.GetOfferStateByProduct(offer.ProductId);
+            var resources = Core.PlayerProfile.Resources;
+            resources.CheatAddPremium(50);
+            int premium = resources.Premium, prime = resources.Prime;
+            int buysLeft = state.BuyCountLeft;
+            var panel = OfferPanel(OfferWindowState.DailyPanel);
+
+            // The offer's instabuy button: the confirm window takes the offer's state, the panel buys.
+            Ui.Get<WindowController>().OfferShoppingConfirm.SetOfferStateFromInstabuy(offer.ProductId);
+            typeof(OfferShopPanel).GetMethod("PurchaseItem", Members).Invoke(panel, new object[] { offer, true });
+            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_buy_for_ingame_message");
+            Click(modal, int.MaxValue);
+            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_successful_message");
+            Click(modal, int.MaxValue);
+
+            Assert.Equal(buysLeft - 1, state.BuyCountLeft);
+            Assert.Equal(premium - 50, resources.Premium);
+            Assert.Equal(prime + 5000, resources.Prime);
+            GameStart.Tick(() => shop.PurchaseData != null && shop.PurchaseData.Any(d => d.ProductId == offer.ProductId && d.PurchasedByPlayer));
         }
 
         [Fact]
@@ -143,24 +198,6 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void TimeOffersFromTheServerComeInNewAndAreSeenOnce()
-        {
-            PremiumShop();
-            var offers = Core.PlayerProfile.TimeOfferManager;
-            var setting = SettingsStorage.ContextOfferSettings["Firstbuy (2_0)"];
-            ConstantData.OfferConfig.TimeOfferSettings = new TimeOfferSettings { DailyOffersEndTime = Core.PlayerProfile.CurrentTime.AddHours(1), WeeklyOffersEndTime = Core.PlayerProfile.CurrentTime.AddDays(1), OperatorEditTime = DateTime.UtcNow };
-
-            offers.SetServerRecords(new List<TimeOfferRecord> { new TimeOfferRecord { ProductId = setting.Product.ProductId, BuyCountLimit = 2, Category = TimeOfferCategory.Daily, IsEnabled = true } });
-
-            Assert.Equal(1, offers.NewCount(TimeOfferCategory.Daily));
-            offers.Shown(TimeOfferCategory.Daily);
-            Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
-            var state = offers.GetOfferStateByProduct(setting.Product.ProductId);
-            offers.AfterBuy(state);
-            Assert.Equal(1, state.BuyCountLeft);
-        }
-
-        [Fact]
         public void RewardedVideoAndOfferwallFindNoAd()
         {
             var core = GameStart.Run();
@@ -194,6 +231,21 @@ namespace PWD.Tests
                 NewDialogView(modal);
             }
             return (CommonModalDialogView)Get(modal, "_dialogView");
+        }
+
+        // The offers window's panel and the confirm window it reads, as their prefabs give them.
+        private static OfferShopPanel OfferPanel(OfferWindowState state)
+        {
+            if (Ui.Get<WindowController>() == null)
+            {
+                var confirm = new GameObject("OfferShoppingConfirm").AddComponent<OfferShoppingConfirm>();
+                Set(confirm, "_countText", confirm.gameObject.AddComponent<UILabel>());
+                Set(new GameObject("Windows").AddComponent<WindowController>(), "<OfferShoppingConfirm>k__BackingField", confirm);
+            }
+            var panel = new GameObject("OfferShopPanel").AddComponent<OfferShopPanel>();
+            Set(panel, "offerWindowState", state);
+            typeof(PremiumShopPanel).GetField("_itemsGrid", Members).SetValue(panel, new GameObject("Grid").AddComponent<UIGrid>());
+            return panel;
         }
 
         private static string ShownDialog(CommonModalDialogView view)

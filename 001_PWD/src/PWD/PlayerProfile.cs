@@ -690,7 +690,7 @@ namespace PWD
 
         public bool IsFirstPremiumPurchase(PremiumShopItem item)
         {
-            if (item == null || item.ForSale || item.Category == PremiumShopCategory.Cash)
+            if (item == null || item.ForSale || item.IsOffer || item.Category == PremiumShopCategory.Cash)
             {
                 return false;
             }
