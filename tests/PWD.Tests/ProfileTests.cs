@@ -1,5 +1,6 @@
 using System;
 using PWD;
+using SharedTypes;
 using Xunit;
 
 namespace PWD.Tests
@@ -92,6 +93,48 @@ namespace PWD.Tests
             Core.Client.RequestProfileCommit();
             GameStart.Tick(() => Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "OtherDevice");
             Assert.Equal("OtherDevice", profile.PlayerName);
+        }
+
+        [Fact]
+        public void DeviceSyncedToAnotherProfileLogsInAsItsPlayerAndRestoresItsOwn()
+        {
+            var core = GameStart.Run();
+            uint own = Core.Client.PlayerId;
+            var other = LogInOtherDevice(core);
+            bool? synced = null, restored = null;
+
+            Core.Client.SyncDeviceToOtherDeviceAsync(other.DeviceOrdinal, ok => synced = ok);
+            GameStart.Tick(() => synced != null);
+            RestartSession();
+            Assert.True(synced);
+            Assert.Equal(other.PlayerId, Core.Client.PlayerId);
+
+            Core.Client.SyncToOriginalAsync(ok => restored = ok);
+            GameStart.Tick(() => restored != null);
+            RestartSession();
+            Assert.True(restored);
+            Assert.Equal(own, Core.Client.PlayerId);
+        }
+
+        // Another device logs in to the server with the game's own web service: a player of its own.
+        private static AuthResponse2 LogInOtherDevice(Core core)
+        {
+            var service = new RemoteWebService(0);
+            service.Config.BaseUrl = ServerSwitch.GetServerUrl();
+            core.StartCoroutine(service.ServiceWebRequests());
+            AuthResponse2 auth = null;
+            new AuthServiceProxy(service).Auth("other-device", 0, "Other", "model", "os", string.Empty, true, (response, code) => auth = response);
+            GameStart.Tick(() => auth != null);
+            return auth;
+        }
+
+        // Core's step when the client's session is invalid (Core.RestartNetworkSession): log in again.
+        private static void RestartSession()
+        {
+            Assert.Equal(ClientState.SessionInvalid, Core.Client.State);
+            Core.Client.PrepareSessionRestart();
+            Core.Client.RestartSession();
+            GameStart.Tick(() => Core.Client.State == ClientState.Working);
         }
 
         [Fact]
