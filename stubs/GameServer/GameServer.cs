@@ -29,7 +29,7 @@ namespace GameServer
         }
 
         // The shop catalogue shipped beside the server (Catalogue.json).
-        private class Catalogue
+        public class Catalogue
         {
             public List<PremiumShopItem> Items;
             public TimeOfferSettings TimeOfferSettings;
@@ -292,7 +292,7 @@ namespace GameServer
             return Spark.Serialize(known, true);
         }
 
-        // The catalogue's day and week end at its DayEndHour (UTC); the week on its WeekEndDay.
+        // Days end at the catalogue's DayEndHour (UTC), weeks on its WeekEndDay.
         private TimeOfferSettings CurrentTimeOfferSettings()
         {
             TimeOfferSettings settings = _catalogue.TimeOfferSettings;
