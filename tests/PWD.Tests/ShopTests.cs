@@ -75,6 +75,7 @@ namespace PWD.Tests
             Click(modal, int.MaxValue);
 
             Assert.Equal(PremiumShopTransactionState.Failed, result);
+            Assert.False(PWD.PremiumShop.Purchasing); // the tutorial waits for it (StepCondition)
             var transaction = Core.PlayerProfile.PremiumShopTransactions.Last(t => t.ProductId == item.ProductId);
             Assert.Equal(PremiumShopTransactionState.Failed, transaction.State);
             Assert.Equal((int)PurchaseFailureReason.PaymentDeclined, transaction.FailureReason);

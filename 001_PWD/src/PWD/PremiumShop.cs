@@ -753,6 +753,7 @@ namespace PWD
             {
                 Ui.Get<ModalController>().Alert("premium_shop_alert_title_purchased", message, () =>
                 {
+                    Purchasing = false;
                     if (callback != null)
                     {
                         callback(loot, result);
