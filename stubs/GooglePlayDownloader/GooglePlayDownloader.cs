@@ -1,4 +1,4 @@
-// Stand-in for the Google Play expansion-file downloader (nv.GooglePlayDownloader): off Android no expansion file is needed, the game's data stays in its own folder.
+// Stand-in for the Google Play expansion-file downloader (nv.GooglePlayDownloader): the installed game carries its data in its own folder, which stands for the main expansion file, so nothing is fetched.
 using System;
 using System.IO;
 using UnityEngine;
@@ -14,12 +14,12 @@ namespace nv
 
         public static string GetExpansionFilePath()
         {
-            return RunningOnAndroid() ? null : AppContext.BaseDirectory;
+            return AppContext.BaseDirectory;
         }
 
         public static string GetMainOBBPath(string expansionFilePath)
         {
-            if (RunningOnAndroid() || expansionFilePath == null || !Directory.Exists(expansionFilePath))
+            if (expansionFilePath == null || !Directory.Exists(expansionFilePath))
             {
                 return null;
             }
@@ -28,7 +28,7 @@ namespace nv
 
         public static void FetchOBB()
         {
-            Debug.Log("[GooglePlayDownloader] no expansion file to fetch " + (RunningOnAndroid() ? "without the Android downloader" : "off Android"));
+            Debug.Log("[GooglePlayDownloader] no expansion file to fetch: the game's data is in " + AppContext.BaseDirectory);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's application services (UnityEngine.Application); URLs and quitting are recorded by EngineHost.
+// Stands in for the Unity engine's application services (UnityEngine.Application) on Android, the platform the game is built for; URLs and quitting are recorded by EngineHost.
 using System;
 using System.IO;
 
@@ -101,7 +101,7 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform
 		{
-			get { return RuntimePlatform.LinuxPlayer; }
+			get { return RuntimePlatform.Android; }
 		}
 
 		public static bool isEditor
@@ -116,7 +116,7 @@ namespace UnityEngine
 
 		public static bool isMobilePlatform
 		{
-			get { return false; }
+			get { return true; }
 		}
 
 		public static string dataPath

@@ -5,8 +5,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using BELVANEX.UserInterface;
+using Code.Client.Services;
+using DeviceNotifications;
 using UnityEngine;
 using Xunit;
+using ZendeskSDK;
 using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
@@ -61,22 +64,56 @@ namespace PWD.Tests
         public void SignInAndSharingAnswerNotSignedIn()
         {
             GameStart.Run();
-            SocialPlatformsHelper.Init();
             bool? googlePlay = null;
             SocialPlatformsHelper.TryLoginWithUserRefuseCheck(ok => googlePlay = ok);
             Assert.False(googlePlay);
 
-            var facebook = new FacebookPlatformMobile();
-            facebook.Init(null);
+            var facebook = Assert.IsType<FacebookPlatformMobile>(Core.FacebookPlatform);
             var called = false;
             facebook.AuthAndLoadFriends(Core.PlayerProfile, () => called = true);
             Assert.True(called);
+            Assert.False(facebook.localUser.authenticated);
             bool? shared = null;
-            SharingHelper.CheckFbAuth(facebook, ok => shared = ok);
+            SharingHelper.FbPostFeed("win", "text", SharingHelper.GetPictureUrl("win"), ok => shared = ok);
             Assert.False(shared);
-            shared = null;
-            facebook.PostFeed("win", "text", SharingHelper.GetPictureUrl("win"), ok => shared = ok);
-            Assert.False(shared);
+        }
+
+        [Fact]
+        public void TheNightOptionSchedulesTheBonusNotificationAndKeepsItOutOfTheNight()
+        {
+            GameStart.Run();
+            var night = Options.GetSettingsList().Single(o => o.LocalizationKey == "option_notifications_at_night");
+            var profile = Core.PlayerProfile;
+            profile.BonusManager.UpdateNextBonusTime();
+            try
+            {
+                night.ValueAction(true);
+                var bonus = LocalNotifications.Scheduled.Single();
+                Assert.Equal("bonus_push_message", bonus.Text);
+                var expected = DateTime.Now + (profile.NextBonusTime - profile.CurrentTime);
+                Assert.InRange(bonus.FireTime, expected.AddSeconds(-5), expected);
+
+                night.ValueAction(false);
+                Assert.True(LocalNotifications.Scheduled.Single().FireTime.Hour >= 7);
+            }
+            finally
+            {
+                night.ValueAction(false);
+            }
+        }
+
+        [Fact]
+        public void ARequestToSupportReachesTheSupportServiceUnderThePlayersId()
+        {
+            GameStart.Run();
+            Core.Support.Auth(Core.Client.PlayerId, Core.PlayerProfile.PlayerName);
+
+            Core.Support.CreateTicket();
+            var request = SupportService.Requests.Last();
+            Assert.Equal(Core.Client.PlayerId.ToString(), request.RequesterId);
+            Assert.Equal(Core.PlayerProfile.PlayerName, request.RequesterName);
+            Assert.Contains(BuildInfo.Instance.Version, request.Subject);
+            Assert.Contains(request, SupportService.ShowRequests());
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using ZendeskSDK;
+
 namespace PWD
 {
 	public class ZendeskManager : ISupportController
@@ -21,22 +23,22 @@ namespace PWD
 		{
 			_clientId = clientId;
 			_userName = userName;
-			Log.Info(LogChannels.Client, "Support user {0} ({1})", _userName, _clientId);
+			SupportService.SetIdentity(_clientId.ToString(), _userName);
 		}
 
 		public void ViewHelp()
 		{
-			Log.Info(LogChannels.Client, "Support help requested by {0}", _clientId);
+			SupportService.ShowHelpCenter();
 		}
 
 		public void CreateTicket()
 		{
-			Log.Info(LogChannels.Client, "Support ticket requested by {0}", _clientId);
+			SupportService.CreateRequest(string.Format("ID: {0} V. {1}", _clientId, BuildInfo.Instance.Version));
 		}
 
 		public void ViewTickets()
 		{
-			Log.Info(LogChannels.Client, "Support tickets requested by {0}", _clientId);
+			SupportService.ShowRequests();
 		}
 	}
 }
