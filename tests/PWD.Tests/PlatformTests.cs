@@ -79,18 +79,27 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void TheNightOptionSchedulesTheBonusNotificationAndKeepsItOutOfTheNight()
+        public void TheNightOptionSchedulesTheRespawnThenTheBonusNotificationOutOfTheNight()
         {
             GameStart.Run();
             var night = Options.GetSettingsList().Single(o => o.LocalizationKey == "option_notifications_at_night");
             var profile = Core.PlayerProfile;
-            profile.BonusManager.UpdateNextBonusTime();
+            // A player below level 5 has no bonus timer yet.
+            ((VersionedPlayerProfileData)Get(profile, "_versionedData")).Data.NextBonusTime = default(DateTime);
             try
             {
                 night.ValueAction(true);
+                var respawn = LocalNotifications.Scheduled.Single();
+                Assert.Equal("respawn_push_message", respawn.Text);
+                var spawn = profile.GetNextPveSpawnTimes().Where(t => t.Time != default(DateTime)).Min(t => t.Time);
+                var expected = DateTime.Now + (spawn - profile.CurrentTime);
+                Assert.InRange(respawn.FireTime, expected.AddSeconds(-5), expected);
+
+                profile.BonusManager.UpdateNextBonusTime();
+                night.ValueAction(true);
                 var bonus = LocalNotifications.Scheduled.Single();
                 Assert.Equal("bonus_push_message", bonus.Text);
-                var expected = DateTime.Now + (profile.NextBonusTime - profile.CurrentTime);
+                expected = DateTime.Now + (profile.NextBonusTime - profile.CurrentTime);
                 Assert.InRange(bonus.FireTime, expected.AddSeconds(-5), expected);
 
                 night.ValueAction(false);

@@ -51,7 +51,7 @@ namespace Code.Client.Services
 				text = TextManager.ParseAndFormat("talent_push_message", Core.PlayerProfile.PlayerName);
 				triggerIn = upgradeFinishTime - Core.PlayerProfile.CurrentTime;
 			}
-			else if (bonusSpawnTime > mapSpawnTime && mapSpawnVisible)
+			else if ((bonusSpawnTime > mapSpawnTime || !bonusVisible) && mapSpawnVisible)
 			{
 				text = TextManager.ParseAndFormat("respawn_push_message", player.PlayerName);
 				triggerIn = mapSpawnTime - Core.PlayerProfile.CurrentTime;
