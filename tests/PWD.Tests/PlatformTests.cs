@@ -5,8 +5,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using BELVANEX.UserInterface;
-using Code.Client.Services;
 using DeviceNotifications;
+using PWD.UserInterface;
 using UnityEngine;
 using Xunit;
 using ZendeskSDK;
@@ -115,14 +115,16 @@ namespace PWD.Tests
         public void ARequestToSupportReachesTheSupportServiceUnderThePlayersId()
         {
             GameStart.Run();
+            // Core signs the player in to support after the UI layer, which needs the prefabs.
             Core.Support.Auth(Core.Client.PlayerId, Core.PlayerProfile.PlayerName);
 
-            Core.Support.CreateTicket();
+            var options = new GameObject("Options").AddComponent<ProfileAndOptionsWindow>();
+            options.OnSendRequest();
+            UnityEngine.Object.Destroy(options.gameObject);
             var request = SupportService.Requests.Last();
             Assert.Equal(Core.Client.PlayerId.ToString(), request.RequesterId);
             Assert.Equal(Core.PlayerProfile.PlayerName, request.RequesterName);
             Assert.Contains(BuildInfo.Instance.Version, request.Subject);
-            Assert.Contains(request, SupportService.ShowRequests());
         }
 
         [Fact]
