@@ -7,8 +7,6 @@ namespace DeviceNotifications
 {
     public class LocalNotification
     {
-        public int Id { get; set; }
-
         public string Text { get; set; }
 
         public DateTime FireTime { get; set; }
@@ -17,23 +15,19 @@ namespace DeviceNotifications
     public static class LocalNotifications
     {
         static readonly List<LocalNotification> s_Scheduled = new List<LocalNotification>();
-        static int s_LastId;
 
         public static IList<LocalNotification> Scheduled
         {
             get { lock (s_Scheduled) return s_Scheduled.ToArray(); }
         }
 
-        public static int Schedule(string text, DateTime fireTime)
+        public static void Schedule(string text, DateTime fireTime)
         {
-            var notification = new LocalNotification { Text = text, FireTime = fireTime };
             lock (s_Scheduled)
             {
-                notification.Id = ++s_LastId;
-                s_Scheduled.Add(notification);
+                s_Scheduled.Add(new LocalNotification { Text = text, FireTime = fireTime });
             }
-            Debug.Log("[Notifications] #" + notification.Id + " scheduled for " + fireTime.ToString("u") + ": " + text);
-            return notification.Id;
+            Debug.Log("[Notifications] scheduled for " + fireTime.ToString("yyyy-MM-dd HH:mm:ss") + ": " + text);
         }
 
         public static void CancelAll()

@@ -1,5 +1,4 @@
 // Stand-in for the support service SDK (Zendesk): keeps the signed-in requester and the requests filed, and logs each call; no help centre or request form is shown and no service is reached.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -15,17 +14,13 @@ namespace ZendeskSDK
         public string RequesterName { get; set; }
 
         public string Subject { get; set; }
-
-        public DateTime CreatedAt { get; set; }
     }
 
     public static class SupportService
     {
         static readonly List<SupportRequest> s_Requests = new List<SupportRequest>();
-
-        public static string RequesterId { get; private set; }
-
-        public static string RequesterName { get; private set; }
+        static string s_RequesterId;
+        static string s_RequesterName;
 
         public static IList<SupportRequest> Requests
         {
@@ -34,33 +29,31 @@ namespace ZendeskSDK
 
         public static void SetIdentity(string requesterId, string requesterName)
         {
-            RequesterId = requesterId;
-            RequesterName = requesterName;
+            s_RequesterId = requesterId;
+            s_RequesterName = requesterName;
             Debug.Log("[Support] requester " + requesterName + " (" + requesterId + ")");
         }
 
         public static void ShowHelpCenter()
         {
-            Debug.Log("[Support] help centre for " + RequesterId);
+            Debug.Log("[Support] help centre for " + s_RequesterId);
         }
 
-        public static SupportRequest CreateRequest(string subject)
+        public static void CreateRequest(string subject)
         {
-            var request = new SupportRequest { RequesterId = RequesterId, RequesterName = RequesterName, Subject = subject, CreatedAt = DateTime.UtcNow };
+            var request = new SupportRequest { RequesterId = s_RequesterId, RequesterName = s_RequesterName, Subject = subject };
             lock (s_Requests)
             {
                 request.Id = s_Requests.Count + 1;
                 s_Requests.Add(request);
             }
-            Debug.Log("[Support] request #" + request.Id + " from " + RequesterId + ": " + subject);
-            return request;
+            Debug.Log("[Support] request #" + request.Id + " from " + s_RequesterId + ": " + subject);
         }
 
-        public static IList<SupportRequest> ShowRequests()
+        public static void ShowRequests()
         {
-            var own = Requests.Where(r => r.RequesterId == RequesterId).ToList();
-            Debug.Log("[Support] " + own.Count + " requests of " + RequesterId);
-            return own;
+            var own = Requests.Where(r => r.RequesterId == s_RequesterId).Select(r => "#" + r.Id + " " + r.Subject);
+            Debug.Log("[Support] requests of " + s_RequesterId + ": " + string.Join("; ", own));
         }
     }
 }
