@@ -5,8 +5,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using BELVANEX.UserInterface;
+using DeviceNotifications;
+using PWD.UserInterface;
 using UnityEngine;
 using Xunit;
+using ZendeskSDK;
 using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
@@ -61,22 +64,67 @@ namespace PWD.Tests
         public void SignInAndSharingAnswerNotSignedIn()
         {
             GameStart.Run();
-            SocialPlatformsHelper.Init();
             bool? googlePlay = null;
             SocialPlatformsHelper.TryLoginWithUserRefuseCheck(ok => googlePlay = ok);
             Assert.False(googlePlay);
 
-            var facebook = new FacebookPlatformMobile();
-            facebook.Init(null);
+            var facebook = Assert.IsType<FacebookPlatformMobile>(Core.FacebookPlatform);
             var called = false;
             facebook.AuthAndLoadFriends(Core.PlayerProfile, () => called = true);
             Assert.True(called);
+            Assert.False(facebook.localUser.authenticated);
             bool? shared = null;
-            SharingHelper.CheckFbAuth(facebook, ok => shared = ok);
+            SharingHelper.FbPostFeed("win", "text", SharingHelper.GetPictureUrl("win"), ok => shared = ok);
             Assert.False(shared);
-            shared = null;
-            facebook.PostFeed("win", "text", SharingHelper.GetPictureUrl("win"), ok => shared = ok);
-            Assert.False(shared);
+        }
+
+        [Fact]
+        public void TheNightOptionSchedulesTheRespawnThenTheBonusNotificationOutOfTheNight()
+        {
+            GameStart.Run();
+            var night = Options.GetSettingsList().Single(o => o.LocalizationKey == "option_notifications_at_night");
+            var profile = Core.PlayerProfile;
+            // A player below level 5 has no bonus timer yet.
+            ((VersionedPlayerProfileData)Get(profile, "_versionedData")).Data.NextBonusTime = default(DateTime);
+            try
+            {
+                night.ValueAction(true);
+                var respawn = LocalNotifications.Scheduled.Single();
+                Assert.Equal("respawn_push_message", respawn.Text);
+                var spawn = profile.GetNextPveSpawnTimes().Where(t => t.Time != default(DateTime)).Min(t => t.Time);
+                var expected = DateTime.Now + (spawn - profile.CurrentTime);
+                Assert.InRange(respawn.FireTime, expected.AddSeconds(-5), expected);
+
+                profile.BonusManager.UpdateNextBonusTime();
+                night.ValueAction(true);
+                var bonus = LocalNotifications.Scheduled.Single();
+                Assert.Equal("bonus_push_message", bonus.Text);
+                expected = DateTime.Now + (profile.NextBonusTime - profile.CurrentTime);
+                Assert.InRange(bonus.FireTime, expected.AddSeconds(-5), expected);
+
+                night.ValueAction(false);
+                Assert.True(LocalNotifications.Scheduled.Single().FireTime.Hour >= 7);
+            }
+            finally
+            {
+                night.ValueAction(false);
+            }
+        }
+
+        [Fact]
+        public void ARequestToSupportReachesTheSupportServiceUnderThePlayersId()
+        {
+            GameStart.Run();
+            // Core signs the player in to support after the UI layer, which needs the prefabs.
+            Core.Support.Auth(Core.Client.PlayerId, Core.PlayerProfile.PlayerName);
+
+            var options = new GameObject("Options").AddComponent<ProfileAndOptionsWindow>();
+            options.OnSendRequest();
+            UnityEngine.Object.Destroy(options.gameObject);
+            var request = SupportService.Requests.Last();
+            Assert.Equal(Core.Client.PlayerId.ToString(), request.RequesterId);
+            Assert.Equal(Core.PlayerProfile.PlayerName, request.RequesterName);
+            Assert.Contains(BuildInfo.Instance.Version, request.Subject);
         }
 
         [Fact]
