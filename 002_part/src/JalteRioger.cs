@@ -95,7 +95,7 @@ public enum LogChannels : long
     Online              = Network,
     Performance         = Diagnostics,
 
-    All                 = 32767,
+    All                 = long.MaxValue,
 }
 
 public class LogFilesCreationTimeComparer : IComparer
@@ -422,15 +422,16 @@ public static class Log
 
     private static void LoadSettings()
     {
-        if (PlayerPrefs.HasKey(LogChannelKey))
+        long channels;
+        if (long.TryParse(PlayerPrefs.GetString(LogChannelKey), out channels))
         {
-            _logChannels = (LogChannels)PlayerPrefs.GetInt(LogChannelKey);
+            _logChannels = (LogChannels)channels;
         }
     }
 
     public static void SaveSettings()
     {
-        PlayerPrefs.SetInt(LogChannelKey, (int)_logChannels);
+        PlayerPrefs.SetString(LogChannelKey, ((long)_logChannels).ToString());
         PlayerPrefs.Save();
     }
 

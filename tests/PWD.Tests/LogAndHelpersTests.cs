@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -37,11 +38,45 @@ namespace PWD.Tests
 
                 string[] files = Directory.GetFiles(logs);
                 Assert.Equal(3, files.Length);
-                Assert.Contains(files, f => File.ReadAllText(f).Contains("[Core] [Log] profile 42 saved"));
+                Assert.Contains(files, f => File.ReadAllText(f).Contains("[" + LogChannels.Core + "] [Log] profile 42 saved"));
             }
             finally
             {
                 EngineHost.PersistentDataPath = previous;
+            }
+        }
+
+        [Fact]
+        public void ChannelsPastTheFifteenthReachTheConsoleAndTheSavedMaskKeepsThemApart()
+        {
+            Log.Initialize(5, 3);
+            Log.AddLogChannel(LogChannels.All);
+            var lines = new List<string>();
+            Application.LogCallback capture = (text, stack, type) => { lock (lines) lines.Add(text); };
+            Application.logMessageReceived += capture;
+            try
+            {
+                Log.Info(LogChannels.Network, "network line");
+                Log.Warning(LogChannels.IAP, "store line");
+                Log.SwitchLogChannel(LogChannels.Config);
+                Log.Quit();
+                Log.Initialize(5, 3);
+
+                Assert.False(Log.IsSetLogChannel(LogChannels.Config));
+                Assert.True(Log.IsSetLogChannel(LogChannels.Network));
+                Log.Info(LogChannels.Config, "config line");
+            }
+            finally
+            {
+                Application.logMessageReceived -= capture;
+                Log.SwitchLogChannel(LogChannels.Config);
+                Log.SaveSettings();
+            }
+            lock (lines)
+            {
+                Assert.Contains(lines, l => l.EndsWith("[Log] network line"));
+                Assert.Contains(lines, l => l.EndsWith("[Warning] store line"));
+                Assert.DoesNotContain(lines, l => l.EndsWith("config line"));
             }
         }
 
