@@ -1,8 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using BELVANEX.UserInterface;
+using PWD.UserInterface;
 using SharedTypes;
+using UnityEngine;
 using Xunit;
+using static PWD.Tests.TestFields;
 
 namespace PWD.Tests
 {
@@ -65,20 +73,109 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void ChatSendsALineAndFetchesTheChannel()
+        public void ChatSendsALineWithItsListedWordStarredAndTheMapWidgetShowsTheNewMessage()
         {
             GameStart.Run();
             GameStart.Server.Chat.Add(new ChatMessage { Id = GameStart.Server.Chat.Count + 1, Sender = 999, SenderName = "Ann", Message = "hi all" });
-            IChatManager chat = Core.PlayerProfile.ChatManager;
-            chat.SetConfig(Core.Client.ChatConfig);
-            chat.SetChannel(TextManager.GetLanguageAbbreviation());
+            var map = new GameObject("MapUi");
+            map.SetActive(false);
+            var mapUi = map.AddComponent<MapUiController>();
+            var widget = new GameObject("ChatWidget");
+            widget.SetActive(false);
+            var view = widget.AddComponent<ChatWidgetView>();
+            var badge = new GameObject("Badge");
+            var text = new GameObject("Text").AddComponent<UILabel>();
+            Set(view, "settings", ScriptableObject.CreateInstance<ChatMessageViewSettings>(), "badgeObject", badge, "messageObject", text.gameObject, "messageText", text);
+            Set(mapUi, "_chatWidget", view);
+            Ui.RegisterController(mapUi);
+            Core.PlayerProfile.SetChangeListener(Ui.ProfileListener);
+            try
+            {
+                IChatManager chat = Core.PlayerProfile.ChatManager;
+                chat.SetConfig(Core.Client.ChatConfig);
+                chat.SetChannel(TextManager.GetLanguageAbbreviation());
+                Assert.True(widget.activeSelf);
+                Assert.False(badge.activeSelf);
 
-            chat.SendMessage("hello");
-            chat.ForceUpdate();
-            GameStart.Tick(() => chat.MessageHistory.Any(m => m.Message == "hello"));
+                chat.SendMessage("hello, Damn bot");
+                chat.ForceUpdate();
+                GameStart.Tick(() => chat.MessageHistory.Any(m => m.Message != null && m.Message.StartsWith("hello")));
 
-            Assert.Contains(chat.MessageHistory, m => m.SenderName == "Ann" && m.Message == "hi all");
-            Assert.Equal(Core.Client.PlayerId, chat.MessageHistory.Single(m => m.Message == "hello").Sender);
+                Assert.Equal(Core.Client.PlayerId, chat.MessageHistory.Single(m => m.Message == "hello, **** bot").Sender);
+                Assert.Contains(chat.MessageHistory, m => m.SenderName == "Ann" && m.Message == "hi all");
+                Assert.True(badge.activeSelf);
+                Assert.True(text.gameObject.activeSelf);
+                Assert.EndsWith("Ann[/b]:[-] hi all", text.text);
+            }
+            finally
+            {
+                Core.PlayerProfile.SetChangeListener(null);
+                Ui.UnRegisterController(mapUi);
+            }
+        }
+
+        [Fact]
+        public void BundleServerDownAtFirstIsAskedAgainByTheAlertsRetryUntilTheBundlesArrive()
+        {
+            GameStart.Run();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            var files = new Dictionary<string, byte[]>();
+            int manifestAsked = 0;
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = http.GetContext();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    byte[] body;
+                    lock (files)
+                    {
+                        manifestAsked += context.Request.Url.AbsolutePath.EndsWith(BundlesManager.BundlesManifestFilename) ? 1 : 0;
+                        files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+                    }
+                    context.Response.StatusCode = body == null ? 404 : 200;
+                    context.Response.OutputStream.Write(body ?? new byte[0], 0, body == null ? 0 : body.Length);
+                    context.Response.Close();
+                }
+            });
+            string persistent = EngineHost.PersistentDataPath;
+            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pwd-bundles-" + Guid.NewGuid().ToString("N"));
+            BuildInfo.Instance.BundlesUrl = "http://127.0.0.1:" + port + "/";
+            BuildInfo.Instance.BundlePrefix = "n";
+            BuildInfo.Instance.BundlesVersion = "n1";
+            try
+            {
+                var manager = new BundlesManager();
+                manager.Process();
+                GameStart.Tick(() => { lock (files) return manifestAsked >= 2; });
+                var bundle = Encoding.UTF8.GetBytes("ShopSettings");
+                lock (files)
+                {
+                    files["/n/n1/" + BundlesManager.BundlesManifestFilename] = Encoding.UTF8.GetBytes("<BundleInfoCollection><Version>n1</Version><ZipFileSize>10</ZipFileSize><Bundles>" +
+                        "<BundleInfo Name=\"nativebundle\" Revision=\"n1r\" Size=\"" + bundle.Length + "\" /></Bundles></BundleInfoCollection>");
+                    files["/n/n1r/nativebundle"] = bundle;
+                }
+                GameStart.Tick(() => manager.Finished);
+                Assert.True(File.Exists(Path.Combine(BundlesManager.PersistentPath, "nativebundle")));
+            }
+            finally
+            {
+                EngineHost.PersistentDataPath = persistent;
+                http.Close();
+            }
         }
 
         [Fact]
@@ -286,6 +383,45 @@ namespace PWD.Tests
             profile.Collection.ApplyPurchasedCards();
             Assert.False(profile.LeagueMineHasPendingReward(league));
             Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
+        }
+
+        [Fact]
+        public void LeaguesWindowMinesPanelListsTheLeagueMineItsItemsReadAndNotTheZoneMine()
+        {
+            GameStart.Run();
+            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = "Zone01_Start/League1", League = League.Stone2 } });
+            Deliver(1);
+            if (Library.Instance == null)
+            {
+                new GameObject("Library").AddComponent<Library>();
+            }
+            var template = new GameObject("MineItem").AddComponent<MineInfoItem>();
+            foreach (var field in new[] { "_mineName", "_leagueName", "_mineLvl", "_timeText", "_requiredLevel", "_mineDisabledText", "_mineRevealText" })
+            {
+                Set(template, field, Child<UILabel>(template, field));
+            }
+            foreach (var field in new[] { "_mineSprite", "_subleagueSprite", "_leagueBackgroundSprite" })
+            {
+                Set(template, field, Child<UIAtlasedSprite>(template, field));
+            }
+            Set(template, "_gotoMineBtn", new GameObject("GoToMine"));
+            var panel = new GameObject("MinesPanel").AddComponent<MinesPanelController>();
+            var grid = new GameObject("Grid").AddComponent<UIGrid>();
+            Set(panel, "_itemTemplate", template, "_grid", grid);
+
+            panel.Open();
+
+            var item = Assert.Single(grid.GetComponentsInChildren<MineInfoItem>(true));
+            Assert.Equal(TextManager.LocalizeLeagueTitle(League.Stone2), ((UILabel)Get(item, "_leagueName")).text);
+        }
+
+        private static T Child<T>(Component parent, string name) where T : Component
+        {
+            var holder = new GameObject(name + "Holder");
+            holder.transform.SetParent(parent.transform);
+            var child = new GameObject(name);
+            child.transform.SetParent(holder.transform);
+            return child.AddComponent<T>();
         }
 
         [Fact]

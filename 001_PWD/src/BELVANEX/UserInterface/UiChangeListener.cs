@@ -155,6 +155,15 @@ namespace BELVANEX.UserInterface
 
         public void UpdateChat(bool active, ChatMessage message)
         {
+            if (Map == null || Map.ChatWidget == null)
+                return;
+
+            Map.ChatWidget.gameObject.SetActive(active);
+            if (active && message != null)
+            {
+                Map.ChatWidget.ShowBadge();
+                Map.ChatWidget.ShowMessage(message);
+            }
         }
     }
 }

@@ -22,7 +22,7 @@ namespace PWD.UserInterface
             ++OpenCounter;
             if (_items.Count == 0)
             {
-                foreach (var point in Core.WorldMapInfo.Points.Where(p => p.Type == MapPointType.Mine))
+                foreach (var point in Core.WorldMapInfo.Points.Where(p => p.Type == MapPointType.LeagueMine))
                 {
                     var item = NGUITools.AddChild(_grid.gameObject, _itemTemplate.gameObject).GetComponent<MineInfoItem>();
                     item.gameObject.SetActive(true);
