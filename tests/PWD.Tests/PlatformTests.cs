@@ -201,9 +201,8 @@ namespace PWD.Tests
             {
                 var manager = new BundlesManager();
                 manager.Process();
-                GameStart.Tick(() => PlayerPrefs.GetInt("ignore_zip_download", 0) == 1);
-                manager.Process();
                 GameStart.Tick(() => manager.Finished);
+                Assert.Equal(1, PlayerPrefs.GetInt("ignore_zip_download", 0));
 
                 BuildInfo.Instance.BundlesIncluded = false;
                 Settings.ShopSettings loaded = null;
