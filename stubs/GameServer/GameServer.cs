@@ -82,7 +82,7 @@ namespace GameServer
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig() }, true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig(), PvpConfig = DefaultPvpConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
@@ -290,6 +290,14 @@ namespace GameServer
                 _purchases.Add(new KeyValuePair<uint, string>(session.PlayerId, productId));
             }
             return Spark.Serialize(known, true);
+        }
+
+        // The leagues' settings, from the game's own defaults.
+        private static PvpConfig DefaultPvpConfig()
+        {
+            var config = new PvpConfig();
+            config.PopulateWithDefaultData();
+            return config;
         }
 
         // Days end at the catalogue's DayEndHour (UTC), weeks on its WeekEndDay.
