@@ -757,9 +757,8 @@ public class EntityManager
 		{
 			item = _allEntities[_allEntities.FirstEmptyIndex];
 		}
-		item.Entity = entity;
-
 		item.Index = _allEntities.SetOnEmpty(item);
+		item.Entity = entity;
 
 		if (entity.Modifiers.BlockRange > 0)
 		{
