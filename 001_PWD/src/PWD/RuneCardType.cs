@@ -9,5 +9,7 @@ namespace PWD
         public RuneCardType(string id, string entityId, uint uniqueNumber) : base(id, entityId, uniqueNumber)
         {
         }
+
+        public override bool IsUnlockedAsContent { get { return true; } }
     }
 }
