@@ -42,24 +42,64 @@ namespace PWD.Tests
 
         // Core.GoToSession as far as the engine content allows: the session starts initializing,
         // then waits for the level art, so the test takes the steps that follow it (Core holding
-        // the session manager, the managers, the player's HP) on the generated level.
+        // the session manager, the managers, the deck, the player's HP) on the generated level.
+        static SessionManager StartBattle(SessionProgress progress, out ICollection<Node> nodes, params string[] entities)
+        {
+            var profile = Core.PlayerProfile;
+            var session = new SessionManager();
+            LoadBlankPrefabs(profile.GetPointSessionMapLevel(progress.PointName, progress.Mode, true).SpawnSettings, entities);
+            session.StartInitializing(progress, SessionManager.PreviewMode.None);
+            CoreSession.SetValue(GameStart.Run(), session);
+            progress.StartPlayerHp = progress.PlayerHp = profile.Talents.SessionEntryHp;
+            EntityManager.Init();
+            nodes = MapLevelGenerator.GetMapNodes(session.MapLevel).Values;
+            SpawnManager.Init(session.MapLevel.SpawnSettings, nodes, new SessionResourceManager());
+            SpawnManager.Instance.BossComming += boss => { };
+            SpawnManager.Instance.Start(false);
+            typeof(SessionManager).GetMethod("SetupDeck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session, null);
+            return session;
+        }
+
+        static readonly FieldInfo CoreSession = typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        static void EndBattle()
+        {
+            SpawnManager.Dispose();
+            EntityManager.Dispose();
+            CoreSession.SetValue(GameStart.Run(), null);
+        }
+
+        static SessionProgress StoryProgress()
+        {
+            var profile = Core.PlayerProfile;
+            return new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
+        }
+
+        // GameOver's steps below the UI: the report goes to the server and its answer is processed.
+        static SessionEndReport SendResult(SessionProgress progress, SessionManager session, SessionResult result)
+        {
+            var profile = Core.PlayerProfile;
+            progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
+            progress.Result = result;
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, session.MapPointState, -1);
+            Client.SessionEndProcessingCode? code = null;
+            SessionEndServerResult serverResult = null;
+            Core.Client.ProcessSessionEndAsync(report, (c, r) => { code = c; serverResult = r; });
+            GameStart.Tick(() => code != null);
+            Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
+            profile.UpdateStateAfterSession(report, serverResult, false, PlayerProfile.SessionRewardMode.Regular);
+            return report;
+        }
+
         [Fact]
         public void CreepsOfTheFirstStoryLevelWalkToTheFinishAndTheLossReachesTheServer()
         {
-            Core core = GameStart.Run();
-            var profile = Core.PlayerProfile;
-            var progress = new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
-            var session = new SessionManager();
-            LoadBlankPrefabs(profile.GetPointSessionMapLevel(Story1, SessionMode.Regular, true).SpawnSettings);
-            session.StartInitializing(progress, SessionManager.PreviewMode.None);
-            FieldInfo coreSession = typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic);
-            coreSession.SetValue(core, session);
-            progress.StartPlayerHp = progress.PlayerHp = profile.Talents.SessionEntryHp;
-            EntityManager.Init();
-            SpawnManager.Init(session.MapLevel.SpawnSettings, MapLevelGenerator.GetMapNodes(session.MapLevel).Values, new SessionResourceManager());
+            GameStart.Run();
+            var progress = StoryProgress();
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes);
             try
             {
-                SpawnManager.Instance.Start(false);
                 SpawnManager.Instance.Active = true;
                 for (int i = 0; i < 600 && progress.PlayerHp == progress.StartPlayerHp; i++)
                 {
@@ -69,19 +109,60 @@ namespace PWD.Tests
             }
             finally
             {
-                SpawnManager.Dispose();
-                EntityManager.Dispose();
-                coreSession.SetValue(core, null);
+                EndBattle();
             }
             Assert.True(progress.PlayerHp < progress.StartPlayerHp);
+            var point = (StoryPointState)Core.PlayerProfile.GetPointState(Story1);
+            int losses = point.LossCount;
+            SendResult(progress, session, SessionResult.Loss);
+            Assert.Equal(losses + 1, point.LossCount);
+        }
 
-            progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
-            progress.Result = SessionResult.Loss;
-            SessionEndReport report = profile.GenerateSessionEndReport(progress, session.MapPointState, -1);
-            Client.SessionEndProcessingCode? code = null;
-            Core.Client.ProcessSessionEndAsync(report, (c, r) => code = c);
-            GameStart.Tick(() => code != null);
-            Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
+        // The player builds the deck's tower on a build node and upgrades it whenever the prime
+        // allows; the creeps the tower kills pay for the upgrades, and every wave dies.
+        [Fact]
+        public void BuildingAndUpgradingATowerWinsTheFirstStoryLevel()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            var progress = StoryProgress();
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            var towerType = (TowerCardType)towerCard.CardType;
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes, towerType.EntityId);
+            bool allWavesDead = false;
+            try
+            {
+                var started = new List<Entity>();
+                SpawnManager.Instance.OnStartEntity += started.Add;
+                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
+                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+                Entity tower = started.Single(e => e.Key == towerType.EntityId);
+                SpawnManager.Instance.Active = true;
+                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
+                {
+                    if (session.CanUpgradeTower(tower))
+                    {
+                        session.UpgradeTower(tower, towerType);
+                    }
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+                Assert.True(tower.Upgrade.Level > 1);
+            }
+            finally
+            {
+                EndBattle();
+            }
+            Assert.True(allWavesDead && progress.PlayerHp > 0);
+
+            int prime = profile.Resources.Prime;
+            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
+            var point = (StoryPointState)profile.GetPointState(Story1);
+            Assert.Equal(1, (int)point.CompleteCount);
+            Assert.Equal(1, point.WinCount);
+            Assert.True(report.BonusPrime > 0);
+            Assert.Equal(prime - progress.EntryFee + report.BonusPrime, profile.Resources.Prime);
         }
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.
@@ -103,24 +184,15 @@ namespace PWD.Tests
         [Fact]
         public void TowerIsBuiltUpgradedAndSoldAndASpellHitsCreepsInTheBattle()
         {
-            Core core = GameStart.Run();
-            var profile = Core.PlayerProfile;
-            var progress = new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
-            var session = new SessionManager();
+            GameStart.Run();
+            var progress = StoryProgress();
             ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
             ICardInstance magicCard = DeckCard(CardInstanceKind.Magic, "fireball_magic");
             var towerType = (TowerCardType)towerCard.CardType;
-            LoadBlankPrefabs(profile.GetPointSessionMapLevel(Story1, SessionMode.Regular, true).SpawnSettings, towerType.EntityId, magicCard.CardType.EntityId);
-            session.StartInitializing(progress, SessionManager.PreviewMode.None);
-            FieldInfo coreSession = typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic);
-            coreSession.SetValue(core, session);
-            EntityManager.Init();
-            var nodes = MapLevelGenerator.GetMapNodes(session.MapLevel).Values;
-            SpawnManager.Init(session.MapLevel.SpawnSettings, nodes, new SessionResourceManager());
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes, towerType.EntityId, magicCard.CardType.EntityId);
             try
             {
-                SpawnManager.Instance.Start(false);
-                typeof(SessionManager).GetMethod("SetupDeck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session, null);
                 var started = new List<Entity>();
                 SpawnManager.Instance.OnStartEntity += started.Add;
                 int prime = session.SessionCurrency;
@@ -139,9 +211,9 @@ namespace PWD.Tests
                 session.UpgradeTower(tower, towerType);
                 Assert.Equal(1, tower.Upgrade.Level);
                 Assert.Equal(prime - price - price / 2, session.SessionCurrency);
-                // A sold tower gives back a quarter of what was paid for it (the default sell coefficient).
+                // A sold tower gives back a quarter of what was paid for it (the default sell coefficient), rounded down per payment.
                 int sellPrice = session.GetTowerSellPrice(tower, towerType).Item1;
-                Assert.Equal((price + price / 2) / 4, sellPrice);
+                Assert.Equal(price / 4 + price / 2 / 4, sellPrice);
                 session.SellTower(tower, towerType);
                 Assert.True(node.CanBuild);
                 Assert.Equal(prime - price - price / 2 + sellPrice, session.SessionCurrency);
@@ -162,9 +234,7 @@ namespace PWD.Tests
             }
             finally
             {
-                SpawnManager.Dispose();
-                EntityManager.Dispose();
-                coreSession.SetValue(core, null);
+                EndBattle();
             }
         }
     }

@@ -232,6 +232,9 @@ namespace PWD
         }
 
         // The tower and spell data are not in the tree: each card gets one plain tower that shoots creeps, or one plain spell that hits the creeps around it.
+        // The tower buys what the level generator balances the creeps against (66 damage a second for 30 prime, MapLevelGenerator.GenerateSpawnWaves),
+        // each of four upgrades adds half of it for half the price (so the prime the kills bring buys damage too), and its range keeps a passing creep
+        // in reach for a few shots from a node beside the path.
         private static void InitializaTowerEntitySettings()
         {
             foreach (var cardType in _cardTypes.Values.OfType<TowerCardType>())
@@ -241,11 +244,11 @@ namespace PWD
                     PrefabName = cardType.EntityId,
                     Flags = EntityFlags.Tower | EntityFlags.GroundOccupier | EntityFlags.HasCard,
                     Modifiers = new[] {
-                        new ModifierSettings { ModType = ModifierTypes.UsePrice, Value = 40f },
-                        new ModifierSettings { ModType = ModifierTypes.MaxUpgradeLevel, Value = 2f },
-                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 200f },
+                        new ModifierSettings { ModType = ModifierTypes.UsePrice, Value = 30f },
+                        new ModifierSettings { ModType = ModifierTypes.MaxUpgradeLevel, Value = 4f },
+                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 300f },
                         new ModifierSettings { ModType = ModifierTypes.FireRate, Value = 1f },
-                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 50f }
+                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 66f }
                     },
                     Components = new EntityComponentSettings[] {
                         new StateSwitcherSettings {
@@ -256,7 +259,7 @@ namespace PWD
                         },
                         new OccupierComponentSettings(),
                         new UpgradeComponentSettings {
-                            Modifiers = new[] { new ModifierSettings { ModType = ModifierTypes.Damage, Value = 25f } }
+                            Modifiers = new[] { new ModifierSettings { ModType = ModifierTypes.DamagePercentBonus, Value = 50f, Group = ModifierGroups.UpgradeSum } }
                         },
                         new ShooterSettings {
                             ShooterName = cardType.EntityId,
