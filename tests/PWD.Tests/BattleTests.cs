@@ -179,6 +179,37 @@ namespace PWD.Tests
             return card;
         }
 
+        // A damage rune in the deck tower's first slot: the infocard's stats and the tower built in
+        // the battle both carry the rune's damage bonus.
+        [Fact]
+        public void RunedTowerIsBuiltInTheBattleWithTheRuneBonus()
+        {
+            GameStart.Run();
+            var collection = Core.PlayerProfile.Collection;
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            var towerType = (TowerCardType)towerCard.CardType;
+            float damage = towerCard.BuildEntityModifiers().Damage;
+            var rune = CardInstanceHelper.InstantiateEmptyCard("damage_tower_rune1", CurrencyAction.Cheat);
+            collection.AddCard(rune);
+            Assert.True(collection.InsertRuneInCard(towerCard, 0, rune));
+            ICollection<Node> nodes;
+            var session = StartBattle(StoryProgress(), out nodes, towerType.EntityId);
+            try
+            {
+                var started = new List<Entity>();
+                SpawnManager.Instance.OnStartEntity += started.Add;
+                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+                Entity tower = started.Single(e => e.Key == towerType.EntityId);
+                Assert.Equal(damage * 1.1f, tower.Modifiers.Damage, 3);
+                Assert.Equal(tower.Modifiers.Damage, towerCard.BuildEntityModifiers().Damage, 3);
+            }
+            finally
+            {
+                EndBattle();
+                collection.RemoveRuneFromCard(towerCard, 0, true);
+            }
+        }
+
         // The build menu confirms through ConfirmCardBuild, the tower menu upgrades and sells, the
         // magic deck casts through UseMagic; SetupDeck is the session's step once the level is ready.
         [Fact]

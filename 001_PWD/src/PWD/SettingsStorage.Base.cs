@@ -308,8 +308,33 @@ namespace PWD
         {
         }
 
+        // The rune data is not in the tree: each rune entity gives a small bonus of the kind its name says (damage_hp_tower_rune: damage and HP, airoccupier_tower_rune: the air occupier flag).
+        private static readonly Dictionary<string, ModifierTypes> RuneBonuses = new Dictionary<string, ModifierTypes> {
+            { "damage", ModifierTypes.DamagePercentBonus }, { "hp", ModifierTypes.MaxHPPercentBonus }, { "range", ModifierTypes.RangePercentBonus },
+            { "firerate", ModifierTypes.FireRatePercentBonus }, { "duration", ModifierTypes.DurationPercentBonus }, { "livetime", ModifierTypes.LiveTimeBonusPercent },
+            { "accuracy", ModifierTypes.ToHitChanceBonus }, { "chance", ModifierTypes.ToHitChanceBonus }, { "effectiveness", ModifierTypes.Effectiveness },
+            { "usecooldown", ModifierTypes.UseCooldownDecreasePercent }, { "taunt", ModifierTypes.AttackPriority }, { "universal", ModifierTypes.None },
+            { "upgrade", ModifierTypes.MaxUpgradeLevel }
+        };
+
         private static void InitializeRuneSettings()
         {
+            foreach (var entityId in _cardTypes.Values.OfType<RuneCardType>().Select(r => r.EntityId).Distinct())
+            {
+                var flags = EntityFlags.None;
+                var modifiers = new List<ModifierSettings>();
+                foreach (var word in entityId.Split('_'))
+                {
+                    ModifierTypes modType;
+                    if (word == "airoccupier")
+                        flags |= EntityFlags.AirOccupier;
+                    else if (word == "undergroundoccupier")
+                        flags |= EntityFlags.UndergroundOccupier;
+                    else if (RuneBonuses.TryGetValue(word, out modType))
+                        modifiers.Add(new ModifierSettings { ModType = modType, Value = modType == ModifierTypes.MaxUpgradeLevel ? 1f : 10f, Group = ModifierGroups.RuneSum });
+                }
+                _entitySettings.Add(entityId, new EntitySettings { PrefabName = entityId, Flags = flags, Modifiers = modifiers.ToArray() });
+            }
         }
 
         private static void InitializeCreepsResources()
