@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using BELVANEX;
+using SharedTypes;
 using UnityEngine;
 using Xunit;
 
@@ -26,10 +29,6 @@ namespace PWD.Tests
         // The Library and the creep prefabs are art: blank ones stand for them.
         static void LoadBlankPrefabs(SpawnSettings spawnSettings, params string[] entities)
         {
-            if (Library.Instance == null)
-            {
-                new GameObject("Library").AddComponent<Library>();
-            }
             var loaded = new HashSet<EntitySettings>();
             foreach (var name in spawnSettings.GetAllEntities().Concat(entities))
             {
@@ -47,8 +46,12 @@ namespace PWD.Tests
         {
             var profile = Core.PlayerProfile;
             var session = new SessionManager();
-            LoadBlankPrefabs(profile.GetPointSessionMapLevel(progress.PointName, progress.Mode, true).SpawnSettings, entities);
+            if (Library.Instance == null)
+            {
+                new GameObject("Library").AddComponent<Library>();
+            }
             session.StartInitializing(progress, SessionManager.PreviewMode.None);
+            LoadBlankPrefabs(session.MapLevel.SpawnSettings, entities);
             CoreSession.SetValue(GameStart.Run(), session);
             progress.StartPlayerHp = progress.PlayerHp = profile.Talents.SessionEntryHp;
             EntityManager.Init();
@@ -163,6 +166,46 @@ namespace PWD.Tests
             Assert.Equal(1, point.WinCount);
             Assert.True(report.BonusPrime > 0);
             Assert.Equal(prime - progress.EntryFee + report.BonusPrime, profile.Resources.Prime);
+        }
+
+        // ZoneGMEventPointPopUp.OnAttack below the UI: the zone event the server hands over names the
+        // first story level's map, its battle starts on the event's point and the win pays its currency.
+        [Fact]
+        public void ZoneEventBattleStartsAndItsWinPaysTheEventCurrency()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            DateTime now = DateTime.UtcNow;
+            var zone = new ZoneGMEvent { EventId = 18, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2, CurrencyCode = "zone18", RewardDropBase = 5, RewardDropIncrease = 1 };
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 18, ZoneEvents = new List<ZoneGMEvent> { zone } };
+            IGMEventManager events = profile.GMEventManager;
+            GameStart.Tick(() => events.Zones.GetActive() != null && events.Zones.GetActive().EventId == 18);
+            zone = events.Zones.GetActive();
+            int drop = zone.CurrencyDropForDifficultyLevel(zone.GetPointDifficulty());
+            var progress = ZoneGMEventsExt.GenerateNewSessionProgress(zone, profile.Level, profile.Collection, drop);
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes);
+            var started = new List<Entity>();
+            try
+            {
+                SpawnManager.Instance.OnStartEntity += started.Add;
+                SpawnManager.Instance.Active = true;
+                for (int i = 0; i < 100 && started.Count == 0; i++)
+                {
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+            }
+            finally
+            {
+                EndBattle();
+            }
+            Assert.Contains(started, e => e.Modifiers.Flags.Is(EntityFlags.Creep));
+
+            int currency = zone.GetEventCurrency();
+            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
+            Assert.Equal(CurrencyAction.ZoneEventWinReward, report.SessionRewards.Action);
+            Assert.Equal(currency + drop, zone.GetEventCurrency());
         }
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.

@@ -45,6 +45,12 @@ namespace PWD
 				return friendState;
 			}
 
+			var zonePoint = GMEventManager != null ? GMEventManager.Zones.GetPoint(pointName) : null;
+			if (zonePoint != null)
+			{
+				return zonePoint;
+			}
+
 			throw new Exception("Requested invalid point " + pointName);
 		}
 
@@ -744,6 +750,10 @@ namespace PWD
 			foreach (var card in progress.CardCollection.InternalCardsInDeck())
 			{
 				report.Deck.Add(card);
+			}
+			if (progress.Mode == SessionMode.ZoneEvent)
+			{
+				GMEventManager.Zones.ProcessSessionReport(progress, report);
 			}
 			_data.UnconfirmedSessionUids.Add(report.SessionUid);
 			return report;
