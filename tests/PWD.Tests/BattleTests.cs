@@ -181,6 +181,7 @@ namespace PWD.Tests
             IGMEventManager events = profile.GMEventManager;
             GameStart.Tick(() => events.Zones.GetActive() != null && events.Zones.GetActive().EventId == 18);
             zone = events.Zones.GetActive();
+            GameStart.Server.GMEvents = new GetGMEventsResult();
             int drop = zone.CurrencyDropForDifficultyLevel(zone.GetPointDifficulty());
             var progress = ZoneGMEventsExt.GenerateNewSessionProgress(zone, profile.Level, profile.Collection, drop);
             ICollection<Node> nodes;
@@ -206,6 +207,12 @@ namespace PWD.Tests
             SessionEndReport report = SendResult(progress, session, SessionResult.Win);
             Assert.Equal(CurrencyAction.ZoneEventWinReward, report.SessionRewards.Action);
             Assert.Equal(currency + drop, zone.GetEventCurrency());
+
+            // The session's end callback drops the cached point; the first GM event load (the server
+            // answers "no change" again), which picks the start dialog once a run, is left to the test
+            // that hands its events over next.
+            events.Zones.InvalidatePointCache();
+            TestFields.Set(events, "_firstLoadDone", false);
         }
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.
