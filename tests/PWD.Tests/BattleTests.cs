@@ -26,7 +26,7 @@ namespace PWD.Tests
             Assert.Equal("bronnerog_boss_creep", level.SpawnSettings.BossAura.BossKey);
         }
 
-        // The Library and the creep prefabs are art: blank ones stand for them.
+        // The creep and tower prefabs are art: blank ones stand for them in the Library.
         static void LoadBlankPrefabs(SpawnSettings spawnSettings, params string[] entities)
         {
             var loaded = new HashSet<EntitySettings>();
@@ -57,7 +57,7 @@ namespace PWD.Tests
             EntityManager.Init();
             nodes = MapLevelGenerator.GetMapNodes(session.MapLevel).Values;
             SpawnManager.Init(session.MapLevel.SpawnSettings, nodes, new SessionResourceManager());
-            SpawnManager.Instance.BossComming += boss => { };
+            SpawnManager.Instance.BossComming += boss => { }; // the session shows the boss cinematic of its UI here
             SpawnManager.Instance.Start(false);
             typeof(SessionManager).GetMethod("SetupDeck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(session, null);
             return session;
