@@ -234,6 +234,9 @@ namespace PWD
         }
 
         // The tower and spell data are not in the tree: each card gets one plain tower that shoots creeps, or one plain spell that hits the creeps around it.
+        // The tower buys what the level generator balances the creeps against (66 damage a second for 30 prime, MapLevelGenerator.GenerateSpawnWaves),
+        // each of four upgrades adds half of it for half the price (so the prime the kills bring buys damage too), and its range keeps a passing creep
+        // in reach for a few shots from a node beside the path.
         private static void InitializaTowerEntitySettings()
         {
             foreach (var cardType in _cardTypes.Values.OfType<TowerCardType>())
@@ -243,11 +246,11 @@ namespace PWD
                     PrefabName = cardType.EntityId,
                     Flags = EntityFlags.Tower | EntityFlags.GroundOccupier | EntityFlags.HasCard,
                     Modifiers = new[] {
-                        new ModifierSettings { ModType = ModifierTypes.UsePrice, Value = 40f },
-                        new ModifierSettings { ModType = ModifierTypes.MaxUpgradeLevel, Value = 2f },
-                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 200f },
+                        new ModifierSettings { ModType = ModifierTypes.UsePrice, Value = 30f },
+                        new ModifierSettings { ModType = ModifierTypes.MaxUpgradeLevel, Value = 4f },
+                        new ModifierSettings { ModType = ModifierTypes.Range, Value = 300f },
                         new ModifierSettings { ModType = ModifierTypes.FireRate, Value = 1f },
-                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 50f }
+                        new ModifierSettings { ModType = ModifierTypes.Damage, Value = 66f }
                     },
                     Components = new EntityComponentSettings[] {
                         new StateSwitcherSettings {
@@ -258,7 +261,7 @@ namespace PWD
                         },
                         new OccupierComponentSettings(),
                         new UpgradeComponentSettings {
-                            Modifiers = new[] { new ModifierSettings { ModType = ModifierTypes.Damage, Value = 25f } }
+                            Modifiers = new[] { new ModifierSettings { ModType = ModifierTypes.DamagePercentBonus, Value = 50f, Group = ModifierGroups.UpgradeSum } }
                         },
                         new ShooterSettings {
                             ShooterName = cardType.EntityId,
@@ -307,8 +310,33 @@ namespace PWD
         {
         }
 
+        // The rune data is not in the tree: each rune entity gives a small bonus of the kind its name says (damage_hp_tower_rune: damage and HP, airoccupier_tower_rune: the air occupier flag).
+        private static readonly Dictionary<string, ModifierTypes> RuneBonuses = new Dictionary<string, ModifierTypes> {
+            { "damage", ModifierTypes.DamagePercentBonus }, { "hp", ModifierTypes.MaxHPPercentBonus }, { "range", ModifierTypes.RangePercentBonus },
+            { "firerate", ModifierTypes.FireRatePercentBonus }, { "duration", ModifierTypes.DurationPercentBonus }, { "livetime", ModifierTypes.LiveTimeBonusPercent },
+            { "accuracy", ModifierTypes.ToHitChanceBonus }, { "chance", ModifierTypes.ToHitChanceBonus }, { "effectiveness", ModifierTypes.Effectiveness },
+            { "usecooldown", ModifierTypes.UseCooldownDecreasePercent }, { "taunt", ModifierTypes.AttackPriority }, { "universal", ModifierTypes.None },
+            { "upgrade", ModifierTypes.MaxUpgradeLevel }
+        };
+
         private static void InitializeRuneSettings()
         {
+            foreach (var entityId in _cardTypes.Values.OfType<RuneCardType>().Select(r => r.EntityId).Distinct())
+            {
+                var flags = EntityFlags.None;
+                var modifiers = new List<ModifierSettings>();
+                foreach (var word in entityId.Split('_'))
+                {
+                    ModifierTypes modType;
+                    if (word == "airoccupier")
+                        flags |= EntityFlags.AirOccupier;
+                    else if (word == "undergroundoccupier")
+                        flags |= EntityFlags.UndergroundOccupier;
+                    else if (RuneBonuses.TryGetValue(word, out modType))
+                        modifiers.Add(new ModifierSettings { ModType = modType, Value = modType == ModifierTypes.MaxUpgradeLevel ? 1f : 10f, Group = ModifierGroups.RuneSum });
+                }
+                _entitySettings.Add(entityId, new EntitySettings { PrefabName = entityId, Flags = flags, Modifiers = modifiers.ToArray() });
+            }
         }
 
         private static void InitializeCreepsResources()
