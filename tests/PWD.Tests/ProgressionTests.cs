@@ -85,6 +85,7 @@ namespace PWD.Tests
             var tasks = p.TaskManager;
             GainExp(ConstantData.GetExpByLevel(ConstantData.UnlockEvolveLevel) - p.Resources.Exp);
             Assert.True(p.IsUnlocked(GameBonus.UnlockEvolve)); // the jobs tab opens with evolve
+            Assert.All(new[] { GameBonus.UnlockQuests, GameBonus.UnlockMail, GameBonus.UnlockShop, GameBonus.UnlockRunes, GameBonus.UnlockLeagues, GameBonus.UnlockGMEvents }, b => Assert.True(p.IsUnlocked(b), b.ToString()));
             tasks.Update(p.CurrentTime);
 
             Assert.Contains("quest_open_chest", tasks.GetActiveQuests().Keys);
