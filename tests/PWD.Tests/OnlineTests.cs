@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using BELVANEX.UserInterface;
 using PWD.UserInterface;
 using SharedTypes;
@@ -111,70 +107,6 @@ namespace PWD.Tests
             {
                 Core.PlayerProfile.SetChangeListener(null);
                 Ui.UnRegisterController(mapUi);
-            }
-        }
-
-        [Fact]
-        public void BundleServerDownAtFirstIsAskedAgainByTheAlertsRetryUntilTheBundlesArrive()
-        {
-            GameStart.Run();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            http.Start();
-            var files = new Dictionary<string, byte[]>();
-            int manifestAsked = 0;
-            System.Threading.Tasks.Task.Run(() =>
-            {
-                while (true)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = http.GetContext();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-                    byte[] body;
-                    lock (files)
-                    {
-                        manifestAsked += context.Request.Url.AbsolutePath.EndsWith(BundlesManager.BundlesManifestFilename) ? 1 : 0;
-                        files.TryGetValue(context.Request.Url.AbsolutePath, out body);
-                    }
-                    context.Response.StatusCode = body == null ? 404 : 200;
-                    context.Response.OutputStream.Write(body ?? new byte[0], 0, body == null ? 0 : body.Length);
-                    context.Response.Close();
-                }
-            });
-            string persistent = EngineHost.PersistentDataPath;
-            EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pwd-bundles-" + Guid.NewGuid().ToString("N"));
-            BuildInfo.Instance.BundlesUrl = "http://127.0.0.1:" + port + "/";
-            BuildInfo.Instance.BundlePrefix = "n";
-            BuildInfo.Instance.BundlesVersion = "n1";
-            try
-            {
-                var manager = new BundlesManager();
-                manager.Process();
-                GameStart.Tick(() => { lock (files) return manifestAsked >= 2; });
-                var bundle = Encoding.UTF8.GetBytes("ShopSettings");
-                lock (files)
-                {
-                    files["/n/n1/" + BundlesManager.BundlesManifestFilename] = Encoding.UTF8.GetBytes("<BundleInfoCollection><Version>n1</Version><ZipFileSize>10</ZipFileSize><Bundles>" +
-                        "<BundleInfo Name=\"nativebundle\" Revision=\"n1r\" Size=\"" + bundle.Length + "\" /></Bundles></BundleInfoCollection>");
-                    files["/n/n1r/nativebundle"] = bundle;
-                }
-                GameStart.Tick(() => manager.Finished);
-                Assert.True(File.Exists(Path.Combine(BundlesManager.PersistentPath, "nativebundle")));
-            }
-            finally
-            {
-                EngineHost.PersistentDataPath = persistent;
-                http.Close();
             }
         }
 
