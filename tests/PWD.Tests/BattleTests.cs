@@ -169,50 +169,114 @@ namespace PWD.Tests
         }
 
         // ZoneGMEventPointPopUp.OnAttack below the UI: the zone event the server hands over names the
-        // first story level's map, its battle starts on the event's point and the win pays its currency.
+        // first story level's map, its battle starts on the event's point, a tower built and upgraded
+        // kills every wave and the win pays the event currency.
         [Fact]
         public void ZoneEventBattleStartsAndItsWinPaysTheEventCurrency()
         {
             GameStart.Run();
+            ZoneGMEvent zone = ActiveZoneEvent();
+            int drop = zone.CurrencyDropForDifficultyLevel(zone.GetPointDifficulty());
+            int currency = zone.GetEventCurrency();
+            SessionEndReport report = WinZoneBattle(zone, drop);
+            Assert.Equal(CurrencyAction.ZoneEventWinReward, report.SessionRewards.Action);
+            Assert.Equal(currency + drop, zone.GetEventCurrency());
+            EndZoneEvent();
+        }
+
+        // The ship window puts a crew member whose talent raises the prime reward in a cabin; a won
+        // battle (a zone event's: the story point stays open for the story tests) pays a prime reward
+        // that carries the talent's bonus (50 % and more for this one).
+        [Fact]
+        public void CrewMemberInACabinRaisesAWonBattlesPrimeReward()
+        {
+            GameStart.Run();
             var profile = Core.PlayerProfile;
+            var ship = profile.ShipManager;
+            var crew = CardInstanceHelper.InstantiateCard("audrey_crew", new CardUpgrades(), CurrencyAction.Cheat);
+            profile.Collection.AddCard(crew);
+            int cabin;
+            ICardInstance moved;
+            Assert.True(ship.TryProcessHero(crew, out cabin, out moved));
+            ZoneGMEvent zone = ActiveZoneEvent();
+            int prime = profile.Resources.Prime;
+            SessionEndReport report;
+            try
+            {
+                report = WinZoneBattle(zone, 0);
+            }
+            finally
+            {
+                ship.TryProcessCabin(cabin, out moved);
+                EndZoneEvent();
+            }
+            var reward = ConstantData.GetSessionPrimeReward(report.EntryFee, report.StartPlayerHp, report.PlayerHp, report.StartPlayerPrime, report.PrimeLeft);
+            int plain = reward.Item1 + reward.Item2;
+            Assert.True(report.BonusPrime >= plain + plain / 2 - 1, report.BonusPrime + " for a plain " + plain);
+            Assert.Equal(prime - report.EntryFee + report.BonusPrime, profile.Resources.Prime);
+        }
+
+        static ZoneGMEvent ActiveZoneEvent()
+        {
             DateTime now = DateTime.UtcNow;
             var zone = new ZoneGMEvent { EventId = 18, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2, CurrencyCode = "zone18", RewardDropBase = 5, RewardDropIncrease = 1 };
             GameStart.Server.GMEvents = new GetGMEventsResult { Version = 18, ZoneEvents = new List<ZoneGMEvent> { zone } };
-            IGMEventManager events = profile.GMEventManager;
+            IGMEventManager events = Core.PlayerProfile.GMEventManager;
             GameStart.Tick(() => events.Zones.GetActive() != null && events.Zones.GetActive().EventId == 18);
-            zone = events.Zones.GetActive();
             GameStart.Server.GMEvents = new GetGMEventsResult();
-            int drop = zone.CurrencyDropForDifficultyLevel(zone.GetPointDifficulty());
+            return events.Zones.GetActive();
+        }
+
+        // The session's end callback drops the cached point; the first GM event load (the server
+        // answers "no change" again), which picks the start dialog once a run, is left to the test
+        // that hands its events over next.
+        static void EndZoneEvent()
+        {
+            IGMEventManager events = Core.PlayerProfile.GMEventManager;
+            events.Zones.InvalidatePointCache();
+            TestFields.Set(events, "_firstLoadDone", false);
+        }
+
+        static SessionEndReport WinZoneBattle(ZoneGMEvent zone, int drop)
+        {
+            var profile = Core.PlayerProfile;
             var progress = ZoneGMEventsExt.GenerateNewSessionProgress(zone, profile.Level, profile.Collection, drop);
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
             ICollection<Node> nodes;
-            var session = StartBattle(progress, out nodes);
-            var started = new List<Entity>();
+            var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
             try
             {
-                SpawnManager.Instance.OnStartEntity += started.Add;
-                SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 100 && started.Count == 0; i++)
-                {
-                    SpawnManager.Instance.Update(0.1f);
-                    EntityManager.Instance.Update(0.1f);
-                }
+                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
             }
             finally
             {
                 EndBattle();
             }
-            Assert.Contains(started, e => e.Modifiers.Flags.Is(EntityFlags.Creep));
+            return SendResult(progress, session, SessionResult.Win);
+        }
 
-            int currency = zone.GetEventCurrency();
-            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
-            Assert.Equal(CurrencyAction.ZoneEventWinReward, report.SessionRewards.Action);
-            Assert.Equal(currency + drop, zone.GetEventCurrency());
-
-            // The session's end callback drops the cached point; the first GM event load (the server
-            // answers "no change" again), which picks the start dialog once a run, is left to the test
-            // that hands its events over next.
-            events.Zones.InvalidatePointCache();
-            TestFields.Set(events, "_firstLoadDone", false);
+        // The player builds the deck's tower on a build node and upgrades it whenever the prime allows,
+        // until every wave is dead or the creeps take the last HP; true when every wave died.
+        static bool PlayWithATower(SessionManager session, SessionProgress progress, ICardInstance towerCard, ICollection<Node> nodes)
+        {
+            var towerType = (TowerCardType)towerCard.CardType;
+            bool allWavesDead = false;
+            var started = new List<Entity>();
+            SpawnManager.Instance.OnStartEntity += started.Add;
+            SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
+            session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+            Entity tower = started.Single(e => e.Key == towerType.EntityId);
+            SpawnManager.Instance.Active = true;
+            for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
+            {
+                if (session.CanUpgradeTower(tower))
+                {
+                    session.UpgradeTower(tower, towerType);
+                }
+                SpawnManager.Instance.Update(0.1f);
+                EntityManager.Instance.Update(0.1f);
+            }
+            return allWavesDead && progress.PlayerHp > 0;
         }
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BELVANEX.UserInterface;
@@ -43,10 +44,10 @@ namespace PWD.Tests
 
         // BonusPointController's click: the chest's loot, then TakeCardWindow.OnCollect (TakeBonus, then OpenChest).
         [Fact]
-        public void CollectedChestAddsItsCardsAndBattleLootSlotsGiveCards()
+        public void CollectedChestAddsItsCards()
         {
             var p = P;
-            string point = BonusPoint();
+            string point = MapPoint("Bonus1", MapPointType.Bonus);
             var loot = p.BonusManager.GetPointLoot(point);
             int cards = p.Collection.AllCards().Count();
 
@@ -56,18 +57,33 @@ namespace PWD.Tests
             Assert.Equal(ConstantData.NumCardsInChest, loot.Count);
             Assert.Equal(cards + loot.Count, p.Collection.AllCards().Count());
             Assert.All(loot, l => Assert.Contains(l.Card, p.Collection.AllCards()));
-            Assert.NotNull(p.LootSystem.GenerateLootElementForRpveLootSlot(0, 0, DifficultyMode.Normal).Id);
         }
 
-        // The world map prefab's chest point; the profile takes up a new point as it loads.
-        private static string BonusPoint()
+        // The profile's update spawns a replayable point when the spawn time of its mode comes; the
+        // point carries a loot card in each slot the player's level gives.
+        [Fact]
+        public void ReplayablePointSpawnsWithALootCardInEachSlot()
         {
             var p = P;
-            if (GameObject.Find("Bonus1") == null)
+            var point = (RpvePointState)p.GetPointState(MapPoint("rPvE", MapPointType.ReplayablePve, "sPVE_1"));
+            p.SetNextPveSpawnTime(SessionMode.Replayable, DifficultyMode.Normal, p.CurrentTime.AddSeconds(-1));
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return point.Visibility == MapPointVisibility.Visible; });
+
+            Assert.Equal(ConstantData.StartRpveLootSlotsCount, point.Loot.Count);
+            Assert.All(point.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
+        }
+
+        // A map point of the world map prefab; the profile takes up a new point as it loads.
+        private static string MapPoint(string name, MapPointType type, string levelName = null)
+        {
+            var p = P;
+            if (GameObject.Find(name) == null)
             {
-                var bonus = new GameObject("Bonus1");
-                bonus.transform.SetParent(GameObject.Find("Zone01_Start").transform);
-                bonus.AddComponent<WorldMapPoint>().Info.Type = MapPointType.Bonus;
+                var point = new GameObject(name);
+                point.transform.SetParent(GameObject.Find("Zone01_Start").transform);
+                var pointInfo = point.AddComponent<WorldMapPoint>().Info;
+                pointInfo.Type = type;
+                pointInfo.LevelName = levelName;
                 EngineHost.Tick(GameStart.FrameTime);
                 var info = Core.ValidateWorldMapAndGenerateInfo();
                 typeof(Core).GetField("_worldMapInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Object.FindObjectOfType<Core>(), info);
@@ -75,7 +91,37 @@ namespace PWD.Tests
                 p.SaveLocal();
                 Assert.True(p.LoadLocal());
             }
-            return "Zone01_Start/Bonus1";
+            return "Zone01_Start/" + name;
+        }
+
+        // BotScript's bot pays the entry fee of the story mission it wins and gets the won mission's
+        // prime reward; the first config has no bots, so the bot is a new player whose story point is open.
+        [Fact]
+        public void BotPaysTheEntryFeeOfAWonMissionAndGetsItsPrimeReward()
+        {
+            GameStart.Run();
+            var go = new GameObject("Bots");
+            go.SetActive(false);
+            var bots = go.AddComponent<BotScript>();
+            TestFields.Set(bots, "_botConfigs", new List<BotConfig> { new BotConfig { BotsCount = 0 }, new BotConfig { PVPFrequency = 0, RaidFrequency = 0, RpveFrequency = 0, EpveFrequency = 0, StoryWinChance = 1f } });
+            go.SetActive(true);
+            try
+            {
+                var all = (Dictionary<string, Bot>)TestFields.Get(bots, "_bots");
+                GameStart.Tick(() => all.Count > 0 && all["bot_1_0"].Profile.IsValid);
+                PlayerProfile bot = all["bot_1_0"].Profile;
+                int prime = bot.Resources.Prime;
+                int fee = bot.Talents.SessionEntryPrimeCost;
+                GameStart.Tick(() => bot.GetPointState("Zone01_Start/Story1").CompleteCount > 0);
+
+                var reward = ConstantData.GetSessionPrimeReward(fee, 20, 20, 0, 0);
+                Assert.True(fee > 0);
+                Assert.Equal(prime - fee + reward.Item1 + reward.Item2, bot.Resources.Prime);
+            }
+            finally
+            {
+                Object.Destroy(go);
+            }
         }
 
         [Fact]

@@ -808,6 +808,8 @@ namespace PWD {
             new LevelUpBonus {Name="Rune", Price=new PlayerResource(ResourceTypes.Keys, 4) },
             LevelUpBonus.General(UnlockHardModeLevel, GameBonus.UnlockHardMode, 0),
             LevelUpBonus.General(1, GameBonus.UnlockGMEvents, 0),
+            LevelUpBonus.General(1, GameBonus.IncreaseRpveLootSlotsCount, StartRpveLootSlotsCount),
+            LevelUpBonus.General(1, GameBonus.IncreaseRpveLootQuality, 0),
             LevelUpBonus.General(2, GameBonus.IncreaseTowerDeck, 1),
             LevelUpBonus.General(3, GameBonus.IncreaseMagicDeck, 1),
             LevelUpBonus.General(UnlockQuestsLevel, GameBonus.UnlockQuests, 0),

@@ -743,7 +743,7 @@ namespace PWD
 				progress.DifficultyLevel, progress.PlayerLevel, won, progress.ChallengeNumber);
 			if (won && progress.EntryFee > 0)
 			{
-				var primeReward = ConstantData.GetSessionPrimeReward(progress.EntryFee, progress.StartPlayerHp, progress.PlayerHp, progress.StartCurrency, progress.LeftCurrency);
+				var primeReward = ShipManager.CalculateSessionPrimeReward(progress.EntryFee, progress.StartPlayerHp, progress.PlayerHp, progress.StartCurrency, progress.LeftCurrency);
 				report.BonusPrime = primeReward.Item1 + primeReward.Item2;
 			}
 
@@ -773,7 +773,8 @@ namespace PWD
 				WavesDefended = win ? 10 : 5,
 				StartPlayerHp = 20,
 				PlayerHp = win ? 20 : 0,
-				BattleUid = VersionedPlayerProfileData.GenerateCommitId()
+				BattleUid = VersionedPlayerProfileData.GenerateCommitId(),
+				EntryFee = SessionStart(Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), Collection)
 			};
 			progress.SetLootFromMapPointState(state);
 			if (progress.Mode == SessionMode.PvpAttack || progress.Mode == SessionMode.PvpSetup)

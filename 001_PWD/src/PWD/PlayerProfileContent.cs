@@ -51,6 +51,7 @@ namespace PWD
 								break;
 							case SessionMode.Regular:
 							case SessionMode.Replayable:
+							case SessionMode.ZoneEvent:
 								ConstantData.InitMapLevelParametersForRpve(_parameters);
 								break;
 							default:
