@@ -317,16 +317,29 @@ namespace PWD.Tests
             Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
         }
 
+        // The leagues window's tabs: the leagues tab (its default) lists the league mine under the
+        // leagues its zone's settings name; the mines tab shows the mine's last record each time it opens.
         [Fact]
-        public void LeaguesWindowMinesPanelListsTheLeagueMineItsItemsReadAndNotTheZoneMine()
+        public void LeaguesWindowListsTheLeagueMineForItsLeaguesAndItsMinesTabTheNewRecord()
         {
             GameStart.Run();
-            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = "Zone01_Start/League1", League = League.Stone2 } });
-            Deliver(1);
+            const string league = "Zone01_Start/League1";
             if (Library.Instance == null)
             {
                 new GameObject("Library").AddComponent<Library>();
             }
+            var leagueItem = new GameObject("LeagueItem").AddComponent<LeagueInfoItem>();
+            Set(leagueItem, "_mineItem", Child<UIAtlasedSprite>(leagueItem, "Mine"), "_minesTable", Child<UITable>(leagueItem, "Mines"));
+            var leagues = new GameObject("LeaguesPanel").AddComponent<LeaguesPanelController>();
+            Set(leagues, "_itemTemplate", leagueItem, "_grid", new GameObject("Grid").AddComponent<UIGrid>(), "_scroll", new GameObject("Scroll").AddComponent<UIScrollView>());
+
+            leagues.Open();
+
+            LeagueMineSettings settings = ConstantData.PvpConfig.MapPointSettings["Zone01_Start"];
+            Assert.Equal(Enum.GetValues(typeof(League)).Length - 1, leagues.Profucts.Count);
+            Assert.All(leagues.Profucts, i => Assert.Equal(i.League >= settings.MinLeague && i.League <= settings.MaxLeague ? 1 : 0,
+                ((UITable)Get(i, "_minesTable")).transform.childCount));
+
             var template = new GameObject("MineItem").AddComponent<MineInfoItem>();
             foreach (var field in new[] { "_mineName", "_leagueName", "_mineLvl", "_timeText", "_requiredLevel", "_mineDisabledText", "_mineRevealText" })
             {
@@ -341,10 +354,17 @@ namespace PWD.Tests
             var grid = new GameObject("Grid").AddComponent<UIGrid>();
             Set(panel, "_itemTemplate", template, "_grid", grid);
 
+            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone2 } });
+            Deliver(1);
             panel.Open();
-
             var item = Assert.Single(grid.GetComponentsInChildren<MineInfoItem>(true));
             Assert.Equal(TextManager.LocalizeLeagueTitle(League.Stone2), ((UILabel)Get(item, "_leagueName")).text);
+
+            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone1 } });
+            Deliver(1);
+            panel.Open();
+            Assert.Same(item, Assert.Single(grid.GetComponentsInChildren<MineInfoItem>(true)));
+            Assert.Equal(TextManager.LocalizeLeagueTitle(League.Stone1), ((UILabel)Get(item, "_leagueName")).text);
         }
 
         private static T Child<T>(Component parent, string name) where T : Component

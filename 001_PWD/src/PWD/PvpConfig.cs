@@ -80,7 +80,7 @@ namespace PWD
         public bool IsMaxLeagueForPoint(string pointName, League currentLeague)
         {
             LeagueMineSettings settings;
-            if (MapPointSettings.TryGetValue(pointName, out settings) && settings != null)
+            if (MapPointSettings.TryGetValue(pointName.Split('/')[0], out settings) && settings != null)
                 return currentLeague >= settings.MaxLeague;
             return true;
         }
@@ -202,7 +202,7 @@ namespace PWD
         public League GetDefaultLeagueForPoint(string pointName)
         {
             LeagueMineSettings settings;
-            MapPointSettings.TryGetValue(pointName, out settings);
+            MapPointSettings.TryGetValue(pointName.Split('/')[0], out settings);
             var r = (League) (settings == null ? 1 : (int) settings.MinLeague);
             if (r == League.None)
                 r = League.Stone3;
@@ -212,7 +212,7 @@ namespace PWD
         internal League GetNextLeague(string pointName, League currentLeague, LeagueRewardState rewardState)
         {
             LeagueMineSettings settings;
-            if (MapPointSettings.TryGetValue(pointName, out settings) && settings != null)
+            if (MapPointSettings.TryGetValue(pointName.Split('/')[0], out settings) && settings != null)
             {
                 var tmp = (int) currentLeague;
                 switch (rewardState)

@@ -59,8 +59,8 @@ namespace PWD.UserInterface {
             _minesTable.transform.RemoveAllChildren();
             var points = Core.WorldMapInfo.Points;
             var pointsToAdd = points.Where(p => p.Type == MapPointType.LeagueMine
-                                                && _league >= ConstantData.LeaguesRangeForPoint[p.Name][0]
-                                                            && _league <= ConstantData.LeaguesRangeForPoint[p.Name][1]).ToList();
+                                                && _league >= ConstantData.LeaguesRangeForPoint[p.Name.Split('/')[0]][0]
+                                                            && _league <= ConstantData.LeaguesRangeForPoint[p.Name.Split('/')[0]][1]).ToList();
             foreach (var point in pointsToAdd) {
                 var item = NGUITools.AddChild(_minesTable.gameObject, _mineItem.gameObject);
                 var itemSprite = item.GetComponent<UIAtlasedSprite>();

@@ -20,17 +20,22 @@ namespace PWD.UserInterface
         public void Open()
         {
             ++OpenCounter;
+            var points = Core.WorldMapInfo.Points.Where(p => p.Type == MapPointType.LeagueMine).ToList();
             if (_items.Count == 0)
             {
-                foreach (var point in Core.WorldMapInfo.Points.Where(p => p.Type == MapPointType.LeagueMine))
+                foreach (var point in points)
                 {
                     var item = NGUITools.AddChild(_grid.gameObject, _itemTemplate.gameObject).GetComponent<MineInfoItem>();
                     item.gameObject.SetActive(true);
-                    item.SetItemInfo(point.Name);
                     _items.Add(item);
                 }
 
                 _grid.Reposition();
+            }
+
+            for (int i = 0; i < _items.Count; i++)
+            {
+                _items[i].SetItemInfo(points[i].Name);
             }
         }
     }
