@@ -4,5 +4,10 @@ namespace PWD
     {
         public string BoosterId;
         public int LootItemsCount;
+
+        public EventShopItemSetting()
+        {
+            LootType = LootType.BOOSTER;
+        }
     }
 }
