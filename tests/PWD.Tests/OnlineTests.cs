@@ -339,6 +339,7 @@ namespace PWD.Tests
             Assert.Equal(Enum.GetValues(typeof(League)).Length - 1, leagues.Profucts.Count);
             Assert.All(leagues.Profucts, i => Assert.Equal(i.League >= settings.MinLeague && i.League <= settings.MaxLeague ? 1 : 0,
                 ((UITable)Get(i, "_minesTable")).transform.childCount));
+            Assert.Contains(leagues.Profucts, i => ((UITable)Get(i, "_minesTable")).transform.childCount == 1);
 
             var template = new GameObject("MineItem").AddComponent<MineInfoItem>();
             foreach (var field in new[] { "_mineName", "_leagueName", "_mineLvl", "_timeText", "_requiredLevel", "_mineDisabledText", "_mineRevealText" })

@@ -488,8 +488,8 @@ namespace PWD {
 
         public static readonly Dictionary<string, League[]> LeaguesRangeForPoint =
             new Dictionary<string, League[]> {
-                {"Zone01_Start", new[] {League.Stone1, League.Stone2, League.Stone3, League.Bronze1, League.Bronze2, League.Bronze3, League.Silver1, League.Silver2, League.Silver3 }}, //Board1
-                {"Zone02_BigMountain", new[] {League.Bronze2, League.Bronze3, League.Silver1 }}, //Board2
+                {"Zone01_Start", new[] {League.Stone2, League.Stone1, League.Stone3, League.Bronze1, League.Bronze2, League.Bronze3, League.Silver1, League.Silver2, League.Silver3 }}, //Board1
+                {"Zone02_BigMountain", new[] {League.Bronze3, League.Bronze2, League.Silver1 }}, //Board2
                 {"Zone03_Razvaliny", new[] {League.Bronze2, League.Silver1, League.Silver2 }}, //Board3
                 {"Zone04_Elfy", new[] {League.Bronze2, League.Silver1, League.Silver2 }}, //Board4
                 {"Zone04_5_Uchilishe", new[] {League.Bronze3, League.Silver2, League.Silver3 }}, //Board4.5
