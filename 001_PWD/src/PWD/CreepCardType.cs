@@ -5,7 +5,5 @@ namespace PWD
         public CreepCardType(string id, string entityId, uint uniqueNumber) : base(id, entityId, uniqueNumber)
         {
         }
-
-        public override bool IsUnlockedAsContent { get { return true; } }
     }
 }

@@ -13,17 +13,23 @@ namespace PWD
 
         private static readonly float raidDefaultDiff = 0f;
 
-        private static readonly GeneratorSettings map01_raid_default = null;
-        private static readonly GeneratorSettings map04_raid_default = null;
-        private static readonly GeneratorSettings map09_raid_default = null;
-        private static readonly GeneratorSettings map14_raid_default = null;
-        private static readonly GeneratorSettings map01_rPvE_Default = null;
-        private static readonly GeneratorSettings map04_rPvE_Default = null;
-        private static readonly GeneratorSettings map05_rPvE_Default = null;
-        private static readonly GeneratorSettings map09_rPvE_Default = null;
-        private static readonly GeneratorSettings map14_rPvE_Default = null;
-        private static readonly GeneratorSettings map04_ePvE_Default = null;
-        private static readonly GeneratorSettings map14_ePvE_Default = null;
+        // The generators these levels fall back on are not in the data: each picks one topology that the level table gives the map's levels of its kind.
+        private static readonly GeneratorSettings map01_raid_default = PlainGenerator("raid_52_nobuild");
+        private static readonly GeneratorSettings map04_raid_default = PlainGenerator("raid_42_nobuild_1");
+        private static readonly GeneratorSettings map09_raid_default = PlainGenerator("raid_323_tutor");
+        private static readonly GeneratorSettings map14_raid_default = PlainGenerator("raid_32_tutor");
+        private static readonly GeneratorSettings map01_rPvE_Default = PlainGenerator("hunt_42_tutor");
+        private static readonly GeneratorSettings map04_rPvE_Default = PlainGenerator("hunt_14_nobuild");
+        private static readonly GeneratorSettings map05_rPvE_Default = PlainGenerator("hunt_34_tutor");
+        private static readonly GeneratorSettings map09_rPvE_Default = PlainGenerator("hunt_34_tutor");
+        private static readonly GeneratorSettings map14_rPvE_Default = PlainGenerator("hunt_12_tutor");
+        private static readonly GeneratorSettings map04_ePvE_Default = PlainGenerator("endless_451_tutor");
+        private static readonly GeneratorSettings map14_ePvE_Default = PlainGenerator("endless_132_tutor");
+
+        private static GeneratorSettings PlainGenerator(string topology)
+        {
+            return new GeneratorSettings { SettingsPool = new[] { new TopologySetting(topology, 100) }, SpawnGeneratorSettings = new SpawnGeneratorSettings() };
+        }
 
         private static bool _isInitialized;
 
