@@ -14,6 +14,7 @@ namespace PWD {
             InitializeEventEntitySettings();
             InitializeTotemEntitySettings();
             InitializeAnomalyEntitySettings();
+            InitializeStoryEntitySettings();
             InitializeRuneSettings();
             InitializeCrewMembersEntitySettings();
             

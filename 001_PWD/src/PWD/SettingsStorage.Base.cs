@@ -312,8 +312,76 @@ namespace PWD
             }
         }
 
+        // The anomaly data is not in the tree: each anomaly gives the tower built on its tile a small bonus of the kind its infocard shows
+        // (speed_anomaly fire rate, stone_anomaly HP, refund_anomaly a sell coefficient over the default 0.25, heal_anomaly a tenth of the HP a second).
+        private static readonly Dictionary<string, ModifierTypes> AnomalyBonuses = new Dictionary<string, ModifierTypes> {
+            { "speed", ModifierTypes.FireRatePercentBonus }, { "damage", ModifierTypes.DamagePercentBonus }, { "range", ModifierTypes.RangePercentBonus },
+            { "time", ModifierTypes.DurationPercentBonus }, { "effectiveness", ModifierTypes.Effectiveness }, { "stone", ModifierTypes.MaxHPPercentBonus },
+            { "refund", ModifierTypes.SellCoef }, { "heal", ModifierTypes.None }
+        };
+
         private static void InitializeAnomalyEntitySettings()
         {
+            foreach (var entityId in _cardTypes.Values.OfType<AnomalyCardType>().Select(a => a.EntityId).Distinct())
+            {
+                var modType = AnomalyBonuses[entityId.Split('_')[0]];
+                var ability = new AbilitySettings { AbilityType = AbilityTypes.Buff, Duration = new ModifierGetter() };
+                if (modType == ModifierTypes.None)
+                {
+                    ability.AbilityType |= AbilityTypes.Dot;
+                    ability.Heal = new Heal { FromTarget = true, ModType = ModifierTypes.MaxHP, Value = 0.1f };
+                }
+                else
+                {
+                    ability.Modifiers = new[] { new ModifierSettings { ModType = modType, Value = modType == ModifierTypes.SellCoef ? 0.35f : 10f, Group = ModifierGroups.AbilitySum } };
+                }
+                _entitySettings.Add(entityId, new EntitySettings
+                {
+                    PrefabName = entityId,
+                    Flags = EntityFlags.Anomaly | EntityFlags.HasCard,
+                    Components = new EntityComponentSettings[] {
+                        new StateSwitcherSettings {
+                            SpawnDuration = 0f,
+                            AliveDuration = -1,
+                            DeadDuration = 0f,
+                            DespawnDuration = 0,
+                        },
+                        new AnomalyComponentSettings {
+                            FilterSettings = new EntityFilterSettings { ContainsFlags = EntityFlags.Tower, States = new[] { EntityStates.Alive } },
+                            AbilitySettings = ability
+                        }
+                    }
+                });
+            }
+        }
+
+        // Two entities the story levels place are in no builder: sPVE_9's fog_magic, a cloud of the fog its global_fog_some_clouds_magic
+        // manages, and sPVE_10's boss swamp_boss_creep, a plain ground boss.
+        private static void InitializeStoryEntitySettings()
+        {
+            var cloud = _entitySettings["global_fog_some_clouds_magic"].Components.OfType<GlobalFogComponentSettings>().First().FogEntitySettings;
+            _entitySettings.Add("fog_magic", new EntitySettings { PrefabName = "fog_magic", Flags = cloud.Flags, FuseSettings = new FuseSettings(), Modifiers = cloud.Modifiers, Components = cloud.Components });
+            _entitySettings.Add("swamp_boss_creep", new EntitySettings
+            {
+                PrefabName = "swamp_boss_creep",
+                Flags = EntityFlags.Creep | EntityFlags.Ground | EntityFlags.Boss | EntityFlags.LevelAuraTarget,
+                Groups = EntityGroups.Ground | EntityGroups.Boss,
+                FuseSettings = new FuseSettings { FuseMaxHpKind = FuseMaxHpKind.Standard },
+                Modifiers = new[] {
+                    new ModifierSettings { ModType = ModifierTypes.MaxHP, Value = 2290 },
+                    new ModifierSettings { ModType = ModifierTypes.MoveSpeed, Value = 105 },
+                    new ModifierSettings { ModType = ModifierTypes.MaxPlayerDamage, Value = 10 },
+                    new ModifierSettings { ModType = ModifierTypes.PrimeReward, Value = 10 },
+                    new ModifierSettings { ModType = ModifierTypes.NotResurrected, Value = 1 }
+                },
+                Components = new EntityComponentSettings[] {
+                    new StateSwitcherSettings { CinematicDuration = 5, SpawnDuration = 0, AliveDuration = -1, DeadDuration = 10, DespawnDuration = 0 },
+                    new HealthComponentSettings { StartHPCoef = 1 },
+                    new OnDeadComponentSettings { Reward = true },
+                    new MoveComponentSettings { MoveType = MoveTypes.Go }
+                },
+                GenerationSettings = new EntityGenerationSettings { Group = EntityGenerationGroups.BossMajor, DpsPrime = 180, MinCountInWave = 1, MaxCountInWave = 1 }
+            });
         }
 
         // The rune data is not in the tree: each rune entity gives a small bonus of the kind its name says (damage_hp_tower_rune: damage and HP, airoccupier_tower_rune: the air occupier flag).
