@@ -318,5 +318,136 @@ namespace PWD.Tests
                 EndBattle();
             }
         }
+
+        // Every level of the level table on a point of its kind, played first and played again:
+        // GenerateMapLevel gives it groups of a configuration its map ships, paths, waves and start
+        // entities, and the spawn manager builds the start entities on the tiles they name.
+        [Fact]
+        public void EveryLevelOfTheTableIsGeneratedAndItsStartEntitiesAreBuilt()
+        {
+            GameStart.Run();
+            var levels = (Dictionary<string, MapLevelSettings>)typeof(SettingsStorage).GetField("_mapLevelSettings", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var errors = new List<string>();
+            Action<LogType, LogChannels, string> capture = (type, channel, text) =>
+            {
+                if (type == LogType.Error && (channel == LogChannels.ENTITY || text.Contains("Cannot find") || text.Contains("not found")))
+                {
+                    errors.Add(text);
+                }
+            };
+            if (Library.Instance == null)
+            {
+                new GameObject("Library").AddComponent<Library>();
+            }
+            // The level art and its camera, which the session loads, are engine content: blank ones
+            // stand for them, and a frame starts the start entities' views.
+            var session = new SessionManager();
+            var art = new GameObject("MapArt").AddComponent<MapArt>();
+            TestFields.Set(TestFields.Get(session, "_resourceManager"), "<MapArt>k__BackingField", art);
+            TestFields.Set(session, "<CameraController>k__BackingField", art.gameObject.AddComponent<GameCameraController>());
+            CoreSession.SetValue(GameStart.Run(), session);
+            Log.Callback += capture;
+            try
+            {
+                foreach (var pair in levels)
+                {
+                    MapPointState point = pair.Key.StartsWith("sPVE") ? new StoryPointState() : pair.Key.Contains("_ePvE") ? new EpvePointState()
+                        : pair.Key.Contains("_rPvE") ? new RpvePointState() : (MapPointState)new RaidPointState();
+                    point.CachedInfo = new MapPointInfo { LevelName = pair.Key };
+                    point.DifficultyMode = point is StoryPointState ? DifficultyMode.None : DifficultyMode.Normal;
+                    for (int completed = 0; completed < 2; completed++)
+                    {
+                        point.CompleteCount = completed;
+                        var random = new System.Random(completed);
+                        MapLevel level = MapLevelGenerator.GenerateMapLevel(point, Core.PlayerProfile, point.SessionMode, random);
+                        SpawnSettings spawn = MapLevelGenerator.GenerateSpawnSettings(level.BaseSpawnSettings, point.SessionMode, point.DifficultyMode, null, point.BattleDifficulty, random);
+                        Assert.NotEmpty(level.Groups);
+                        Assert.NotEmpty(spawn.Paths);
+                        Assert.NotEmpty(spawn.Waves);
+                        LoadBlankPrefabs(spawn);
+                        EntityManager.Init();
+                        SpawnManager.Init(spawn, MapLevelGenerator.GetMapNodes(level).Values, new SessionResourceManager());
+                        try
+                        {
+                            SpawnManager.Instance.Start(false);
+                            EngineHost.Tick(GameStart.FrameTime);
+                            foreach (var entity in spawn.StartEntities)
+                            {
+                                Assert.NotEmpty(EntityManager.Instance.GetEntitiesWithKey(entity.EntityName));
+                            }
+                        }
+                        finally
+                        {
+                            SpawnManager.Dispose();
+                            EntityManager.Dispose();
+                        }
+                    }
+                    var configs = MapLoader.GetConfigsListForMap(pair.Value.MapName);
+                    foreach (var generator in new[] { pair.Value.First, pair.Value.Default }.Where(g => g != null))
+                    {
+                        Assert.Subset(new HashSet<string>(configs), new HashSet<string>(generator.SettingsPool == null ? new[] { generator.SettingsName } : generator.SettingsPool.Select(t => t.Name)));
+                    }
+                }
+            }
+            finally
+            {
+                Log.Callback -= capture;
+                CoreSession.SetValue(GameStart.Run(), null);
+            }
+            Assert.Empty(errors);
+        }
+
+        static SessionProgress StoryProgress(string pointName)
+        {
+            var profile = Core.PlayerProfile;
+            return new SessionProgress(pointName, profile.Level, profile.Collection, profile.GetPointState(pointName).FriendHelpId, 0) { Mode = SessionMode.Regular };
+        }
+
+        // The second story level, on Map04 with its two damage totems: the player builds the deck's
+        // tower and upgrades it whenever the prime allows, every wave dies and the win is paid.
+        [Fact]
+        public void BuildingAndUpgradingATowerWinsTheSecondStoryLevel()
+        {
+            const string story2 = "Zone01_Start/Story2";
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            var progress = StoryProgress(story2);
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            var towerType = (TowerCardType)towerCard.CardType;
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes, towerType.EntityId);
+            bool allWavesDead = false;
+            try
+            {
+                Assert.Equal("Map04", session.MapLevel.MapName);
+                Assert.Equal(2, EntityManager.Instance.GetEntitiesWithKey("damage_totem").Count());
+                var started = new List<Entity>();
+                SpawnManager.Instance.OnStartEntity += started.Add;
+                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
+                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+                Entity tower = started.Single(e => e.Key == towerType.EntityId);
+                SpawnManager.Instance.Active = true;
+                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
+                {
+                    if (session.CanUpgradeTower(tower))
+                    {
+                        session.UpgradeTower(tower, towerType);
+                    }
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+                Assert.True(tower.Upgrade.Level > 1);
+            }
+            finally
+            {
+                EndBattle();
+            }
+            Assert.True(allWavesDead && progress.PlayerHp > 0);
+
+            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
+            var point = (StoryPointState)profile.GetPointState(story2);
+            Assert.Equal(1, (int)point.CompleteCount);
+            Assert.True(report.BonusPrime > 0);
+        }
     }
 }

@@ -50,7 +50,7 @@ namespace PWD.Tests
         }
 
         // The world map prefab holds the zones and their points; the test map has the first zone
-        // with a story point, a mine and a league mine.
+        // with two story points, a mine and a league mine.
         private static void LoadWorldMap()
         {
             var zone = new GameObject("Zone01_Start");
@@ -58,6 +58,9 @@ namespace PWD.Tests
             var point = new GameObject("Story1");
             point.transform.SetParent(zone.transform);
             point.AddComponent<WorldMapPoint>().Info.LevelName = "sPVE_1";
+            var story2 = new GameObject("Story2");
+            story2.transform.SetParent(zone.transform);
+            story2.AddComponent<WorldMapPoint>().Info.LevelName = "sPVE_2";
             var mine = new GameObject("Mine1");
             mine.transform.SetParent(zone.transform);
             mine.AddComponent<WorldMapPoint>().Info.Type = MapPointType.Mine;
