@@ -72,10 +72,10 @@ namespace PWD.Tests
             CoreSession.SetValue(GameStart.Run(), null);
         }
 
-        static SessionProgress StoryProgress()
+        static SessionProgress StoryProgress(string pointName = Story1)
         {
             var profile = Core.PlayerProfile;
-            return new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
+            return new SessionProgress(pointName, profile.Level, profile.Collection, profile.GetPointState(pointName).FriendHelpId, 0) { Mode = SessionMode.Regular };
         }
 
         // GameOver's steps below the UI: the report goes to the server and its answer is processed.
@@ -130,34 +130,16 @@ namespace PWD.Tests
             var profile = Core.PlayerProfile;
             var progress = StoryProgress();
             ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
-            var towerType = (TowerCardType)towerCard.CardType;
             ICollection<Node> nodes;
-            var session = StartBattle(progress, out nodes, towerType.EntityId);
-            bool allWavesDead = false;
+            var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
             try
             {
-                var started = new List<Entity>();
-                SpawnManager.Instance.OnStartEntity += started.Add;
-                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
-                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
-                Entity tower = started.Single(e => e.Key == towerType.EntityId);
-                SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
-                {
-                    if (session.CanUpgradeTower(tower))
-                    {
-                        session.UpgradeTower(tower, towerType);
-                    }
-                    SpawnManager.Instance.Update(0.1f);
-                    EntityManager.Instance.Update(0.1f);
-                }
-                Assert.True(tower.Upgrade.Level > 1);
+                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
             }
             finally
             {
                 EndBattle();
             }
-            Assert.True(allWavesDead && progress.PlayerHp > 0);
 
             int prime = profile.Resources.Prime;
             SessionEndReport report = SendResult(progress, session, SessionResult.Win);
@@ -276,6 +258,7 @@ namespace PWD.Tests
                 SpawnManager.Instance.Update(0.1f);
                 EntityManager.Instance.Update(0.1f);
             }
+            Assert.True(tower.Upgrade.Level > 1);
             return allWavesDead && progress.PlayerHp > 0;
         }
 
@@ -461,12 +444,6 @@ namespace PWD.Tests
             Assert.Empty(errors);
         }
 
-        static SessionProgress StoryProgress(string pointName)
-        {
-            var profile = Core.PlayerProfile;
-            return new SessionProgress(pointName, profile.Level, profile.Collection, profile.GetPointState(pointName).FriendHelpId, 0) { Mode = SessionMode.Regular };
-        }
-
         // The second story level, on Map04 with its two damage totems: the player builds the deck's
         // tower and upgrades it whenever the prime allows, every wave dies and the win is paid.
         [Fact]
@@ -477,36 +454,18 @@ namespace PWD.Tests
             var profile = Core.PlayerProfile;
             var progress = StoryProgress(story2);
             ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
-            var towerType = (TowerCardType)towerCard.CardType;
             ICollection<Node> nodes;
-            var session = StartBattle(progress, out nodes, towerType.EntityId);
-            bool allWavesDead = false;
+            var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
             try
             {
                 Assert.Equal("Map04", session.MapLevel.MapName);
                 Assert.Equal(2, EntityManager.Instance.GetEntitiesWithKey("damage_totem").Count());
-                var started = new List<Entity>();
-                SpawnManager.Instance.OnStartEntity += started.Add;
-                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
-                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
-                Entity tower = started.Single(e => e.Key == towerType.EntityId);
-                SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
-                {
-                    if (session.CanUpgradeTower(tower))
-                    {
-                        session.UpgradeTower(tower, towerType);
-                    }
-                    SpawnManager.Instance.Update(0.1f);
-                    EntityManager.Instance.Update(0.1f);
-                }
-                Assert.True(tower.Upgrade.Level > 1);
+                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
             }
             finally
             {
                 EndBattle();
             }
-            Assert.True(allWavesDead && progress.PlayerHp > 0);
 
             SessionEndReport report = SendResult(progress, session, SessionResult.Win);
             var point = (StoryPointState)profile.GetPointState(story2);
