@@ -26,6 +26,15 @@ namespace GameServer
             public uint Ordinal;
             public uint PlayerId;
             public uint OriginalPlayerId;
+            public string Name;
+            public string Model;
+        }
+
+        private class Purchase
+        {
+            public uint PlayerId;
+            public string ProductId;
+            public DateTime Time;
         }
 
         // The shop catalogue shipped beside the server (Catalogue.json).
@@ -55,10 +64,11 @@ namespace GameServer
         private readonly Dictionary<uint, byte[]> _profiles = new Dictionary<uint, byte[]>();
         private readonly Dictionary<string, Func<Session, List<byte[]>, byte[]>> _calls;
         private readonly Dictionary<string, byte[]> _friendHelps = new Dictionary<string, byte[]>();
-        private readonly List<KeyValuePair<uint, string>> _purchases = new List<KeyValuePair<uint, string>>();
+        private readonly List<Purchase> _purchases = new List<Purchase>();
         private readonly Catalogue _catalogue;
         private readonly Random _random = new Random();
         private uint _nextPlayerId = 1;
+        private ContextOfferRecord[] _offerSettings;
 
         public int Port { get; private set; }
 
@@ -67,11 +77,8 @@ namespace GameServer
         public readonly List<ChatMessage> Chat = new List<ChatMessage>();
         public GetGMEventsResult GMEvents = new GetGMEventsResult();
         public FetchPvpDataResult PvpData = new FetchPvpDataResult();
-        public int Rank;
         public ScoresDataResponse Scores = new ScoresDataResponse();
         public List<ScoreData> FriendsScores = new List<ScoreData>();
-        public SyncData SyncData = new SyncData();
-        public UpdatePlayerProfileResponse NextProfileResponse;
         public SessionEndServerResult SessionEndResult = new SessionEndServerResult();
 
         public GameServer(int port)
@@ -82,15 +89,15 @@ namespace GameServer
             _calls = new Dictionary<string, Func<Session, List<byte[]>, byte[]>>
             {
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
-                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig(), PvpConfig = DefaultPvpConfig() }, true) },
+                { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { PvpRank = Rank(s.PlayerId), OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, OfferSettings = OfferSettings(), TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig(), VideoRewardConfig = new VideoRewardConfig(), PvpConfig = DefaultPvpConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
                 { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
                 { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
                 { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(SessionEndResult, true) },
-                { "ProfileService/GetRank", (s, a) => Spark.Serialize(Rank, true) },
+                { "ProfileService/GetRank", (s, a) => Spark.Serialize(Rank(s.PlayerId), true) },
                 { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(FriendsScores, true) },
                 { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(Scores, true) },
-                { "ProfileService/GetSyncData", (s, a) => Spark.Serialize(SyncData, true) },
+                { "ProfileService/GetSyncData", GetSyncData },
                 { "ProfileService/FriendHelp", FriendHelp },
                 { "ProfileService/FetchFriendHelpData", FetchFriendHelpData },
                 { "ProfileService/ResetProfile", (s, a) => { _profiles.Remove(s.PlayerId); return new byte[0]; } },
@@ -204,7 +211,7 @@ namespace GameServer
             Device device;
             if (!_devices.TryGetValue(deviceId, out device))
             {
-                device = new Device { Ordinal = (uint)_devices.Count + 1, PlayerId = _nextPlayerId, OriginalPlayerId = _nextPlayerId++ };
+                device = new Device { Ordinal = (uint)_devices.Count + 1, PlayerId = _nextPlayerId, OriginalPlayerId = _nextPlayerId++, Name = Spark.Deserialize<string>(args[2]), Model = Spark.Deserialize<string>(args[3]) };
                 _devices[deviceId] = device;
             }
             uint playerId = device.PlayerId;
@@ -224,15 +231,67 @@ namespace GameServer
             return Spark.Serialize(auth, true);
         }
 
+        // A commit is kept when it follows the profile held (its base is the commit held) or repeats it, or when it is
+        // unconditional; otherwise the answer is a version conflict with the profile held.
         private byte[] UpdatePlayerProfile(Session session, List<byte[]> args)
         {
-            UpdatePlayerProfileResponse response = NextProfileResponse ?? new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok };
-            NextProfileResponse = null;
-            if (response.Result == UpdatePlayerProfileResponse.Code.Ok)
+            byte[] profile = Spark.Deserialize<byte[]>(args[0]);
+            VersionedPlayerProfileData held = HeldProfile(session.PlayerId);
+            if (held != null && !Spark.Deserialize<bool>(args[1]))
             {
-                _profiles[session.PlayerId] = Spark.Deserialize<byte[]>(args[0]);
+                PlayerProfileVersion version = Spark.Deserialize<VersionedPlayerProfileData>(profile).Version;
+                if (version.BaseCommitId != held.Version.CommitId && version.CommitId != held.Version.CommitId)
+                {
+                    return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.VersionConflict, ServerProfile = Spark.SerializeNoCompression(held.Data), ConflictInfo = held.Version.CommitId }, true);
+                }
             }
-            return Spark.Serialize(response, true);
+            _profiles[session.PlayerId] = profile;
+            return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+        }
+
+        private VersionedPlayerProfileData HeldProfile(uint playerId)
+        {
+            byte[] profile;
+            return _profiles.TryGetValue(playerId, out profile) ? Spark.Deserialize<VersionedPlayerProfileData>(profile) : null;
+        }
+
+        // The player's place among the rated players whose profiles the server holds, 0 for the highest rating;
+        // a player without a rating is not ranked (-1).
+        private int Rank(uint playerId)
+        {
+            VersionedPlayerProfileData held = HeldProfile(playerId);
+            if (held == null || held.Data.CachedPvpRating <= 0)
+            {
+                return -1;
+            }
+            return _profiles.Keys.Count(id => HeldProfile(id).Data.CachedPvpRating > held.Data.CachedPvpRating);
+        }
+
+        // The devices on the session's player, and every other player the server holds a profile of with its devices.
+        private byte[] GetSyncData(Session session, List<byte[]> args)
+        {
+            var sync = new SyncData { CurrentProfileDevices = Devices(session.PlayerId) };
+            foreach (uint playerId in _profiles.Keys.Where(id => id != session.PlayerId))
+            {
+                PlayerProfileData data = HeldProfile(playerId).Data;
+                SecureInt premium;
+                data.ResourceData.SimpleResources.TryGetValue(ResourceTypes.Premium, out premium);
+                var profile = new ProfileSyncData { Id = playerId, Level = data.Level, Premium = premium, PvpRating = data.CachedPvpRating, Name = data.Name, Resources = data.ResourceData, Devices = Devices(playerId) };
+                if (playerId == session.Device.OriginalPlayerId)
+                {
+                    sync.OriginalProfile = profile;
+                }
+                else
+                {
+                    sync.OtherProfiles.Add(profile);
+                }
+            }
+            return Spark.Serialize(sync, true);
+        }
+
+        private List<DeviceSyncData> Devices(uint playerId)
+        {
+            return _devices.Values.Where(d => d.PlayerId == playerId).Select(d => new DeviceSyncData { DeviceOrdinal = d.Ordinal, DeviceName = d.Name, DeviceModel = d.Model }).ToList();
         }
 
         // The device moves to the player of the device with the given ordinal; its next login gets that player.
@@ -255,30 +314,47 @@ namespace GameServer
             var purchaseData = new List<PremiumShopPurchaseData>();
             foreach (PremiumShopItem item in _catalogue.Items)
             {
-                int total = _purchases.Count(p => p.Value == item.ProductId);
+                int total = _purchases.Count(p => p.ProductId == item.ProductId);
                 if (total > 0)
                 {
-                    purchaseData.Add(new PremiumShopPurchaseData { ProductId = item.ProductId, TotalPurchased = total, PurchasedByPlayer = _purchases.Contains(new KeyValuePair<uint, string>(session.PlayerId, item.ProductId)) });
+                    purchaseData.Add(new PremiumShopPurchaseData { ProductId = item.ProductId, TotalPurchased = total, PurchasedByPlayer = _purchases.Any(p => p.PlayerId == session.PlayerId && p.ProductId == item.ProductId) });
                 }
             }
             return Spark.Serialize(new PremiumShopSettings { Items = _catalogue.Items, PurchaseData = purchaseData, ServerConfig = new PremiumShopConfig() }, true);
         }
 
+        // A time offer's record limits the player's buys of its product in the record's day or week.
         private byte[] ValidateLimitedItem(Session session, List<byte[]> args)
         {
             string productId = Spark.Deserialize<string>(args[0]);
             PremiumShopItem item = _catalogue.Items.FirstOrDefault(i => i.ProductId == productId);
+            TimeOfferRecord record = _catalogue.TimeOfferRecords.FirstOrDefault(r => r.ProductId == productId);
             PremiumShopTransactionState state = PremiumShopTransactionState.Successful;
             if (item == null)
             {
                 state = PremiumShopTransactionState.Failed;
             }
-            else if (item.Limits != null && (item.Limits.CountLimitEnabled && _purchases.Count(p => p.Value == productId) >= item.Limits.CountLimit
-                || item.Limits.TimeLimitEnabled && (DateTime.UtcNow < item.Limits.StartTime || DateTime.UtcNow > item.Limits.EndTime)))
+            else if (item.Limits != null && (item.Limits.CountLimitEnabled && _purchases.Count(p => p.ProductId == productId) >= item.Limits.CountLimit
+                || item.Limits.TimeLimitEnabled && (DateTime.UtcNow < item.Limits.StartTime || DateTime.UtcNow > item.Limits.EndTime))
+                || record != null && _purchases.Count(p => p.PlayerId == session.PlayerId && p.ProductId == productId && p.Time >= OfferPeriodStart(record.Category)) >= record.BuyCountLimit)
             {
                 state = PremiumShopTransactionState.LimitReached;
             }
             return Spark.Serialize(state, true);
+        }
+
+        private DateTime OfferPeriodStart(TimeOfferCategory category)
+        {
+            TimeOfferSettings settings = CurrentTimeOfferSettings();
+            switch (category)
+            {
+                case TimeOfferCategory.Daily:
+                    return settings.DailyOffersEndTime.AddDays(-1);
+                case TimeOfferCategory.Weekly:
+                    return settings.WeeklyOffersEndTime.AddDays(-7);
+                default:
+                    return DateTime.MinValue;
+            }
         }
 
         private byte[] UpdateLimitedItem(Session session, List<byte[]> args)
@@ -287,7 +363,7 @@ namespace GameServer
             bool known = _catalogue.Items.Any(i => i.ProductId == productId);
             if (known)
             {
-                _purchases.Add(new KeyValuePair<uint, string>(session.PlayerId, productId));
+                _purchases.Add(new Purchase { PlayerId = session.PlayerId, ProductId = productId, Time = DateTime.UtcNow });
             }
             return Spark.Serialize(known, true);
         }
@@ -298,6 +374,23 @@ namespace GameServer
             var config = new PvpConfig();
             config.PopulateWithDefaultData();
             return config;
+        }
+
+        // The context offers' settings, one record for each offer of the game's own data (built as the game's start
+        // builds it: the log, then ConstantData.Initialize), taken when first asked for.
+        private ContextOfferRecord[] OfferSettings()
+        {
+            if (_offerSettings == null)
+            {
+                Log.Initialize(5, 3);
+                ConstantData.Initialize();
+                _offerSettings = SettingsStorage.ContextOfferSettings.Values.Select(o => new ContextOfferRecord
+                {
+                    Id = o.Product.ProductId, Enabled = o.Enabled, Group = o.Group, ForSpenders = o.ForSpenders, AppearLevel = o.AppearLevel, DisappearLevel = o.DisappearLevel,
+                    ActivateStartHour = o.ActivateStartHour, ActivateEndHour = o.ActivateEndHour, BuyCount = o.BuyCount, Repeatable = o.Repeatable, Rebuyable = o.Rebuyable
+                }).ToArray();
+            }
+            return _offerSettings;
         }
 
         // Days end at the catalogue's DayEndHour (UTC), weeks on its WeekEndDay.

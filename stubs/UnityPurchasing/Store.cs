@@ -1,7 +1,11 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store answers unpaid, so every purchase ends in IStoreListener.OnPurchaseFailed.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
 
 [assembly: InternalsVisibleTo("PWD.Tests")]
 
@@ -133,10 +137,15 @@ namespace UnityEngine.Purchasing
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            // The store's prices are those of the shop catalogue the server stand-in ships (real money in US cents).
+            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Catalogue.json")))["Items"];
             var products = new List<Product>();
             foreach (var definition in builder.products)
             {
-                products.Add(new Product(definition, new ProductMetadata(string.Empty, string.Empty)));
+                var item = catalogue.FirstOrDefault(i => (string)i["ProductId"] == definition.id);
+                products.Add(item == null
+                    ? new Product(definition, new ProductMetadata(string.Empty, string.Empty))
+                    : new Product(definition, new ProductMetadata(((int)item["Price"] / 100m).ToString("C", CultureInfo.GetCultureInfo("en-US")), "USD")));
             }
             var store = new StandInStore(listener, new ProductCollection(products));
             listener.OnInitialized(store, store);

@@ -42,7 +42,7 @@ namespace PWD.Tests
         // Core.GoToSession as far as the engine content allows: the session starts initializing,
         // then waits for the level art, so the test takes the steps that follow it (Core holding
         // the session manager, the managers, the deck, the player's HP) on the generated level.
-        static SessionManager StartBattle(SessionProgress progress, out ICollection<Node> nodes, params string[] entities)
+        internal static SessionManager StartBattle(SessionProgress progress, out ICollection<Node> nodes, params string[] entities)
         {
             var profile = Core.PlayerProfile;
             var session = new SessionManager();
@@ -65,21 +65,21 @@ namespace PWD.Tests
 
         static readonly FieldInfo CoreSession = typeof(Core).GetField("_sessionManager", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        static void EndBattle()
+        internal static void EndBattle()
         {
             SpawnManager.Dispose();
             EntityManager.Dispose();
             CoreSession.SetValue(GameStart.Run(), null);
         }
 
-        static SessionProgress StoryProgress()
+        internal static SessionProgress StoryProgress()
         {
             var profile = Core.PlayerProfile;
             return new SessionProgress(Story1, profile.Level, profile.Collection, profile.GetPointState(Story1).FriendHelpId, 0) { Mode = SessionMode.Regular };
         }
 
         // GameOver's steps below the UI: the report goes to the server and its answer is processed.
-        static SessionEndReport SendResult(SessionProgress progress, SessionManager session, SessionResult result)
+        internal static SessionEndReport SendResult(SessionProgress progress, SessionManager session, SessionResult result)
         {
             var profile = Core.PlayerProfile;
             progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
@@ -216,7 +216,7 @@ namespace PWD.Tests
         }
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.
-        static ICardInstance DeckCard(CardInstanceKind kind, string cardTypeId)
+        internal static ICardInstance DeckCard(CardInstanceKind kind, string cardTypeId)
         {
             var collection = Core.PlayerProfile.Collection;
             var card = collection.GetCardsInDeck().FirstOrDefault(c => c.Kind == kind);

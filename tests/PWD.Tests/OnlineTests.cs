@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using BELVANEX;
 using BELVANEX.UserInterface;
 using PWD.UserInterface;
 using SharedTypes;
@@ -158,43 +160,32 @@ namespace PWD.Tests
         public void LeaderboardsComeFromTheServer()
         {
             GameStart.Run();
-            GameStart.Server.Rank = 5;
             GameStart.Server.Scores = new ScoresDataResponse { LocationCode = "RU", ScoresData = new List<ScoreData> { new ScoreData { Name = "Ann", Rank = 1, PvpRating = 1500 } } };
-            int rank = 0;
-            ScoresDataResponse scores = null;
-            Core.Client.GetRank(true, r => rank = r);
-            Core.Client.GetPlayersScoreData(1, 10, true, r => scores = r);
-            GameStart.Tick(() => rank != 0 && scores != null);
-
-            Assert.Equal(5, Core.Client.PvpRank);
-            Assert.Equal("Ann", scores.ScoresData.Single().Name);
-
-            GameStart.Server.Rank = -1;
             GameStart.Server.FriendsScores = new List<ScoreData> { new ScoreData { Name = "Bob" } };
-            rank = 0;
+            ScoresDataResponse scores = null;
             List<ScoreData> friends = null;
-            Core.Client.GetRank(true, r => rank = r);
+            Core.Client.GetPlayersScoreData(1, 10, true, r => scores = r);
             Core.Client.GetFriendsScoreData(r => friends = r);
-            GameStart.Tick(() => rank != 0 && friends != null);
-            Assert.Equal(int.MaxValue - 1, Core.Client.PvpRank);
+            GameStart.Tick(() => scores != null && friends != null);
+
+            Assert.Equal("Ann", scores.ScoresData.Single().Name);
             Assert.Equal("Bob", friends.Single().Name);
         }
 
         [Fact]
-        public void RenamedProfileIsCommittedAndSyncDataComesFromTheServer()
+        public void RenamedProfileIsCommittedAndSyncDataListsThisDevice()
         {
             GameStart.Run();
-            GameStart.Server.SyncData = new SyncData { CurrentProfileDevices = new List<DeviceSyncData> { new DeviceSyncData { DeviceOrdinal = 2 } } };
             Core.PlayerProfile.SetName("Neo");
             SyncData sync = null;
             Core.Client.GetSyncInfoAsync(data => sync = data);
 
             GameStart.Tick(() => sync != null && Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "Neo");
-            Assert.Equal(2u, sync.CurrentProfileDevices.Single().DeviceOrdinal);
+            Assert.Contains(sync.CurrentProfileDevices, d => d.DeviceOrdinal == Core.Client.DeviceOrdinal);
         }
 
         [Fact]
-        public void SilverEarnsAnAchievementAndServerRankAPvpReward()
+        public void SilverEarnsAnAchievement()
         {
             GameStart.Run();
             PlayerProfile profile = Core.PlayerProfile;
@@ -207,12 +198,119 @@ namespace PWD.Tests
             Assert.True(tasks.ClaimAchievementReward(silver.Name));
             Assert.False(tasks.ClaimAchievementReward(silver.Name));
             Assert.Equal(premium + silver.Reward, profile.Resources.Premium);
+        }
 
-            GameStart.Server.Rank = 4;
+        // With quests open (level 4 on), a won battle brings "win a battle" to 1/1; claimed in the tasks window,
+        // it comes again once the time between quests has passed on the profile's clock.
+        [Fact]
+        public void WonBattleProgressesTheWinQuestAndAQuestComesAgainAfterTheTimeBetweenQuests()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            TaskManager tasks = profile.TaskManager;
+            if (profile.Level < ConstantData.UnlockQuestsLevel)
+            {
+                // exp as a battle gives it, then the level-up Core gives when the level-up screen shows
+                profile.Resources.UpdateResource(ResourceTypes.Exp, ConstantData.GetExpByLevel(ConstantData.UnlockQuestsLevel) - profile.Resources.Exp, CurrencyAction.Cheat, EssenceTypes.Air);
+                profile.GiveLevelUpBonuses();
+            }
+            var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(profile);
+            int advancedMinutes = data.AdvancedTimeMinutes;
+            var story = (StoryPointState)profile.GetPointState("Zone01_Start/Story1");
+            var storyBefore = new { story.Visibility, story.Status, story.CompleteCount, story.PlayCount, story.WinCount };
+            Func<QuestProgress> winQuest = () => tasks.GetActiveQuests().ContainsKey("quest_win_level") ? tasks.GetActiveQuests()["quest_win_level"] : null;
+            try
+            {
+                // The tasks window: the player claims the quests done and refreshes the others.
+                foreach (string done in tasks.GetActiveQuests().Where(q => q.Value.Completed).Select(q => q.Key).ToArray())
+                {
+                    tasks.CompleteQuest(done);
+                }
+                tasks.ResetQuests();
+                Assert.Equal(0, (int)winQuest().Progress);
+
+                WinFirstStoryLevel();
+                Assert.True(winQuest().Completed);
+                Assert.NotEqual(0, tasks.CompleteQuest("quest_win_level"));
+                Assert.Null(winQuest());
+                data.AdvancedTimeMinutes += (int)ConstantData.TimeBetweenQuests.TotalMinutes + 1;
+                Core.Client.UpdateProfile();
+                Assert.Equal(0, (int)winQuest().Progress);
+            }
+            finally
+            {
+                data.AdvancedTimeMinutes = advancedMinutes;
+                profile.UpdateTime(Core.Client.SyncedRealTime, true);
+                // the first story point as BattleTests finds it
+                profile.SetPointVisibility(story, storyBefore.Visibility, PointVisibilityReason.Cheat);
+                story.Status = storyBefore.Status;
+                story.CompleteCount = storyBefore.CompleteCount;
+                story.PlayCount = storyBefore.PlayCount;
+                story.WinCount = storyBefore.WinCount;
+            }
+        }
+
+        // BattleTests' first story level played to a win: a tower built and upgraded while the prime allows.
+        private static void WinFirstStoryLevel()
+        {
+            var progress = BattleTests.StoryProgress();
+            ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            var towerType = (TowerCardType)towerCard.CardType;
+            ICollection<Node> nodes;
+            var session = BattleTests.StartBattle(progress, out nodes, towerType.EntityId);
+            bool allWavesDead = false;
+            try
+            {
+                var started = new List<Entity>();
+                SpawnManager.Instance.OnStartEntity += started.Add;
+                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
+                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
+                Entity tower = started.Single(e => e.Key == towerType.EntityId);
+                SpawnManager.Instance.Active = true;
+                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
+                {
+                    if (session.CanUpgradeTower(tower))
+                    {
+                        session.UpgradeTower(tower, towerType);
+                    }
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+            }
+            finally
+            {
+                BattleTests.EndBattle();
+            }
+            Assert.True(allWavesDead && progress.PlayerHp > 0);
+            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities(); // GameOver's step
+            BattleTests.SendResult(progress, session, SessionResult.Win);
+        }
+
+        // The server ranks a player among the ratings of the profiles it holds; a player without a rating
+        // (a new one) is not ranked, so no PvP reward is his.
+        [Fact]
+        public void ServerRanksThePlayerByTheRatingsItHoldsAndAPvpRewardFollowsTheRank()
+        {
+            GameStart.Run();
+            TaskManager tasks = Core.PlayerProfile.TaskManager;
+            ProfileServiceProxy newPlayer, topPlayer;
+            ProfileTests.OtherDevice("rank-new", data => data.CachedPvpRating = 0, out newPlayer);
+            ProfileTests.OtherDevice("rank-top", data => data.CachedPvpRating = 1000000, out topPlayer);
+            int? newRank = null;
+            newPlayer.GetRank(true, (rank, code) => newRank = rank);
+            GameStart.Tick(() => newRank != null);
+            Assert.Equal(-1, newRank);
+
+            Mail(new PvpRatingChangeMessage { NewPvpRating = 999999, NewNumSessionsPlayed = 3 });
+            Deliver(1);
+            Core.Client.RequestProfileCommit();
+            GameStart.Tick(() => Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.CachedPvpRating == 999999);
             tasks.BeginRecalculatePvPRewards();
-            GameStart.Tick(() => tasks.LastPvpRank == 5);
+            GameStart.Tick(() => tasks.LastPvpRank == 2);
+
+            Assert.Equal(1, Core.Client.PvpRank);
             PvPRewardProgress reward = tasks.GetPvPRewards().Single(p => p.Completed);
-            Assert.Equal(10, (int)reward.PvPRank);
+            Assert.Equal(3, (int)reward.PvPRank);
             Assert.True(tasks.ClaimPvPReward(reward));
             Assert.False(tasks.ClaimPvPReward(reward));
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PWD;
 using SharedTypes;
 using Xunit;
@@ -71,69 +72,90 @@ namespace PWD.Tests
         }
 
         [Fact]
-        public void ProfileSavedLocallyLoadsAgainAndAConflictTakesTheServersProfile()
+        public void ProfileSavedLocallyLoadsAgain()
         {
             GameStart.Run();
             var profile = Core.PlayerProfile;
             profile.SaveLocal();
             Assert.True(profile.LoadLocal());
-
-            var serverData = Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data;
-            serverData.Name = "OtherDevice";
-            GameStart.Server.NextProfileResponse = new UpdatePlayerProfileResponse
-            {
-                Result = UpdatePlayerProfileResponse.Code.VersionConflict,
-                ConflictInfo = "other-device-commit",
-                ServerProfile = Spark.SerializeNoCompression(serverData)
-            };
-            Core.Client.RequestProfileCommit();
-            GameStart.Tick(() => Core.Client.Conflict != ProfileConflict.None);
-
-            Core.Client.ResolveConflict(ProfileConflictResolution.UseServerProfile);
-            Core.Client.RequestProfileCommit();
-            GameStart.Tick(() => Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data.Name == "OtherDevice");
-            Assert.Equal("OtherDevice", profile.PlayerName);
         }
 
+        // The profile sync panel (ProfileSyncPanel) lists the players the server holds. Synced to another
+        // device's player, the device logs in as that player and its own profile conflicts with the one the
+        // server keeps, which the start takes; synced back to the original, its own player and profile return.
         [Fact]
-        public void DeviceSyncedToAnotherProfileLogsInAsItsPlayerAndRestoresItsOwn()
+        public void DeviceSyncedToAnotherProfileTakesThatProfileAndRestoresItsOwn()
         {
-            var core = GameStart.Run();
+            GameStart.Run();
             uint own = Core.Client.PlayerId;
-            var other = LogInOtherDevice(core);
+            byte[] committed = GameStart.Server.GetProfile(own);
+            Core.Client.RequestProfileCommit();
+            GameStart.Tick(() => GameStart.Server.GetProfile(own) != committed);
+            string ownName = Core.PlayerProfile.PlayerName;
+            ProfileServiceProxy otherProfiles;
+            AuthResponse2 other = OtherDevice("other-device", data => data.Name = "OtherDevice", out otherProfiles);
             bool? synced = null, restored = null;
 
-            Core.Client.SyncDeviceToOtherDeviceAsync(other.DeviceOrdinal, ok => synced = ok);
+            ProfileSyncData otherProfile = SyncInfo().OtherProfiles.Single(p => p.Id == other.PlayerId);
+            Assert.Equal("OtherDevice", otherProfile.Name);
+            Core.Client.SyncDeviceToOtherDeviceAsync(otherProfile.Devices[0].DeviceOrdinal, ok => synced = ok);
             GameStart.Tick(() => synced != null);
             RestartSession();
             Assert.True(synced);
             Assert.Equal(other.PlayerId, Core.Client.PlayerId);
+            Assert.Equal("OtherDevice", Core.PlayerProfile.PlayerName);
+            GameStart.Tick(() => Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(other.PlayerId)).Version.BaseCommitId == "other-device");
+            Assert.Equal("OtherDevice", Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(other.PlayerId)).Data.Name);
 
+            Assert.Equal(own, SyncInfo().OriginalProfile.Id);
             Core.Client.SyncToOriginalAsync(ok => restored = ok);
             GameStart.Tick(() => restored != null);
             RestartSession();
             Assert.True(restored);
             Assert.Equal(own, Core.Client.PlayerId);
+            Assert.Equal(ownName, Core.PlayerProfile.PlayerName);
         }
 
-        // Another device logs in to the server with the game's own web service: a player of its own.
-        private static AuthResponse2 LogInOtherDevice(Core core)
+        private static SyncData SyncInfo()
+        {
+            SyncData sync = null;
+            Core.Client.GetSyncInfoAsync(data => sync = data);
+            GameStart.Tick(() => sync != null);
+            return sync;
+        }
+
+        // Another device logs in to the server with the game's own web service (a player of its own) and
+        // commits a copy of this player's profile as the server holds it, changed as given.
+        internal static AuthResponse2 OtherDevice(string deviceId, Action<PlayerProfileData> change, out ProfileServiceProxy profiles)
         {
             var service = new RemoteWebService(0);
             service.Config.BaseUrl = ServerSwitch.GetServerUrl();
-            core.StartCoroutine(service.ServiceWebRequests());
+            GameStart.Run().StartCoroutine(service.ServiceWebRequests());
             AuthResponse2 auth = null;
-            new AuthServiceProxy(service).Auth("other-device", 0, "Other", "model", "os", string.Empty, true, (response, code) => auth = response);
+            new AuthServiceProxy(service).Auth(deviceId, 0, deviceId, "model", "os", string.Empty, true, (response, code) => auth = response);
             GameStart.Tick(() => auth != null);
+            service.SessionId = Convert.ToBase64String(auth.SessionId);
+            service.Integrity.SessionHash.Key = auth.SessionKey;
+            profiles = new ProfileServiceProxy(service);
+
+            PlayerProfileData data = Spark.Deserialize<VersionedPlayerProfileData>(GameStart.Server.GetProfile(Core.Client.PlayerId)).Data;
+            change(data);
+            UpdatePlayerProfileResponse committed = null;
+            profiles.UpdatePlayerProfile(Spark.SerializeNoCompression(new VersionedPlayerProfileData { Data = data, Version = new PlayerProfileVersion { CommitId = deviceId } }), false, (response, code) => committed = response);
+            GameStart.Tick(() => committed != null);
             return auth;
         }
 
-        // Core's step when the client's session is invalid (Core.RestartNetworkSession): log in again.
+        // Core's steps when the client's session is invalid (Core.RestartNetworkSession: log in again) and when
+        // the start meets a profile conflict (Core.ResolveStartupConflict below the UI: take the server's profile).
         private static void RestartSession()
         {
             Assert.Equal(ClientState.SessionInvalid, Core.Client.State);
             Core.Client.PrepareSessionRestart();
             Core.Client.RestartSession();
+            GameStart.Tick(() => Core.Client.Conflict != ProfileConflict.None);
+            Core.Client.ResolveConflict(ProfileConflictResolution.UseServerProfile);
+            Core.Client.RequestProfileCommit();
             GameStart.Tick(() => Core.Client.State == ClientState.Working);
         }
 

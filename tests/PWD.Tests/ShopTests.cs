@@ -30,6 +30,7 @@ namespace PWD.Tests
             {
                 typeof(Core).GetField("_premiumShop", Members).SetValue(core,
                     new PremiumShop(Core.PlayerProfile, Core.Client, core, Core.Client, Core.Client, Core.Platform.Store));
+                Core.PlayerProfile.ContextOfferManager.SetConfig(Core.Client.OfferSettings);
                 Core.PlayerProfile.TimeOfferManager.SetServerRecords(Core.Client.TimeOfferRecords);
             }
             GameStart.Tick(() => Core.PremiumShop.PremiumItems().Any());
@@ -41,25 +42,40 @@ namespace PWD.Tests
             return Core.PremiumShop.PremiumItems().Single(i => i.ProductId == productId);
         }
 
+        // The player reaches level 5, where the shop unlocks, and opens the offers window's daily tab and the
+        // shop's currency tab: each lists its rows, a real-money row in the store's price.
         [Fact]
-        public void PremiumShopListsTheCatalogueAndItsTimeOfferAfterTheStart()
+        public void ShopTabsListTheirRowsOnceTheShopUnlocks()
         {
             var shop = PremiumShop();
-            var offers = Core.PlayerProfile.TimeOfferManager;
-            var setting = SettingsStorage.ContextOfferSettings["Fire Essense offer (1)"];
+            var profile = Core.PlayerProfile;
+            var offers = profile.TimeOfferManager;
+            if (profile.Level < 5)
+            {
+                // exp as a battle gives it, then the level-up Core gives when the level-up screen shows
+                profile.Resources.UpdateResource(ResourceTypes.Exp, ConstantData.GetExpByLevel(5) - profile.Resources.Exp, CurrencyAction.Cheat, EssenceTypes.Air);
+                profile.GiveLevelUpBonuses();
+            }
+            Assert.True(profile.IsUnlocked(GameBonus.UnlockShop));
+            var mapUi = MapUi();
+            try
+            {
+                Assert.False(offers.IsDailyExpired);
+                var offer = Assert.Single(OpenTab<OfferShopItemView>(Tab<OfferShopPanel>(OfferWindowState.DailyPanel)));
+                Assert.Equal(SettingsStorage.ContextOfferSettings["Fire Essense offer (1)"].Product.ProductId, offer.Item.ProductId);
+                Assert.Equal(TimeOfferCategory.Daily, offers.GetOfferStateByProduct(offer.Item.ProductId).Category);
+                Assert.Equal("$0.99", Price(offer));
+                Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
 
-            Assert.Equal(new[] { "keys_for_prime", "premium_pack", "prime_for_premium" },
-                shop.PremiumItems().Where(i => i.Category == PremiumShopCategory.Cash).Select(i => i.ProductId).OrderBy(id => id));
-            Assert.NotNull(shop.GetPurchasableItem("premium_pack"));
-            var offer = shop.PremiumItems().Single(i => i.IsOffer);
-            Assert.Equal(setting.Product.ProductId, offer.ProductId);
-            Assert.Equal(new object[] { false, ResourceTypes.Premium, 50 }, new object[] { offer.ForReal, offer.Currency, (int)offer.Price });
-            Assert.Equal(TimeOfferCategory.Daily, offers.GetOfferStateByProduct(offer.ProductId).Category);
-            Assert.False(offers.IsDailyExpired);
-
-            Assert.Equal(1, offers.NewCount(TimeOfferCategory.Daily));
-            offers.Shown(TimeOfferCategory.Daily);
-            Assert.Equal(0, offers.NewCount(TimeOfferCategory.Daily));
+                var rows = OpenTab<PremiumShopItemView>(Tab<PremiumShopPanel>()).OrderBy(r => r.Item.ProductId).ToArray();
+                Assert.Equal(new[] { "keys_for_prime", "premium_pack", "prime_for_premium" }, rows.Select(r => r.Item.ProductId));
+                Assert.Equal(new[] { "1000", "$0.99", "10" }, rows.Select(Price));
+                Assert.NotNull(shop.GetPurchasableItem("premium_pack"));
+            }
+            finally
+            {
+                Ui.UnRegisterController(mapUi);
+            }
         }
 
         [Fact]
@@ -104,31 +120,43 @@ namespace PWD.Tests
             Assert.Equal(prime + (int)got.Single().Resource.Amount, resources.Prime);
         }
 
+        // The daily Fire essence offer is real money in the game data and in the catalogue. Its row's instabuy
+        // button ends unpaid in the store; paid (test only), the first buy reaches the server, and the second,
+        // which the row still allows, is refused by the server for the offer's one buy a day.
         [Fact]
-        public void OfferBoughtForInGameCurrencyGivesItsLootAndIsMarkedBought()
+        public void RealMoneyOfferIsAnsweredUnpaidAndTheServerKeepsItsBuyLimit()
         {
-            var shop = PremiumShop();
+            PremiumShop();
             var modal = Modal();
-            var offer = shop.PremiumItems().Single(i => i.IsOffer);
-            var state = Core.PlayerProfile.TimeOfferManager.GetOfferStateByProduct(offer.ProductId);
-            var resources = Core.PlayerProfile.Resources;
-            resources.CheatAddPremium(50);
-            int premium = resources.Premium, prime = resources.Prime;
-            int buysLeft = state.BuyCountLeft;
-            var panel = OfferPanel(OfferWindowState.DailyPanel);
+            OfferConfirm();
+            var mapUi = MapUi();
+            try
+            {
+                var row = Assert.Single(OpenTab<OfferShopItemView>(Tab<OfferShopPanel>(OfferWindowState.DailyPanel)));
+                var state = Core.PlayerProfile.TimeOfferManager.GetOfferStateByProduct(row.Item.ProductId);
+                int buysLeft = state.BuyCountLeft, prime = Core.PlayerProfile.Resources.Prime;
+                Assert.True(row.Item.ForReal);
 
-            // The offer's instabuy button: the confirm window takes the offer's state, the panel buys.
-            Ui.Get<WindowController>().OfferShoppingConfirm.SetOfferStateFromInstabuy(offer.ProductId);
-            typeof(OfferShopPanel).GetMethod("PurchaseItem", Members).Invoke(panel, new object[] { offer, true });
-            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_buy_for_ingame_message");
-            Click(modal, int.MaxValue);
-            GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_successful_message");
-            Click(modal, int.MaxValue);
+                row.OnInstabuyButtonClick();
+                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_failed_message");
+                Click(modal, int.MaxValue);
 
-            Assert.Equal(buysLeft - 1, state.BuyCountLeft);
-            Assert.Equal(premium - 50, resources.Premium);
-            Assert.Equal(prime + 5000, resources.Prime);
-            GameStart.Tick(() => shop.PurchaseData != null && shop.PurchaseData.Any(d => d.ProductId == offer.ProductId && d.PurchasedByPlayer));
+                UnityPurchasing.TestPaymentsAccepted = true;
+                row.OnInstabuyButtonClick();
+                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_purchase_postponed_message");
+                Click(modal, int.MaxValue);
+                Assert.Equal(buysLeft, state.BuyCountLeft);
+                row.OnInstabuyButtonClick();
+                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_limit_reached_message");
+                Click(modal, int.MaxValue);
+
+                Assert.Equal(prime, Core.PlayerProfile.Resources.Prime);
+            }
+            finally
+            {
+                UnityPurchasing.TestPaymentsAccepted = false;
+                Ui.UnRegisterController(mapUi);
+            }
         }
 
         [Fact]
@@ -187,19 +215,65 @@ namespace PWD.Tests
             // average 99 a week over four, low in group I (99..499), and only the group's top part counts as group II.
             Core.PlayerProfile.UpdateLastPayment(396);
             Assert.Equal(new[] { SpenderGroup.I }, Core.PlayerProfile.GetSpenderGroups());
+            // The game starts again (the profile loads) with a server config that holds only this offer, so the
+            // offers that earlier sessions' ends brought are not active.
+            Core.PlayerProfile.SaveLocal();
+            Assert.True(Core.PlayerProfile.LoadLocal());
             offers.SetConfig(new[] { new ContextOfferRecord { Id = setting.Product.ProductId, Enabled = true, AppearLevel = (int)Core.PlayerProfile.Level,
                 ForSpenders = new[] { SpenderGroup.I }, Group = OfferGroup.Context, BuyCount = 1 } });
+            try
+            {
+                offers.LevelUp();
+                GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });
 
-            offers.LevelUp();
-            GameStart.Tick(() => { Core.Client.UpdateProfile(); return offers.CurrentActiveOffer != null; });
+                Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
+                var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", Members).GetValue(Core.PlayerProfile);
+                Assert.InRange(data.NextGreaterSpenderGroupTime - Core.PlayerProfile.CurrentTime, TimeSpan.Zero, TimeSpan.FromMinutes(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes));
+                Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);
+                offers.ShowOffer(offers.CurrentActiveOffer); // the offer window Core opens for it
+                offers.AfterBuy("starter_t_5");
+                Assert.Equal(ContextOfferStatus.Bought, offers.GetOfferState("starter_t_5").Status);
+                Assert.Null(shop.GetPremiumShopItemByOfferId("starter_t_5"));
+            }
+            finally
+            {
+                offers.SetConfig(Core.Client.OfferSettings);
+            }
+        }
 
-            Assert.Equal("starter_t_5", offers.CurrentActiveOffer.Id);
-            var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", Members).GetValue(Core.PlayerProfile);
-            Assert.InRange(data.NextGreaterSpenderGroupTime - Core.PlayerProfile.CurrentTime, TimeSpan.Zero, TimeSpan.FromMinutes(ConstantData.OfferConfig.GreaterSpenderGroupCooldownMinutes));
-            Assert.Equal(setting.Product.ProductId, shop.GetPremiumShopItemByOfferId("starter_t_5").ProductId);
-            offers.AfterBuy("starter_t_5");
-            Assert.Equal(ContextOfferStatus.Bought, offers.GetOfferState("starter_t_5").Status);
-            Assert.Null(shop.GetPremiumShopItemByOfferId("starter_t_5"));
+        // Core.Start takes the context offers' settings that the server sends (the game's own offers). When a
+        // session ends, here a lost battle, the offers the player may get are triggered and the next update
+        // brings one (while the player's offer places are not all taken).
+        [Fact]
+        public void ContextOffersAreTriggeredWhenASessionEnds()
+        {
+            PremiumShop();
+            var offers = Core.PlayerProfile.ContextOfferManager;
+            Func<bool> triggered = () => SettingsStorage.ContextOfferSettings.Keys.Any(id => offers.GetOfferState(id).Status == ContextOfferStatus.CanActive);
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
+
+            var progress = BattleTests.StoryProgress();
+            ICollection<Node> nodes;
+            var session = BattleTests.StartBattle(progress, out nodes);
+            try
+            {
+                SpawnManager.Instance.Active = true;
+                for (int i = 0; i < 600 && progress.PlayerHp == progress.StartPlayerHp; i++)
+                {
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+            }
+            finally
+            {
+                BattleTests.EndBattle();
+            }
+            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities(); // GameOver's step
+            BattleTests.SendResult(progress, session, SessionResult.Loss);
+
+            Assert.True(triggered());
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
+            Assert.True(offers.HasActiveOffers);
         }
 
         [Fact]
@@ -238,8 +312,8 @@ namespace PWD.Tests
             return (CommonModalDialogView)Get(modal, "_dialogView");
         }
 
-        // The offers window's panel and the confirm window it reads, as their prefabs give them.
-        private static OfferShopPanel OfferPanel(OfferWindowState state)
+        // The offer confirm window that an offer row's instabuy button reads, as its prefab gives it.
+        private static void OfferConfirm()
         {
             if (Ui.Get<WindowController>() == null)
             {
@@ -247,15 +321,90 @@ namespace PWD.Tests
                 Set(confirm, "_countText", confirm.gameObject.AddComponent<UILabel>());
                 Set(new GameObject("Windows").AddComponent<WindowController>(), "<OfferShoppingConfirm>k__BackingField", confirm);
             }
-            var panel = new GameObject("OfferShopPanel").AddComponent<OfferShopPanel>();
-            Set(panel, "offerWindowState", state);
-            typeof(PremiumShopPanel).GetField("_itemsGrid", Members).SetValue(panel, new GameObject("Grid").AddComponent<UIGrid>());
-            return panel;
         }
 
         private static string ShownDialog(CommonModalDialogView view)
         {
-            return ((UILabel)Get(view, "_message")).text;
+            return view.gameObject.activeSelf ? ((UILabel)Get(view, "_message")).text : null;
+        }
+
+        // The world map's UI, registered as the map scene holds it.
+        private static MapUiController MapUi()
+        {
+            var mapUi = Prefab<MapUiController>("MapUi", 1);
+            Ui.RegisterController(mapUi);
+            return mapUi;
+        }
+
+        // A shop tab and the row its prefab lists items in.
+        private static TPanel Tab<TPanel>(OfferWindowState state = OfferWindowState.RegularPanel) where TPanel : PremiumShopPanel
+        {
+            var panel = Prefab<TPanel>("Tab", 2);
+            if (panel is OfferShopPanel)
+            {
+                Set(panel, "offerWindowState", state);
+                var row = Prefab<OfferShopItemView>("OfferRow", 2);
+                row.gameObject.AddComponent<UIDragScrollView>();
+                typeof(PremiumShopPanel).GetField("_shopItemView", Members).SetValue(panel, row);
+            }
+            return panel;
+        }
+
+        // The window opens the tab; the rows it lists once the shop's items are fetched.
+        private static TRow[] OpenTab<TRow>(PremiumShopPanel panel) where TRow : PremiumShopItemView
+        {
+            var loading = (GameObject)typeof(PremiumShopPanel).GetField("_loading", Members).GetValue(panel);
+            panel.gameObject.SetActive(true);
+            panel.Open();
+            GameStart.Tick(() => !loading.activeSelf);
+            return panel.GetComponentsInChildren<TRow>().Where(r => r.Item != null).ToArray();
+        }
+
+        private static string Price(PremiumShopItemView row)
+        {
+            return ((UILabel)typeof(PremiumShopItemView).GetField("_price", Members).GetValue(row)).text;
+        }
+
+        // A component as its prefab holds it: each serialized field that its prefab would fill holds an object of
+        // the field's type under it (itself so filled, to the given depth).
+        private static T Prefab<T>(string name, int depth) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return (T)Fill(go.AddComponent(typeof(T)), depth);
+        }
+
+        private static Component Fill(Component component, int depth)
+        {
+            for (var type = component.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(Members | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    var fieldType = field.FieldType;
+                    if ((!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) || field.GetValue(component) != null)
+                    {
+                        continue;
+                    }
+                    var child = new GameObject(field.Name);
+                    child.transform.SetParent(component.transform);
+                    if (fieldType == typeof(GameObject))
+                    {
+                        field.SetValue(component, child);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
+                    {
+                        child.SetActive(false);
+                        var value = fieldType == typeof(Transform) ? child.transform : child.AddComponent(fieldType);
+                        field.SetValue(component, depth > 1 ? Fill(value, depth - 1) : value);
+                        child.SetActive(true);
+                    }
+                    else if (fieldType.IsArray)
+                    {
+                        field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                }
+            }
+            return component;
         }
 
         private static void Click(CommonModalDialogView view, int priority)

@@ -1319,11 +1319,11 @@ namespace PWD
             {
                 if (code != SharedConsts.ServerResponseCodes.OK)
                 {
-                    string error = string.IsNullOrEmpty(response.Error) ? string.Format("Server response error code: {0}", code) : response.Error;
+                    string error = response == null || string.IsNullOrEmpty(response.Error) ? string.Format("Server response error code: {0}", code) : response.Error;
                     Log.Warning(LogChannels.IAP, "Purchase validation error: " + error);
                 }
 
-                callback(code, response.Purchase);
+                callback(code, response == null ? null : response.Purchase);
             });
         }
 

@@ -364,6 +364,22 @@ namespace PWD
                     SaveLocal();
                 }
                 
+                Step = 38;
+                if (report.Result == SessionResult.Win)
+                {
+                    TaskManager.WinLevel(report.Mode, report.DifficultyMode, report.Difficulty, report.ChallengeNumber, report.StartPlayerHp, report.PlayerHp, report.AllEntities);
+                    _contextOfferManager.WinLevel(report.LevelName);
+                }
+                else if (report.Result == SessionResult.Loss)
+                {
+                    TaskManager.LossLevel(report.Mode, report.ChallengeNumber);
+                    _contextOfferManager.LossLevel(report.ChallengeNumber, report.AllEntities);
+                }
+                if (report.Result == SessionResult.Win || report.Result == SessionResult.Loss)
+                {
+                    _contextOfferManager.EndSession();
+                }
+
                 Step = 38.1f;
 
                 string deckType = _statisticProvider.CurrentDeckEvent(report.BattleUid, report.Deck);

@@ -856,6 +856,7 @@ namespace PWD
 			_contextOfferManager.InternalUpdate(newTime);
 			RandomShop.InternalUpdate(newTime);
 			RewardedVideoManager.InternalUpdate(newTime);
+			_taskManager.Update(newTime);
 		}
 
 		private void SpawnPvePoints()

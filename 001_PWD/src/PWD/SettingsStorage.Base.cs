@@ -74,7 +74,7 @@ namespace PWD
             _premiumShopLoot = new HashSet<string>();
             _randomLoot = new HashSet<string>();
             _offerLootSettings = new HashSet<string>();
-            _premiumItems = new HashSet<string> { "premium_pack" };
+            _premiumItems = new HashSet<string> { "premium_pack", "com.fenbenix.defenders2.essense1" };
             _shopSettings = new List<ShopItemSetting>();
             _questDictionary = new Dictionary<string, TaskSettings>();
             _jobDictionary = new Dictionary<string, TaskSettings>();
