@@ -255,16 +255,16 @@ namespace GameServer
             return _profiles.TryGetValue(playerId, out profile) ? Spark.Deserialize<VersionedPlayerProfileData>(profile) : null;
         }
 
-        // The player's place among the rated players whose profiles the server holds, 0 for the highest rating;
-        // a player without a rating is not ranked (-1).
+        // The player's place among the players whose profiles the server holds, by their PvP ratings, 0 for the
+        // highest; a player who has played no PvP session has no rating and is not ranked (-1).
         private int Rank(uint playerId)
         {
             VersionedPlayerProfileData held = HeldProfile(playerId);
-            if (held == null || held.Data.CachedPvpRating <= 0)
+            if (held == null || held.Data.PvpSessionsPlayed == 0)
             {
                 return -1;
             }
-            return _profiles.Keys.Count(id => HeldProfile(id).Data.CachedPvpRating > held.Data.CachedPvpRating);
+            return _profiles.Keys.Select(HeldProfile).Count(p => p.Data.PvpSessionsPlayed > 0 && p.Data.CachedPvpRating > held.Data.CachedPvpRating);
         }
 
         // The devices on the session's player, and every other player the server holds a profile of with its devices.

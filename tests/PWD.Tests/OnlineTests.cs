@@ -286,16 +286,16 @@ namespace PWD.Tests
             BattleTests.SendResult(progress, session, SessionResult.Win);
         }
 
-        // The server ranks a player among the ratings of the profiles it holds; a player without a rating
-        // (a new one) is not ranked, so no PvP reward is his.
+        // The server ranks a player among the ratings of the profiles it holds; a new player, who has played no
+        // PvP session, is not ranked.
         [Fact]
         public void ServerRanksThePlayerByTheRatingsItHoldsAndAPvpRewardFollowsTheRank()
         {
             GameStart.Run();
             TaskManager tasks = Core.PlayerProfile.TaskManager;
-            ProfileServiceProxy newPlayer, topPlayer;
-            ProfileTests.OtherDevice("rank-new", data => data.CachedPvpRating = 0, out newPlayer);
-            ProfileTests.OtherDevice("rank-top", data => data.CachedPvpRating = 1000000, out topPlayer);
+            ProfileServiceProxy newPlayer;
+            ProfileTests.OtherDevice("rank-new", data => { data.PvpSessionsPlayed = 0; data.CachedPvpRating = 0; }, out newPlayer);
+            ProfileTests.OtherDevice("rank-top", data => { data.PvpSessionsPlayed = 1; data.CachedPvpRating = 1000000; }, out _);
             int? newRank = null;
             newPlayer.GetRank(true, (rank, code) => newRank = rank);
             GameStart.Tick(() => newRank != null);
