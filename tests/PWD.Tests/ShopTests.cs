@@ -385,22 +385,18 @@ namespace PWD.Tests
                     {
                         continue;
                     }
-                    var child = new GameObject(field.Name);
-                    child.transform.SetParent(component.transform);
-                    if (fieldType == typeof(GameObject))
-                    {
-                        field.SetValue(component, child);
-                    }
-                    else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
-                    {
-                        child.SetActive(false);
-                        var value = fieldType == typeof(Transform) ? child.transform : child.AddComponent(fieldType);
-                        field.SetValue(component, depth > 1 ? Fill(value, depth - 1) : value);
-                        child.SetActive(true);
-                    }
-                    else if (fieldType.IsArray)
+                    if (fieldType.IsArray)
                     {
                         field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(component.transform);
+                        child.SetActive(false);
+                        Component value = fieldType == typeof(GameObject) || fieldType == typeof(Transform) ? child.transform : child.AddComponent(fieldType);
+                        field.SetValue(component, fieldType == typeof(GameObject) ? (object)child : depth > 1 && value is MonoBehaviour ? Fill(value, depth - 1) : value);
+                        child.SetActive(true);
                     }
                 }
             }
