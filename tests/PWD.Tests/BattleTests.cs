@@ -240,7 +240,7 @@ namespace PWD.Tests
 
         // The player builds the deck's tower on a build node and upgrades it whenever the prime allows,
         // until every wave is dead or the creeps take the last HP; true when every wave died.
-        static bool PlayWithATower(SessionManager session, SessionProgress progress, ICardInstance towerCard, ICollection<Node> nodes)
+        internal static bool PlayWithATower(SessionManager session, SessionProgress progress, ICardInstance towerCard, ICollection<Node> nodes)
         {
             var towerType = (TowerCardType)towerCard.CardType;
             bool allWavesDead = false;

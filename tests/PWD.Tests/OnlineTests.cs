@@ -255,34 +255,16 @@ namespace PWD.Tests
         {
             var progress = BattleTests.StoryProgress();
             ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
-            var towerType = (TowerCardType)towerCard.CardType;
             ICollection<Node> nodes;
-            var session = BattleTests.StartBattle(progress, out nodes, towerType.EntityId);
-            bool allWavesDead = false;
+            var session = BattleTests.StartBattle(progress, out nodes, towerCard.CardType.EntityId);
             try
             {
-                var started = new List<Entity>();
-                SpawnManager.Instance.OnStartEntity += started.Add;
-                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
-                session.ConfirmCardBuild(towerCard, nodes.First(n => n.CanBuild), true);
-                Entity tower = started.Single(e => e.Key == towerType.EntityId);
-                SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 3000 && !allWavesDead && progress.PlayerHp > 0; i++)
-                {
-                    if (session.CanUpgradeTower(tower))
-                    {
-                        session.UpgradeTower(tower, towerType);
-                    }
-                    SpawnManager.Instance.Update(0.1f);
-                    EntityManager.Instance.Update(0.1f);
-                }
+                Assert.True(BattleTests.PlayWithATower(session, progress, towerCard, nodes));
             }
             finally
             {
                 BattleTests.EndBattle();
             }
-            Assert.True(allWavesDead && progress.PlayerHp > 0);
-            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities(); // GameOver's step
             BattleTests.SendResult(progress, session, SessionResult.Win);
         }
 

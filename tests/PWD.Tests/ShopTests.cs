@@ -268,7 +268,6 @@ namespace PWD.Tests
             {
                 BattleTests.EndBattle();
             }
-            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities(); // GameOver's step
             BattleTests.SendResult(progress, session, SessionResult.Loss);
 
             Assert.True(triggered());
