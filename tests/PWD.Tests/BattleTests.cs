@@ -99,6 +99,15 @@ namespace PWD.Tests
         public void CreepsOfTheFirstStoryLevelWalkToTheFinishAndTheLossReachesTheServer()
         {
             GameStart.Run();
+            var point = (StoryPointState)Core.PlayerProfile.GetPointState(Story1);
+            int losses = point.LossCount;
+            LoseTheFirstStoryLevel();
+            Assert.Equal(losses + 1, point.LossCount);
+        }
+
+        // Nothing is built: the creeps walk to the finish and take the player's HP, and the loss is sent.
+        internal static void LoseTheFirstStoryLevel()
+        {
             var progress = StoryProgress();
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes);
@@ -116,10 +125,7 @@ namespace PWD.Tests
                 EndBattle();
             }
             Assert.True(progress.PlayerHp < progress.StartPlayerHp);
-            var point = (StoryPointState)Core.PlayerProfile.GetPointState(Story1);
-            int losses = point.LossCount;
             SendResult(progress, session, SessionResult.Loss);
-            Assert.Equal(losses + 1, point.LossCount);
         }
 
         // The player builds the deck's tower on a build node and upgrades it whenever the prime

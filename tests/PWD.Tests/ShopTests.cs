@@ -252,23 +252,7 @@ namespace PWD.Tests
             Func<bool> triggered = () => SettingsStorage.ContextOfferSettings.Keys.Any(id => offers.GetOfferState(id).Status == ContextOfferStatus.CanActive);
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
 
-            var progress = BattleTests.StoryProgress();
-            ICollection<Node> nodes;
-            var session = BattleTests.StartBattle(progress, out nodes);
-            try
-            {
-                SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 600 && progress.PlayerHp == progress.StartPlayerHp; i++)
-                {
-                    SpawnManager.Instance.Update(0.1f);
-                    EntityManager.Instance.Update(0.1f);
-                }
-            }
-            finally
-            {
-                BattleTests.EndBattle();
-            }
-            BattleTests.SendResult(progress, session, SessionResult.Loss);
+            BattleTests.LoseTheFirstStoryLevel();
 
             Assert.True(triggered());
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
