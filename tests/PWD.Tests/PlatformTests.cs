@@ -283,8 +283,9 @@ namespace PWD.Tests
             return (BaseScenario)Activator.CreateInstance(typeof(Core).Assembly.GetType("PWD." + name), true);
         }
 
+        // The bot pays the entry fee of the story mission it wins and gets the won mission's prime reward.
         [Fact]
-        public void BotLogsInAndPlaysAStoryMission()
+        public void BotLogsInAndWinsAStoryMissionPayingItsEntryFeeForThePrimeReward()
         {
             GameStart.Run();
             var go = new GameObject("Bots");
@@ -295,9 +296,15 @@ namespace PWD.Tests
             try
             {
                 var all = (Dictionary<string, Bot>)Get(bots, "_bots");
-                GameStart.Tick(() => all.Count > 0);
-                var bot = all["bot_0_0"];
-                GameStart.Tick(() => bot.Profile.IsValid && bot.Profile.GetPointState("Zone01_Start/Story1").CompleteCount > 0);
+                GameStart.Tick(() => all.Count > 0 && all["bot_0_0"].Profile.IsValid);
+                PlayerProfile bot = all["bot_0_0"].Profile;
+                int prime = bot.Resources.Prime;
+                int fee = bot.Talents.SessionEntryPrimeCost;
+                GameStart.Tick(() => bot.GetPointState("Zone01_Start/Story1").CompleteCount > 0);
+
+                var reward = ConstantData.GetSessionPrimeReward(fee, 20, 20, 0, 0);
+                Assert.True(fee > 0);
+                Assert.Equal(prime - fee + reward.Item1 + reward.Item2, bot.Resources.Prime);
             }
             finally
             {

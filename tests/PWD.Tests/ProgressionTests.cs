@@ -94,36 +94,6 @@ namespace PWD.Tests
             return "Zone01_Start/" + name;
         }
 
-        // BotScript's bot pays the entry fee of the story mission it wins and gets the won mission's
-        // prime reward; the first config has no bots, so the bot is a new player whose story point is open.
-        [Fact]
-        public void BotPaysTheEntryFeeOfAWonMissionAndGetsItsPrimeReward()
-        {
-            GameStart.Run();
-            var go = new GameObject("Bots");
-            go.SetActive(false);
-            var bots = go.AddComponent<BotScript>();
-            TestFields.Set(bots, "_botConfigs", new List<BotConfig> { new BotConfig { BotsCount = 0 }, new BotConfig { PVPFrequency = 0, RaidFrequency = 0, RpveFrequency = 0, EpveFrequency = 0, StoryWinChance = 1f } });
-            go.SetActive(true);
-            try
-            {
-                var all = (Dictionary<string, Bot>)TestFields.Get(bots, "_bots");
-                GameStart.Tick(() => all.Count > 0 && all["bot_1_0"].Profile.IsValid);
-                PlayerProfile bot = all["bot_1_0"].Profile;
-                int prime = bot.Resources.Prime;
-                int fee = bot.Talents.SessionEntryPrimeCost;
-                GameStart.Tick(() => bot.GetPointState("Zone01_Start/Story1").CompleteCount > 0);
-
-                var reward = ConstantData.GetSessionPrimeReward(fee, 20, 20, 0, 0);
-                Assert.True(fee > 0);
-                Assert.Equal(prime - fee + reward.Item1 + reward.Item2, bot.Resources.Prime);
-            }
-            finally
-            {
-                Object.Destroy(go);
-            }
-        }
-
         [Fact]
         public void QuestAndJobAreCompletedAndPaid()
         {
