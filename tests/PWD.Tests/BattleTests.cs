@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BELVANEX;
+using PWD.UserInterface;
 using SharedTypes;
 using UnityEngine;
 using Xunit;
@@ -268,6 +269,75 @@ namespace PWD.Tests
             Assert.True(tower.Upgrade.Level > 1);
             return allWavesDead && progress.PlayerHp > 0;
         }
+
+        // A replayable point that the profile's update spawned, played with a built and upgraded
+        // tower to its win: the win rolls one of the point's loot slots, and the slot's card goes to
+        // the collection and to the received loot that the victory window shows.
+        [Fact]
+        public void WonReplayablePointGivesTheCardOfARolledLootSlot()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            RpvePointState point = SpawnReplayablePoint();
+            var slotCards = point.Loot.Select(l => l.Id).ToList();
+            // Core.GoToSession's progress for a map point
+            var progress = new SessionProgress(point.PointName, profile.Level, profile.Collection, point.FriendHelpId, 0) { Mode = point.SessionMode, DifficultyMode = point.DifficultyMode };
+            progress.SetLootFromMapPointState(point);
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
+            try
+            {
+                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
+            }
+            finally
+            {
+                EndBattle();
+            }
+
+            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
+            ICardInstance card = Assert.Single(report.ReceivedLoot);
+            Assert.Contains(card.CardType.Id, slotCards);
+            Assert.Contains(card, profile.Collection.AllCards());
+        }
+
+        static int _replayablePoints;
+
+        // The profile's update spawns a replayable point when the spawn time of its mode comes; a new
+        // map point each time, as a won one stays deactivated.
+        internal static RpvePointState SpawnReplayablePoint()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            var point = (RpvePointState)profile.GetPointState(MapPoint("rPvE" + ++_replayablePoints, MapPointType.ReplayablePve, "sPVE_1"));
+            profile.SetNextPveSpawnTime(SessionMode.Replayable, DifficultyMode.Normal, profile.CurrentTime.AddSeconds(-1));
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return point.Visibility == MapPointVisibility.Visible; });
+            return point;
+        }
+
+        // A map point of the world map prefab; the profile takes up a new point as it loads.
+        internal static string MapPoint(string name, MapPointType type, string levelName = null)
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            if (GameObject.Find(name) == null)
+            {
+                var point = new GameObject(name);
+                point.transform.SetParent(GameObject.Find("Zone01_Start").transform);
+                var pointInfo = point.AddComponent<WorldMapPoint>().Info;
+                pointInfo.Type = type;
+                pointInfo.LevelName = levelName;
+                EngineHost.Tick(GameStart.FrameTime);
+                var info = Core.ValidateWorldMapAndGenerateInfo();
+                CoreWorldMapInfo.SetValue(GameStart.Run(), info);
+                profile.SetWorldMapInfo(info);
+                profile.SaveLocal();
+                Assert.True(profile.LoadLocal());
+            }
+            return "Zone01_Start/" + name;
+        }
+
+        static readonly FieldInfo CoreWorldMapInfo = typeof(Core).GetField("_worldMapInfo", BindingFlags.Instance | BindingFlags.NonPublic);
 
         // A new player's startup deck is empty in the data (ConstantData.StartupTowers, StartupMagic): the player gets one card.
         internal static ICardInstance DeckCard(CardInstanceKind kind, string cardTypeId)

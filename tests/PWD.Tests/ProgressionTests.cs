@@ -47,7 +47,7 @@ namespace PWD.Tests
         public void CollectedChestAddsItsCards()
         {
             var p = P;
-            string point = MapPoint("Bonus1", MapPointType.Bonus);
+            string point = BattleTests.MapPoint("Bonus1", MapPointType.Bonus);
             var loot = p.BonusManager.GetPointLoot(point);
             int cards = p.Collection.AllCards().Count();
 
@@ -64,34 +64,10 @@ namespace PWD.Tests
         [Fact]
         public void ReplayablePointSpawnsWithALootCardInEachSlot()
         {
-            var p = P;
-            var point = (RpvePointState)p.GetPointState(MapPoint("rPvE", MapPointType.ReplayablePve, "sPVE_1"));
-            p.SetNextPveSpawnTime(SessionMode.Replayable, DifficultyMode.Normal, p.CurrentTime.AddSeconds(-1));
-            GameStart.Tick(() => { Core.Client.UpdateProfile(); return point.Visibility == MapPointVisibility.Visible; });
+            var point = BattleTests.SpawnReplayablePoint();
 
             Assert.Equal(ConstantData.StartRpveLootSlotsCount, point.Loot.Count);
             Assert.All(point.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
-        }
-
-        // A map point of the world map prefab; the profile takes up a new point as it loads.
-        private static string MapPoint(string name, MapPointType type, string levelName = null)
-        {
-            var p = P;
-            if (GameObject.Find(name) == null)
-            {
-                var point = new GameObject(name);
-                point.transform.SetParent(GameObject.Find("Zone01_Start").transform);
-                var pointInfo = point.AddComponent<WorldMapPoint>().Info;
-                pointInfo.Type = type;
-                pointInfo.LevelName = levelName;
-                EngineHost.Tick(GameStart.FrameTime);
-                var info = Core.ValidateWorldMapAndGenerateInfo();
-                typeof(Core).GetField("_worldMapInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Object.FindObjectOfType<Core>(), info);
-                p.SetWorldMapInfo(info);
-                p.SaveLocal();
-                Assert.True(p.LoadLocal());
-            }
-            return "Zone01_Start/" + name;
         }
 
         [Fact]

@@ -221,6 +221,9 @@ namespace PWD
 
                 SessionReportFillBonusLoot(report, result, rewardMode);
 
+                Step = 12;
+                SessionReportFillPointLoot(report, state, rewardMode);
+
                 Step = 13;
                 // Add Prime to client if in sessions
                 if (report.BonusPrime > 0)
@@ -400,6 +403,46 @@ namespace PWD
             catch(Exception e)
             {
                 Log.Error(LogChannels.Core, "line: " + Step + " exception: " + e.ToString());
+            }
+        }
+
+        // An own win on a replayable or endless point rolls its loot slots as a friend's help does
+        private void SessionReportFillPointLoot(SessionEndReport report, MapPointState state, SessionRewardMode rewardMode)
+        {
+            var epve = state as EpvePointState;
+            var rpve = state as RpvePointState;
+            if (report.Result != SessionResult.Win || (epve == null && rpve == null))
+            {
+                return;
+            }
+            var hardWinsKey = epve != null ? ProfileRegistryKeys.WinEpveHardsCount : ProfileRegistryKeys.WinRpveHardsCount;
+            int winHardCount = Registry.GetNumberValue(hardWinsKey, 0);
+            SecureInt predefinedLootIndex = epve != null ? epve.PredefinedLootIndex : rpve.PredefinedLootIndex;
+            if (report.ChallengeNumber > 0 && predefinedLootIndex >= 0)
+            {
+                predefinedLootIndex = SettingsStorage.GetPredefinedLootIndexForMapPoint(state.PointName, report.ChallengeNumber);
+            }
+            bool boost = BoostManager.IsBoostActive();
+            var lootElement = epve != null
+                ? ConstantData.GetEpveLootElement(epve.Loot, predefinedLootIndex, state.DifficultyMode, winHardCount, boost, _random)
+                : ConstantData.GetRpveLootElement(rpve.Loot, predefinedLootIndex, state.DifficultyMode, winHardCount, boost, _random);
+            if (state.DifficultyMode == DifficultyMode.Hard)
+            {
+                Registry.SetNumberValue(hardWinsKey, winHardCount + 1);
+            }
+            if (lootElement.IsEmpty || lootElement.Main < 0)
+            {
+                return;
+            }
+            var card = InstantiateRewardLootCard(lootElement.Loot[lootElement.Main], epve != null ? CurrencyAction.EpveLoot : CurrencyAction.RpveLoot);
+            if (rewardMode == SessionRewardMode.Direct)
+            {
+                Collection.AddCard(card);
+                report.ReceivedLoot.Add(card);
+            }
+            else
+            {
+                AddRewardMessage(card, SessionWinMailMessage);
             }
         }
 
