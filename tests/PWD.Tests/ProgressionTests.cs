@@ -73,14 +73,75 @@ namespace PWD.Tests
             Assert.All(point.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
         }
 
+        // ExploreZonePopUp's buy action opens a zone and shows its points: a raid point carries its
+        // loot resource, an endless point its loot in each slot, and the profile's next update runs.
+        [Fact]
+        public void OpenedZoneShowsRaidAndEndlessPointsWithTheirLoot()
+        {
+            var p = P;
+            string zone = OpenZone(2);
+            var raid = (RaidPointState)p.GetPointState(zone + "/Raid2");
+            var endless = (EpvePointState)p.GetPointState(zone + "/Endless2");
+
+            Assert.Equal(MapPointVisibility.Visible, raid.Visibility);
+            Assert.True(raid.LootResource.Amount > 0);
+            Assert.Equal(MapPointVisibility.Visible, endless.Visibility);
+            Assert.Equal(ConstantData.EpveLootSlotsCount, endless.Loot.Count);
+            Assert.All(endless.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
+            var time = p.CurrentTime;
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return p.CurrentTime > time; });
+        }
+
+        // The raid point's battle (Core.GoToSession's progress), won with a tower, pays the point's loot resource.
+        [Fact]
+        public void WonRaidPaysItsLootResource()
+        {
+            var p = P;
+            var state = (RaidPointState)p.GetPointState(OpenZone(3) + "/Raid3");
+            var progress = new SessionProgress(state.PointName, p.Level, p.Collection, state.FriendHelpId, 0) { Mode = state.SessionMode, DifficultyMode = state.DifficultyMode };
+            progress.SetLootFromMapPointState(state);
+            ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            ICollection<Node> nodes;
+            var session = BattleTests.StartBattle(progress, out nodes, towerCard.CardType.EntityId);
+            try
+            {
+                Assert.True(BattleTests.PlayWithATower(session, progress, towerCard, nodes));
+            }
+            finally
+            {
+                BattleTests.EndBattle();
+            }
+            PlayerResource loot = progress.LootResource;
+            bool prime = loot.Type.Type == ResourceTypes.Prime;
+            System.Func<int> count = () => prime ? p.Resources.Prime : p.Resources.GetEssence(loot.Type.EssenceType);
+            int before = count();
+
+            SessionEndReport report = BattleTests.SendResult(progress, session, SessionResult.Win);
+
+            Assert.Equal(before + loot.Amount + (prime ? report.BonusPrime - progress.EntryFee : 0), count());
+        }
+
+        // A new zone of the world map prefab with a raid and an endless point, opened for the prime it costs.
+        private static string OpenZone(int n)
+        {
+            var p = P;
+            var zone = new GameObject("Zone0" + n + "_Loot");
+            zone.AddComponent<WorldMapZone>();
+            MapPoint("Raid" + n, MapPointType.RaidPve, "Map01_Raid", zone);
+            MapPoint("Endless" + n, MapPointType.Endless, "Map01_ePvE", zone);
+            p.Resources.UpdateResource(ResourceTypes.Prime, p.GetZoneUnlockPrice(zone.name), CurrencyAction.Cheat, EssenceTypes.Air);
+            p.UnlockZone(zone.name, false, false, true);
+            return zone.name;
+        }
+
         // A map point of the world map prefab; the profile takes up a new point as it loads.
-        private static string MapPoint(string name, MapPointType type, string levelName = null)
+        private static string MapPoint(string name, MapPointType type, string levelName = null, GameObject zone = null)
         {
             var p = P;
             if (GameObject.Find(name) == null)
             {
                 var point = new GameObject(name);
-                point.transform.SetParent(GameObject.Find("Zone01_Start").transform);
+                point.transform.SetParent((zone ?? GameObject.Find("Zone01_Start")).transform);
                 var pointInfo = point.AddComponent<WorldMapPoint>().Info;
                 pointInfo.Type = type;
                 pointInfo.LevelName = levelName;
@@ -91,7 +152,7 @@ namespace PWD.Tests
                 p.SaveLocal();
                 Assert.True(p.LoadLocal());
             }
-            return "Zone01_Start/" + name;
+            return (zone == null ? "Zone01_Start" : zone.name) + "/" + name;
         }
 
         [Fact]

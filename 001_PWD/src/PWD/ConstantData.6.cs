@@ -597,7 +597,7 @@ namespace PWD
         public static LootElement[] GenerateEpveLoot(MapPointState state, LootSystem lootSystem, int playerLevel, int incRarity, System.Random random)
         {
             var epveRunes = SettingsStorage.GenerateEpveRunes(state.PointName, playerLevel, random);
-            if (epveRunes == null) // здесь могут быть только старые данные с сервера.
+            if (epveRunes == null) // не у обоих слотов есть руна для уровня игрока, или старые данные с сервера.
             {
                 var loot = _epveLootsBySlot[0];
                 if (incRarity > 0)

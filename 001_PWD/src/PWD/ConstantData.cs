@@ -662,7 +662,10 @@ namespace PWD {
         public const int EpveDifficultyUp = 0;
         public static readonly TimeSpan EpveDifficultyUpActive = TimeSpan.FromHours(8);
 
-        static string[][] _epveLootsBySlot;
+        static string[][] _epveLootsBySlot =
+            new[] {
+            new[] { "RaidNormalLoot1Q1", "RaidNormalLoot2Q1", "RaidNormalLoot3Q1", "RaidNormalLoot4Q1"},
+        };
         static readonly float[] _defaultEpveLootWeightBySlotEasy = new[] { 0f, 100f, 0f, 0f };
         static readonly float[] _defaultEpveLootWeightBySlotNormal = new[] { 0f, 10f, 80f, 10f };
         static readonly float[] _defaultEpveLootWeightBySlotHard = new[] { 0f, 0f, 20f, 80f };
@@ -718,7 +721,7 @@ namespace PWD {
 
     #endregion
 
-        private static RaidLootSetting[] _raidLootSettings;
+        private static RaidLootSetting[] _raidLootSettings = { new RaidLootSetting(1, 50f, 10, 10, 50f, 10, 10) };
 
         public static bool ShowDropRateValue;
         public static bool RealDropRate;
