@@ -280,8 +280,18 @@ namespace PWD.Tests
             var profile = Core.PlayerProfile;
             RpvePointState point = SpawnReplayablePoint();
             var slotCards = point.Loot.Select(l => l.Id).ToList();
-            // Core.GoToSession's progress for a map point
-            var progress = new SessionProgress(point.PointName, profile.Level, profile.Collection, point.FriendHelpId, 0) { Mode = point.SessionMode, DifficultyMode = point.DifficultyMode };
+            SessionProgress progress;
+            SessionEndReport report = WinPointBattle(point, out progress);
+            ICardInstance card = Assert.Single(report.ReceivedLoot);
+            Assert.Contains(card.CardType.Id, slotCards);
+            Assert.Contains(card, profile.Collection.AllCards());
+        }
+
+        // A map point's battle (Core.GoToSession's progress), played with a built and upgraded tower to its win.
+        internal static SessionEndReport WinPointBattle(MapPointState point, out SessionProgress progress)
+        {
+            var profile = Core.PlayerProfile;
+            progress = new SessionProgress(point.PointName, profile.Level, profile.Collection, point.FriendHelpId, 0) { Mode = point.SessionMode, DifficultyMode = point.DifficultyMode };
             progress.SetLootFromMapPointState(point);
             ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
             ICollection<Node> nodes;
@@ -294,11 +304,7 @@ namespace PWD.Tests
             {
                 EndBattle();
             }
-
-            SessionEndReport report = SendResult(progress, session, SessionResult.Win);
-            ICardInstance card = Assert.Single(report.ReceivedLoot);
-            Assert.Contains(card.CardType.Id, slotCards);
-            Assert.Contains(card, profile.Collection.AllCards());
+            return SendResult(progress, session, SessionResult.Win);
         }
 
         static int _replayablePoints;
@@ -316,14 +322,14 @@ namespace PWD.Tests
         }
 
         // A map point of the world map prefab; the profile takes up a new point as it loads.
-        internal static string MapPoint(string name, MapPointType type, string levelName = null)
+        internal static string MapPoint(string name, MapPointType type, string levelName = null, GameObject zone = null)
         {
             GameStart.Run();
             var profile = Core.PlayerProfile;
             if (GameObject.Find(name) == null)
             {
                 var point = new GameObject(name);
-                point.transform.SetParent(GameObject.Find("Zone01_Start").transform);
+                point.transform.SetParent((zone ?? GameObject.Find("Zone01_Start")).transform);
                 var pointInfo = point.AddComponent<WorldMapPoint>().Info;
                 pointInfo.Type = type;
                 pointInfo.LevelName = levelName;
@@ -334,7 +340,7 @@ namespace PWD.Tests
                 profile.SaveLocal();
                 Assert.True(profile.LoadLocal());
             }
-            return "Zone01_Start/" + name;
+            return (zone == null ? "Zone01_Start" : zone.name) + "/" + name;
         }
 
         static readonly FieldInfo CoreWorldMapInfo = typeof(Core).GetField("_worldMapInfo", BindingFlags.Instance | BindingFlags.NonPublic);

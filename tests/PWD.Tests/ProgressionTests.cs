@@ -70,6 +70,55 @@ namespace PWD.Tests
             Assert.All(point.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
         }
 
+        // ExploreZonePopUp's buy action opens a zone and shows its points: a raid point carries its
+        // loot resource, an endless point its loot in each slot, and the profile's next update runs.
+        [Fact]
+        public void OpenedZoneShowsRaidAndEndlessPointsWithTheirLoot()
+        {
+            var p = P;
+            string zone = OpenZone(2);
+            var raid = (RaidPointState)p.GetPointState(zone + "/Raid2");
+            var endless = (EpvePointState)p.GetPointState(zone + "/Endless2");
+
+            Assert.Equal(MapPointVisibility.Visible, raid.Visibility);
+            Assert.True(raid.LootResource.Amount > 0);
+            Assert.Equal(MapPointVisibility.Visible, endless.Visibility);
+            Assert.Equal(ConstantData.EpveLootSlotsCount, endless.Loot.Count);
+            Assert.All(endless.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
+            var time = p.CurrentTime;
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return p.CurrentTime > time; });
+        }
+
+        // The raid point's battle, won with a tower, pays the point's loot resource.
+        [Fact]
+        public void WonRaidPaysItsLootResource()
+        {
+            var p = P;
+            var state = (RaidPointState)p.GetPointState(OpenZone(3) + "/Raid3");
+            PlayerResource loot = state.LootResource;
+            bool prime = loot.Type.Type == ResourceTypes.Prime;
+            System.Func<int> count = () => prime ? p.Resources.Prime : p.Resources.GetEssence(loot.Type.EssenceType);
+            int before = count();
+
+            SessionProgress progress;
+            SessionEndReport report = BattleTests.WinPointBattle(state, out progress);
+
+            Assert.Equal(before + loot.Amount + (prime ? report.BonusPrime - progress.EntryFee : 0), count());
+        }
+
+        // A new zone of the world map prefab with a raid and an endless point, opened for the prime it costs.
+        private static string OpenZone(int n)
+        {
+            var p = P;
+            var zone = new GameObject("Zone0" + n + "_Loot");
+            zone.AddComponent<WorldMapZone>();
+            BattleTests.MapPoint("Raid" + n, MapPointType.RaidPve, "Map01_Raid", zone);
+            BattleTests.MapPoint("Endless" + n, MapPointType.Endless, "Map01_ePvE", zone);
+            p.Resources.UpdateResource(ResourceTypes.Prime, p.GetZoneUnlockPrice(zone.name), CurrencyAction.Cheat, EssenceTypes.Air);
+            p.UnlockZone(zone.name, false, false, true);
+            return zone.name;
+        }
+
         [Fact]
         public void QuestAndJobAreCompletedAndPaid()
         {
