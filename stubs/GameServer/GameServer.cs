@@ -69,6 +69,7 @@ namespace GameServer
         private readonly Random _random = new Random();
         private uint _nextPlayerId = 1;
         private ContextOfferRecord[] _offerSettings;
+        private List<PremiumShopItem> _items;
 
         public int Port { get; private set; }
 
@@ -107,6 +108,7 @@ namespace GameServer
                 { "ShopService/FetchShopSettings", FetchShopSettings },
                 { "ShopService/ValidateLimitedItem", ValidateLimitedItem },
                 { "ShopService/UpdateLimitedItem", UpdateLimitedItem },
+                { "ShopService/ValidatePurchase", ValidatePurchase },
                 { "ShopService/FetchTimeOffersSettings", (s, a) => Spark.Serialize(new TimeOffersUpdate { Settings = CurrentTimeOfferSettings(), TimeOfferRecords = _catalogue.TimeOfferRecords }, true) },
                 { "ChatService/Get", ChatGet },
                 { "ChatService/SendText", ChatSendText },
@@ -187,6 +189,11 @@ namespace GameServer
                 if (_calls.TryGetValue(call, out handler))
                 {
                     reply = handler(session, args);
+                    if (reply == null) // the call is refused
+                    {
+                        code = ServerResponseCodes.ValidationFailed;
+                        reply = new byte[0];
+                    }
                 }
                 else
                 {
@@ -312,7 +319,7 @@ namespace GameServer
         private byte[] FetchShopSettings(Session session, List<byte[]> args)
         {
             var purchaseData = new List<PremiumShopPurchaseData>();
-            foreach (PremiumShopItem item in _catalogue.Items)
+            foreach (PremiumShopItem item in Items())
             {
                 int total = _purchases.Count(p => p.ProductId == item.ProductId);
                 if (total > 0)
@@ -320,14 +327,21 @@ namespace GameServer
                     purchaseData.Add(new PremiumShopPurchaseData { ProductId = item.ProductId, TotalPurchased = total, PurchasedByPlayer = _purchases.Any(p => p.PlayerId == session.PlayerId && p.ProductId == item.ProductId) });
                 }
             }
-            return Spark.Serialize(new PremiumShopSettings { Items = _catalogue.Items, PurchaseData = purchaseData, ServerConfig = new PremiumShopConfig() }, true);
+            return Spark.Serialize(new PremiumShopSettings { Items = Items(), PurchaseData = purchaseData, ServerConfig = new PremiumShopConfig() }, true);
+        }
+
+        // A purchase billing has paid is valid when it is of a product the shop sells for real money; any other is refused.
+        private byte[] ValidatePurchase(Session session, List<byte[]> args)
+        {
+            string productId = Spark.Deserialize<string>(args[0]);
+            return Items().Any(i => i.ProductId == productId && i.ForReal) ? Spark.Serialize(new ValidatePurchaseResponse(), true) : null;
         }
 
         // A time offer's record limits the player's buys of its product in the record's day or week.
         private byte[] ValidateLimitedItem(Session session, List<byte[]> args)
         {
             string productId = Spark.Deserialize<string>(args[0]);
-            PremiumShopItem item = _catalogue.Items.FirstOrDefault(i => i.ProductId == productId);
+            PremiumShopItem item = Items().FirstOrDefault(i => i.ProductId == productId);
             TimeOfferRecord record = _catalogue.TimeOfferRecords.FirstOrDefault(r => r.ProductId == productId);
             PremiumShopTransactionState state = PremiumShopTransactionState.Successful;
             if (item == null)
@@ -360,7 +374,7 @@ namespace GameServer
         private byte[] UpdateLimitedItem(Session session, List<byte[]> args)
         {
             string productId = Spark.Deserialize<string>(args[0]);
-            bool known = _catalogue.Items.Any(i => i.ProductId == productId);
+            bool known = Items().Any(i => i.ProductId == productId);
             if (known)
             {
                 _purchases.Add(new Purchase { PlayerId = session.PlayerId, ProductId = productId, Time = DateTime.UtcNow });
@@ -391,6 +405,21 @@ namespace GameServer
                 }).ToArray();
             }
             return _offerSettings;
+        }
+
+        // What the shop sells: the catalogue's items and each offer's product as the game's own data defines it, held
+        // Hidden: an offer is listed by the client only while it is active (PremiumShop.AddOffer).
+        private List<PremiumShopItem> Items()
+        {
+            if (_items == null)
+            {
+                OfferSettings();
+                _items = _catalogue.Items.Concat(SettingsStorage.ContextOfferSettings.Values.Select(o => new PremiumShopItem
+                {
+                    ProductId = o.Product.ProductId, ForReal = o.Product.ForReal, Currency = o.Product.Currency, Price = o.Product.Price, LootId = o.Product.LootId, Category = PremiumShopCategory.Hidden
+                })).ToList();
+            }
+            return _items;
         }
 
         // Days end at the catalogue's DayEndHour (UTC), weeks on its WeekEndDay.

@@ -1,9 +1,9 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store answers unpaid, so every purchase ends in IStoreListener.OnPurchaseFailed.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 
@@ -137,18 +137,36 @@ namespace UnityEngine.Purchasing
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            // The store's prices are those of the shop catalogue the server stand-in ships (real money in US cents).
-            var catalogue = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Catalogue.json")))["Items"];
+            var prices = Prices();
             var products = new List<Product>();
             foreach (var definition in builder.products)
             {
-                var item = catalogue.FirstOrDefault(i => (string)i["ProductId"] == definition.id);
-                products.Add(item == null
+                int price;
+                products.Add(!prices.TryGetValue(definition.id, out price)
                     ? new Product(definition, new ProductMetadata(string.Empty, string.Empty))
-                    : new Product(definition, new ProductMetadata(((int)item["Price"] / 100m).ToString("C", CultureInfo.GetCultureInfo("en-US")), "USD")));
+                    : new Product(definition, new ProductMetadata((price / 100m).ToString("C", CultureInfo.GetCultureInfo("en-US")), "USD")));
             }
             var store = new StandInStore(listener, new ProductCollection(products));
             listener.OnInitialized(store, store);
+        }
+
+        // The store's prices (real money in US cents) are those the game sells at: the items of the shop catalogue the
+        // server stand-in ships, and the products of the game's offers as its own data defines them
+        // (PWD.SettingsStorage.ContextOfferSettings), which the server stand-in sells too.
+        static Dictionary<string, int> Prices()
+        {
+            var prices = new Dictionary<string, int>();
+            foreach (var item in JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Catalogue.json")))["Items"])
+            {
+                prices[(string)item["ProductId"]] = (int)item["Price"];
+            }
+            var offers = (IDictionary)Type.GetType("PWD.SettingsStorage, PWD", true).GetProperty("ContextOfferSettings").GetValue(null);
+            foreach (object offer in offers.Values)
+            {
+                object product = offer.GetType().GetField("Product").GetValue(offer);
+                prices[(string)product.GetType().GetField("ProductId").GetValue(product)] = int.Parse(product.GetType().GetField("Price").GetValue(product).ToString());
+            }
+            return prices;
         }
 
         class StandInStore : IStoreController, IExtensionProvider

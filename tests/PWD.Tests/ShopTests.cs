@@ -121,10 +121,11 @@ namespace PWD.Tests
         }
 
         // The daily Fire essence offer is real money in the game data and in the catalogue. Its row's instabuy
-        // button ends unpaid in the store; paid (test only), the first buy reaches the server, and the second,
-        // which the row still allows, is refused by the server for the offer's one buy a day.
+        // button ends unpaid in the store; paid (test only), the server validates the purchase and the offer's
+        // loot is given (700 Fire essence, 5000 prime); the row then holds the offer's one buy a day, and a
+        // second buy the same day starts no purchase.
         [Fact]
-        public void RealMoneyOfferIsAnsweredUnpaidAndTheServerKeepsItsBuyLimit()
+        public void RealMoneyOfferIsAnsweredUnpaidAndAPaidOneGivesItsLootOnceADay()
         {
             PremiumShop();
             var modal = Modal();
@@ -134,7 +135,8 @@ namespace PWD.Tests
             {
                 var row = Assert.Single(OpenTab<OfferShopItemView>(Tab<OfferShopPanel>(OfferWindowState.DailyPanel)));
                 var state = Core.PlayerProfile.TimeOfferManager.GetOfferStateByProduct(row.Item.ProductId);
-                int buysLeft = state.BuyCountLeft, prime = Core.PlayerProfile.Resources.Prime;
+                var resources = Core.PlayerProfile.Resources;
+                int buysLeft = state.BuyCountLeft, prime = resources.Prime, fire = resources.GetEssence(EssenceTypes.Fire);
                 Assert.True(row.Item.ForReal);
 
                 row.OnInstabuyButtonClick();
@@ -143,14 +145,15 @@ namespace PWD.Tests
 
                 UnityPurchasing.TestPaymentsAccepted = true;
                 row.OnInstabuyButtonClick();
-                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_purchase_postponed_message");
+                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_successful_message");
                 Click(modal, int.MaxValue);
-                Assert.Equal(buysLeft, state.BuyCountLeft);
+                Assert.Equal(buysLeft - 1, state.BuyCountLeft);
+                Assert.Equal(prime + 5000, resources.Prime);
+                Assert.Equal(fire + 700, resources.GetEssence(EssenceTypes.Fire));
                 row.OnInstabuyButtonClick();
-                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_limit_reached_message");
-                Click(modal, int.MaxValue);
 
-                Assert.Equal(prime, Core.PlayerProfile.Resources.Prime);
+                Assert.False(PWD.PremiumShop.Purchasing);
+                Assert.Equal(prime + 5000, resources.Prime);
             }
             finally
             {
@@ -243,20 +246,41 @@ namespace PWD.Tests
 
         // Core.Start takes the context offers' settings that the server sends (the game's own offers). When a
         // session ends, here a lost battle, the offers the player may get are triggered and the next update
-        // brings one (while the player's offer places are not all taken).
+        // activates one (while the player's offer places are not all taken). The offers window lists it in the
+        // store's price of its product, and its buy is answered unpaid.
         [Fact]
-        public void ContextOffersAreTriggeredWhenASessionEnds()
+        public void ContextOfferTriggeredByALostBattleIsListedAndAnsweredUnpaid()
         {
             PremiumShop();
+            var modal = Modal();
+            OfferConfirm();
             var offers = Core.PlayerProfile.ContextOfferManager;
             Func<bool> triggered = () => SettingsStorage.ContextOfferSettings.Keys.Any(id => offers.GetOfferState(id).Status == ContextOfferStatus.CanActive);
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
+            offers.ShowOffer(offers.CurrentActiveOffer); // Core's pop-up of an offer an earlier session brought
 
             BattleTests.LoseTheFirstStoryLevel();
 
             Assert.True(triggered());
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return !triggered(); });
-            Assert.True(offers.HasActiveOffers);
+            var product = offers.CurrentActiveOffer.Setting.Product;
+            Assert.True(Core.PremiumShop.ShopItemEnabled(product.ProductId)); // Core's offer pop-up shows it
+            var mapUi = MapUi();
+            try
+            {
+                var row = Assert.Single(OpenTab<OfferShopItemView>(Tab<OfferShopPanel>()), r => r.Item.ProductId == product.ProductId);
+                Assert.Equal((product.Price / 100m).ToString("C", System.Globalization.CultureInfo.GetCultureInfo("en-US")), Price(row));
+
+                row.OnInstabuyButtonClick();
+                GameStart.Tick(() => ShownDialog(modal) == "premium_shop_alert_failed_message");
+                Click(modal, int.MaxValue);
+
+                Assert.Equal(PremiumShopTransactionState.Failed, Core.PlayerProfile.PremiumShopTransactions.Last(t => t.ProductId == product.ProductId).State);
+            }
+            finally
+            {
+                Ui.UnRegisterController(mapUi);
+            }
         }
 
         [Fact]
@@ -328,6 +352,11 @@ namespace PWD.Tests
                 Set(panel, "offerWindowState", state);
                 var row = Prefab<OfferShopItemView>("OfferRow", 2);
                 row.gameObject.AddComponent<UIDragScrollView>();
+                row.gameObject.AddComponent<UIButtonAnimator>();
+                if (Library.Instance == null)
+                {
+                    new GameObject("Library").AddComponent<Library>();
+                }
                 typeof(PremiumShopPanel).GetField("_shopItemView", Members).SetValue(panel, row);
             }
             return panel;

@@ -80,7 +80,7 @@ namespace PWD
             _premiumShopLoot = new HashSet<string>();
             _randomLoot = new HashSet<string>();
             _offerLootSettings = new HashSet<string>();
-            _premiumItems = new HashSet<string> { "premium_pack", "com.fenbenix.defenders2.essense1" };
+            _premiumItems = new HashSet<string> { "premium_pack" };
             _shopSettings = new List<ShopItemSetting>();
             _questDictionary = new Dictionary<string, TaskSettings>();
             _jobDictionary = new Dictionary<string, TaskSettings>();
@@ -109,6 +109,7 @@ namespace PWD
             InitializeSaleShopSettings();
             InitializeEventShopSettings();
             InitializeContextOfferSettings();
+            _premiumItems.UnionWith(ContextOfferSettings.Values.Where(o => o.Product.ForReal).Select(o => o.Product.ProductId));
 
             InitializePvpRewards();
             InitializeAchieves();
