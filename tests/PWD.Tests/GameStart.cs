@@ -50,7 +50,8 @@ namespace PWD.Tests
         }
 
         // The world map prefab holds the zones and their points; the test map has the first zone
-        // with two story points, a mine and a league mine.
+        // with two story points, a mine and a league mine. The mines name the raid level of the
+        // zone's map, Map01_Raid (raid and PvP battles take the same prime tiles).
         private static void LoadWorldMap()
         {
             var zone = new GameObject("Zone01_Start");
@@ -63,10 +64,14 @@ namespace PWD.Tests
             story2.AddComponent<WorldMapPoint>().Info.LevelName = "sPVE_2";
             var mine = new GameObject("Mine1");
             mine.transform.SetParent(zone.transform);
-            mine.AddComponent<WorldMapPoint>().Info.Type = MapPointType.Mine;
+            MapPointInfo mineInfo = mine.AddComponent<WorldMapPoint>().Info;
+            mineInfo.Type = MapPointType.Mine;
+            mineInfo.LevelName = "Map01_Raid";
             var leagueMine = new GameObject("League1");
             leagueMine.transform.SetParent(zone.transform);
-            leagueMine.AddComponent<WorldMapPoint>().Info.Type = MapPointType.LeagueMine;
+            MapPointInfo leagueInfo = leagueMine.AddComponent<WorldMapPoint>().Info;
+            leagueInfo.Type = MapPointType.LeagueMine;
+            leagueInfo.LevelName = "Map01_Raid";
             EngineHost.Tick(FrameTime);
         }
 

@@ -457,6 +457,56 @@ namespace PWD.Tests
             return child.AddComponent<T>();
         }
 
+        // The server found no player for the mine: the SpawnBot message gives a bot on the level the
+        // mine names, its path from the start past the prime to a finish apart from the start (a raid
+        // there keeps its one start-finish tile), and the mail after it is taken. The attack is played
+        // with a built tower to its end and the server's answer to the win captures the mine.
+        [Fact]
+        public void SpawnBotGivesABotOnTheMinesLevelAndTheAttackWonWithATowerCapturesTheMine()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            MinePointState mine = profile.GetMinePointState(Mine);
+            Mail(new PvpAttackMessage { Type = PvpAttackMessageType.SpawnBot, NewMiningGroup = new MiningGroup { PointName = Mine } });
+            Mail(new PvpRatingChangeMessage { NewPvpRating = 1500, NewNumSessionsPlayed = 1 });
+            Deliver(2);
+            Assert.Equal(1500, profile.PVPRating);
+            Assert.Equal(PvpOpponentKind.Fake, mine.OpponentKind);
+            Assert.Equal(new[] { "1", "2", "5" }, mine.MapLevel.BaseSpawnSettings.Paths.Single().Waypoints);
+            var raid = new RaidPointState { CachedInfo = mine.CachedInfo, DifficultyMode = DifficultyMode.Normal };
+            Assert.Equal(new[] { "1", "2", "1" }, MapLevelGenerator.GenerateMapLevel(raid, profile, SessionMode.Raid).BaseSpawnSettings.Paths.Single().Waypoints);
+
+            // Core.GoToSession's progress for the mine. The deck's one tower (one use, one target) holds a
+            // generated level's swarm waves only at times, and from level 7 (15 waves and a boss) not at
+            // all: the player enters with more HP than the creeps can take (the mine's 20 primes and a
+            // boss's 10), as a talent gives it, so the attack runs until its last wave is over.
+            var progress = new SessionProgress(Mine, profile.Level, profile.Collection, null, 0) { Mode = mine.SessionMode, DifficultyMode = mine.DifficultyMode, MiningGroup = profile.GetMiningGroup(Mine) };
+            ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            ICollection<Node> nodes;
+            profile.Talents.IncreaseSessionEntryHp(11);
+            var session = BattleTests.StartBattle(progress, out nodes, towerCard.CardType.EntityId);
+            try
+            {
+                Assert.NotEmpty(session.MapLevel.SpawnSettings.Waves);
+                Assert.True(BattleTests.PlayWithATower(session, progress, towerCard, nodes));
+            }
+            finally
+            {
+                BattleTests.EndBattle();
+                profile.Talents.IncreaseSessionEntryHp(-11);
+            }
+            GameStart.Server.SessionEndResult = new SessionEndServerResult { NewMiningGroup = Group("g5", Core.Client.PlayerId, 0), PvpRatingChange = 5 };
+            BattleTests.SendResult(progress, session, SessionResult.Win);
+            GameStart.Server.SessionEndResult = new SessionEndServerResult();
+            Assert.Equal(MineState.Mining, mine.MineState);
+            Assert.Equal("g5", mine.MiningGroup.Id);
+            Assert.Equal(1505, profile.PVPRating);
+
+            // the mine is left as the zone unlock leaves it, for the mine test
+            profile.HideMine(mine, PointVisibilityReason.Cheat);
+            profile.RequestOpponentForMine(mine, OpponentRequestType.UnlockZone, true);
+        }
+
         [Fact]
         public void MineWonWhoseResultDidNotArriveIsCapturedWhenTheServerConfirmsTheSession()
         {

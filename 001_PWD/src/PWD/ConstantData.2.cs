@@ -378,6 +378,7 @@ namespace PWD
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.MinWavesCount, 15);
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.MaxWavesCount, 15);
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.CreepBossTypesCount, 1);
+			AddExpUnlockPvp(7, 0, 1f, "bronnerog_boss_creep");
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.MinCreepMinorTypesCount, 3);
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.MaxCreepMinorTypesCount, 3);
 			SetExpParameter(7, 0, SessionMode.PvpAttack, MapLevelParameter.MinCreepMajorTypesCount, 1);

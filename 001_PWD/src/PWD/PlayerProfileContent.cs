@@ -186,6 +186,11 @@ namespace PWD
 
 		public SessionParameters GetSessionParameters(SessionMode sessionMode, DifficultyMode difficultyMode = DifficultyMode.None)
 		{
+			// PvP set-up and league battles use the PvpAttack settings
+			if (sessionMode == SessionMode.PvpSetup || sessionMode == SessionMode.PvpLeague)
+			{
+				sessionMode = SessionMode.PvpAttack;
+			}
 			SessionParameters session = null;
 			for (int i = 0; i < _sessionParametersList.Count; i++)
 			{
