@@ -459,7 +459,8 @@ namespace PWD.Tests
 
         // The server found no player for the mine: the SpawnBot message gives a bot on the level the
         // mine names, its path from the start past the prime to a finish apart from the start (a raid
-        // there keeps its one start-finish tile), and the mail after it is taken. The attack is played
+        // there keeps its one start-finish tile: ProgressionTests.WonRaidPaysItsLootResource), and the
+        // mail after it is taken. The attack is played
         // with a built tower to its end and the server's answer to the win captures the mine.
         [Fact]
         public void SpawnBotGivesABotOnTheMinesLevelAndTheAttackWonWithATowerCapturesTheMine()
@@ -473,8 +474,6 @@ namespace PWD.Tests
             Assert.Equal(1500, profile.PVPRating);
             Assert.Equal(PvpOpponentKind.Fake, mine.OpponentKind);
             Assert.Equal(new[] { "1", "2", "5" }, mine.MapLevel.BaseSpawnSettings.Paths.Single().Waypoints);
-            var raid = new RaidPointState { CachedInfo = mine.CachedInfo, DifficultyMode = DifficultyMode.Normal };
-            Assert.Equal(new[] { "1", "2", "1" }, MapLevelGenerator.GenerateMapLevel(raid, profile, SessionMode.Raid).BaseSpawnSettings.Paths.Single().Waypoints);
 
             // Core.GoToSession's progress for the mine. The deck's one tower (one use, one target) holds a
             // generated level's swarm waves only at times, and from level 7 (15 waves and a boss) not at
