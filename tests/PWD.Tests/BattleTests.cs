@@ -230,7 +230,12 @@ namespace PWD.Tests
         static SessionEndReport WinZoneBattle(ZoneGMEvent zone, int drop)
         {
             var profile = Core.PlayerProfile;
-            var progress = ZoneGMEventsExt.GenerateNewSessionProgress(zone, profile.Level, profile.Collection, drop);
+            return WinBattle(ZoneGMEventsExt.GenerateNewSessionProgress(zone, profile.Level, profile.Collection, drop));
+        }
+
+        // The battle played with the deck's tower, built and upgraded, to its win, and the win sent.
+        internal static SessionEndReport WinBattle(SessionProgress progress)
+        {
             ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
@@ -293,18 +298,7 @@ namespace PWD.Tests
             var profile = Core.PlayerProfile;
             progress = new SessionProgress(point.PointName, profile.Level, profile.Collection, point.FriendHelpId, 0) { Mode = point.SessionMode, DifficultyMode = point.DifficultyMode };
             progress.SetLootFromMapPointState(point);
-            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
-            ICollection<Node> nodes;
-            var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
-            try
-            {
-                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
-            }
-            finally
-            {
-                EndBattle();
-            }
-            return SendResult(progress, session, SessionResult.Win);
+            return WinBattle(progress);
         }
 
         static int _replayablePoints;

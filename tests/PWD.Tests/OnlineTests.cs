@@ -253,19 +253,7 @@ namespace PWD.Tests
         // BattleTests' first story level played to a win: a tower built and upgraded while the prime allows.
         private static void WinFirstStoryLevel()
         {
-            var progress = BattleTests.StoryProgress();
-            ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
-            ICollection<Node> nodes;
-            var session = BattleTests.StartBattle(progress, out nodes, towerCard.CardType.EntityId);
-            try
-            {
-                Assert.True(BattleTests.PlayWithATower(session, progress, towerCard, nodes));
-            }
-            finally
-            {
-                BattleTests.EndBattle();
-            }
-            BattleTests.SendResult(progress, session, SessionResult.Win);
+            BattleTests.WinBattle(BattleTests.StoryProgress());
         }
 
         // The server ranks a player among the ratings of the profiles it holds; a new player, who has played no
