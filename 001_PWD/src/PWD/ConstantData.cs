@@ -222,7 +222,7 @@ namespace PWD {
 
         public const int BaseMaximumWorkingMines = 3;
         public const int ShowBonusPointCooldown = 30;
-        public static int ChallengeWavesCount;
+        public static int ChallengeWavesCount = 5;
 
         public const string CountFeederTower = "use_enchant_tower";
         public const string CountFeederMagic = "use_enchant_magic";
@@ -620,21 +620,21 @@ namespace PWD {
         public const int MinLevelRerollLeague = 7;
 
         public static readonly Dictionary<League, string[]> BattleLootByLeague = new Dictionary<League, string[]> {
-            { League.Stone1, new[] { "LeagueLootS1A", "LeagueLootS1B" }},
-            { League.Stone2, new[] { "LeagueLootS2A", "LeagueLootS2B" }},
-            { League.Stone3, new[] { "LeagueLootS3A", "LeagueLootS3B" }},
-            { League.Bronze1, new[] { "LeagueLootB1A", "LeagueLootB1B" }},
-            { League.Bronze2, new[] { "LeagueLootB2A", "LeagueLootB2B" }},
-            { League.Bronze3, new[] { "LeagueLootB3A", "LeagueLootB3B" }},
-            { League.Silver1, new[] { "LeagueLootSi1A", "LeagueLootSi1B" }},
-            { League.Silver2, new[] { "LeagueLootSi2A", "LeagueLootSi2B" }},
-            { League.Silver3, new[] { "LeagueLootSi3A", "LeagueLootSi3B" }},
-            { League.Gold1, new[] { "LeagueLootG1A", "LeagueLootG1B" }},
-            { League.Gold2, new[] { "LeagueLootG2A", "LeagueLootG2B" }},
-            { League.Gold3, new[] { "LeagueLootG3A", "LeagueLootG3B" }},
-            { League.Legend1, new[] { "LeagueLootL1A", "LeagueLootL1B" }},
-            { League.Legend2, new[] { "LeagueLootL2A", "LeagueLootL2B" }},
-            { League.Legend3, new[] { "LeagueLootL3A", "LeagueLootL3B" }},
+            { League.Stone1, new[] { "leagueMine_Stone1_Battle_Loot_Bad_Shard", "leagueMine_Stone1_Battle_Loot_Mediocre_Shard", "leagueMine_Stone1_Battle_Loot_Good_Shard", "leagueMine_Stone1_Battle_Loot_Fuse" }},
+            { League.Stone2, new[] { "leagueMine_Stone2_Battle_Loot_Bad_Shard", "leagueMine_Stone2_Battle_Loot_Mediocre_Shard", "leagueMine_Stone2_Battle_Loot_Good_Shard", "leagueMine_Stone2_Battle_Loot_Fuse" }},
+            { League.Stone3, new[] { "leagueMine_Stone3_Battle_Loot_Bad_Shard", "leagueMine_Stone3_Battle_Loot_Mediocre_Shard", "leagueMine_Stone3_Battle_Loot_Good_Shard", "leagueMine_Stone3_Battle_Loot_Fuse" }},
+            { League.Bronze1, new[] { "leagueMine_Bronze1_Battle_Loot_Bad_Shard", "leagueMine_Bronze1_Battle_Loot_Mediocre_Shard", "leagueMine_Bronze1_Battle_Loot_Good_Shard", "leagueMine_Bronze1_Battle_Loot_Fuse" }},
+            { League.Bronze2, new[] { "leagueMine_Bronze2_Battle_Loot_Bad_Shard", "leagueMine_Bronze2_Battle_Loot_Mediocre_Shard", "leagueMine_Bronze2_Battle_Loot_Good_Shard", "leagueMine_Bronze2_Battle_Loot_Fuse" }},
+            { League.Bronze3, new[] { "leagueMine_Bronze3_Battle_Loot_Bad_Shard", "leagueMine_Bronze3_Battle_Loot_Mediocre_Shard", "leagueMine_Bronze3_Battle_Loot_Good_Shard", "leagueMine_Bronze3_Battle_Loot_Fuse" }},
+            { League.Silver1, new[] { "leagueMine_Silver1_Battle_Loot_Bad_Shard", "leagueMine_Silver1_Battle_Loot_Mediocre_Shard", "leagueMine_Silver1_Battle_Loot_Good_Shard", "leagueMine_Silver1_Battle_Loot_Fuse" }},
+            { League.Silver2, new[] { "leagueMine_Silver2_Battle_Loot_Bad_Shard", "leagueMine_Silver2_Battle_Loot_Mediocre_Shard", "leagueMine_Silver2_Battle_Loot_Good_Shard", "leagueMine_Silver2_Battle_Loot_Fuse" }},
+            { League.Silver3, new[] { "leagueMine_Silver3_Battle_Loot_Bad_Shard", "leagueMine_Silver3_Battle_Loot_Mediocre_Shard", "leagueMine_Silver3_Battle_Loot_Good_Shard", "leagueMine_Silver3_Battle_Loot_Fuse" }},
+            { League.Gold1, new[] { "leagueMine_Gold1_Battle_Loot_Bad_Shard", "leagueMine_Gold1_Battle_Loot_Mediocre_Shard", "leagueMine_Gold1_Battle_Loot_Good_Shard", "leagueMine_Gold1_Battle_Loot_Fuse" }},
+            { League.Gold2, new[] { "leagueMine_Gold2_Battle_Loot_Bad_Shard", "leagueMine_Gold2_Battle_Loot_Mediocre_Shard", "leagueMine_Gold2_Battle_Loot_Good_Shard", "leagueMine_Gold2_Battle_Loot_Fuse" }},
+            { League.Gold3, new[] { "leagueMine_Gold3_Battle_Loot_Bad_Shard", "leagueMine_Gold3_Battle_Loot_Mediocre_Shard", "leagueMine_Gold3_Battle_Loot_Good_Shard", "leagueMine_Gold3_Battle_Loot_Fuse" }},
+            { League.Legend1, new[] { "leagueMine_Legend1_Battle_Loot_Bad_Shard", "leagueMine_Legend1_Battle_Loot_Mediocre_Shard", "leagueMine_Legend1_Battle_Loot_Good_Shard", "leagueMine_Legend1_Battle_Loot_Fuse" }},
+            { League.Legend2, new[] { "leagueMine_Legend2_Battle_Loot_Bad_Shard", "leagueMine_Legend2_Battle_Loot_Mediocre_Shard", "leagueMine_Legend2_Battle_Loot_Good_Shard", "leagueMine_Legend2_Battle_Loot_Fuse" }},
+            { League.Legend3, new[] { "leagueMine_Legend3_Battle_Loot_Bad_Shard", "leagueMine_Legend3_Battle_Loot_Mediocre_Shard", "leagueMine_Legend3_Battle_Loot_Good_Shard", "leagueMine_Legend3_Battle_Loot_Fuse" }},
         };
     #endregion
 
