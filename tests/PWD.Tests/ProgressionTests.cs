@@ -71,7 +71,8 @@ namespace PWD.Tests
         }
 
         // ExploreZonePopUp's buy action opens a zone and shows its points: a raid point carries its
-        // loot resource, an endless point its loot in each slot, and the profile's next update runs.
+        // loot resource, an endless point its loot in each slot, the battle level of each has waves,
+        // and the profile's next update runs.
         [Fact]
         public void OpenedZoneShowsRaidAndEndlessPointsWithTheirLoot()
         {
@@ -85,11 +86,13 @@ namespace PWD.Tests
             Assert.Equal(MapPointVisibility.Visible, endless.Visibility);
             Assert.Equal(ConstantData.EpveLootSlotsCount, endless.Loot.Count);
             Assert.All(endless.Loot, l => Assert.NotNull(SettingsStorage.GetCardType(l.Id)));
+            Assert.NotEmpty(p.GetPointSessionMapLevel(raid.PointName, SessionMode.Raid, true).SpawnSettings.Waves);
+            Assert.NotEmpty(p.GetPointSessionMapLevel(endless.PointName, SessionMode.Endless, true).SpawnSettings.Waves);
             var time = p.CurrentTime;
             GameStart.Tick(() => { Core.Client.UpdateProfile(); return p.CurrentTime > time; });
         }
 
-        // The raid point's battle, won with a tower, pays the point's loot resource.
+        // The raid point's battle, its waves spawned and killed by a tower, pays the point's loot resource.
         [Fact]
         public void WonRaidPaysItsLootResource()
         {
@@ -100,9 +103,23 @@ namespace PWD.Tests
             System.Func<int> count = () => prime ? p.Resources.Prime : p.Resources.GetEssence(loot.Type.EssenceType);
             int before = count();
 
-            SessionProgress progress;
-            SessionEndReport report = BattleTests.WinPointBattle(state, out progress);
+            var progress = new SessionProgress(state.PointName, p.Level, p.Collection, state.FriendHelpId, 0) { Mode = state.SessionMode, DifficultyMode = state.DifficultyMode };
+            progress.SetLootFromMapPointState(state);
+            ICardInstance towerCard = BattleTests.DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            ICollection<Node> nodes;
+            var session = BattleTests.StartBattle(progress, out nodes, towerCard.CardType.EntityId);
+            var spawn = SpawnManager.Instance;
+            try
+            {
+                Assert.True(BattleTests.PlayWithATower(session, progress, towerCard, nodes));
+            }
+            finally
+            {
+                BattleTests.EndBattle();
+            }
+            SessionEndReport report = BattleTests.SendResult(progress, session, SessionResult.Win);
 
+            Assert.True(spawn.SpawnedWavesCount > 0 && spawn.KilledWavesCount == spawn.TotalWaves, spawn.KilledWavesCount + " of " + spawn.TotalWaves);
             Assert.Equal(before + loot.Amount + (prime ? report.BonusPrime - progress.EntryFee : 0), count());
         }
 

@@ -191,6 +191,11 @@ namespace PWD
 			{
 				sessionMode = SessionMode.PvpAttack;
 			}
+			// a PvE point with no difficulty (one opened with its zone) is a Normal one
+			else if (difficultyMode == DifficultyMode.None && (sessionMode == SessionMode.Endless || sessionMode == SessionMode.Raid || sessionMode == SessionMode.Replayable))
+			{
+				difficultyMode = DifficultyMode.Normal;
+			}
 			SessionParameters session = null;
 			for (int i = 0; i < _sessionParametersList.Count; i++)
 			{
