@@ -106,27 +106,95 @@ namespace PWD.Tests
             Assert.Equal(losses + 1, point.LossCount);
         }
 
-        // Nothing is built: the creeps walk to the finish and take the player's HP, and the loss is sent.
+        // Nothing is built: the creeps walk to the finish and take the player's HP to 0, and the game
+        // ends the battle with its loss (SessionManager.GameOver): the loss is sent and the loss window shows.
         internal static void LoseTheFirstStoryLevel()
         {
+            var profile = Core.PlayerProfile;
             var progress = StoryProgress();
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes);
+            WindowController windowsBefore = BELVANEX.UserInterface.Ui.Get<WindowController>();
+            VictoryWindow window = SessionUi(session);
             try
             {
+                progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection); // SessionReady's entry fee
                 SpawnManager.Instance.Active = true;
-                for (int i = 0; i < 600 && progress.PlayerHp == progress.StartPlayerHp; i++)
+                for (int i = 0; i < 3000 && progress.PlayerHp > 0; i++)
                 {
                     SpawnManager.Instance.Update(0.1f);
                     EntityManager.Instance.Update(0.1f);
                 }
+                Assert.Equal(SessionResult.Loss, progress.Result);
+                GameStart.Tick(() => window.HasState(VictoryWindow.States.ResAnimationDone));
             }
             finally
             {
                 EndBattle();
+                window.Disable(); // the loss window waits for the player's continue, which goes to the map
+                BELVANEX.UserInterface.Ui.UnRegisterController(BELVANEX.UserInterface.Ui.Get<SessionUiController>());
+                if (windowsBefore == null)
+                {
+                    BELVANEX.UserInterface.Ui.UnRegisterController(window.Controller);
+                }
             }
-            Assert.True(progress.PlayerHp < progress.StartPlayerHp);
-            SendResult(progress, session, SessionResult.Loss);
+        }
+
+        // The session scene's UI as its prefabs hold it, which GameOver shows the result on (the
+        // session UI, the waiter screen, the windows' victory window), and the session's camera.
+        static VictoryWindow SessionUi(SessionManager session)
+        {
+            var ui = Prefab<SessionUiController>("SessionUi");
+            foreach (var part in new[] { "Indicators", "MagicDeck", "RadialMenu", "EntityNotificationsPanel" })
+            {
+                var property = typeof(SessionUiController).GetProperty(part);
+                var subordinate = Prefab(property.PropertyType, part);
+                property.PropertyType.GetProperty("Controller").SetValue(subordinate, ui);
+                property.SetValue(ui, subordinate);
+            }
+            BELVANEX.UserInterface.Ui.RegisterController(ui);
+            if (BELVANEX.UserInterface.Ui.Get<WaiterScreenController>() == null)
+            {
+                var waiter = Prefab<WaiterScreenController>("Waiter");
+                TestFields.Set(waiter, "_bg", waiter.gameObject.AddComponent<UITexture>(), "_fadeTweener", waiter.gameObject.AddComponent<TweenAlpha>());
+                waiter.gameObject.SetActive(true);
+            }
+            var modal = BELVANEX.UserInterface.Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
+            TestFields.Set(modal, "<SmallPopUp>k__BackingField", modal.SmallPopUp ?? Prefab<SmallInfoPopUp>("SmallPopUp"));
+            var windows = BELVANEX.UserInterface.Ui.Get<WindowController>() ?? new GameObject("Windows").AddComponent<WindowController>();
+            var window = Prefab<VictoryWindow>("Victory");
+            window.Controller = windows;
+            typeof(WindowController).GetProperty("VictoryWindow").SetValue(windows, window);
+            TestFields.Set(session, "<CameraController>k__BackingField", Prefab<GameCameraController>("Camera"));
+            return window;
+        }
+
+        // A component as its prefab holds it, inactive: each serialized field holds a blank object of its type.
+        static T Prefab<T>(string name) where T : Component
+        {
+            return (T)Prefab(typeof(T), name);
+        }
+
+        static Component Prefab(Type type, string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var component = go.AddComponent(type);
+            for (var t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if ((field.IsPublic || field.GetCustomAttribute<SerializeField>() != null) && field.GetValue(component) == null
+                        && (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract))
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(go.transform);
+                        Component value = field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType);
+                        field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)value.gameObject : value);
+                    }
+                }
+            }
+            return component;
         }
 
         // The player builds the deck's tower on a build node and upgrades it whenever the prime
