@@ -144,57 +144,29 @@ namespace PWD.Tests
         // session UI, the waiter screen, the windows' victory window), and the session's camera.
         static VictoryWindow SessionUi(SessionManager session)
         {
-            var ui = Prefab<SessionUiController>("SessionUi");
+            var ui = ShopTests.Prefab<SessionUiController>("SessionUi", 1);
             foreach (var part in new[] { "Indicators", "MagicDeck", "RadialMenu", "EntityNotificationsPanel" })
             {
                 var property = typeof(SessionUiController).GetProperty(part);
-                var subordinate = Prefab(property.PropertyType, part);
+                var subordinate = ShopTests.Prefab(property.PropertyType, part, 1);
                 property.PropertyType.GetProperty("Controller").SetValue(subordinate, ui);
                 property.SetValue(ui, subordinate);
             }
             BELVANEX.UserInterface.Ui.RegisterController(ui);
             if (BELVANEX.UserInterface.Ui.Get<WaiterScreenController>() == null)
             {
-                var waiter = Prefab<WaiterScreenController>("Waiter");
+                var waiter = ShopTests.Prefab<WaiterScreenController>("Waiter", 1);
                 TestFields.Set(waiter, "_bg", waiter.gameObject.AddComponent<UITexture>(), "_fadeTweener", waiter.gameObject.AddComponent<TweenAlpha>());
                 waiter.gameObject.SetActive(true);
             }
             var modal = BELVANEX.UserInterface.Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
-            TestFields.Set(modal, "<SmallPopUp>k__BackingField", modal.SmallPopUp ?? Prefab<SmallInfoPopUp>("SmallPopUp"));
+            TestFields.Set(modal, "<SmallPopUp>k__BackingField", modal.SmallPopUp ?? ShopTests.Prefab<SmallInfoPopUp>("SmallPopUp", 1));
             var windows = BELVANEX.UserInterface.Ui.Get<WindowController>() ?? new GameObject("Windows").AddComponent<WindowController>();
-            var window = Prefab<VictoryWindow>("Victory");
+            var window = ShopTests.Prefab<VictoryWindow>("Victory", 1);
             window.Controller = windows;
             typeof(WindowController).GetProperty("VictoryWindow").SetValue(windows, window);
-            TestFields.Set(session, "<CameraController>k__BackingField", Prefab<GameCameraController>("Camera"));
+            TestFields.Set(session, "<CameraController>k__BackingField", ShopTests.Prefab<GameCameraController>("Camera", 1));
             return window;
-        }
-
-        // A component as its prefab holds it, inactive: each serialized field holds a blank object of its type.
-        static T Prefab<T>(string name) where T : Component
-        {
-            return (T)Prefab(typeof(T), name);
-        }
-
-        static Component Prefab(Type type, string name)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            var component = go.AddComponent(type);
-            for (var t = type; t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if ((field.IsPublic || field.GetCustomAttribute<SerializeField>() != null) && field.GetValue(component) == null
-                        && (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract))
-                    {
-                        var child = new GameObject(field.Name);
-                        child.transform.SetParent(go.transform);
-                        Component value = field.FieldType == typeof(GameObject) || field.FieldType == typeof(Transform) ? child.transform : child.AddComponent(field.FieldType);
-                        field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)value.gameObject : value);
-                    }
-                }
-            }
-            return component;
         }
 
         // The player builds the deck's tower on a build node and upgrades it whenever the prime

@@ -379,11 +379,16 @@ namespace PWD.Tests
 
         // A component as its prefab holds it: each serialized field that its prefab would fill holds an object of
         // the field's type under it (itself so filled, to the given depth).
-        private static T Prefab<T>(string name, int depth) where T : Component
+        internal static T Prefab<T>(string name, int depth) where T : Component
+        {
+            return (T)Prefab(typeof(T), name, depth);
+        }
+
+        internal static Component Prefab(Type type, string name, int depth)
         {
             var go = new GameObject(name);
             go.SetActive(false);
-            return (T)Fill(go.AddComponent(typeof(T)), depth);
+            return Fill(go.AddComponent(type), depth);
         }
 
         private static Component Fill(Component component, int depth)
