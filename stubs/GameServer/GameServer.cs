@@ -65,6 +65,9 @@ namespace GameServer
         private readonly Dictionary<string, Func<Session, List<byte[]>, byte[]>> _calls;
         private readonly Dictionary<string, byte[]> _friendHelps = new Dictionary<string, byte[]>();
         private readonly List<Purchase> _purchases = new List<Purchase>();
+        private readonly Dictionary<uint, List<MailboxMessageContainer>> _mailboxes = new Dictionary<uint, List<MailboxMessageContainer>>();
+        private readonly Dictionary<string, MiningLeagueGroup> _leagueGroups = new Dictionary<string, MiningLeagueGroup>();
+        private int _lastMessageOrdinal = 1000;
         private readonly Catalogue _catalogue;
         private readonly Random _random = new Random();
         private uint _nextPlayerId = 1;
@@ -74,7 +77,6 @@ namespace GameServer
         public int Port { get; private set; }
 
         // What the server holds for the player, handed in by a test.
-        public readonly List<MailboxMessageContainer> Mailbox = new List<MailboxMessageContainer>();
         public readonly List<ChatMessage> Chat = new List<ChatMessage>();
         public GetGMEventsResult GMEvents = new GetGMEventsResult();
         public FetchPvpDataResult PvpData = new FetchPvpDataResult();
@@ -92,9 +94,9 @@ namespace GameServer
                 { "ProfileService/GetUTCTime", (s, a) => Spark.Serialize(DateTime.UtcNow, true) },
                 { "ProfileService/GetServerData", (s, a) => Spark.Serialize(new ServerData { PvpRank = Rank(s.PlayerId), OfferConfig = new OfferConfig { TimeOfferSettings = CurrentTimeOfferSettings() }, OfferSettings = OfferSettings(), TimeOfferRecords = _catalogue.TimeOfferRecords, RandomShopConfig = new RandomShopConfig(), ChatConfig = new ChatConfig { Active = true }, DailyRewardsConfig = new DailyRewardsConfig(), VideoRewardConfig = new VideoRewardConfig(), PvpConfig = DefaultPvpConfig() }, true) },
                 { "ProfileService/UpdatePlayerProfile", UpdatePlayerProfile },
-                { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(PvpData, true) },
-                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox, MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
-                { "ProfileService/SessionEnd", (s, a) => Spark.Serialize(SessionEndResult, true) },
+                { "ProfileService/FetchPvpData", (s, a) => Spark.Serialize(new FetchPvpDataResult { PlayerPvpProgress = PvpData.PlayerPvpProgress, MiningGroups = _leagueGroups.Values.Where(g => g.GroupLeaderboard.Any(e => e.ClientId == s.PlayerId)).ToDictionary(g => g.PointName) }, true) },
+                { "ProfileService/FetchMessages", (s, a) => Spark.Serialize(new FetchMessagesResult { Messages = Mailbox(s.PlayerId), MessageOfTheDay = MessageOfTheDay.Create(0, string.Empty) }, true) },
+                { "ProfileService/SessionEnd", SessionEnd },
                 { "ProfileService/GetRank", (s, a) => Spark.Serialize(Rank(s.PlayerId), true) },
                 { "ProfileService/GetFriendsScoreData", (s, a) => Spark.Serialize(FriendsScores, true) },
                 { "ProfileService/GetPlayersScoreData", (s, a) => Spark.Serialize(Scores, true) },
@@ -253,7 +255,86 @@ namespace GameServer
                 }
             }
             _profiles[session.PlayerId] = profile;
-            return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok }, true);
+            PlayerProfileData data = HeldProfile(session.PlayerId).Data;
+            int processed = held == null ? 0 : (int)held.Data.LastOutgoingMessageOrdinal;
+            foreach (MailboxMessageContainer message in data.OutgoingMessageQueue.Messages.Where(m => m.OrdinalNumber >= processed))
+            {
+                message.Prepare();
+                ProcessNotification(session, message.Message as ClientNotificationMessage, data.Name);
+            }
+            return Spark.Serialize(new UpdatePlayerProfileResponse { Result = UpdatePlayerProfileResponse.Code.Ok, LastProcessedMessageOrdinal = (int)data.LastOutgoingMessageOrdinal - 1 }, true);
+        }
+
+        // The client's messages that the commit held did not carry: a league mine asks for a group, which the
+        // player joins, and a league battle's end is reported; the answer to both is the group in the mailbox.
+        private void ProcessNotification(Session session, ClientNotificationMessage notification, string name)
+        {
+            MiningLeagueGroup group = null;
+            if (notification != null && notification.Notification == ClientNotification.RequestLeagueGroup)
+            {
+                group = LeagueGroup(session.PlayerId, notification.StringValue, name);
+            }
+            else if (notification != null && notification.Notification == ClientNotification.ReportLeagueBattleEnd)
+            {
+                _leagueGroups.TryGetValue(notification.StringList[0], out group);
+            }
+            if (group != null)
+            {
+                Mail(session.PlayerId, new LeagueUpdateMessage { MessageType = LeagueMessageType.UpdateLeagueMineGroup, UpdatedLeagueMineGroup = Spark.CloneObject(group) });
+            }
+        }
+
+        // The point's group: its league the first of the point's leagues, its run as long as the leagues' settings
+        // say, its map seed drawn once; a player joins it at mine level 1.
+        private MiningLeagueGroup LeagueGroup(uint playerId, string pointName, string name)
+        {
+            MiningLeagueGroup group;
+            if (!_leagueGroups.TryGetValue(pointName, out group))
+            {
+                PvpConfig config = DefaultPvpConfig();
+                group = new MiningLeagueGroup { Id = "league" + (_leagueGroups.Count + 1), PointName = pointName, MapSeed = _random.Next(), League = config.GetDefaultLeagueForPoint(pointName), RunEndTime = DateTime.UtcNow.AddMinutes(config.RunTime) };
+                _leagueGroups[pointName] = group;
+            }
+            if (!group.GroupLeaderboard.Any(e => e.ClientId == playerId))
+            {
+                group.GroupLeaderboard.Add(new MiningLeaderboardEntry { ClientId = playerId, Name = name, MineLevel = 1, RecordTime = DateTime.UtcNow });
+            }
+            return group;
+        }
+
+        // A league battle won takes the player's mine a level up in the group's leaderboard.
+        private byte[] SessionEnd(Session session, List<byte[]> args)
+        {
+            SessionEndReport report = Spark.Deserialize<SessionEndReport>(args[0]);
+            MiningLeagueGroup group;
+            MiningLeaderboardEntry entry = report.Mode == SessionMode.PvpLeague && report.Result == SessionResult.Win && _leagueGroups.TryGetValue(report.PointName, out group)
+                ? group.GroupLeaderboard.FirstOrDefault(e => e.ClientId == session.PlayerId) : null;
+            if (entry != null)
+            {
+                entry.MineLevel++;
+                entry.RecordTime = DateTime.UtcNow;
+                _leagueGroups[report.PointName].GroupLeaderboard.Sort(MiningLeaderboardEntry.Sort);
+            }
+            return Spark.Serialize(SessionEndResult, true);
+        }
+
+        // A message to the player's mailbox, numbered after the last message the server sent.
+        public void Mail(uint playerId, MailboxMessage message)
+        {
+            lock (_calls)
+            {
+                Mailbox(playerId).Add(MailboxMessageContainer.WrapMessage(message, ++_lastMessageOrdinal));
+            }
+        }
+
+        private List<MailboxMessageContainer> Mailbox(uint playerId)
+        {
+            List<MailboxMessageContainer> mailbox;
+            if (!_mailboxes.TryGetValue(playerId, out mailbox))
+            {
+                _mailboxes[playerId] = mailbox = new List<MailboxMessageContainer>();
+            }
+            return mailbox;
         }
 
         private VersionedPlayerProfileData HeldProfile(uint playerId)

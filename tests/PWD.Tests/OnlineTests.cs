@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -14,11 +15,9 @@ namespace PWD.Tests
 {
     public class OnlineTests
     {
-        private static int _ordinal = 1000;
-
         private static void Mail(MailboxMessage message)
         {
-            GameStart.Server.Mailbox.Add(MailboxMessageContainer.WrapMessage(message, ++_ordinal));
+            GameStart.Server.Mail(Core.Client.PlayerId, message);
         }
 
         [Fact]
@@ -312,8 +311,7 @@ namespace PWD.Tests
 
         private static void Deliver(int count)
         {
-            Core.Client.ForceMessagePoll();
-            GameStart.Tick(() => Core.PlayerProfile.IncomingMessagesCount() == count);
+            GameStart.Tick(() => { Core.Client.ForceMessagePoll(); return Core.PlayerProfile.IncomingMessagesCount() == count; });
             Core.Client.ProcessServerMessages(null, null);
         }
 
@@ -371,11 +369,9 @@ namespace PWD.Tests
             GameStart.Tick(() => ServerProfile().MinesState.GetOrDefault(Mine).MiningGroup.State.ResourceStorage.PrimeTakenByOwner == mined);
 
             const string league = "Zone01_Start/League1";
-            profile.RequestLeagueGroup(profile.GetLeagueMinePointState(league));
-            var group = new MiningLeagueGroup { Id = "l1", PointName = league, League = League.Stone3, RunEndTime = DateTime.UtcNow.AddDays(1) };
-            Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.UpdateLeagueMineGroup, UpdatedLeagueMineGroup = group });
+            LeagueGroup();
             Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone3, PendingReward = new[] { SettingsStorage.LootSettings.Keys.First() } } });
-            Deliver(2);
+            Deliver(1);
             Assert.Equal(LeagueMineState.NotInRun, profile.GetLeagueMinePointState(league).MineState);
             Assert.True(profile.LeagueMineHasPendingReward(league));
             int cards = profile.Collection.AllCards().Count();
@@ -383,6 +379,99 @@ namespace PWD.Tests
             profile.Collection.ApplyPurchasedCards();
             Assert.False(profile.LeagueMineHasPendingReward(league));
             Assert.Equal(cards + 1, profile.Collection.AllCards().Count());
+        }
+
+        private const string LeagueMine = "Zone01_Start/League1";
+
+        // The league mine's button asks the server for a group (LeagueMinePointController.RequestLeagueGroup);
+        // the server's answer, the group with its map seed and the player on its leaderboard, comes in the mailbox.
+        private static LeagueMinePointState LeagueGroup()
+        {
+            LeagueMinePointState mine = Core.PlayerProfile.GetLeagueMinePointState(LeagueMine);
+            Core.PlayerProfile.RequestLeagueGroup(mine);
+            Core.Client.RequestProfileCommit(0);
+            Deliver(1);
+            return mine;
+        }
+
+        // The league mine's group from the server gives the mine its level, generated on the group's map seed. The
+        // map popup's attack starts the battle (Core.GoToSession: its session starts and waits for the level art,
+        // engine content not in the tree, so the test takes the session's next steps on the progress Core made; the
+        // map UI and the load screen are prefabs). The battle is won with a built tower and its end processed as Core
+        // does: the win leaves the mine waiting for the server, whose answer to the reported end brings the group
+        // back with the player's mine a level up and the same level from the group's seed.
+        [Fact]
+        public void LeagueBattleStartedFromTheMapPopUpIsWonWithATowerAndTheServerAnswersItsEnd()
+        {
+            GameStart.Run();
+            PlayerProfile profile = Core.PlayerProfile;
+            LeagueMinePointState mine = LeagueGroup();
+            Assert.Equal(LeagueMineState.InRun, mine.MineState);
+            MapLevel level = mine.MapLevel;
+            int mineLevel = mine.BattleDifficulty;
+
+            if (Library.Instance == null)
+            {
+                new GameObject("Library").AddComponent<Library>();
+            }
+            var map = new GameObject("MapUi");
+            map.SetActive(false);
+            var mapUi = map.AddComponent<MapUiController>();
+            var loading = new GameObject("LoadScreen");
+            loading.SetActive(false);
+            var loadScreen = loading.AddComponent<LoadScreenController>();
+            var fade = new GameObject("Fade").AddComponent<Animation>();
+            fade.AddClip(new AnimationClip { name = "FadeIn" }, "FadeIn");
+            Set(loadScreen, "_fade", new GameObject("FadeSprite").AddComponent<UIAtlasedSprite>(), "_loadingAnimation", new GameObject("Loading").AddComponent<Animator>(), "_fadeAnimation", fade);
+            loading.SetActive(true);
+            Ui.RegisterController(mapUi);
+            Ui.RegisterController(loadScreen);
+            var modal = Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
+            var dialog = (CommonModalDialogView)Get(modal, "_dialogView") ?? NewDialogView(modal);
+            IEnumerator goToSession;
+            try
+            {
+                new WorldMapPopUpDecorator(new IWorldMapPopUp[0]).DoAttack(GameObject.Find("League1").GetComponent<WorldMapPoint>());
+                if (dialog.gameObject.activeSelf) // a full inventory: the player goes on without expanding it
+                {
+                    ((UIGrid)Get(dialog, "_buttonsGrid")).GetComponentsInChildren<AlertDialogButtonView>(true).Single(b => b.Priority == 0).gameObject.SendMessage("OnClick");
+                }
+                GameStart.Tick(() => level.SpawnSettings != null);
+                var coroutines = (IEnumerable<Coroutine>)typeof(EngineHost).GetField("s_Coroutines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                goToSession = coroutines.Select(c => (IEnumerator)Get(c, "m_Routine")).Single(r => r.GetType().Name.Contains("GoToSessionAsync"));
+            }
+            finally
+            {
+                Ui.UnRegisterController(mapUi);
+                Ui.UnRegisterController(loadScreen);
+            }
+            Core.StopGlobalCoroutine(goToSession);
+            var progress = (SessionProgress)goToSession.GetType().GetField("sessionProgress").GetValue(goToSession);
+            Assert.Equal(mine.Group.Id, progress.MiningLeagueGroup.Id);
+
+            // The deck's one tower holds a generated level's waves only at times: the player enters with more HP
+            // than the creeps can take, as a talent gives it (as in the mine attack below).
+            profile.Talents.IncreaseSessionEntryHp(11);
+            try
+            {
+                BattleTests.WinBattle(progress);
+            }
+            finally
+            {
+                profile.Talents.IncreaseSessionEntryHp(-11);
+            }
+            Assert.Equal(LeagueMineState.WaitingInfo, mine.MineState);
+            Assert.Equal(MapPointVisibility.Visible, mine.Visibility);
+            profile.ReportLeagueBattleEnd(LeagueMine);
+            Core.Client.RequestProfileCommit();
+            Deliver(1);
+            Assert.Equal(LeagueMineState.InRun, mine.MineState);
+            Assert.Equal(mineLevel + 1, mine.BattleDifficulty);
+            // the level the group's seed gives again: its groups, creeps, paths and start entities
+            Func<MapLevel, string[]> layout = l => new[] { Spark.Serialize(l.Groups, false), Spark.Serialize(l.BaseSpawnSettings.CreepSet, false),
+                Spark.Serialize(l.BaseSpawnSettings.Paths, false), Spark.Serialize(l.BaseSpawnSettings.StartEntities, false) }.Select(Convert.ToBase64String).ToArray();
+            Assert.NotSame(level, mine.MapLevel);
+            Assert.Equal(layout(level), layout(mine.MapLevel));
         }
 
         // The leagues window's tabs: the leagues tab (its default) lists the league mine under the

@@ -68,6 +68,7 @@ namespace PWD
 			}
 
 			state.Group = group;
+			state.SetGeneratedMapLevel(_profile.GenerateMapLevel(state, SessionMode.PvpLeague, new System.Random(group.MapSeed)));
 			state.MineState = LeagueMineState.InRun;
 			_profile.SendUpdatePointState(state);
 		}
