@@ -549,5 +549,164 @@ namespace PWD.Tests
             Assert.Equal(1, (int)point.CompleteCount);
             Assert.True(report.BonusPrime > 0);
         }
+
+        // A raid point that the timed spawn opened, won with the deck's tower; the victory window's
+        // challenge button has Core call SessionManager.Challenge: the next round's waves spawn, the
+        // player upgrades the tower as the prime allows until they are all dead, and the round's win
+        // is processed as the point's first challenge, with the raid's loot raised.
+        [Fact]
+        public void ChallengeRoundAfterAWonRaidHasWavesThatArePlayedToItsEnd()
+        {
+            GameStart.Run();
+            var profile = Core.PlayerProfile;
+            var point = (RaidPointState)profile.GetPointState(MapPoint("ChallengeRaid", MapPointType.RaidPve, "Map01_Raid"));
+            profile.SetNextPveSpawnTime(SessionMode.Raid, DifficultyMode.Easy, profile.CurrentTime.AddSeconds(-1));
+            GameStart.Tick(() => { Core.Client.UpdateProfile(); return point.Visibility == MapPointVisibility.Visible; });
+            var progress = new SessionProgress(point.PointName, profile.Level, profile.Collection, point.FriendHelpId, 0) { Mode = point.SessionMode, DifficultyMode = point.DifficultyMode };
+            progress.SetLootFromMapPointState(point);
+            ICardInstance towerCard = DeckCard(CardInstanceKind.Tower, "l_shoot_tower");
+            var towerType = (TowerCardType)towerCard.CardType;
+            ICollection<Node> nodes;
+            var session = StartBattle(progress, out nodes, towerType.EntityId);
+            Action leaveSession = null;
+            try
+            {
+                Assert.True(PlayWithATower(session, progress, towerCard, nodes));
+                // GameOver's record of the won round, which SendResult leaves out and Challenge reports.
+                progress.StatisticContext = new SessionEndStatistic { WavesDefended = SpawnManager.Instance.KilledWavesCount, PlayerHp = progress.PlayerHp };
+                SendResult(progress, session, SessionResult.Win);
+                int completed = point.CompleteCount;
+
+                leaveSession = SessionSceneAndUi(session);
+                session.Challenge();
+                SessionProgress round = session.SessionProgress;
+                Entity tower = EntityManager.Instance.GetEntitiesWithKey(towerType.EntityId).Single();
+                bool allWavesDead = false;
+                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
+                for (int i = 0; i < 3000 && !allWavesDead && round.PlayerHp > 0; i++)
+                {
+                    if (session.CanUpgradeTower(tower))
+                    {
+                        session.UpgradeTower(tower, towerType);
+                    }
+                    SpawnManager.Instance.Update(0.1f);
+                    EntityManager.Instance.Update(0.1f);
+                }
+                Assert.True(allWavesDead && round.PlayerHp > 0);
+                Assert.True(SpawnManager.Instance.SpawnedWavesCount > 0);
+                Assert.Equal((int)SpawnManager.Instance.TotalWaves, SpawnManager.Instance.SpawnedWavesCount);
+
+                SessionEndReport report = SendChallengeResult(session);
+                Assert.Equal(1, (int)report.ChallengeNumber);
+                Assert.Equal(completed + 1, (int)point.CompleteCount);
+                Assert.True(report.SessionRewards.ResourceReward.Amount > progress.LootResource.Amount);
+            }
+            finally
+            {
+                EndBattle();
+                if (leaveSession != null)
+                {
+                    leaveSession();
+                }
+            }
+        }
+
+        // GameOver's steps below the UI for the round that the challenge button started, which takes no entry fee of its own.
+        static SessionEndReport SendChallengeResult(SessionManager session)
+        {
+            var profile = Core.PlayerProfile;
+            SessionProgress progress = session.SessionProgress;
+            progress.Result = SessionResult.Win;
+            progress.WavesDefended = SpawnManager.Instance.KilledWavesCount;
+            progress.WavesTotal = SpawnManager.Instance.TotalWaves;
+            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities();
+            SessionEndReport report = profile.GenerateSessionEndReport(progress, session.MapPointState, -1);
+            Client.SessionEndProcessingCode? code = null;
+            SessionEndServerResult serverResult = null;
+            Core.Client.ProcessSessionEndAsync(report, (c, r) => { code = c; serverResult = r; });
+            GameStart.Tick(() => code != null);
+            Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
+            profile.UpdateStateAfterSession(report, serverResult, false, PlayerProfile.SessionRewardMode.Regular);
+            return report;
+        }
+
+        // What the session's start holds beyond StartBattle that a challenge reaches: the path hints
+        // (their mesh is art), the level's camera, and the UI of Ui.SwitchToSession and the session's
+        // states as their prefabs hold them (an object of its type in each serialized field and
+        // subordinate), in place of any registered before; gives back what undoes it.
+        static Action SessionSceneAndUi(SessionManager session)
+        {
+            var pathHint = (GameObject)Resources.Load("Prefabs/path_hint_mesh");
+            if (pathHint.GetComponent<MeshFilter>() == null)
+            {
+                pathHint.AddComponent<MeshFilter>();
+                pathHint.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            }
+            PathHintManager.Init();
+            Component camera = StandIn(typeof(GameCameraController), 0);
+            TestFields.Set(session, "<CameraController>k__BackingField", camera);
+            var mapUi = (MapUiController)StandIn(typeof(MapUiController), 2);
+            TestFields.Set(mapUi, "_popUpDecorator", new WorldMapPopUpDecorator(new IWorldMapPopUp[0]));
+            var ui = new[] { (UIController)StandIn(typeof(SessionUiController), 3), mapUi, (UIController)StandIn(typeof(BELVANEX.UserInterface.WorldmapUIController), 1), (UIController)StandIn(typeof(WindowController), 2) };
+            var before = new UIController[] { BELVANEX.UserInterface.Ui.Get<SessionUiController>(), BELVANEX.UserInterface.Ui.Get<MapUiController>(), BELVANEX.UserInterface.Ui.Get<BELVANEX.UserInterface.WorldmapUIController>(), BELVANEX.UserInterface.Ui.Get<WindowController>() };
+            for (int i = 0; i < ui.Length; i++)
+            {
+                if (before[i] != null)
+                {
+                    BELVANEX.UserInterface.Ui.UnRegisterController(before[i]);
+                }
+                BELVANEX.UserInterface.Ui.RegisterController(ui[i]);
+            }
+            return () =>
+            {
+                PathHintManager.Dispose();
+                UnityEngine.Object.DestroyImmediate(camera.gameObject);
+                for (int i = 0; i < ui.Length; i++)
+                {
+                    BELVANEX.UserInterface.Ui.UnRegisterController(ui[i]);
+                    UnityEngine.Object.DestroyImmediate(ui[i].gameObject);
+                    if (before[i] != null)
+                    {
+                        BELVANEX.UserInterface.Ui.RegisterController(before[i]);
+                    }
+                }
+            };
+        }
+
+        // A component on an inactive object whose serialized fields hold objects of their types, so filled to the given depth.
+        static Component StandIn(Type type, int depth)
+        {
+            var go = new GameObject(type.Name);
+            go.SetActive(false);
+            Component component = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+            for (var t = type; depth > 0 && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type fieldType = field.FieldType;
+                    if (field.GetValue(component) != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null && !field.Name.EndsWith("k__BackingField"))
+                    {
+                        continue;
+                    }
+                    if (fieldType.IsArray)
+                    {
+                        field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType == typeof(GameObject))
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(component.transform);
+                        field.SetValue(component, child);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && !typeof(UIController).IsAssignableFrom(fieldType))
+                    {
+                        Component value = StandIn(fieldType, depth - 1);
+                        value.transform.SetParent(component.transform);
+                        field.SetValue(component, value);
+                    }
+                }
+            }
+            return component;
+        }
     }
 }
