@@ -145,10 +145,9 @@ namespace PWD.Tests
         static VictoryWindow SessionUi(SessionManager session)
         {
             var ui = ShopTests.Prefab<SessionUiController>("SessionUi", 1);
-            foreach (var part in new[] { "Indicators", "MagicDeck", "RadialMenu", "EntityNotificationsPanel" })
+            foreach (var property in typeof(SessionUiController).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
-                var property = typeof(SessionUiController).GetProperty(part);
-                var subordinate = ShopTests.Prefab(property.PropertyType, part, 1);
+                var subordinate = ShopTests.Prefab(property.PropertyType, property.Name, 1);
                 property.PropertyType.GetProperty("Controller").SetValue(subordinate, ui);
                 property.SetValue(ui, subordinate);
             }
@@ -162,6 +161,8 @@ namespace PWD.Tests
             var modal = BELVANEX.UserInterface.Ui.Get<ModalController>() ?? new GameObject("Modal").AddComponent<ModalController>();
             TestFields.Set(modal, "<SmallPopUp>k__BackingField", modal.SmallPopUp ?? ShopTests.Prefab<SmallInfoPopUp>("SmallPopUp", 1));
             var windows = BELVANEX.UserInterface.Ui.Get<WindowController>() ?? new GameObject("Windows").AddComponent<WindowController>();
+            windows.TakeCardWindow = windows.TakeCardWindow ?? ShopTests.Prefab<TakeCardWindow>("TakeCard", 1);
+            TestFields.Set(windows, "<LevelUpScreen>k__BackingField", windows.LevelUpScreen ?? ShopTests.Prefab<LevelUpScreen>("LevelUp", 1));
             var window = ShopTests.Prefab<VictoryWindow>("Victory", 1);
             window.Controller = windows;
             typeof(WindowController).GetProperty("VictoryWindow").SetValue(windows, window);
@@ -590,10 +591,11 @@ namespace PWD.Tests
             Assert.True(report.BonusPrime > 0);
         }
 
-        // A raid point that the timed spawn opened, won with the deck's tower; the victory window's
-        // challenge button has Core call SessionManager.Challenge: the next round's waves spawn, the
-        // player upgrades the tower as the prime allows until they are all dead, and the round's win
-        // is processed as the point's first challenge, with the raid's loot raised.
+        // A raid point that the timed spawn opened, won with the deck's tower: the game ends the battle
+        // with its win and shows the victory window, whose challenge button has Core call
+        // SessionManager.Challenge; the next round's waves spawn, the player upgrades the tower as the
+        // prime allows until the game ends the round with its win, which is processed as the point's
+        // first challenge, with the raid's loot raised.
         [Fact]
         public void ChallengeRoundAfterAWonRaidHasWavesThatArePlayedToItsEnd()
         {
@@ -608,22 +610,23 @@ namespace PWD.Tests
             var towerType = (TowerCardType)towerCard.CardType;
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes, towerType.EntityId);
-            Action leaveSession = null;
+            WindowController windowsBefore = BELVANEX.UserInterface.Ui.Get<WindowController>();
+            VictoryWindow window = SessionUi(session);
+            Action leaveSession = SessionStart(session);
             try
             {
+                progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection); // SessionReady's entry fee
                 Assert.True(PlayWithATower(session, progress, towerCard, nodes));
-                // GameOver's record of the won round, which SendResult leaves out and Challenge reports.
-                progress.StatisticContext = new SessionEndStatistic { WavesDefended = SpawnManager.Instance.KilledWavesCount, PlayerHp = progress.PlayerHp };
-                SendResult(progress, session, SessionResult.Win);
+                Assert.Equal(SessionResult.Win, progress.Result);
+                GameStart.Tick(() => window.HasState(VictoryWindow.States.ReadyToMainAnimation));
+                SessionEndReport won = window.Report;
                 int completed = point.CompleteCount;
 
-                leaveSession = SessionSceneAndUi(session);
-                session.Challenge();
+                window.OnChallenge();
+                GameStart.Tick(() => session.SessionProgress != progress);
                 SessionProgress round = session.SessionProgress;
                 Entity tower = EntityManager.Instance.GetEntitiesWithKey(towerType.EntityId).Single();
-                bool allWavesDead = false;
-                SpawnManager.Instance.OnAllWavesDead += () => allWavesDead = true;
-                for (int i = 0; i < 3000 && !allWavesDead && round.PlayerHp > 0; i++)
+                for (int i = 0; i < 3000 && round.Result == SessionResult.None; i++)
                 {
                     if (session.CanUpgradeTower(tower))
                     {
@@ -632,50 +635,35 @@ namespace PWD.Tests
                     SpawnManager.Instance.Update(0.1f);
                     EntityManager.Instance.Update(0.1f);
                 }
-                Assert.True(allWavesDead && round.PlayerHp > 0);
+                Assert.Equal(SessionResult.Win, round.Result);
                 Assert.True(SpawnManager.Instance.SpawnedWavesCount > 0);
                 Assert.Equal((int)SpawnManager.Instance.TotalWaves, SpawnManager.Instance.SpawnedWavesCount);
+                Assert.Equal(SpawnManager.Instance.TotalWaves, SpawnManager.Instance.KilledWavesCount);
 
-                SessionEndReport report = SendChallengeResult(session);
-                Assert.Equal(1, (int)report.ChallengeNumber);
+                GameStart.Tick(() => window.Report != won && window.HasState(VictoryWindow.States.ReadyToMainAnimation));
+                Assert.Equal(1, (int)window.Report.ChallengeNumber);
                 Assert.Equal(completed + 1, (int)point.CompleteCount);
-                Assert.True(report.SessionRewards.ResourceReward.Amount > progress.LootResource.Amount);
+                Assert.True(window.Report.SessionRewards.ResourceReward.Amount > progress.LootResource.Amount);
             }
             finally
             {
                 EndBattle();
-                if (leaveSession != null)
+                leaveSession();
+                window.Disable(); // the victory window waits for the player's continue, which goes to the map
+                BELVANEX.UserInterface.Ui.UnRegisterController(BELVANEX.UserInterface.Ui.Get<SessionUiController>());
+                if (windowsBefore == null)
                 {
-                    leaveSession();
+                    BELVANEX.UserInterface.Ui.UnRegisterController(window.Controller);
                 }
             }
         }
 
-        // GameOver's steps below the UI for the round that the challenge button started, which takes no entry fee of its own.
-        static SessionEndReport SendChallengeResult(SessionManager session)
+        // What the session's start (InitManagers) holds beyond StartBattle that the challenge reaches:
+        // the end of the last wave ends the battle, the path hints (their mesh is art), and the map's
+        // UI that Ui.SwitchToSession hides; gives back what undoes it.
+        static Action SessionStart(SessionManager session)
         {
-            var profile = Core.PlayerProfile;
-            SessionProgress progress = session.SessionProgress;
-            progress.Result = SessionResult.Win;
-            progress.WavesDefended = SpawnManager.Instance.KilledWavesCount;
-            progress.WavesTotal = SpawnManager.Instance.TotalWaves;
-            progress.AllEntities = session.MapLevel.SpawnSettings.GetAllEntities();
-            SessionEndReport report = profile.GenerateSessionEndReport(progress, session.MapPointState, -1);
-            Client.SessionEndProcessingCode? code = null;
-            SessionEndServerResult serverResult = null;
-            Core.Client.ProcessSessionEndAsync(report, (c, r) => { code = c; serverResult = r; });
-            GameStart.Tick(() => code != null);
-            Assert.Equal(Client.SessionEndProcessingCode.Ok, code);
-            profile.UpdateStateAfterSession(report, serverResult, false, PlayerProfile.SessionRewardMode.Regular);
-            return report;
-        }
-
-        // What the session's start holds beyond StartBattle that a challenge reaches: the path hints
-        // (their mesh is art), the level's camera, and the UI of Ui.SwitchToSession and the session's
-        // states as their prefabs hold them (an object of its type in each serialized field and
-        // subordinate), in place of any registered before; gives back what undoes it.
-        static Action SessionSceneAndUi(SessionManager session)
-        {
+            SpawnManager.Instance.OnAllWavesDead += (Action)Delegate.CreateDelegate(typeof(Action), session, "OnAllWavesDead");
             var pathHint = (GameObject)Resources.Load("Prefabs/path_hint_mesh");
             if (pathHint.GetComponent<MeshFilter>() == null)
             {
@@ -683,70 +671,17 @@ namespace PWD.Tests
                 pathHint.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
             }
             PathHintManager.Init();
-            Component camera = StandIn(typeof(GameCameraController), 0);
-            TestFields.Set(session, "<CameraController>k__BackingField", camera);
-            var mapUi = (MapUiController)StandIn(typeof(MapUiController), 2);
-            TestFields.Set(mapUi, "_popUpDecorator", new WorldMapPopUpDecorator(new IWorldMapPopUp[0]));
-            var ui = new[] { (UIController)StandIn(typeof(SessionUiController), 3), mapUi, (UIController)StandIn(typeof(BELVANEX.UserInterface.WorldmapUIController), 1), (UIController)StandIn(typeof(WindowController), 2) };
-            var before = new UIController[] { BELVANEX.UserInterface.Ui.Get<SessionUiController>(), BELVANEX.UserInterface.Ui.Get<MapUiController>(), BELVANEX.UserInterface.Ui.Get<BELVANEX.UserInterface.WorldmapUIController>(), BELVANEX.UserInterface.Ui.Get<WindowController>() };
-            for (int i = 0; i < ui.Length; i++)
-            {
-                if (before[i] != null)
-                {
-                    BELVANEX.UserInterface.Ui.UnRegisterController(before[i]);
-                }
-                BELVANEX.UserInterface.Ui.RegisterController(ui[i]);
-            }
+            var mapUi = ShopTests.Prefab<MapUiController>("MapUi", 1);
+            TestFields.Set(mapUi, "_popUpDecorator", new WorldMapPopUpDecorator(new IWorldMapPopUp[0]), "<ChangeBattlePopUp>k__BackingField", ShopTests.Prefab<ChangeBattlePopUp>("ChangeBattle", 1));
+            var worldmapUi = ShopTests.Prefab<BELVANEX.UserInterface.WorldmapUIController>("WorldmapUi", 1);
+            BELVANEX.UserInterface.Ui.RegisterController(mapUi);
+            BELVANEX.UserInterface.Ui.RegisterController(worldmapUi);
             return () =>
             {
                 PathHintManager.Dispose();
-                UnityEngine.Object.DestroyImmediate(camera.gameObject);
-                for (int i = 0; i < ui.Length; i++)
-                {
-                    BELVANEX.UserInterface.Ui.UnRegisterController(ui[i]);
-                    UnityEngine.Object.DestroyImmediate(ui[i].gameObject);
-                    if (before[i] != null)
-                    {
-                        BELVANEX.UserInterface.Ui.RegisterController(before[i]);
-                    }
-                }
+                BELVANEX.UserInterface.Ui.UnRegisterController(mapUi);
+                BELVANEX.UserInterface.Ui.UnRegisterController(worldmapUi);
             };
-        }
-
-        // A component on an inactive object whose serialized fields hold objects of their types, so filled to the given depth.
-        static Component StandIn(Type type, int depth)
-        {
-            var go = new GameObject(type.Name);
-            go.SetActive(false);
-            Component component = type == typeof(Transform) ? go.transform : go.AddComponent(type);
-            for (var t = type; depth > 0 && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
-            {
-                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    Type fieldType = field.FieldType;
-                    if (field.GetValue(component) != null || !field.IsPublic && field.GetCustomAttribute<SerializeField>() == null && !field.Name.EndsWith("k__BackingField"))
-                    {
-                        continue;
-                    }
-                    if (fieldType.IsArray)
-                    {
-                        field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
-                    }
-                    else if (fieldType == typeof(GameObject))
-                    {
-                        var child = new GameObject(field.Name);
-                        child.transform.SetParent(component.transform);
-                        field.SetValue(component, child);
-                    }
-                    else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract && !typeof(UIController).IsAssignableFrom(fieldType))
-                    {
-                        Component value = StandIn(fieldType, depth - 1);
-                        value.transform.SetParent(component.transform);
-                        field.SetValue(component, value);
-                    }
-                }
-            }
-            return component;
         }
     }
 }
