@@ -110,15 +110,13 @@ namespace PWD.Tests
         // ends the battle with its loss (SessionManager.GameOver): the loss is sent and the loss window shows.
         internal static void LoseTheFirstStoryLevel()
         {
-            var profile = Core.PlayerProfile;
             var progress = StoryProgress();
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes);
-            WindowController windowsBefore = BELVANEX.UserInterface.Ui.Get<WindowController>();
-            VictoryWindow window = SessionUi(session);
+            Action leaveUi;
+            VictoryWindow window = SessionUi(session, progress, out leaveUi);
             try
             {
-                progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection); // SessionReady's entry fee
                 SpawnManager.Instance.Active = true;
                 for (int i = 0; i < 3000 && progress.PlayerHp > 0; i++)
                 {
@@ -131,19 +129,19 @@ namespace PWD.Tests
             finally
             {
                 EndBattle();
-                window.Disable(); // the loss window waits for the player's continue, which goes to the map
-                BELVANEX.UserInterface.Ui.UnRegisterController(BELVANEX.UserInterface.Ui.Get<SessionUiController>());
-                if (windowsBefore == null)
-                {
-                    BELVANEX.UserInterface.Ui.UnRegisterController(window.Controller);
-                }
+                leaveUi();
             }
         }
 
         // The session scene's UI as its prefabs hold it, which GameOver shows the result on (the
-        // session UI, the waiter screen, the windows' victory window), and the session's camera.
-        static VictoryWindow SessionUi(SessionManager session)
+        // session UI, the waiter screen, the windows' victory window), and the session's camera; the
+        // entry fee that SessionReady takes. Gives what closes the window, which waits for the player's
+        // continue to the map, and takes the UI away.
+        static VictoryWindow SessionUi(SessionManager session, SessionProgress progress, out Action leave)
         {
+            var profile = Core.PlayerProfile;
+            progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection);
+            WindowController windowsBefore = BELVANEX.UserInterface.Ui.Get<WindowController>();
             var ui = ShopTests.Prefab<SessionUiController>("SessionUi", 1);
             foreach (var property in typeof(SessionUiController).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
             {
@@ -167,6 +165,15 @@ namespace PWD.Tests
             window.Controller = windows;
             typeof(WindowController).GetProperty("VictoryWindow").SetValue(windows, window);
             TestFields.Set(session, "<CameraController>k__BackingField", ShopTests.Prefab<GameCameraController>("Camera", 1));
+            leave = () =>
+            {
+                window.Disable();
+                BELVANEX.UserInterface.Ui.UnRegisterController(ui);
+                if (windowsBefore == null)
+                {
+                    BELVANEX.UserInterface.Ui.UnRegisterController(windows);
+                }
+            };
             return window;
         }
 
@@ -610,12 +617,11 @@ namespace PWD.Tests
             var towerType = (TowerCardType)towerCard.CardType;
             ICollection<Node> nodes;
             var session = StartBattle(progress, out nodes, towerType.EntityId);
-            WindowController windowsBefore = BELVANEX.UserInterface.Ui.Get<WindowController>();
-            VictoryWindow window = SessionUi(session);
+            Action leaveUi;
+            VictoryWindow window = SessionUi(session, progress, out leaveUi);
             Action leaveSession = SessionStart(session);
             try
             {
-                progress.EntryFee = profile.SessionStart(profile.Talents.SessionEntryPrimeCost, PlayerResourceType.Prime(), progress.CardCollection); // SessionReady's entry fee
                 Assert.True(PlayWithATower(session, progress, towerCard, nodes));
                 Assert.Equal(SessionResult.Win, progress.Result);
                 GameStart.Tick(() => window.HasState(VictoryWindow.States.ReadyToMainAnimation));
@@ -649,12 +655,7 @@ namespace PWD.Tests
             {
                 EndBattle();
                 leaveSession();
-                window.Disable(); // the victory window waits for the player's continue, which goes to the map
-                BELVANEX.UserInterface.Ui.UnRegisterController(BELVANEX.UserInterface.Ui.Get<SessionUiController>());
-                if (windowsBefore == null)
-                {
-                    BELVANEX.UserInterface.Ui.UnRegisterController(window.Controller);
-                }
+                leaveUi();
             }
         }
 
