@@ -368,8 +368,7 @@ namespace PWD.Tests
             Core.Client.RequestProfileCommit(0);
             GameStart.Tick(() => ServerProfile().MinesState.GetOrDefault(Mine).MiningGroup.State.ResourceStorage.PrimeTakenByOwner == mined);
 
-            const string league = "Zone01_Start/League1";
-            LeagueGroup();
+            string league = LeagueGroup().PointName;
             Mail(new LeagueUpdateMessage { MessageType = LeagueMessageType.EndGroupRun, RunEndRecord = new PvpMineRecord { PointName = league, League = League.Stone3, PendingReward = new[] { SettingsStorage.LootSettings.Keys.First() } } });
             Deliver(1);
             Assert.Equal(LeagueMineState.NotInRun, profile.GetLeagueMinePointState(league).MineState);
