@@ -190,6 +190,7 @@ namespace PWD.Tests
             var session = StartBattle(progress, out nodes, towerCard.CardType.EntityId);
             try
             {
+                Assert.Equal(1f, UnityEngine.Time.timeScale);
                 Assert.True(PlayWithATower(session, progress, towerCard, nodes));
             }
             finally

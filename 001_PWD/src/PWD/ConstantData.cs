@@ -80,10 +80,10 @@ namespace PWD {
         /// </summary>
         public const float DelayAllDead = 6f;
         public const float GameSpeedCoef = 2f;
-        public static float SessionSpeedUpX4TimeScale;
-        public static float SessionSpeedUpTimeScale;
+        public static float SessionSpeedUpX4TimeScale = 4f;
+        public static float SessionSpeedUpTimeScale = 2f;
 
-        public static float SessionNormalTimeScale;
+        public static float SessionNormalTimeScale = 1f;
 
         public const int EarlyCallWaveMaxReward = 4;
         public const float SpawningNextWaveDelay = 2f;
