@@ -1133,7 +1133,7 @@ using Random = UnityEngine.Random;
 			anim.Play("fadein_widget");
 			yield return new WaitForSeconds(anim["fadein_widget"].length);
 			
-			for (var i = 0; i < Model[InfocardCountData.UseCount]; ++i)
+			for (var i = 0; i < Mathf.Min(Model[InfocardCountData.UseCount], _usesCountProgressBar.Length); ++i)
 			{
 				if (i < _prevCount)
 				{
