@@ -62,6 +62,8 @@ namespace BELVANEX.UserInterface
 
 	    private MapZoneInfo _zoneInfo;
 
+	    private string _pointName;
+
         private GameObject _timeRibbon
         {
             get { return _timeText.transform.parent.gameObject; }
@@ -89,6 +91,7 @@ namespace BELVANEX.UserInterface
         public void SetItemInfo(string name)
         {
             var zoneName = name.Split('/')[0];
+            _pointName = name;
             _mineState = Core.PlayerProfile.PvpManager.MineStates[name];
             _mineInfo = Core.WorldMapInfo.GetPoint(name);
             _zoneInfo = Core.WorldMapInfo.GetZone(zoneName);
@@ -211,9 +214,9 @@ namespace BELVANEX.UserInterface
 		    _gotoMineBtn.SetActive(_itemState != MineInfoItemState.WaitingServerInfo);
 		    _timeRibbon.SetActive(true);
 
-            var league = _mineState.Record != null ? _mineState.Record.League : ConstantData.PvpConfig.GetDefaultLeagueForPoint(_mineState.PointName);
+            var league = _mineState != null && _mineState.Record != null ? _mineState.Record.League : ConstantData.PvpConfig.GetDefaultLeagueForPoint(_mineState != null ? _mineState.PointName : _pointName);
             string mineLevel = string.Empty;
-            if (_mineState.Record != null && _mineState.Record.SavedLeaderboard != null)
+            if (_mineState != null && _mineState.Record != null && _mineState.Record.SavedLeaderboard != null)
             {
                 var rivalEntry = _mineState.Record.SavedLeaderboard.Find((e) => e.ClientId == Core.Client.PlayerId);
                 mineLevel = rivalEntry != null ? rivalEntry.MineLevel.ToString() : string.Empty;
