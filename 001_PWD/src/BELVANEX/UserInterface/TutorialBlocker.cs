@@ -69,12 +69,14 @@ namespace BELVANEX.UserInterface {
             Enable();
             _wasClicked = false;
             while (true) {
-                if (!_wasPressed) {
+                if (!_wasClicked) {
                     yield return null;
+                    continue;
                 }
                 if (!condition()) {
-                    _wasPressed = false;
+                    _wasClicked = false;
                     yield return null;
+                    continue;
                 }
                 break;
             }
