@@ -68,6 +68,7 @@ namespace BELVANEX.UserInterface
         }
 
         private static readonly List<UICamera> _blockedCameras = new List<UICamera>();
+        private static readonly Dictionary<UICamera, bool> _blockedCamerasMouse = new Dictionary<UICamera, bool>();
 
         public static void ShowWindow(WindowContext context)
         {
@@ -211,6 +212,8 @@ namespace BELVANEX.UserInterface
 
             var lockbackup = _lockBackup[_lockBackup.Count - 1];
             var layerNumber = LayerMask.NameToLayer(lockbackup.Value.Layer);
+            var layerTutorial = LayerMask.NameToLayer(UiTutorialLayerName);
+            var layerCheat = LayerMask.NameToLayer(CheatLayerName);
             foreach (var ui in UICamera.list)
             {
                 if (!lockbackup.Value.Cameras.ContainsKey(ui))
@@ -220,7 +223,7 @@ namespace BELVANEX.UserInterface
 
                     if ((ui.eventReceiverMask.value & (1 << layerNumber)) == 0)
                     {
-                        ui.eventReceiverMask.value = (1 << layerNumber);
+                        ui.eventReceiverMask.value = (1 << layerNumber) | (1 << layerTutorial) | (1 << layerCheat);
                     }
                     else
                     {
@@ -446,6 +449,7 @@ namespace BELVANEX.UserInterface
 
             foreach (var cam in _blockedCameras)
             {
+                _blockedCamerasMouse[cam] = cam.useMouse;
                 cam.useMouse = false;
                 cam.useTouch = false;
                 cam.useKeyboard = false;
@@ -461,13 +465,15 @@ namespace BELVANEX.UserInterface
 
             foreach (var cam in _blockedCameras)
             {
-                cam.useMouse = true;
+                bool prevMouse;
+                cam.useMouse = !_blockedCamerasMouse.TryGetValue(cam, out prevMouse) || prevMouse;
                 cam.useTouch = true;
                 cam.useKeyboard = true;
             }
 
             EnableInput = true;
             _blockedCameras.Clear();
+            _blockedCamerasMouse.Clear();
 
             UICamera.currentTouch = null;
             UICamera.activeTouches.Clear();
