@@ -47,6 +47,7 @@ namespace BELVANEX.UserInterface
         private Action _callback;
         private bool _lock;
         private bool _btnEnabled = true;
+        private Coroutine _delayShowCoroutine;
 
         private readonly int[][] _patterns = {
                 new[] {2},
@@ -128,7 +129,7 @@ namespace BELVANEX.UserInterface
             {
                 OnShow();
                 Ui.LockInput();
-                StartCoroutine(DelayShow());
+                _delayShowCoroutine = StartCoroutine(DelayShow());
             }
             else
             {
@@ -161,7 +162,11 @@ namespace BELVANEX.UserInterface
 
         private void FastShow()
         {
-            StopCoroutine(DelayShow());
+            if (_delayShowCoroutine != null)
+            {
+                StopCoroutine(_delayShowCoroutine);
+                _delayShowCoroutine = null;
+            }
 
             _cardsAnimations[2].gameObject.SetActive(true);
             _createdCards[2].gameObject.SetActive(true);
