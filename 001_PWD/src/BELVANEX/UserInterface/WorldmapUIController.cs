@@ -42,6 +42,7 @@ namespace BELVANEX.UserInterface
 		public WorldMapArea CurrentArea { get; private set; }
 
 		private bool _cameraIsMoving;
+		private IEnumerator _trip;
 		private Camera _mapCamera;
 		/// <summary>
 		/// Resolved lazily from the drag camera; Unity's bool check also refetches the camera after
@@ -501,6 +502,20 @@ namespace BELVANEX.UserInterface
 		}
 
 		/// <summary>
+		/// Trips run on the global runner, so they go on while the map is hidden behind a window; a
+		/// new trip stops the one still running.
+		/// </summary>
+		void StartTrip(IEnumerator trip)
+		{
+			if (_trip != null)
+			{
+				Core.StopGlobalCoroutine(_trip);
+			}
+			_trip = trip;
+			Core.StartGlobalCoroutine(trip);
+		}
+
+		/// <summary>
 		/// A point in another area first switches there without a fade, and the trip starts from
 		/// the switch callback.
 		/// </summary>
@@ -511,14 +526,14 @@ namespace BELVANEX.UserInterface
 			if (CurrentArea == point.ParentZone.ParentArea)
 			{
 				StopAllCoroutines();
-				Core.StartGlobalCoroutine(ToPoint(point));
+				StartTrip(ToPoint(point));
 			}
 			else
 			{
 				SwitchArea(point.ParentZone.ParentArea, () =>
 				{
 					StopAllCoroutines();
-					Core.StartGlobalCoroutine(ToPoint(point));
+					StartTrip(ToPoint(point));
 				});
 			}
 		}
@@ -534,14 +549,14 @@ namespace BELVANEX.UserInterface
 			if (zone.ParentArea == CurrentArea)
 			{
 				StopAllCoroutines();
-				Core.StartGlobalCoroutine(ToZone(zone));
+				StartTrip(ToZone(zone));
 			}
 			else
 			{
 				SwitchArea(zone.ParentArea, () =>
 				{
 					StopAllCoroutines();
-					Core.StartGlobalCoroutine(ToZone(zone));
+					StartTrip(ToZone(zone));
 				});
 			}
 		}
