@@ -168,7 +168,7 @@ namespace BELVANEX
                 return;
             }
 
-            var dayCount = (lastPendingRefillTime - progression.AdWatchTimeStamp).Days + 1;
+            var dayCount = (int)Math.Ceiling((lastPendingRefillTime - progression.AdWatchTimeStamp).TotalDays);
 
             var levelLoss = UnityEngine.Mathf.Pow(zoneEvent.LevelLossRatio, dayCount);
             var newLevel = Math.Max(1, UnityEngine.Mathf.RoundToInt((int)progression.Counter * levelLoss));
