@@ -24,6 +24,7 @@ public class BatchingManager
         foreach (var mesh in _batchingMeshes.Values)
         {
             mesh.Clear(false);
+            UnityEngine.Object.Destroy(mesh);
         }
 
         _batchingMeshes.Clear();
@@ -50,7 +51,7 @@ public class BatchingManager
     
     private int GetBatchSize(Mesh srcMesh)
     {
-        return Math.Min(10, Math.Min(MaxBatchVertices / srcMesh.vertexCount, 128 / srcMesh.bindposes.Length));
+        return Math.Min(10, Math.Min(MaxBatchVertices / srcMesh.vertexCount, MaxBatchBones / srcMesh.bindposes.Length));
     }
 
     public void EnableBatching(GameObject go, SkinnedMeshRenderer smr)
