@@ -78,6 +78,7 @@ public class CabinDescriptionController : MonoBehaviour
   public void Refresh()
   {
     DrawCabinsOverview();
+    DrawSelectedCabinDescription();
     UpdateTip();
     _descriptionTable.Reposition();
   }
