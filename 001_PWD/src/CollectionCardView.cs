@@ -417,7 +417,7 @@ public class CollectionCardView : MonoBehaviour
         }
         else if (CardInstance.IsShard)
         {
-            if (CardInstance.ShardsCount >= CardInstance.CardType.ShardsForAssemble)
+            if (CardInstance.ShardsCount >= CardInstance.CardType.GetShardsForAssemble((int)CardInstance.Upgrades.Rarity))
             {
                 SetShardNotNullVisability(false);
             }
