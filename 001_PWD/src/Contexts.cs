@@ -957,10 +957,14 @@ public partial class Contexts
                 value = string.Format(FLOATING_DECIMAL_TEMPLATE, GetModValue(modifierType, abilityEntity.AbilitySettings.Modifiers));
 
                 var addValue = GetAddModDiffValue(modifierType, abilityEntity.AbilitySettings.Modifiers);
-                // _addValue is written here only when there is a positive gain to show.
+                // _addValue holds a gain only when there is a positive gain to show.
                 if (this._parameters.HasUpgrade && addValue > 0)
                 {
                     _addValue = string.Format(FLOATING_DECIMAL_TEMPLATE, addValue);
+                }
+                else
+                {
+                    _addValue = null;
                 }
 
                 result = true;
@@ -1269,6 +1273,7 @@ public partial class Contexts
                     }
                 case "stack":
                     {
+                        this._addValue = null;
                         value = string.Format(FLOATING_DECIMAL_TEMPLATE, rayDig.MaxSuckCount);
                         result = true;
                         break;
@@ -2377,7 +2382,7 @@ public partial class Contexts
     /// <summary>
     /// Totem-shot tower: 'effect' is the share of the tower's damage set by
     /// TotemDamagePercentBonus, so Damage 40 at 25 percent shows '10'. The preview gain is the
-    /// product of the two stats' before/after differences.
+    /// share from the 'after' stats minus the share shown.
     /// </summary>
     public class TotemShotTowerContext : EntityContextBase
     {
@@ -2405,7 +2410,7 @@ public partial class Contexts
 
                 if (_parameters.HasUpgrade)
                 {
-                    float val2 = GetAddModDiffValue(PWD.ModifierTypes.Damage) * GetAddModDiffValue(PWD.ModifierTypes.TotemDamagePercentBonus) / 100;
+                    float val2 = GetModAddValue(PWD.ModifierTypes.Damage, _settings.Modifiers) * GetModAddValue(PWD.ModifierTypes.TotemDamagePercentBonus, _settings.Modifiers) / 100 - val;
                     this._addValue = val2 > 0 ? string.Format(FLOATING_DECIMAL_TEMPLATE, val2) : null;
                 }
             }
