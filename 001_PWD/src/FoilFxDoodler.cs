@@ -54,5 +54,20 @@ public class FoilFxDoodler : MonoBehaviour
         }
 
         _mat.SetFloat(X_VAR_NAME, x);
+
+        y += moveYForward ? _tweakSpeed : _tweakSpeed * -1;
+
+        if (y < yMinBound)
+        {
+            y = yMinBound;
+            moveYForward = true;
+        }
+        else if (y > yMaxBound)
+        {
+            y = yMaxBound;
+            moveYForward = false;
+        }
+
+        _mat.SetFloat(Y_VAR_NAME, y);
     }
 } 
