@@ -68,7 +68,7 @@ public class MapLoader
         
         TextAsset[] textAssets = Resources.LoadAll<TextAsset>(loadedPath);
 
-        if (textAssets != null && textAssets.Length > 1)
+        if (textAssets != null && textAssets.Length > 0)
         {
             result = (from textAsset in textAssets
                       select textAsset.name).ToList();
