@@ -148,6 +148,11 @@ public static class OSXNative
   public static void _OSXCB_SNFB_OnLoginSuccess(string fbTtoken)
   {
     Ui.Get<WaiterScreenController>().Hide();
+    if (_onLogin != null)
+    {
+      _onLogin(true, fbTtoken);
+      _onLogin = null;
+    }
   }
 
   /// <summary>
