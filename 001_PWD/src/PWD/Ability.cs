@@ -36,13 +36,13 @@ namespace PWD {
             if (CurrentModifiers == null) {
                 var count = modifiers?.Length ?? 0;
                 CurrentModifiers = new Modifier[count];
-                if (count > 0 && modifiers != null && Core.PlayerProfile != null) {
-                    var shipManager = Core.PlayerProfile.ShipManager;
+                if (count > 0 && modifiers != null) {
+                    var shipManager = Core.PlayerProfile?.ShipManager;
                     for (var i = 0; i < count; i++) {
                         if (modifiers[i] is CrewMemberModifierSettings crewSettings) {
                             var crewType = crewSettings.CrewMemberTalentType;
                             var customEventId = crewSettings.CustomEventId;
-                            var totalCrewBonus = shipManager.GetTotalCrewBonus(crewType, customEventId);
+                            var totalCrewBonus = shipManager != null ? shipManager.GetTotalCrewBonus(crewType, customEventId) : 0f;
                             CurrentModifiers[i] = new Modifier(crewSettings.ModType, crewSettings.Value * totalCrewBonus, crewSettings.Group);
                         } else {
                             CurrentModifiers[i] = new Modifier(modifiers[i]);
