@@ -68,6 +68,12 @@ namespace PWD {
         }
 
         protected override void OnDestroy() {
+            if (_currentTarget != null) {
+                _currentTarget.RemoveAbility(AbilityId);
+                if (Settings.AltAbilitySettings != null) {
+                    _currentTarget.RemoveAbility(_altAbilityId);
+                }
+            }
             _currentTarget = null;
         }
 
