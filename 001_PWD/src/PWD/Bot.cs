@@ -124,6 +124,11 @@ namespace PWD {
             _lastUpdated = utcNow;
             _client.UpdateProfile();
 
+            if (_client.State == ClientState.SessionInvalid) {
+                ProcessServerMessagesAndProblems();
+                return;
+            }
+
             if (_client.State != ClientState.Working) {
                 return;
             }
