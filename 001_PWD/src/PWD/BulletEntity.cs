@@ -176,7 +176,7 @@ namespace PWD {
 		}
 		
 		public void OnStateChanged(BulletEntityState prevState) {
-			_nextStateTime = CalcNextStateTime();
+			_nextStateTime = Timer + CalcNextStateTime();
 
 			if (_state == BulletEntityState.Flight) {
 				_startPosition = View.MainTransform.position;
