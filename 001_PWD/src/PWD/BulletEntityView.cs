@@ -158,7 +158,6 @@ namespace PWD
 			// start-to-target distance, not the curve length. Distance 200, speed 100 and time 1
 			// give t 0.5; once the straight distance is covered t is held at 0.9999, just short of
 			// the end.
-			targetPoint = targetPoint + _meshOffset;
 
 			Vector3 c = (startPoint + targetPoint) * 0.5f;
 			c = c + curveControlPoint;
@@ -206,9 +205,9 @@ namespace PWD
 			Vector3 newPosition = position + _mainTransform.forward * moveSpeed * deltaTime;
 			// A step that would pass the target lands on it instead: 3 units away with a step of 5
 			// ends on the target.
-			if ((position - newPosition).sqrMagnitude > (position - targetPoint).sqrMagnitude)
+			if ((position - newPosition).sqrMagnitude > (position - (targetPoint + _meshOffset)).sqrMagnitude)
 			{
-				newPosition = targetPoint;
+				newPosition = targetPoint + _meshOffset;
 			}
 			_mainTransform.position = newPosition;
 		}
