@@ -59,7 +59,7 @@ namespace PWD
 
         public static ICardInstance CloneCard(string cardTypeId, ICardInstance sourceCard)
         {
-            var clonedCard = InstantiateCard(cardTypeId, sourceCard.Upgrades, sourceCard.SourceAction, sourceCard.ShardsCount, sourceCard.IsShard);
+            var clonedCard = InstantiateCard(cardTypeId, Spark.CloneObject(sourceCard.Upgrades), sourceCard.SourceAction, sourceCard.ShardsCount, sourceCard.IsShard);
             return clonedCard;
         }
 
