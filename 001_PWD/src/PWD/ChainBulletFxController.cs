@@ -41,7 +41,7 @@ namespace PWD
 			if (_bulletComponent == null)
 			{
 				_bulletComponent = View.Owner.GetComponent<ChainBulletComponent>();
-				if (_bulletComponent != null)
+				if (_bulletComponent != null && _bulletComponent.ShooterTransform != null)
 				{
 					// Set once at lookup, so the chain starts where the shooter stood at that
 					// moment.
