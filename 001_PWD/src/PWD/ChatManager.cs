@@ -23,6 +23,7 @@ namespace PWD
         private int _lastMessageId;
         private bool _isUpdating;
         private bool _forceReload;
+        private bool _staleRequest;
         private System.DateTime _nextUpdate;
 
         public event System.Action OnMessagesUpdated;
@@ -61,6 +62,7 @@ namespace PWD
                 yield break;
 
             _isUpdating = true;
+            _staleRequest = false;
 
             int lastMessageId = _forceReload ? 0 : _lastMessageId;
             Core.Client.ChatUpdate(_channel, lastMessageId, OnUpdateHandler);
@@ -71,6 +73,13 @@ namespace PWD
 
         private void OnUpdateHandler(ChatGetRequestResult result)
         {
+            if (_staleRequest)
+            {
+                _staleRequest = false;
+                _isUpdating = false;
+                return;
+            }
+
             if (_forceReload)
                 MessageHistory.Clear();
 
@@ -122,6 +131,8 @@ namespace PWD
         {
             _channel = channel;
             _forceReload = true;
+            if (_isUpdating)
+                _staleRequest = true;
         }
 
         public void SendMessage(string message)
