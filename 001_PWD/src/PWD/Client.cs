@@ -1072,7 +1072,6 @@ namespace PWD
 
         public IEnumerator ProcessingCoroutine()
         {
-            StartCoroutine:
             {
                 State = ClientState.Authentication;
                 var prevState = ClientState.Working;
@@ -1178,7 +1177,7 @@ namespace PWD
                             yield return _coroutineController.DoStartCoroutine(SyncTime(null));
 
                         if (State != ClientState.Working)
-                            goto StartCoroutine;
+                            break;
 
                         if (_profileCommitAlarm != new DateTime(0)
                             && _profileCommitAlarm < DateTime.UtcNow)
@@ -1189,11 +1188,22 @@ namespace PWD
 
                         if (_commitStatus != ProfileCommitStatus.None)
                         {
+                            var requestedCommitStatus = _commitStatus;
+                            var commitFailed = false;
                             yield return _coroutineController.DoStartCoroutine(CommitProfile(resp2 =>
                                                                                              {
                                 if (resp2 != null)
                                     HandleProfileUpdateResponse(resp2);
+                                else
+                                {
+                                    commitFailed = true;
+                                    if (_commitStatus == ProfileCommitStatus.None)
+                                        _commitStatus = requestedCommitStatus;
+                                }
                             }));
+
+                            if (commitFailed && State == ClientState.Working)
+                                yield return new WaitForSeconds(5.0f);
                         }
 
                             if (Conflict != ProfileConflict.None)
@@ -1210,7 +1220,7 @@ namespace PWD
                         RequestUpdateChat();
 
                         if (State != ClientState.Working)
-                            goto StartCoroutine;
+                            break;
 
                         yield return null;
                         break;
