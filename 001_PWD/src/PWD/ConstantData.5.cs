@@ -191,15 +191,15 @@ namespace PWD
             AddTalentRecipe(ShipTalentType.ComboBonus, 81, new TalentRecipe(EssenceTypes.Poison, 1430), new TalentRecipe(EssenceTypes.Stone, 715));
             AddTalentRecipe(ShipTalentType.ComboBonus, 82, new TalentRecipe(EssenceTypes.Poison, 1516), new TalentRecipe(EssenceTypes.Stone, 758));
             AddTalentRecipe(ShipTalentType.ComboBonus, 83, new TalentRecipe(EssenceTypes.Poison, 1607), new TalentRecipe(EssenceTypes.Stone, 803));
-            AddTalentRecipe(ShipTalentType.ComboBonus, 84, new TalentRecipe(EssenceTypes.Poison, 1703), new TalentRecipe(EssenceTypes.Stone, 952));
+            AddTalentRecipe(ShipTalentType.ComboBonus, 84, new TalentRecipe(EssenceTypes.Poison, 1703), new TalentRecipe(EssenceTypes.Stone, 852));
             AddTalentRecipe(ShipTalentType.ComboBonus, 85, new TalentRecipe(EssenceTypes.Poison, 1805), new TalentRecipe(EssenceTypes.Stone, 903));
             AddTalentRecipe(ShipTalentType.ComboBonus, 86, new TalentRecipe(EssenceTypes.Poison, 1914), new TalentRecipe(EssenceTypes.Stone, 957));
             AddTalentRecipe(ShipTalentType.ComboBonus, 87, new TalentRecipe(EssenceTypes.Poison, 2029), new TalentRecipe(EssenceTypes.Stone, 1014));
             // Level 88: 2150 Poison and 1075 Stone, an exact two-to-one pair.
             AddTalentRecipe(ShipTalentType.ComboBonus, 88, new TalentRecipe(EssenceTypes.Poison, 2150), new TalentRecipe(EssenceTypes.Stone, 1075));
             AddTalentRecipe(ShipTalentType.ComboBonus, 89, new TalentRecipe(EssenceTypes.Poison, 2279), new TalentRecipe(EssenceTypes.Stone, 1140));
-            AddTalentRecipe(ShipTalentType.ComboBonus, 90, new TalentRecipe(EssenceTypes.Poison, 2416), new TalentRecipe(EssenceTypes.Stone, 701));
-            AddTalentRecipe(ShipTalentType.ComboBonus, 91, new TalentRecipe(EssenceTypes.Poison, 2416), new TalentRecipe(EssenceTypes.Stone, 701));
+            AddTalentRecipe(ShipTalentType.ComboBonus, 90, new TalentRecipe(EssenceTypes.Poison, 2416), new TalentRecipe(EssenceTypes.Stone, 1208));
+            AddTalentRecipe(ShipTalentType.ComboBonus, 91, new TalentRecipe(EssenceTypes.Poison, 2416), new TalentRecipe(EssenceTypes.Stone, 1208));
 
             // HeroEfficiency runs 91 levels. Its first recipe is Air for levels 1 to 19 and Water
             // from level 20 on, and its second recipe is Wood at every level. Level by level, the
