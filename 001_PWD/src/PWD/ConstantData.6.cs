@@ -727,7 +727,7 @@ namespace PWD
                     lootWeightBySlot = EasyRpveLootSlotWeights;
                     break;
                 case DifficultyMode.Hard:
-                    if (real && rpveWinHardsCount < 1)
+                    if (real && rpveWinHardsCount <= 1)
                     {
                         lootWeightBySlot = FirstTriesHardRpveLootSlotWeights;
                     }
