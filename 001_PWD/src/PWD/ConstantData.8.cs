@@ -155,6 +155,8 @@ namespace PWD
 			public int MinEssenceCount;
 			public int MaxEssenceCount;
 
+			static readonly Random SeedRandom = new Random();
+
 			public RaidLootSetting() {}
 
 			public RaidLootSetting(int level, float primeChance, int minPrimeCount, int maxPrimeCount, float essenceChance, int minEssenceCount, int maxEssenceCount)
@@ -247,7 +249,7 @@ namespace PWD
 			public PlayerResource GetLoot(PlayerResourceType resourceType, EssenceTypes[] unlokedEssences, Dictionary<string, int> currentRaidsLoot)
 			{
 				var loot = new PlayerResource();
-				var random = new Random();
+				var random = new Random(SeedRandom.Next());
 				var primeLoot = false;
 
 				if (unlokedEssences.Length == 0)
