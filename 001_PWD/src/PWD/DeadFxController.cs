@@ -46,6 +46,7 @@ namespace PWD
 			if (View.Owner != null)
 			{
 				StateSwitcherComponent s = View.Owner.GetComponent<StateSwitcherComponent>();
+				_stateSwitcherComponent = s;
 				if (s != null && s.Settings.DeadAnimationDuration.HasValue)
 				{
 					_showModelTime = s.Settings.DeadAnimationDuration.Value;
