@@ -32,6 +32,7 @@ namespace PWD {
         }
 
         private static void Init() {
+            _scenarios.Clear();
             _scenarios.Add("level_in_out", new LevelInOutScenarion(_instance));
             _scenarios.Add("level_win", new LevelWinScenarion(_instance));
             _scenarios.Add("play_session_scenario", new PlaySessionScenario(_instance));
@@ -58,6 +59,7 @@ namespace PWD {
             }
 
             public override IEnumerator Run(float seconds) {
+                _timeLeft = 0;
                 while (_timeLeft < seconds) {
                     Core.PlayerProfile.Resources.CheatAddPrime(500);
 
@@ -70,6 +72,7 @@ namespace PWD {
                     }
 
                     if (point == null) {
+                        _manager.EndScenario();
                         yield break;
                     }
                 
@@ -112,6 +115,7 @@ namespace PWD {
 
             public override IEnumerator Run(float seconds) {
                 var point = Core.PlayerProfile.ActivePves.FirstOrDefault(state => state.SessionMode == SessionMode.Replayable);
+                _timeLeft = 0;
                 
                 while (_timeLeft < seconds) {
                     Core.PlayerProfile.Resources.CheatAddPremium(1000);
@@ -192,6 +196,7 @@ namespace PWD {
             public override IEnumerator Run(float seconds) {
 
                 var point = Core.PlayerProfile.ActivePves.FirstOrDefault();
+                _timeLeft = 0;
                 
                 while (_timeLeft < seconds) {
                     Core.PlayerProfile.Resources.CheatAddPremium(1000);
@@ -274,10 +279,12 @@ namespace PWD {
 
                 if (benchInfo == null) {
                     Log.Error(LogChannels.Diagnostics, "Cannot find benchmark level");
+                    _manager.EndScenario();
                     yield break;
                 }
 
                 var state = Core.PlayerProfile.GetPointState(benchInfo.Name);
+                _timeLeft = 0;
                 
                 while (_timeLeft < timeInSecons) {
                     Core.PlayerProfile.Resources.CheatAddPremium(1000);
@@ -383,10 +390,12 @@ namespace PWD {
 
                 if (benchInfo == null) {
                     Log.Error(LogChannels.Diagnostics, "Cannot find benchmark level");
+                    _manager.EndScenario();
                     yield break;
                 }
 
-                MapPointState state = Core.PlayerProfile.ActivePves.FirstOrDefault();
+                MapPointState state = Core.PlayerProfile.GetPointState(benchInfo.Name);
+                _timeLeft = 0;
                 
                 while (_timeLeft < timeInSecons) {
                     Core.PlayerProfile.Resources.CheatAddPremium(1000);
