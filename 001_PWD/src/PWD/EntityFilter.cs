@@ -70,7 +70,9 @@ using System.Collections.Generic;
 
         public EntityFilterSettings Clone()
         {
-            return MemberwiseClone() as EntityFilterSettings;
+            var clone = MemberwiseClone() as EntityFilterSettings;
+            clone._filter = null;
+            return clone;
         }                
     }
 
