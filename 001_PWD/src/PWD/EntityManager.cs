@@ -497,10 +497,12 @@ public class EntityManager
 
 	public IEnumerable<Entity> GetAllForNotification()
 	{
-		var entities = GetEntitiesByFlags(EntityFlags.None, EntityFlags.Totem | EntityFlags.Anomaly | EntityFlags.Magic | EntityFlags.Event);
+		var notifyFlags = EntityFlags.Totem | EntityFlags.Anomaly | EntityFlags.Magic | EntityFlags.Event;
+		var entities = GetEntitiesByFlags(EntityFlags.None, notifyFlags);
 		foreach (var entity in entities)
 		{
-			if (!EntityFlagsExtensions.Is(entity.Modifiers.Flags, EntityFlags.Placeholder))
+			if ((entity.Modifiers.Flags & notifyFlags) != 0 &&
+				!EntityFlagsExtensions.Is(entity.Modifiers.Flags, EntityFlags.Placeholder))
 			{
 				yield return entity;
 			}
