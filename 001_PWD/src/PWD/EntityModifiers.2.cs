@@ -244,10 +244,15 @@ namespace PWD
             float result = 1;
             for (int i = 0; i < _values.Length; i++)
             {
-                if (_values[i] > 0)
+                if (i != 5 && _values[i] > 0)
                 {
                     result *= (1 - _values[i] / 100.0f);
                 }
+            }
+
+            if (_values[5] > 0 && entityModifiers.FuseLevel > 1)
+            {
+                result *= 1f - _values[5] * (entityModifiers.FuseLevel - 1) / 100f;
             }
 
             result = (1f - result) * 100;
