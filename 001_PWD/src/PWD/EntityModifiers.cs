@@ -344,7 +344,8 @@ namespace PWD
 
         public object Clone()
         {
-            var clone = new EntityModifiers(this.Flags, this.Rarity, this.FoilLevel, this.FuseSettings);
+            var clone = new EntityModifiers(this._baseFlags, this.Rarity, this.FoilLevel, this.FuseSettings);
+            clone._currentFlags = this._currentFlags;
 
             this._values.CopyTo(clone._values, 0);
             this._validValues.CopyTo(clone._validValues, 0);
