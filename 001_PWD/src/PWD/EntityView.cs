@@ -558,8 +558,6 @@ namespace PWD
 		
 		public void BallisticMoveToPoint(Vector3 startPoint, Vector3 curveControlPoint, Vector3 targetPoint, float moveSpeed, float time, bool lookAtPoint = true)
 		{
-			targetPoint += _meshOffset;
-			
 			var controlPoint = (startPoint + targetPoint) * 0.5f;
 			controlPoint += curveControlPoint;
 			
@@ -590,7 +588,7 @@ namespace PWD
 
 			var newPos = pos + _mainTransform.forward * moveSpeed * deltaTime;
 			
-			if ((pos - newPos).sqrMagnitude > (pos - targetPoint).sqrMagnitude) newPos = targetPoint;
+			if ((pos - newPos).sqrMagnitude > (pos - (targetPoint + _meshOffset)).sqrMagnitude) newPos = targetPoint + _meshOffset;
 
 			_mainTransform.position = newPos;
 		}
@@ -656,7 +654,7 @@ namespace PWD
 				var lookAt = Quaternion.LookRotation(dir, _rotateY.up);
 				lookAt = Quaternion.Euler(_transformParameters.RotateYBase.x, _transformParameters.RotateYBase.y + lookAt.eulerAngles.y, _transformParameters.RotateYBase.z);
 
-                angle = Mathf.Abs(_rotateY.rotation.eulerAngles.y - lookAt.eulerAngles.y);
+                angle = Mathf.Abs(Mathf.DeltaAngle(_rotateY.rotation.eulerAngles.y, lookAt.eulerAngles.y));
 				res = angle < _transformParameters.waitForRotationAngle;
                 if (angle > 90) _rotateY.rotation = Quaternion.RotateTowards(_rotateY.rotation, lookAt, _transformParameters.headRotateSpeed);
 				else _rotateY.rotation = Quaternion.Slerp(_rotateY.rotation, lookAt, headRotationSpeed);
@@ -710,7 +708,7 @@ namespace PWD
                 var lookAt = Quaternion.LookRotation(dir, _rotateY.up);
 				lookAt = Quaternion.Euler(-90, lookAt.eulerAngles.y , 0);
 
-                var angle = Mathf.Abs(_rotateY.rotation.eulerAngles.y - lookAt.eulerAngles.y);
+                var angle = Mathf.Abs(Mathf.DeltaAngle(_rotateY.rotation.eulerAngles.y, lookAt.eulerAngles.y));
                 if (angle < _transformParameters.waitForRotationAngle)
 					return true;
 				return false;
@@ -880,7 +878,7 @@ namespace PWD
                 if (_rotateY != null)
                 {
                     Gizmos.color = Color.blue;
-                    Gizmos.DrawLine(_rotateY.position, _rotateY.up * 100);
+                    Gizmos.DrawLine(_rotateY.position, _rotateY.position + _rotateY.up * 100);
                 }
 				if (LastTargetPoint.HasValue)
 				{
