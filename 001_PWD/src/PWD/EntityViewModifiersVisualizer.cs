@@ -102,6 +102,16 @@ namespace PWD
             return name;
         }
 
+        bool IsFxNeeded(string fxName)
+        {
+            foreach (var mod in ModifierFxDict.Keys)
+            {
+                if (GetFxName(mod) == fxName && _entity.Modifiers.GetValue(mod) > 0)
+                    return true;
+            }
+            return false;
+        }
+
         bool _start = true;
 
         public void Update()
@@ -110,7 +120,7 @@ namespace PWD
             {
                 foreach (var changingMod in _changingSet)
                 {
-                    if (UpdateModifierFx(_entity.Modifiers.GetValue(changingMod) > 0, _entity.Modifiers.GetValue(changingMod) == 9999, GetFxName(changingMod)))
+                    if (UpdateModifierFx(IsFxNeeded(GetFxName(changingMod)), _entity.Modifiers.GetValue(changingMod) == 9999, GetFxName(changingMod)))
                     {
                         if (changingMod == ModifierTypes.Underground && !_start)
                         {
