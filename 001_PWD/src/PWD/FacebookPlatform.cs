@@ -115,6 +115,10 @@ namespace PWD
         {
             List<IUserProfile> result = new List<IUserProfile>();
             int count = userIDs.Length;
+            if (count == 0 && callback != null)
+            {
+                callback(result.ToArray());
+            }
             for (int i = 0; i < userIDs.Length; i++)
             {
                 LoadUser(userIDs[i], user =>
