@@ -251,9 +251,7 @@ namespace PWD
                     yield break;
                 }
 
-                UpdateUserName();
-                UpdateUserImage();
-                Core.StartGlobalCoroutine(UpdateUserIdCoroutine(null));
+                Core.StartGlobalCoroutine(UpdateUserIdCoroutine(() => { UpdateUserName(); UpdateUserImage(); }));
             }
         }
         #endregion
