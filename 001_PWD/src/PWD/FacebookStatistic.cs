@@ -26,6 +26,10 @@ namespace PWD
                     if (FB.IsInitialized)
                     {
                         FB.ActivateApp();
+                        if (_started)
+                        {
+                            Start(true);
+                        }
                     }
                 }, null);
             }
@@ -80,14 +84,15 @@ namespace PWD
         public void Start(bool sendDeferredEvents)
         {
             _started = true;
+            var deferredEvents = _deferredEvents.ToArray();
+            _deferredEvents.Clear();
             if (sendDeferredEvents)
             {
-                foreach (var e in _deferredEvents.ToArray())
+                foreach (var e in deferredEvents)
                 {
                     SendEvent(e.Key, e.Value);
                 }
             }
-            _deferredEvents.Clear();
         }
 
         public void Stop()
