@@ -156,7 +156,7 @@ namespace PWD
 			}
 
 			var parameters = new Dictionary<string, object>();
-			parameters.Add("SIGN_UP_METHOD", platform);
+			parameters.Add(FirebaseParam.SIGN_UP_METHOD, platform);
 
 			FirebasePlugin.logEvent("sign_up", parameters);
 			
@@ -1126,7 +1126,7 @@ namespace PWD
 					param["league_name"] = pointState.Record.League.ToString();
 					// FindIndex returns -1 when the player is missing, so the position is 1-based
 					// and 0 means not on the board.
-					param["lb_position"] = pointState.Record.SavedLeaderboard.FindIndex((e) => e.ClientId == PWD.Core.Client.PlayerId) + 1;
+					param["lb_postition"] = pointState.Record.SavedLeaderboard.FindIndex((e) => e.ClientId == PWD.Core.Client.PlayerId) + 1;
 
 					// in_advance applies when the point is not at its top league and its
 					// difficulty is at or above the league's preliminary finish bound. Otherwise a
@@ -1235,7 +1235,7 @@ namespace PWD
 								? "red"
 								: "N/A";
 
-				param["lb_position"] = pointState.Record.SavedLeaderboard.FindIndex((e) => e.ClientId == PWD.Core.Client.PlayerId) + 1;
+				param["lb_postition"] = pointState.Record.SavedLeaderboard.FindIndex((e) => e.ClientId == PWD.Core.Client.PlayerId) + 1;
 
 				param["league_name"] = pointState.Record.League.ToString();
 
