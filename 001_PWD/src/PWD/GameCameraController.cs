@@ -394,7 +394,7 @@ namespace PWD
         /// Per-frame input loop, in this order: pause sync for camera clips, pinch tracking, pinch
         /// to target height, drag start, then either one zoom step, or double-tap detection
         /// followed by dragging or easing back inside the bounds. A zoom step returns early, so
-        /// release handling and bound correction wait for a frame with no step.
+        /// double-tap detection and bound correction wait for a frame with no step.
         /// </summary>
         public void Update()
         {
@@ -446,6 +446,10 @@ namespace PWD
 
             if (Math.Abs(_targetHeight - _currentHeight) > 0.00005f)
             {
+                if (Input.GetMouseButtonUp(0))
+                {
+                    _active = false;
+                }
                 // Within 0.00005 of the target the heights count as equal. While a pinch is
                 // changing the target, the step is eased: speed runs from 5% of 1.8 × _zoomSpeed
                 // up to the full 1.8 × as the remaining distance nears fullDistance, so the camera
@@ -488,7 +492,7 @@ namespace PWD
                 int direction3 = _targetHeight < _currentHeight ? -1 : 1; // Move in the correct direction
                 _currentHeight += (direction3 * RealTime.deltaTime * _zoomSpeed);
                 int direction4 = _targetHeight < _currentHeight ? -1 : 1; // Move in the correct direction
-                if (_currentHeight > _maxHeight || _currentHeight < _minHeight || direction3 != direction4)
+                if ((_currentHeight > _maxHeight || _currentHeight < _minHeight) && direction3 == direction4)
                 {
                     _currentHeight = Mathf.Clamp(_currentHeight, _minHeight, _maxHeight);
                     // If we get beyond the bounds, just clamp the values to make them exact and don't go on zooming 
@@ -929,8 +933,8 @@ namespace PWD
         }
 
         /// <summary>
-        /// Does nothing unless a focus is active. If the camera's squared distance from the world
-        /// origin differs from the stored position's by less than 5, focusing ends at once.
+        /// Does nothing unless a focus is active. If the camera's squared distance from the stored
+        /// position is less than 5, focusing ends at once.
         /// Otherwise a 0.4 s tween returns the camera, and FocusingEnded clears the flag when the
         /// tween finishes, so input stays blocked during the return.
         /// </summary>
@@ -940,7 +944,7 @@ namespace PWD
             {
                 return;
             }
-            float distance = Math.Abs(_transform.position.sqrMagnitude - _preFocusPosition.sqrMagnitude);
+            float distance = (_transform.position - _preFocusPosition).sqrMagnitude;
             if (distance < 5f)
             {
                 _focusing = false;
