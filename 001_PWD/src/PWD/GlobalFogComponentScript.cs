@@ -57,6 +57,8 @@ namespace PWD {
 		}
 
 		private void OnDestroy () {
+			if (_meshRenderer != null) Destroy (_meshRenderer.sharedMaterial);
+			Destroy (_fogTexture);
 			if (Core.Loader != null) {
 				Core.Loader.Unload ("cloudScreen");
 			}
@@ -88,6 +90,7 @@ namespace PWD {
 
 		private SDF.Circle[] GetCircles (IEnumerable<FogComponent> clouds) {
 			var points = new List<SDF.Circle>();
+			var seen = new List<SDF.Circle>();
 		
 			var index = 0;
 			foreach (var cloud in clouds) {
@@ -97,7 +100,8 @@ namespace PWD {
 					var radius = c.Range * _coef;
 					// Parts that map to an identical circle are kept only once; the check runs
 					// before the wobble is added.
-					if(points.Any(circle => circle.Equals(x, y, radius)) == false) {
+					if(seen.Any(circle => circle.Equals(x, y, radius)) == false) {
+						seen.Add (new SDF.Circle { X = x, Y = y, Radius = radius });
 						// Adds a wobble of at most plus or minus 1/8 texel, phase-shifted by 10
 						// per circle index so circles don't move in unison. Since x and y get the
 						// same offset, each circle sways diagonally.
@@ -130,7 +134,7 @@ namespace PWD {
 			// seen from above, so the plane faces upward.
 			planeMesh.triangles = new[] { 0, 2, 1,
 				2, 3, 1 };
-			planeMesh.normals = new[] { -Vector3.forward, -Vector3.forward, -Vector3.forward, -Vector3.forward };
+			planeMesh.normals = new[] { Vector3.up, Vector3.up, Vector3.up, Vector3.up };
 			// UV (0,0) sits at the -x,-z corner, so world x and z grow with texel x and y, as in
 			// GetCircles.
 			planeMesh.uv = new[] { new Vector2 (0, 0), new Vector2 (1, 0), new Vector2 (0, 1), new Vector2 (1, 1) };
