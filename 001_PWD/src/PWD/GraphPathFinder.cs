@@ -422,7 +422,7 @@ public class GraphPathFinder
 		current.used = true;
 		current.tin = current.fup = _dsfTimer++;
 		
-		bool hasChild = false;
+		int childCount = 0;
 		for(int i = 0; i < current.edges.Length; i++) {
 			Edge edge = current.edges[i];
 			Vertex v = edge.GetVertex(current);
@@ -444,12 +444,12 @@ public class GraphPathFinder
 					edge.isBridge = true;
 				}
 				
-				hasChild = true;
+				childCount++;
 			}
 		}
 		
 		//определение является ли корень точкой сбленения
-		if(parent == null && hasChild)
+		if(parent == null && childCount > 1)
 			current.isCutVertex = true;
 	}
 	
@@ -879,7 +879,7 @@ public class GraphPathFinder
 					if(edge == null) {
 						edge = new Edge(v, jvertex);
 						edge.cost = (jvertex.node.CenterPosition - v.node.CenterPosition).magnitude + 1f;
-						v.AddEdge(edge);
+						jvertex.AddEdge(edge);
 					}
 					
 					edges.Add(edge);
@@ -929,6 +929,8 @@ public class GraphPathFinder
 			foreach(var list in _pathCache.Values) {
 				list.RemoveAt(v.index);
 			}
+			
+			_pathCache.Remove(v);
 			
 			return true;
 		}
