@@ -32,6 +32,9 @@ namespace PWD {
       if (buttonTransform != null) {
         var cildTransform = buttonTransform.Find("Backgroud");
         AddTutorialElementToGo(cildTransform.gameObject, clicableChildName);
+      } else {
+        buttonTransform = pointGo.transform;
+        AddTutorialElementToGo(pointGo, clicableChildName);
       }
 
       Ui.Get<MapUiController>().PopUpMenu.Hide();
