@@ -865,11 +865,19 @@ namespace PWD
             UpdateStateManager.StartState("LoadFromFile");
             
             // Reads the whole file synchronously within the current frame; a missing or unreadable
-            // file throws here instead of setting Error.
-            byte []  bytes = System.IO.File.ReadAllBytes(FilePath);
+            // file sets Error.
+            byte []  bytes = null;
+            try
+            {
+                bytes = System.IO.File.ReadAllBytes(FilePath);
+            }
+            catch (Exception e)
+            {
+                Error = e.Message;
+            }
 
             _notes.FixAndReset(string.Format("{0}", State));
-            // Nothing above sets Error, so at this point only an unload request can stop the job.
+            // A read error or an unload request stops the job here.
             if (HadErrorsOnNeedUnload()) yield break;
 
             _notes.Reset();
