@@ -273,7 +273,7 @@ namespace PWD
                         }
                         if (bucket.Content.Type == LootContentType.Shards)
                         {
-                            if (!string.IsNullOrEmpty(bucket.Content.CardId) && !SettingsStorage.GetCardType(bucket.Content.CardId).AssembledFromShards)
+                            if (!string.IsNullOrEmpty(bucket.Content.CardId) && (SettingsStorage.GetCardType(bucket.Content.CardId) == null || !SettingsStorage.GetCardType(bucket.Content.CardId).AssembledFromShards))
                             {
                                 LogError("loot({0}) Bucket({1}) card {2} cant be assembled from shards", loot.Key, bucket.Id, bucket.Content.CardId);
                             }
@@ -385,7 +385,7 @@ namespace PWD
                             {
                                 foreach (string content in bucket.Content.CardList)
                                 {
-                                    if (!string.IsNullOrEmpty(content) && !SettingsStorage.GetCardType(content).AssembledFromShards)
+                                    if (!string.IsNullOrEmpty(content) && (SettingsStorage.GetCardType(content) == null || !SettingsStorage.GetCardType(content).AssembledFromShards))
                                     {
                                         LogError("loot({0}) Bucket({1}) card {2} cant be assembled from shards", loot.Key, bucket.Id, content);
                                     }
@@ -757,7 +757,7 @@ namespace PWD
                 int rarity = SettingsStorage.GetCardType(content.CardId).GetNearRarity(content.Rarity);
                 var rand = random ?? _random;
                 ICardInstance card = CardInstanceHelper.InstantiateCardShards(content.CardId,
-                    rand.Next(content.MinShards, content.MaxShards), sourceAction, rarity);
+                    rand.Next(content.MinShards, content.MaxShards + 1), sourceAction, rarity);
                 return new LootGenerationResult(card) { MinigameValue = bucket.MinigameValue };
             }
             else
@@ -836,7 +836,7 @@ namespace PWD
                         {
                             minFuseLevel = maxFuseLevel;
                         }
-                        fuseLevel = _random.Next(minFuseLevel, maxFuseLevel);
+                        fuseLevel = _random.Next(minFuseLevel, maxFuseLevel + 1);
                     }
 
                     if (fuseLevel >= 1)
