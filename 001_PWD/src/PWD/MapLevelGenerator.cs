@@ -903,7 +903,7 @@ namespace PWD
 
                 if (anomalies.Count > 0)
                 {
-                    var rostAnomalies = GetAnomalies(anomalies.Count, GetAnomalyTypesCount(parameters, random), towerDamageEffect,
+                    var rostAnomalies = GetAnomalies(anomalies.Count, anomalyTypesCount, towerDamageEffect,
                         availableAnomalies, random);
                     for (var i = 0; i < rostAnomalies.Length; ++i)
                         anomalies[i].EntityName = rostAnomalies[i];
@@ -911,7 +911,7 @@ namespace PWD
 
                 if (totems.Count > 0)
                 {
-                    var rostTotems = GetTotems(totems.Count, GetTotemTypesCount(parameters, random), availableTotems, random);
+                    var rostTotems = GetTotems(totems.Count, totemTypesCount, availableTotems, random);
                     for (var i = 0; i < rostTotems.Length; ++i)
                         totems[i].EntityName = rostTotems[i];
                 }
@@ -1243,6 +1243,9 @@ namespace PWD
                     CheckDead = false,
                 };
                 startEntities.Add(item);
+                eventNodes.RemoveAt(eventIndex);
+                if (eventNodes.Count == 0)
+                    break;
             }
         }
 
@@ -1288,7 +1291,7 @@ namespace PWD
 
                 foreach (var tn in towerNodes)
                 {
-                    if (EntityManager.GetSqrDistance(tn.CenterPosition, startNodes[i].CenterPosition) <= r*r)
+                    if (EntityManager.GetSqrDistance(tn.CenterPosition, startNodes[i].CenterPosition) <= r*r && !testedTowers.Contains(tn))
                         testedTowers.Add(tn);
                 }
             }
@@ -1838,7 +1841,7 @@ namespace PWD
             {
                 wavesCreeps = GetCreepsInWaves(
                 Mathf.Max(ConstantData.MinSessionWavesCount, (int)baseSpawnSettings.WavesCount),
-                baseSpawnSettings.CreepSet,
+                creepSet,
                 baseSpawnSettings.MajorChance,
                 bossName,
                 random);
