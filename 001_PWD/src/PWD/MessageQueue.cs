@@ -48,7 +48,7 @@ namespace PWD
 		public int GetLastOrdinal()
 		{
 			if (Messages.Count == 0) return -1;
-			return SafeLinq.Min(Messages, m => m.OrdinalNumber);
+			return Messages.Max(m => m.OrdinalNumber);
 		}
 
 		public MailboxMessageContainer GetFirstMessage()
