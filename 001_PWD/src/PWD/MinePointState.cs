@@ -131,7 +131,8 @@ namespace PWD
         public static int SecondsUntilMiningStopped(this MineResourceStorage storage, DateTime time)
         {
             var amountInStorage = storage.GetAmountInStorage(time);
-            var maxCapacity = ConstantData.GetMineCapacity(storage.ResourceType, (int) storage.Level);
+            var capacity = ConstantData.GetMineCapacity(storage.ResourceType, (int) storage.Level);
+            var maxCapacity = (int) ConstantData.BoostMineCapacity(capacity, BoostManager.Active).Total;
             var missingFromFull = maxCapacity - amountInStorage;
             if (missingFromFull < 0)
             {
