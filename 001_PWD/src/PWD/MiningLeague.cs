@@ -62,7 +62,7 @@ namespace PWD
         {
             if (left.MineLevel != right.MineLevel) return left.MineLevel > right.MineLevel ? -1 : 1;
 
-            return left.RecordTime < right.RecordTime ? -1 : 1;
+            return left.RecordTime.CompareTo(right.RecordTime);
         }
 
 
