@@ -333,11 +333,13 @@ namespace PWD
             var generateShaders = _shaders.Count == 0;
             foreach (var render in renders)
             {
+                var index = 0;
                 foreach (var mat in render.materials)
                 {
-                    if (generateShaders && !_shaders.ContainsKey(render.name))
+                    var key = render.GetInstanceID() + "_" + index++;
+                    if (generateShaders && !_shaders.ContainsKey(key))
                     {
-                        _shaders.Add(render.name, render.material.shader);
+                        _shaders.Add(key, mat.shader);
                     }
 
                     var newShader = GetShader(mat.shader.name);
@@ -384,10 +386,14 @@ namespace PWD
             var renders = _rootGameObject.GetComponentsInChildren<MeshRenderer>();
             foreach (var render in renders)
             {
-                Shader shader = null;
-                if (_shaders.TryGetValue(render.name, out shader))
+                var mats = render.materials;
+                for (var i = 0; i < mats.Length; i++)
                 {
-                    render.material.shader = shader;
+                    Shader shader = null;
+                    if (_shaders.TryGetValue(render.GetInstanceID() + "_" + i, out shader))
+                    {
+                        mats[i].shader = shader;
+                    }
                 }
             }
 
