@@ -27,13 +27,18 @@ namespace PWD
 
         public static BundleInfoCollection Load(string path)
         {
-            var file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-            var serializer = new XmlSerializer(typeof (BundleInfoCollection));
-            var settings = new XmlReaderSettings();
-            settings.XmlResolver = null;
-            var reader = XmlReader.Create(file, settings);
-            var collection = serializer.Deserialize(reader) as BundleInfoCollection;
-            file.Close();
+            BundleInfoCollection collection;
+            using (var file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                var serializer = new XmlSerializer(typeof (BundleInfoCollection));
+                var settings = new XmlReaderSettings();
+                settings.XmlResolver = null;
+                using (var reader = XmlReader.Create(file, settings))
+                {
+                    collection = serializer.Deserialize(reader) as BundleInfoCollection;
+                }
+                file.Close();
+            }
             collection.CacheBundles();
             return collection;
         }
