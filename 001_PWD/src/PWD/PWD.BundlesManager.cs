@@ -219,6 +219,7 @@ namespace PWD
                     {
                         if (!IgnoreZip)  
                         {
+                            _queue.Clear();
                             DeleteOldAndReloadZip();
                         }
                         else
@@ -288,7 +289,7 @@ namespace PWD
             _timeoutStopWatch.Reset();
             _timeoutStopWatch.Stop();
             _timeoutStopWatch.Start();
-            ActiveJob = new LoadBundleJob(MainBundlePackName, BuildInfo.Instance.BundlesVersion, _bundleManifest.ZipFileSize);
+            ActiveJob = new LoadBundleJob(MainBundlePackName, _desiredVersion, _bundleManifest.ZipFileSize);
             ActiveJob.Done = ZipDownloadDone;
             ActiveJob.Failed = ZipDownloadFailed;
             ActiveJob.OnProcess = OnJobProgress;
