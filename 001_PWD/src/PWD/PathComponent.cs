@@ -140,7 +140,10 @@ namespace PWD
             for (int i = CurrentWaypointIndex; i < Waypoints.Length; i++)
             {
                 Node[] path = SpawnManager.Instance.PathManager.ShortestPath(fromNode, Waypoints[i], Owner.GetPathType()); 
-                nodes.AddRange(path);
+                if (path != null)
+                {
+                    nodes.AddRange(path);
+                }
                 fromNode = Waypoints[i];
             }
 
