@@ -26,6 +26,7 @@ namespace PWD {
         private float? _fadeInTime;
         private float? _fadeOutTime;
         private float? _animTime;
+        private Mesh _mesh;
         private enum AnimPeriod {
             Init = 0, FadeIn, FadeDelay, FadeOut
         }
@@ -41,8 +42,13 @@ namespace PWD {
         }
         public void Dispose() {
             if (_meshFilter != null) {
+                UnityEngine.Object.Destroy(_meshRenderer.material);
                 UnityEngine.Object.Destroy(_meshFilter.gameObject);
             }
+            if (_mesh != null) {
+                UnityEngine.Object.Destroy(_mesh);
+            }
+            _mesh = null;
             _meshFilter = null;
             _meshRenderer = null;
         }
@@ -85,6 +91,9 @@ namespace PWD {
         }
         public void Regenerate(Vector3[] points) {
             _type = PathTypes.None;
+            _fadeInTime = null;
+            _fadeOutTime = null;
+            _animTime = null;
             var pathPoints = GeneratePathPoints(points);
             var indices = new List<int>();
             for (var i = 0; i < pathPoints.Length; i += 4) {
@@ -116,6 +125,10 @@ namespace PWD {
             mesh.RecalculateBounds();
             mesh.RecalculateNormals();
             _meshFilter.mesh = mesh;
+            if (_mesh != null) {
+                UnityEngine.Object.Destroy(_mesh);
+            }
+            _mesh = mesh;
         }
         public void SetType(PathTypes type) {
             if (_type != type) {
@@ -177,7 +190,7 @@ namespace PWD {
                     var direction = (points[i + 1] - points[i]).normalized;
                     var step = (Vector3.Distance(points[i + 1], points[i]) / 4f);
                     for (var j = 0; j < 3; j++) {
-                        var newPoint = points[i] + direction * step * j;
+                        var newPoint = points[i] + direction * step * (j + 1);
                         newPoints.Add(newPoint);
                     }
                 }
