@@ -77,10 +77,9 @@ namespace PWD
 			}
 			if (_animation != null && _animation.isPlaying)
 			{
-				string name = _animation.clip.name;
 				foreach (AnimationState item in _animation)
 				{
-					if (item.name == name)
+					if (_animation.IsPlaying(item.name))
 					{
 						_pausedAnimState = item;
 						_pausedAnimTime = _pausedAnimState.time;
