@@ -723,10 +723,16 @@ namespace PWD
 		{
 			var mineState = GetMinePointState(mineName);
 			var msg = CreateLocalAttackMessage(true, mineState, opponentName);
+			var shownTime = msg.AttackTimeUTC;
 			msg.AttackTimeUTC = CurrentTime.AddMinutes(-minutesAgo);
 			msg.Report.OpponentKind = PvpOpponentKind.Local;
 			msg.Report.StartPlayerHp = 20;
 			msg.Report.PlayerHp = 0;
+			int idx = _data.ActiveUiMessages.FindIndex(m => m.TimeAddedUtc == shownTime && m.Container.Message is PvpAttackDisplayInfoMessage);
+			if (idx >= 0) {
+				_data.ActiveUiMessages[idx] = new StoredUiMessage(MailboxMessageContainer.WrapMessage(msg.CreateDisplayMessage()), msg.AttackTimeUTC);
+				ChangeListener?.UpdateUIMessages();
+			}
 			SendUpdatePointState(mineState);
 		}
 
