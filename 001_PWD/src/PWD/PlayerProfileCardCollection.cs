@@ -222,7 +222,7 @@ namespace PWD
             {
                 if (obj.IsShard && obj.ShardsCount >= 0)
                     continue;
-                RemoveCard(obj);
+                RemoveFromCache(obj);
             }
         }
 
