@@ -110,6 +110,7 @@ namespace PWD
             {
                 th.State = state;
                 _data.States[th.Key] = state;
+                Changed[(int)th.Settings.Screen] = true;
             }
         }
     }
