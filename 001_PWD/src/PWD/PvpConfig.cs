@@ -264,7 +264,7 @@ namespace PWD
                          (LeagueMinCoeff +
                           ((int) league - minLeague)*
                           (LeagueMaxCoeff - LeagueMinCoeff)/
-                          (leaguesCount - 1))*
+                          leaguesCount)*
                          (isPrime ? SilverCoeff : EssenceCoeff);
 
             return (int) cost;
