@@ -11,7 +11,7 @@ namespace PWD
         {
             TextAsset sourceFile = Resources.Load("TextResources/BotNicknames") as TextAsset;
 
-            Names = sourceFile.text.Split('\n');
+            Names = sourceFile.text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             Resources.UnloadAsset(sourceFile);
         }
