@@ -88,6 +88,7 @@ namespace PWD
                 string value = PlayerPrefs.GetString("RunesSortMode_" + this._runesPanel.GetCategory());
                 var mode = (SortMode) Enum.Parse(typeof (SortMode), value);
                 this._activeSortMode = mode;
+                this.IsIncrement = PlayerPrefs.GetInt("RunesSortModeIncriment_" + this._runesPanel.GetCategory(), this.IsIncrement ? 1 : 0) != 0;
             }
         }
 
