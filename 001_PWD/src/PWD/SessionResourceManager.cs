@@ -286,10 +286,13 @@ namespace PWD
                             var tileDescriptor = ts.TileDecorate;
                             string key = Path.GetFileNameWithoutExtension(tileDescriptor.Path);
                             var prefab = _mapTileDecorates[key];
-                            var obj = UnityEngine.GameObject.Instantiate(prefab);
-                            obj.transform.parent = node.View.transform;
-                            obj.transform.localPosition = tileDescriptor.Position.GetPosition();
-                            obj.transform.localRotation = tileDescriptor.Rotation.GetRotation();
+                            if (prefab != null)
+                            {
+                                var obj = UnityEngine.GameObject.Instantiate(prefab);
+                                obj.transform.parent = node.View.transform;
+                                obj.transform.localPosition = tileDescriptor.Position.GetPosition();
+                                obj.transform.localRotation = tileDescriptor.Rotation.GetRotation();
+                            }
                         }
 
                         node.UpdateView();
