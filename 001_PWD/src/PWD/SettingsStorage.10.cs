@@ -216,7 +216,7 @@ namespace PWD
                     Modifiers = new ModifierSettings[] {
                         new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, ValuePerLevel = 0.06f, Value = 50f },
 
-                        new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, Rarity = 2, Value = 55f },
+                        new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, Rarity = 2, Value = 52.5f },
                         new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, Rarity = 3, Value = 55f },
                         new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, Rarity = 4, Value = 57.5f },
                         new CrewMemberModifierSettings() { CrewMemberTalentType = CrewMemberTalentType.SimplifyingChestGethering, Rarity = 5, Value = 60f },
