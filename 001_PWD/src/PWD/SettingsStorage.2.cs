@@ -2292,7 +2292,7 @@ namespace PWD
                 bucketLeagueTraining12,
                 bucketLeagueTraining13,
                 bucketLeagueTraining105,
-                bucketLeagueTraining15,
+                bucketLeagueTraining16,
                 bucketLeagueTraining19,
                 bucketLeagueTraining25,
                 bucketLeagueTraining22,
