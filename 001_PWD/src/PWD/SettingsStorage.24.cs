@@ -1092,7 +1092,7 @@ namespace PWD
 			setting.Inventory = LootInventoryType.Runes;
 			// Eight keys: universal, damage, duration and range pairs, all ending in r2.
 			setting.Loot = new[] { new[] { "GMOL_rune_universal_magic_rune1_r2", "GMOL_rune_universal_magic_rune1_r2", "GMOL_rune_damage_magic_rune2_r2", "GMOL_rune_damage_magic_rune2_r2", "GMOL_rune_duration_magic_rune3_r2", "GMOL_rune_duration_magic_rune3_r2", "GMOL_rune_range_magic_rune4_r2", "GMOL_rune_range_magic_rune4_r2" } };
-			setting.Rarity = 2;
+			setting.Rarity = 3;
 			setting.IconName = "runes_offer";
 			setting.Preview = OfferPreviewMode.Runes;
 			AddOfferShopSettings(setting);
