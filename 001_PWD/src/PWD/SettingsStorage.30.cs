@@ -108,6 +108,7 @@ namespace PWD
                 ActivationTrigger = TutorialHelperTriggers.LevelUp,
                 ActivationMinValue = 2,
                 DeactivationTrigger = TutorialHelperTriggers.UnlockZone,
+                Priority = 4,
                 Title = "tutorial_W4_title",
                 Descriptions = new[]
                 {
