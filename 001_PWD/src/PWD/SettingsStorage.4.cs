@@ -49,6 +49,7 @@ namespace PWD
             // or the table is empty, the method returns null without logging, unlike the two
             // fallback paths.
             RandomShopSlotSettings result = null;
+            bool slotMissing = false;
 
             // Rows are visited in array order, and result is overwritten on every qualifying row,
             // so the highest reached threshold wins. If the table were not ascending, the early
@@ -61,18 +62,15 @@ namespace PWD
                 {
                     // Item2 is the slot array for this level band, and index is a position in it.
                     RandomShopSlotSettings[] loot = data.Item2;
-                    // Only the upper bound is checked, and it is checked for every qualifying row,
-                    // not just the final one. A lower row with too few slots therefore returns the
-                    // fallback even if a later qualifying row would have covered the index. A
-                    // negative index passes this test, and the array access below then throws
+                    // Only the upper bound is checked. A row with too few slots only yields the
+                    // fallback if it stays the last qualifying row, which is known after the walk.
+                    // A negative index passes this test, and the array access below then throws
                     // IndexOutOfRangeException.
-                    if (index >= loot.Length)
+                    slotMissing = index >= loot.Length;
+                    if (slotMissing)
                     {
-                        Log.Error(LogChannels.RandomShop, "Random Shop. Slot index larger than loot array size.");
-
-                        // Same fallback as the missing-group case, so callers cannot tell the two
-                        // errors apart from the returned value; only the log line differs.
-                        return new RandomShopSlotSettings("RandomShopLootSlot1", 1f);
+                        result = null;
+                        continue;
                     }
 
                     // Holds this row's slot as the current best; any later qualifying row replaces
@@ -86,6 +84,15 @@ namespace PWD
                     // checking.
                     break;
                 }
+            }
+
+            if (slotMissing)
+            {
+                Log.Error(LogChannels.RandomShop, "Random Shop. Slot index larger than loot array size.");
+
+                // Same fallback as the missing-group case, so callers cannot tell the two
+                // errors apart from the returned value; only the log line differs.
+                return new RandomShopSlotSettings("RandomShopLootSlot1", 1f);
             }
 
             return result;
