@@ -26,7 +26,7 @@ namespace PWD {
 
 					Core.Loader.Load("sharing_back",(Texture2D tex) => {
 
-						string fileName = string.Format("screen_{0}.png", DateTime.UtcNow.ToString("yyyy-MM-dd_HH-mm-ss"));
+						string fileName = string.Format("screen_{0}.jpg", DateTime.UtcNow.ToString("yyyy-MM-dd_HH-mm-ss"));
 						var feedTexture = CombineTextures(tex,screenshot,785,10);
 						
 						Core.Loader.Unload("sharing_back");
@@ -38,6 +38,8 @@ namespace PWD {
 								if (callback!= null) callback(false);
 							}
 						}));
+						GameObject.Destroy(feedTexture);
+						GameObject.Destroy(screenshot);
 						
 						Core.Loader.Unload("sharing_back");
 						
