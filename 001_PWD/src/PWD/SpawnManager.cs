@@ -1173,7 +1173,7 @@ namespace PWD
                     _allWavesDead = true;
                     _allDeadTime = _timer + 6f;
                 }
-                else if (_timer > _allDeadTime)
+                else if (_allDeadTime >= 0 && _timer > _allDeadTime)
                 {
                     _allDeadTime = -1;
                     UnityEngine.Debug.Log("Session: AllWavesDead");
