@@ -475,7 +475,7 @@ namespace PWD
 					sb.AppendFormat(": {0}", _data);
 					break;
 				case StepConditionType.StepName:
-					sb.AppendFormat(": {0}", _numData);
+					sb.AppendFormat(": {0}", string.Join(", ", _strings));
 					break;
 			}
 			return sb.ToString();
