@@ -39,6 +39,7 @@ namespace PWD
 				if (!_inited)
 					return true;
 
+				UpdateCount ();
 				return MAX_VIDEO_PER_DAY <= GetWatchedVideoCount();
 			}
 		}
@@ -75,6 +76,7 @@ namespace PWD
 		bool _inited = false;
 
 		bool _videoRewardClosed = false;
+		IEnumerator _timeOutRoutine;
 		Action<bool> _videoRewardCallback;
 		bool _needApplyVideoRewardLoot;
 
@@ -142,6 +144,25 @@ namespace PWD
 			try {
 				IronSource.Agent.init (ApiKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.OFFERWALL);
 				IronSource.Agent.validateIntegration ();
+				if (_eventsGo == null) {
+					_eventsGo = new GameObject ("SupersonicEvents");
+					_eventsGo.AddComponent<IronSourceEvents> ();
+
+					IronSourceEvents.onRewardedVideoAdOpenedEvent += RewardedVideoAdOpenedEvent;
+					IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+					IronSourceEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdClosedEvent;
+					IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += VideoAvailabilityChangedEvent;
+					IronSourceEvents.onRewardedVideoAdStartedEvent += VideoStartEvent;
+					IronSourceEvents.onRewardedVideoAdEndedEvent += VideoEndEvent;
+					IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
+
+					IronSourceEvents.onOfferwallOpenedEvent += OfferwallOpenedEvent;
+					IronSourceEvents.onOfferwallAdCreditedEvent += OfferwallAdCreditedEvent;
+					IronSourceEvents.onOfferwallClosedEvent += OfferwallClosedEvent;
+					IronSourceEvents.onOfferwallShowFailedEvent += OfferwallShowFailEvent;
+					IronSourceEvents.onGetOfferwallCreditsFailedEvent += GetOfferwallCreditsFailEvent;
+					IronSourceEvents.onOfferwallAvailableEvent += OfferwallAvailableEvent;
+				}
 			} catch (Exception e) {
 				Log.Exception (LogChannels.Supersonic, e);
 				return;
@@ -189,7 +210,8 @@ namespace PWD
 			Ui.Get<WaiterScreenController> ().Show (true);
 
 			_videoRewardClosed = false;
-			_coroutineController.DoStartCoroutine (WaitTimeOut ());
+			_timeOutRoutine = WaitTimeOut ();
+			_coroutineController.DoStartCoroutine (_timeOutRoutine);
 			IronSource.Agent.showRewardedVideo(name);
 
 			MuteSound ();
@@ -233,7 +255,8 @@ namespace PWD
 		{
 			Log.Info (LogChannels.Supersonic, "Supersonic RewardedVideoAdClosedEvent");
 			_videoRewardClosed = true;
-			_coroutineController.DoStopCoroutine (WaitTimeOut ());
+			if (_timeOutRoutine != null)
+				_coroutineController.DoStopCoroutine (_timeOutRoutine);
 			var waiterScreen = Ui.Get<WaiterScreenController> ();
 			if (waiterScreen != null)
 				waiterScreen.Hide ();
@@ -259,6 +282,17 @@ namespace PWD
 		{
 			Log.Info (LogChannels.Supersonic, string.Format ("Supersonic RewardedVideoAdShowFailedEvent. Reason: \n {0}",
 										e.ToString ()));
+			_videoRewardClosed = true;
+			if (_timeOutRoutine != null)
+				_coroutineController.DoStopCoroutine (_timeOutRoutine);
+			var waiterScreen = Ui.Get<WaiterScreenController> ();
+			if (waiterScreen != null)
+				waiterScreen.Hide ();
+			UnMuteSound ();
+			if (_videoRewardCallback != null) {
+				_videoRewardCallback (false);
+				_videoRewardCallback = null;
+			}
 		}
 
 		void VideoEnded()
