@@ -1221,7 +1221,7 @@ namespace PWD
                         for (int j = 0; j < availableQuests.Count; j++)
                         {
                             s += availableQuests[j].Chance;
-                            if (k <= s)
+                            if (k < s)
                             {
                                 AddQuest(availableQuests[j].Name, new QuestProgress(currentTime));
                                 totalChance -= availableQuests[j].Chance;
