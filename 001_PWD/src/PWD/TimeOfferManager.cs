@@ -160,7 +160,7 @@ namespace PWD
             var needUpdateWeekly = _profileData.WeeklyTimeOffersRefreshTime != this.WeeklyExpirationTime || hasChanges;
             _profileData.WeeklyTimeOffersRefreshTime = this.WeeklyExpirationTime;
 
-            if (ContextOfferManager.LogEnabled) { Log.Info(LogChannels.Offers, "Will clear daily: {0}, weekly: {1} time offers. Triggered by operator changes: {2}", needUpdateDaily, needUpdateWeekly, hasChanges); }
+            if (LogEnabled) { Log.Info(LogChannels.Offers, "Will clear daily: {0}, weekly: {1} time offers. Triggered by operator changes: {2}", needUpdateDaily, needUpdateWeekly, hasChanges); }
 
             var existIds = _profileData.TimeOffers.Keys.ToArray();
             foreach (string key in existIds)
@@ -197,7 +197,7 @@ namespace PWD
                         _profileData.TimeOffers.Add(serverOffer.Id, state);
                     }
                     
-                    if (ContextOfferManager.LogEnabled) { Log.Info(LogChannels.Offers, serverOffer.Product.ProductId + " enable: " + record.ToLogString()); }
+                    if (LogEnabled) { Log.Info(LogChannels.Offers, serverOffer.Product.ProductId + " enable: " + record.ToLogString()); }
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace PWD
         private void ActivateOfferInShop(TimeOfferState state)
         {
             var shopProduct = Spark.CloneObject(typeof(PremiumShopItem), state.Setting.Product) as PremiumShopItem;
-            if (ContextOfferManager.LogEnabled) { Log.Info(LogChannels.Offers, "Activate offer {0} product {1}", state.OfferId, shopProduct.ProductId); }
+            if (LogEnabled) { Log.Info(LogChannels.Offers, "Activate offer {0} product {1}", state.OfferId, shopProduct.ProductId); }
 
             Core.PremiumShop.AddTimeOffer(state.OfferId, shopProduct);
         }
