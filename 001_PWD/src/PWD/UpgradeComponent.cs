@@ -56,7 +56,7 @@ namespace PWD
 			get { return _modifiers; }
 			set
 			{
-				if (_modifiers != value)
+				if (_modifiers != value || value == null)
 				{
 					if (value == null)
 					{
