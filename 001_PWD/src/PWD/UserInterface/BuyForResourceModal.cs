@@ -12,7 +12,7 @@ namespace PWD.UserInterface {
 		public void FillContent(ResourceTypes toType, int to, string text)
 		{
 			ShowCurrency(toType, _toCurrencies);
-			_text.text = string.Empty;
+			_text.text = text;
 			_toCount.text = to.ToString(); 
 		}
 		
