@@ -36,7 +36,7 @@ namespace PWD.UserInterface
         /// </summary>
         public void SetLinesCount(int count)
         {
-            if (count == _lines.Count)
+            if (count == _lines.Count && (count == 0 || _lines[count - 1].gameObject.activeSelf))
                 return;
 
             for (var i = 0; i < _lines.Count; i++)
