@@ -233,7 +233,7 @@ namespace PWD.UserInterface
             FillRole();
             UpdateSockets();
             FillActiveRunes();
-            _upgradeBtn.SetActive(!Model[InfocardBoolData.IsShard] && !Model[InfocardBoolData.IsEnchante]);
+            _upgradeBtn.SetActive((Model[InfocardBoolData.HasFuse] || Model[InfocardBoolData.HasEvolve]) && !Model[InfocardBoolData.IsShard] && !Model[InfocardBoolData.IsEnchante]);
             _description.transform.SetLocalY((Model[InfocardBoolData.IsEnchante] || Model.Kind == InfocardModel.CardKind.Crew) ? 803 : 615);
             _blackBack.transform.SetLocalY(Model[InfocardBoolData.IsEnchante] ? 898 : 820);
             _blackBack.height = Model[InfocardBoolData.IsEnchante] ? 538 : 458;
@@ -404,8 +404,8 @@ namespace PWD.UserInterface
             FillRole();
             UpdateSockets();
             FillActiveRunes();
-            _upgradeBtn.SetActive(!Model[InfocardBoolData.IsShard] && !Model[InfocardBoolData.IsEnchante]);
-            _description.transform.SetLocalY(Model[InfocardBoolData.IsEnchante] ? 803 : 615);
+            _upgradeBtn.SetActive((Model[InfocardBoolData.HasFuse] || Model[InfocardBoolData.HasEvolve]) && !Model[InfocardBoolData.IsShard] && !Model[InfocardBoolData.IsEnchante]);
+            _description.transform.SetLocalY((Model[InfocardBoolData.IsEnchante] || Model.Kind == InfocardModel.CardKind.Crew) ? 803 : 615);
             _blackBack.transform.SetLocalY(Model[InfocardBoolData.IsEnchante] ? 898 : 820);
             _blackBack.height = Model[InfocardBoolData.IsEnchante] ? 538 : 458;
 
