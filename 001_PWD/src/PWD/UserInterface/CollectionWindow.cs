@@ -901,7 +901,7 @@ namespace PWD.UserInterface
             if (focuesed == null)
                 return false;
 
-            _infos[Context.ActiveTab].SetCardView(focuesed);
+            _infos[tabKind].SetCardView(focuesed);
             foreach (var card in _tabs[tabKind].CreatedCards)
             {
                 card.Mode = CollectionCardView.ViewMode.Idle;
