@@ -28,7 +28,7 @@ namespace PWD.UserInterface
                 return;
             }
             _pressingTime += Time.unscaledDeltaTime;
-            if (_pressingTime > 1f)
+            if (_pressingTime > 1f && _pressingTime - Time.unscaledDeltaTime <= 1f)
             {
                 InvokeInputEvent(OnPressEvent, this);
             }
