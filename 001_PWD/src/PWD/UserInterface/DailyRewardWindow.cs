@@ -150,6 +150,8 @@ namespace PWD.UserInterface
         private void OnItemClickHandler(CommonView view)
         {
             int index = view.DataIndex;
+            if (_table == null)
+                return;
             DailyRewardsItemSettings config = _table.Items[index];
             if (string.IsNullOrEmpty(config.GmolKey))
                 return;
