@@ -56,6 +56,11 @@ namespace PWD.UserInterface
 
                 _materialBackup = _sprite.material;
                 _sprite.material = new Material(_dissolveMaterial);
+                _sprite.material.SetFloat("_BumpAmt", _cDistortion = _distortion);
+                _sprite.material.SetFloat("_CenterX", _cCenterX = _centerX);
+                _sprite.material.SetFloat("_CenterY", _cCenterY = _centerY);
+                _sprite.material.SetFloat("_Size", _cSize = _size);
+                _sprite.material.SetColor("_Color", _cColor = _color);
 
                 _sprite.SetChanged();
             }
@@ -67,7 +72,15 @@ namespace PWD.UserInterface
             {
                 _activated = false;
 
+                var created = _sprite.material;
                 _sprite.material = _materialBackup;
+                if (created != null && created != _materialBackup)
+                {
+                    if (Application.isPlaying)
+                        Destroy(created);
+                    else
+                        DestroyImmediate(created);
+                }
                 _sprite.SetChanged();
             }
         }
