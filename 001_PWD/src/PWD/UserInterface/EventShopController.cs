@@ -208,6 +208,10 @@ namespace PWD.UserInterface
             IGMEventManager gmEventManager = Core.PlayerProfile.GMEventManager;
 
             ZoneGMEvent gmEventSetting = gmEventManager.Zones.GetActive();
+            if (gmEventSetting == null)
+            {
+                return;
+            }
 
             GMEventProgression evtProgression = gmEventManager.GetProgression(gmEventSetting);
             if (!evtProgression.HasEnoughCurrency(totalPrice))
