@@ -101,7 +101,7 @@ namespace PWD.UserInterface {
             // Counts jobs that reached their maximum progress but were not claimed yet.
             var cnt = Core.PlayerProfile.TaskManager.GetActiveJobs().Values.Count(j => !j.Claimed && j.Progress >= j.Settings.MaxProgress);
             if (cnt > 0) {
-                _jobsCounter.gameObject.SetActive(false);
+                _jobsCounter.gameObject.SetActive(true);
                 _jobsCounter.text = cnt.ToString();
             } else {
                 _jobsCounter.gameObject.SetActive(false);
