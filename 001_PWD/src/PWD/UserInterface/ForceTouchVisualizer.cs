@@ -17,15 +17,15 @@ namespace PWD.UserInterface
         public Func<bool> VisualizeCondition;
 
         /// <summary>
-        /// The mark is hidden only through these checks, so if VisualizeCondition turns false while
-        /// the object is pressed, the release is ignored.
+        /// VisualizeCondition is checked only on press, so the release is still handled if it turns
+        /// false while the object is pressed.
         /// </summary>
         public void OnPress(bool pressed)
         {
             if (!UICamera.ForceTouchSupported())
                 return;
 
-            if (VisualizeCondition != null && !VisualizeCondition.Invoke())
+            if (pressed && VisualizeCondition != null && !VisualizeCondition.Invoke())
                 return;
 
 
