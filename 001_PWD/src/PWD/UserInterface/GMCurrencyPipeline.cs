@@ -33,7 +33,7 @@ namespace PWD.UserInterface
             {
                 InvokeSuccess();
             }
-            else if (pack > 0 && packPrice > 0 && pack > required)
+            else if (pack > 0 && packPrice > 0 && pack >= required)
             {
                 _modal = Ui.Get<ModalController>();
                 RequestBuyForPremium(BuyForPremiumRequiredMessage);
