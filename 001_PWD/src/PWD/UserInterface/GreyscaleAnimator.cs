@@ -14,6 +14,7 @@ namespace PWD.UserInterface
 
         private Shader _backupShader;
         private BundledUITexture _sprite;
+        private Material _grayscaleMaterial;
 
         private bool _activated;
         private bool _needChange;
@@ -39,7 +40,10 @@ namespace PWD.UserInterface
             {
                 this._activated = true;
                 this._backupShader = this._sprite.shader;
-                this._sprite.material = new Material(this._grayscaleShader);
+                this._grayscaleMaterial = new Material(this._grayscaleShader);
+                this._grayscaleMaterial.SetFloat("_GrayscaleFactor", this._grayscaleFactor);
+                this._cGrayscaleFactor = this._grayscaleFactor;
+                this._sprite.material = this._grayscaleMaterial;
                 this._sprite.SetChanged();
             }
         }
@@ -50,6 +54,14 @@ namespace PWD.UserInterface
             {
                 this._activated = false;
                 this._sprite.material = null;
+                if (this._grayscaleMaterial != null)
+                {
+                    if (Application.isPlaying)
+                        Object.Destroy(this._grayscaleMaterial);
+                    else
+                        Object.DestroyImmediate(this._grayscaleMaterial);
+                    this._grayscaleMaterial = null;
+                }
                 this._sprite.shader = this._backupShader;
                 this._sprite.SetChanged();
             }
