@@ -267,6 +267,7 @@ namespace PWD.UserInterface
             {
                 _hardFade.SetActive(false);
             }
+            _mode = mode;
             if (_icon != null)
             {
                 _icon.color = Color.white;
@@ -275,7 +276,6 @@ namespace PWD.UserInterface
                     SetIcon();
                 }
             }
-            _mode = mode;
             // Full stat value; each mode below adjusts or decorates it.
             StatData result = InfocardStatHelpers.GetStatValue(CardInstance, EntityModifiers, Stat);
 
@@ -322,10 +322,10 @@ namespace PWD.UserInterface
                 case NewInfocard.ViewMode.Evolve:
                     // Evolve shows the bonus for the card's current rarity, and only while that
                     // rarity is below 6.
-                    SecureInt sRarity = _cardInstance.Upgrades.Rarity;
+                    SecureInt sRarity = CardInstance.Upgrades.Rarity;
                     if (_addValue != null && sRarity < 6)
                     {
-                        _addValue.text = "+" + InfocardStatHelpers.GetStatEvolveBonus(_stat, _cardInstance, (int)sRarity);
+                        _addValue.text = "+" + InfocardStatHelpers.GetStatEvolveBonus(_stat, CardInstance, (int)sRarity);
                         _addValue.gameObject.SetActive(true);
                     }
                     if (s_predefinedEvolveStats.Contains(_stat))
@@ -336,7 +336,7 @@ namespace PWD.UserInterface
                     {
                         // Non-MAX stats show the value at the card's rarity with the light fade
                         // on.
-                        StatData data = InfocardStatHelpers.GetStatValue(_cardInstance, _entityModifiers, _stat, (int) sRarity);
+                        StatData data = InfocardStatHelpers.GetStatValue(CardInstance, _entityModifiers, _stat, (int) sRarity);
                         _baseValue.text = data.ToString();
                         if (_lightFade != null)
                         {
@@ -358,7 +358,7 @@ namespace PWD.UserInterface
                     // With a single rune and a positive upgrade bonus, the bonus shows as a yellow
                     // percentage, signed minus for cooldown, e.g. 15 on a cooldown stat shows
                     // "-15%"; the "#" format rounds to a whole number.
-                    if (Stat != CardStat.MaxUpgrades && CardInfo.RunesPanel.SingleRune && baseResult > 0)
+                    if (_addValue != null && Stat != CardStat.MaxUpgrades && CardInfo.RunesPanel.SingleRune && baseResult > 0)
                     {
                         _addValue.gameObject.SetActive(true);
                         _baseValue.text = string.Format("{0}", result);
@@ -519,7 +519,7 @@ namespace PWD.UserInterface
                     spriteName = "icon_cooldown";
                     break;
                 case CardStat.MaxUpgrades:
-                    spriteName = "icon_magicduration ";
+                    spriteName = "icon_magicduration";
                     break;
                 case CardStat.Chance:
                     spriteName = "icon_chance";
