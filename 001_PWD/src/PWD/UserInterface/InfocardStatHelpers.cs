@@ -380,6 +380,7 @@ namespace PWD.UserInterface
 
 		public static StatData GetStatWithoutRuneBonus(CardStat stat, ICardInstance card, IEnumerable<ICardInstance> runes)
 		{
+			runes = runes.Where((ICardInstance c) => c != null).ToArray();
 			StatData statData = new StatData();
 			statData.ModifierType = GetCurrentModType(stat);
 			switch (stat)
@@ -448,7 +449,7 @@ namespace PWD.UserInterface
 
 		public static StatData GetStatRuneBonus(CardStat stat, ICardInstance card, IEnumerable<ICardInstance> runes)
 		{
-			IEnumerable<ICardInstance> enumerable = runes as ICardInstance[] ?? runes.ToArray();
+			IEnumerable<ICardInstance> enumerable = runes.Where((ICardInstance c) => c != null).ToArray();
 			ActiveRune[] array = (from c in enumerable.Where((ICardInstance c) => c != null)
 				select new ActiveRune
 				{
@@ -464,7 +465,7 @@ namespace PWD.UserInterface
 				statData.AddValue = GetMaxDPSRunesDiff(card, array);
 				if (_customStatRuneCalculation.ContainsKey(card.CardType.Id))
 				{
-					float? num = _customStatRuneCalculation[card.CardType.Id](card, CardStat.Damage, array, runes);
+					float? num = _customStatRuneCalculation[card.CardType.Id](card, CardStat.Damage, array, enumerable);
 					if (num.HasValue)
 					{
 						statData.Value = num.Value;
@@ -818,7 +819,7 @@ namespace PWD.UserInterface
 			}
 			if ((entitySettings.Flags & EntityFlags.AOE) == EntityFlags.AOE)
 			{
-				return num * (GetModValue(ModifierTypes.FireRate, card, null) * GetModValue(ModifierTypes.LiveTime, card, null) - 1f);
+				return num * (mods.FireRate * mods.LiveTime - 1f);
 			}
 			if ((entitySettings.Flags & EntityFlags.HasDOT) == EntityFlags.HasDOT)
 			{
