@@ -18,6 +18,9 @@ namespace PWD.UserInterface
 
         public void Move(GameObject prefab, Vector3 from, Vector3 to, Action onStart = null, Action onEnd = null)
         {
+            if (_movement != null)
+                Reset();
+
             _subject = Instantiate(prefab);
             _subject.SetActive(false);
             UIWidget widget = _subject.GetComponent<UIWidget>();
@@ -78,7 +81,10 @@ namespace PWD.UserInterface
 
             Destroy(_subject);
 
-            _callback?.Invoke();
+            _movement = null;
+            Action callback = _callback;
+            _callback = null;
+            callback?.Invoke();
         }
     }
 }
