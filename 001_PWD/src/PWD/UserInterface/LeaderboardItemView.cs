@@ -92,7 +92,7 @@ namespace PWD.UserInterface
 				_commonElements.transform.SetLocalX(_commonElements.transform.localPosition.x + _position.width - _maxRatingSize);
 			}
 
-			_friendPosition.text = data.Level.ToString();
+			_friendPosition.text = posStr;
 			_rating.text = ConstantData.RoundPvpRating(data.PvpRating).ToString();
 			_secondStyle.SetActive(pos % 2 == 0);
 			_friendsStyleSecond.SetActive(npp % 2 == 0);
