@@ -71,7 +71,7 @@ namespace PWD.UserInterface {
         }
 
         private void FillLeaderboard() {
-            if (!Enabled || _context == null || _context.Leaderboard == null) {
+            if (!Enabled || _context == null) {
                 return;
             }
 
@@ -92,11 +92,10 @@ namespace PWD.UserInterface {
         private void FillLeaderboardGroups() {
             _loading.SetActive(false);
             if (_emptyLabel != null) {
-                if (_context.Leaderboard == null) {
-                    _emptyLabel.SetActive(true);
-                    return;
-                }
-                _emptyLabel.SetActive(false);
+                _emptyLabel.SetActive(_context.Leaderboard == null || _context.Leaderboard.Count == 0);
+            }
+            if (_context.Leaderboard == null) {
+                return;
             }
 
             var groups = new Dictionary<LeagueRewardState, List<MiningLeaderboardEntry>>();
