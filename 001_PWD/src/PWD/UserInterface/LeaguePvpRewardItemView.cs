@@ -85,7 +85,7 @@ namespace PWD.UserInterface
                 else {
                     var leagueName = TextManager.LocalizeLeagueTitle(_progress.League);
                     var promotionsCount = ConstantData.PvpConfig.PlayersToPromoteCount;
-                    var numberSuffix = promotionsCount > 1 ? $"-{promotionsCount}rd" : string.Empty;
+                    var numberSuffix = promotionsCount > 1 ? $"-{promotionsCount}{GetOrdinalSuffix(promotionsCount)}" : string.Empty;
 
                     _description.text = TextManager.ParseAndFormat("league_pvpmission_rank", leagueName, numberSuffix);
                 }
@@ -132,6 +132,20 @@ namespace PWD.UserInterface
         {
             if (Claim != null) {
                 Claim(this);
+            }
+        }
+
+        private static string GetOrdinalSuffix(int number)
+        {
+            var lastTwo = number % 100;
+            if (lastTwo >= 11 && lastTwo <= 13) {
+                return "th";
+            }
+            switch (number % 10) {
+                case 1: return "st";
+                case 2: return "nd";
+                case 3: return "rd";
+                default: return "th";
             }
         }
     }
