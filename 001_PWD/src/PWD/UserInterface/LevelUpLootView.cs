@@ -82,6 +82,8 @@ namespace PWD.UserInterface
 
     public void SetLoot(ConstantData.LevelUpBonus bonus, int level, ICardInstance randomCard)
     {
+      this._cardInstance = null;
+      this._randomCard.SetActive(false);
       this._cardTypeItemView.gameObject.SetActive(false);
       this._cardView.gameObject.SetActive(false);
       this._runeView.gameObject.SetActive(false);
