@@ -205,7 +205,7 @@ namespace PWD.UserInterface
 			{
 				CardType cardType = cardInst.CardType;
 				if (cardType == null)
-					return;
+					continue;
 				if (cardType is TowerCardType)
 				{
 					if (towerCards.Count < 8)
