@@ -39,7 +39,7 @@ namespace PWD.UserInterface
 				if (selectAblChildClick != null && selectAblChildClick.Target == ControlledObject.GObject)
 					return;
 				UIEventTrigger uiEvT = go.GetComponent<UIEventTrigger>();
-				if (uiEvT != null && uiEvT.onClick.TrueForAll(del => del.target.gameObject == ControlledObject.GObject))
+				if (uiEvT != null && uiEvT.onClick.Count > 0 && uiEvT.onClick.TrueForAll(del => del.target.gameObject == ControlledObject.GObject))
 					return;
 				ControlledObject.MissClick();
 			}
