@@ -104,6 +104,7 @@ namespace PWD.UserInterface
 
         private bool _swipeStarted;
         private bool _needUnpause = true;
+        private Coroutine _fuseDelayCoroutine;
 
         private Buttons _buttons;
         private Action<Buttons> _actionCallback;
@@ -244,12 +245,24 @@ namespace PWD.UserInterface
             if (!string.IsNullOrEmpty(job.Error))
             {
                 Log.Error(LogChannels.Common, "Core.Loader returned null while loading prefab shard prefab");
+                if (_assembleAnimationPlaying)
+                {
+                    _assembleAnimationPlaying = false;
+                    Ui.UnLockInput();
+                }
                 OnClose();
                 yield break;
             }
 
             if (!job.Result)
+            {
+                if (_assembleAnimationPlaying)
+                {
+                    _assembleAnimationPlaying = false;
+                    Ui.UnLockInput();
+                }
                 yield break;
+            }
 
             FuseAnimationCamera.gameObject.SetActive(true);
 
@@ -695,6 +708,7 @@ namespace PWD.UserInterface
             if (!string.IsNullOrEmpty(job.Error))
             {
                 Log.Error(LogChannels.Common, "Core.Loader returned null while loading prefab evolve prefab");
+                EvolveAnimationPlaying = false;
                 Ui.UnLockInput();
                 OnClose();
                 yield break;
@@ -755,10 +769,12 @@ namespace PWD.UserInterface
                 return;
             }
 
-            if (_evolveAnimationView != null)
+            if (_evolveAnimationView == null)
             {
-                StopCoroutine(EvolveDelayd(_evolveAnimationView.CardInstance));
+                return;
             }
+
+            StopCoroutine(EvolveDelayd(_evolveAnimationView.CardInstance));
             
             _centerView.gameObject.SetActive(true);
             _centerView.SetCard(_evolveAnimationView.CardInstance, null, null, ViewMode.Info, OpenedFromPlace.Collection);
@@ -778,7 +794,11 @@ namespace PWD.UserInterface
 
         public void OnSkipFuse()
         {
-            StopCoroutine(FuseDelayd(_fuseAnimationView.CardInstance));
+            if (_fuseDelayCoroutine != null)
+            {
+                StopCoroutine(_fuseDelayCoroutine);
+                _fuseDelayCoroutine = null;
+            }
             _centerView.gameObject.SetActive(true);
             _centerView.SetCard(_fuseAnimationView.CardInstance, null, null, ViewMode.Info, OpenedFromPlace.Collection);
             _centerView.ShowStatsAnimated();
@@ -885,7 +905,7 @@ namespace PWD.UserInterface
             Ui.Get<WindowController>().CollectionWindow.GetCurrentCollectionInfo().gameObject.SetActive(false);
             Ui.Get<WindowController>().CollectionWindow.Hide(false);
 
-            StartCoroutine(FuseDelayd(cardInstance));
+            _fuseDelayCoroutine = StartCoroutine(FuseDelayd(cardInstance));
 
         }
 
@@ -948,7 +968,7 @@ namespace PWD.UserInterface
             _btnTake.SetActive((buttons & Buttons.Take) == Buttons.Take || (buttons & Buttons.ForceTake) == Buttons.ForceTake);
             _btnSell.SetActive((buttons & Buttons.Sell) == Buttons.Sell && (buttons & Buttons.Evolve) != Buttons.Evolve && CardInstance.Kind != CardInstanceKind.Resource && !CardInstance.IsShard);
             _evolveNotification.SetActive(!Model[InfocardBoolData.LockedEvolve] && Core.PlayerProfile.Collection.HasEvolveUpgrade(CardInstance) && Context.ViewMode != ViewMode.Evolve);
-            _fuseNotification.SetActive(!Model[InfocardBoolData.LockedFuse] && Core.PlayerProfile.Collection.HasFuseUpgrade(CardInstance) && Context.ViewMode != ViewMode.Fuse);
+            _fuseNotification.SetActive(!Model[InfocardBoolData.LockedFuse] && Core.PlayerProfile.Collection.HasFuseUpgrade(CardInstance) && Context.ViewMode != ViewMode.Fuse && Core.PlayerProfile.IsUnlocked(GameBonus.UnlockFuse));
 
             var needBuyBtn = (buttons & Buttons.Buy) == Buttons.Buy && Context.CardPrice > 0;
             _btnBuy.SetActive(needBuyBtn);
