@@ -136,7 +136,11 @@ namespace PWD.UserInterface
         public void Open()
         {
             if (ModalWindows.CheckIsBossesDeckEmptyAndShowAlert(Core.SessionManager.CardCollection))
+            {
+                if (!_isPreview)
+                    Ui.Get<MapUiController>().SetBottomControllsActive(true);
                 return;
+            }
 
             FillBossPanel();
             IsShowing = true;
