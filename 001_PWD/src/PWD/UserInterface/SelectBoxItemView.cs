@@ -91,7 +91,7 @@ namespace PWD.UserInterface
 
         private void SetRarity(int rarity)
         {
-            for (int i = 0; i < _stars.Count && rarity < _stars.Count; i++)
+            for (int i = 0; i < _stars.Count && rarity <= _stars.Count; i++)
                 _stars[i].SetActive(rarity > i);
         }
 
