@@ -51,6 +51,7 @@ namespace PWD.UserInterface
             _onSellCallback = onSellConfirmation;
             _selectionChanged = onChangeDeck;
             _firstSelectedCardInstance = cardInstance;
+            CancelInvoke("Hide");
             gameObject.SetActive(true);
             UpdateButtonState();
             _needClearStats = true;
@@ -252,7 +253,10 @@ namespace PWD.UserInterface
             {
                 var towers = Core.PlayerProfile.Collection.GetAllTowersAndMagic()
                     .Count(instance => !instance.IsShard && instance.Kind == CardInstanceKind.Tower && InfocardHelpers.GetCardKind(instance) != InfocardModel.CardKind.Enchant);
-                return towers - selectedTowers < TOWER_DECK_LIMIT;
+                if (towers - selectedTowers < TOWER_DECK_LIMIT)
+                {
+                    return true;
+                }
             }
             var selectedMagics = GetSelectedCards()
                 .Count(instance => !instance.IsShard && instance.Kind == CardInstanceKind.Magic && InfocardHelpers.GetCardKind(instance) != InfocardModel.CardKind.Enchant);
