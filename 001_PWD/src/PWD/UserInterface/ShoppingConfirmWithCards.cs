@@ -354,6 +354,7 @@ namespace PWD.UserInterface
 		public void OnConfirm()
 		{
 			Ui.CloseWindow();
+			_predictedLoot = null;
 			if (_context.OnConfirm != null)
 				_context.OnConfirm();
 		}
@@ -361,6 +362,7 @@ namespace PWD.UserInterface
 		public void OnConfirmX10()
 		{
 			Ui.CloseWindow();
+			_predictedLoot = null;
 			if (_context.OnConfirmBulk != null)
 				_context.OnConfirmBulk();
 		}
@@ -368,6 +370,7 @@ namespace PWD.UserInterface
 		public void OnConfirmVideo()
 		{
 			Ui.CloseWindow();
+			_predictedLoot = null;
 			if (_context.OnConfirmVideo != null)
 				_context.OnConfirmVideo();
 		}
