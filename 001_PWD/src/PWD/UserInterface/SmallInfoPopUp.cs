@@ -426,12 +426,14 @@ namespace PWD.UserInterface
 
             Tuple<ModifierTypes, float, float> dmg = difs.FirstOrDefault(tuple => tuple.Item1 == ModifierTypes.Damage);
 
+            int shown = 0;
             for (int i = 0; i < difs.Length; i++)
             {
                 if (difs[i].Item1 == ModifierTypes.FireRate || (difs[i].Item1 == ModifierTypes.Damage && hasDOT == false))
                     continue;
-                if (i + 1 >= MaxParamsShown)
+                if (shown + 1 >= MaxParamsShown)
                     continue; // not enough widgets for unlimited modifiers count.
+                shown++;
 
                 // begin DPS for Spirit
                 bool spiritTowerDps = (type.Id == "burst_fire_tower" || type.Id == "burst_fire_tower_foil") &&
@@ -457,33 +459,33 @@ namespace PWD.UserInterface
                     valOld = Mathf.RoundToInt(valOld);
                 }
 
-                _updates[i + 1].gameObject.SetActive(true);
+                _updates[shown].gameObject.SetActive(true);
 
                 if (difs[i].Item1 == ModifierTypes.Effectiveness || difs[i].Item1 == ModifierTypes.Damage)
                 {
-                    _updates[i + 1].Key.text = TextManager.GetText("effectiveness_modifier_type_tooltip").ToUpper();
+                    _updates[shown].Key.text = TextManager.GetText("effectiveness_modifier_type_tooltip").ToUpper();
                     StatData damage = InfocardStatHelpers.GetStatValue(entity.Modifiers, type, null, CardStat.Damage);
-                    _updates[i + 1].Value1.text = damage.AddValueToString();
+                    _updates[shown].Value1.text = damage.AddValueToString();
                     damage = InfocardStatHelpers.GetStatValue(clonedModifiers, type, null, CardStat.Damage);
-                    _updates[i + 1].Value2.text = damage.AddValueToString();
+                    _updates[shown].Value2.text = damage.AddValueToString();
                 }
                 else
                 {
-                    _updates[i + 1].Key.text = TextManager.LocalizeEntityModifierType(difs[i].Item1).ToUpper();
+                    _updates[shown].Key.text = TextManager.LocalizeEntityModifierType(difs[i].Item1).ToUpper();
 
                     if (difs[i].Item1 == ModifierTypes.DPS)
                     {
-                        _updates[i + 1].Value1.text = InfocardStatHelpers.GetRoundedValue(valOld);
-                        _updates[i + 1].Value2.text = InfocardStatHelpers.GetRoundedValue(valNew);
+                        _updates[shown].Value1.text = InfocardStatHelpers.GetRoundedValue(valOld);
+                        _updates[shown].Value2.text = InfocardStatHelpers.GetRoundedValue(valNew);
                     }
                     else
                     {
-                        _updates[i + 1].Value1.text = valOld.ToString();
-                        _updates[i + 1].Value2.text = valNew.ToString();
+                        _updates[shown].Value1.text = valOld.ToString();
+                        _updates[shown].Value2.text = valNew.ToString();
                     }
                 }
 
-                _updates[i + 1].Table.Reposition();
+                _updates[shown].Table.Reposition();
             }
 
             Ui.Get<SessionUiController>().EntityNotificationsPanel.SetTowerPlaceHolderRadius(range);
