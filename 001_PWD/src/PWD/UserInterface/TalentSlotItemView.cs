@@ -100,6 +100,7 @@ namespace PWD.UserInterface
         {
             _glow.value = false;
             Talent = null;
+            _textureName = string.Empty;
             _icon.SetTexture(null);
         }
     }
