@@ -449,7 +449,7 @@ namespace PWD.UserInterface
             if (_selectedSlot != null && _selectedSlot.Talent != null)
             {
                 _previewLabel.text = GetTalentBonusText(_selectedSlot.Talent.Bonus, GetTalentValue(_selectedSlot.Talent));
-                _topHeader.text = TextManager.ParseAndFormat(string.Format("talent_{0}_name{1}", GetTextPrefix(), _selectedSlot.Talent.Level + 1));
+                _topHeader.text = TextManager.ParseAndFormat(string.Format("talent_{0}_name{1}", GetTextPrefix(_selectedSlot.Talent.Type), _selectedSlot.Talent.Level + 1));
             }
 
             var textPrefix = GetTextPrefix();
@@ -459,8 +459,13 @@ namespace PWD.UserInterface
 
         private string GetTextPrefix()
         {
+            return GetTextPrefix(_selectedCategory);
+        }
+
+        private string GetTextPrefix(TalentType type)
+        {
             var textPrefix = string.Empty;
-            switch (_selectedCategory)
+            switch (type)
             {
                 case TalentType.Gun:
                     textPrefix = "cannon";
@@ -616,7 +621,7 @@ namespace PWD.UserInterface
 
             if (_selectedSlot != null && _selectedSlot.Talent != null)
             {
-                _previewLabel.text = GetTalentBonusText(_selectedSlot.Talent);
+                _previewLabel.text = GetTalentBonusText(_selectedSlot.Talent.Bonus, GetTalentValue(_selectedSlot.Talent));
             }
         }
 
