@@ -498,7 +498,7 @@ namespace PWD.UserInterface
         activeJobs.Where((KeyValuePair<string, System.Collections.Generic.List<JobProgress>> pair, int i) =>
           !_cachedJobs.ContainsKey(pair.Key));
       this.AddJobItems(queryJobsToAdd, QUALITY_UNLOCK_LEVEL);
-      int unlockJobLvl = 19;
+      int unlockJobLvl = this.GetUnlockNewJobLevel();
       if (activeJobs.Count > 0 && unlockJobLvl > Core.PlayerProfile.Level)
       {
         if (this._lockedJob == null)
