@@ -29,8 +29,8 @@ namespace PWD.UserInterface
 		private void Awake()
 		{
 			// Turns the centimetre constants into pixels. For example, at 160 dpi the factor is
-			// 32, so the down offset becomes 64.
-			float cmToPixels = 0.2f * Screen.dpi;
+			// about 63, so the down offset becomes about 126.
+			float cmToPixels = 0.3937f * Screen.dpi;
 			_downOffset = DownOffsetCM * cmToPixels;
 			_upOffset = UpOffsetCM * cmToPixels;
 			_sideOffset = SideOffsetCM * cmToPixels;
