@@ -111,7 +111,7 @@ namespace PWD.UserInterface {
 			CardCollection = cardCollection;
 			Mode = mode;
 			ActiveTab = activeTab;
-			ResetScrollPosition = false;
+			ResetScrollPosition = resetScroll;
 			AttackCallBack = attackCallBack;
 			AnimOptions = new WindowAnomationOptions() {
 				ShowTint = true,
