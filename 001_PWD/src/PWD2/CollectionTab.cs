@@ -853,6 +853,11 @@ namespace PWD2
             CollectionCardView cardView = GetCardView(currentCard);
 
             int index = instanceList.IndexOf(cardView);
+            if (index == -1)
+            {
+                return result;
+            }
+
             if (index == instanceList.Count - 1)
             {
                 index = 0;
