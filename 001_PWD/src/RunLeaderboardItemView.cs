@@ -17,7 +17,7 @@ public class RunLeaderboardItemView : MonoBehaviour
 
     [SerializeField]
     UIAtlasedSprite _maxFlagSprite;
-    readonly Color _transparent = new Color(0f, 0f, 0f, 255f);
+    readonly Color _transparent = new Color(0f, 0f, 0f, 0f);
 
     [SerializeField]
     GameObject _myBack;
