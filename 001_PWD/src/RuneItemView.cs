@@ -58,6 +58,10 @@ public class RuneItemView : UIDragDropItem
 
 	string _glowIconName;
 
+	Material _categoryMaterial;
+
+	Material _glowMaterial;
+
     public static bool DragStarted = false;
 
     Vector2 _pressPosition = Vector2.zero;
@@ -194,11 +198,21 @@ public class RuneItemView : UIDragDropItem
 		_categoryIcon.SetSpriteName(_categoryName);
 		_categoryIcon.ForceRedraw();
 		_categoryIcon.transform.localPosition = UiUtils.GetRuneCategoryOffset(isMagic, slot);
-		_categoryIcon.material = new Material(is3d ? _categoryShader3d : _categoryShader);
+		if (_categoryMaterial != null)
+		{
+			Destroy(_categoryMaterial);
+		}
+		_categoryMaterial = new Material(is3d ? _categoryShader3d : _categoryShader);
+		_categoryIcon.material = _categoryMaterial;
 		_categoryIcon.material.SetColor("_AddColor", UiUtils.GetRuneEvolColor(rarity));
         
         _glowIcon.SetSpriteName(_glowIconName);
-        _glowIcon.material = new Material(is3d ? _categoryShader3d : _categoryShader);
+        if (_glowMaterial != null)
+        {
+            Destroy(_glowMaterial);
+        }
+        _glowMaterial = new Material(is3d ? _categoryShader3d : _categoryShader);
+        _glowIcon.material = _glowMaterial;
         _glowIcon.material.SetColor("_AddColor", UiUtils.GetRuneEvolColor(rarity));
         _glowIcon.ForceRedraw();
 
