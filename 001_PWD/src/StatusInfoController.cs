@@ -30,7 +30,7 @@ public class StatusInfoController : MonoBehaviour
 
     public void UpdateStatusInfo()
     {
-        if (_getInfoAction != null)
+        if (_getInfoAction != null && _info != null)
         {
             _info.text = _getInfoAction();
         }
