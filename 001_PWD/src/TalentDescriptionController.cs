@@ -74,6 +74,7 @@ public class TalentDescriptionController : MonoBehaviour
 
 		var isPermanentlyLocked = ConstantData.IsPermanentlyLocked(SelectedTalent);
 		_disabledDimmer.gameObject.SetActive(isPermanentlyLocked);
+		CurrentState = null;
 		if (isPermanentlyLocked)
 		{
 			DrawAsLocked();
