@@ -45,7 +45,7 @@ namespace ThirdParty.AppsFlyer
             {
                 { "af_level", level.ToString() },
                 { "af_content_id", item },
-                { "af_revenue", price.ToString("F2") },
+                { "af_revenue", price.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) },
                 { "af_currency", currency },
             };
             appsFlyer.Track("af_purchase", data);
