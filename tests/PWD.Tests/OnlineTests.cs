@@ -155,6 +155,28 @@ namespace PWD.Tests
             Assert.Null(events.Zones.GetActive());
         }
 
+        // The zone event's daily refill a day after the last one, which was stored at its refill
+        // moment (midnight here): the game's update lowers the level by the loss ratio once, 8 to 4.
+        [Fact]
+        public void ZoneEventDailyRefillADayAfterTheLastLowersTheLevelOnce()
+        {
+            GameStart.Run();
+            DateTime now = DateTime.UtcNow;
+            var zone = new ZoneGMEvent { EventId = 19, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", MaxStamina = 2, LevelLossRatio = 0.5f, StaminaRefillHourOffset = 0 };
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 19, ZoneEvents = new List<ZoneGMEvent> { zone } };
+            IGMEventManager events = Core.PlayerProfile.GMEventManager;
+            GameStart.Tick(() => events.Zones.GetActive() != null && events.Zones.GetActive().EventId == 19);
+            GameStart.Server.GMEvents = new GetGMEventsResult();
+            GMEventProgression progression = events.GetProgression(events.Zones.GetActive());
+            progression.Counter = (SecureInt)8;
+            progression.AdWatchTimeStamp = Core.PlayerProfile.CurrentTime.Date.AddDays(-1);
+            GameStart.Tick(() => progression.Counter != 8);
+            Assert.Equal(4, (int)progression.Counter);
+            Assert.Equal(Core.PlayerProfile.CurrentTime.Date, progression.AdWatchTimeStamp);
+            // the first GM event load, which picks the start dialog once a run, is left to the next test
+            Set(events, "_firstLoadDone", false);
+        }
+
         [Fact]
         public void LeaderboardsComeFromTheServer()
         {
