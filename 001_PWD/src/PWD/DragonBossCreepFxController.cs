@@ -146,7 +146,7 @@ namespace PWD
                 Quaternion lookRotation = Quaternion.LookRotation(targetDirection, _rotateTransform.up);
                 lookRotation = Quaternion.Euler(0, lookRotation.eulerAngles.y, 0);
 
-                deltaAngle = Mathf.Abs(_rotateTransform.rotation.eulerAngles.y - lookRotation.eulerAngles.y);
+                deltaAngle = Mathf.Abs(Mathf.DeltaAngle(_rotateTransform.rotation.eulerAngles.y, lookRotation.eulerAngles.y));
                 if (deltaAngle > 2)
                 {
                     if (deltaAngle > 90)
