@@ -116,6 +116,35 @@ namespace PWD.Tests
             Assert.Equal(ownName, Core.PlayerProfile.PlayerName);
         }
 
+        // Synced while the client waits on its message poll, the device's session stays invalid as after any
+        // sync: the client does not log in again on its own but waits for Core to restart the session.
+        [Fact]
+        public void DeviceSyncedDuringAMessagePollWaitsForTheSessionRestart()
+        {
+            GameStart.Run();
+            uint own = Core.Client.PlayerId;
+            ProfileServiceProxy otherProfiles;
+            AuthResponse2 other = OtherDevice("polling-device", data => data.Name = "PollingDevice", out otherProfiles);
+            bool? synced = null, restored = null;
+
+            ProfileSyncData otherProfile = SyncInfo().OtherProfiles.Single(p => p.Id == other.PlayerId);
+            Core.Client.SyncDeviceToOtherDeviceAsync(otherProfile.Devices[0].DeviceOrdinal, ok => synced = ok);
+            Core.Client.ForceMessagePoll();
+            GameStart.Tick(() => synced != null);
+            for (int frame = 0; frame < 30; frame++)
+            {
+                UnityEngine.EngineHost.Tick(GameStart.FrameTime);
+            }
+            RestartSession();
+            Assert.True(synced);
+            Assert.Equal(other.PlayerId, Core.Client.PlayerId);
+
+            Core.Client.SyncToOriginalAsync(ok => restored = ok);
+            GameStart.Tick(() => restored != null);
+            RestartSession();
+            Assert.Equal(own, Core.Client.PlayerId);
+        }
+
         private static SyncData SyncInfo()
         {
             SyncData sync = null;
