@@ -224,6 +224,49 @@ namespace PWD.Tests
             }
         }
 
+        // An update that outdates the bundles on the device takes the zip; the zip fails, and the
+        // retry downloads each bundle once over http: the loading screen's total is their size and
+        // the device lists each once.
+        [Fact]
+        public void BundlesOutdatedOnTheDeviceAreDownloadedOnceWhenTheZipFails()
+        {
+            GameStart.Run();
+            var bundle = Encoding.UTF8.GetBytes("ShopSettings");
+            var files = new Dictionary<string, byte[]>
+            {
+                { "/b/v3/BundlesInfo.xml", Encoding.UTF8.GetBytes("<BundleInfoCollection><Version>v3</Version><ZipFileSize>10</ZipFileSize><Bundles>" +
+                    "<BundleInfo Name=\"shopbundle\" Revision=\"r3\" Size=\"" + bundle.Length + "\" /></Bundles></BundleInfoCollection>") },
+                { "/b/r3/shopbundle", bundle },
+            };
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            http.BeginGetContext(Serve, Tuple.Create(http, files));
+            BuildInfo.Instance.BundlesUrl = "http://127.0.0.1:" + port + "/";
+            BuildInfo.Instance.BundlePrefix = "b";
+            BuildInfo.Instance.BundlesVersion = "v3";
+            string loadedPath = System.IO.Path.Combine(Application.persistentDataPath, BundlesManager.LoadedBundlesManifest);
+            PlayerPrefs.SetInt("ignore_zip_download", 0);
+            System.IO.File.WriteAllText(loadedPath, "shopbundle:r2\n");
+            try
+            {
+                var manager = new BundlesManager();
+                manager.Process();
+                GameStart.Tick(() => manager.Finished);
+                Assert.Equal(1, PlayerPrefs.GetInt("ignore_zip_download", 0));
+                Assert.Equal(bundle.Length, manager.BytesToLoad);
+                Assert.Equal("shopbundle:r3", System.IO.File.ReadAllText(loadedPath).Trim());
+            }
+            finally
+            {
+                http.Close();
+            }
+        }
+
         private static void Serve(IAsyncResult ar)
         {
             var state = (Tuple<HttpListener, Dictionary<string, byte[]>>)ar.AsyncState;
