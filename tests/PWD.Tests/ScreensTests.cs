@@ -137,6 +137,60 @@ public class ScreensTests
         }
     }
 
+    // The zone event ends while the player looks at a booster's purchase confirm: confirming then
+    // buys nothing and takes no currency.
+    [Fact]
+    public void EventShopConfirmAfterTheZoneEventHasEndedBuysNothing()
+    {
+        GameStart.Run();
+        PlayerProfile profile = Core.PlayerProfile;
+        IGMEventManager events = profile.GMEventManager;
+        DateTime now = DateTime.UtcNow;
+        var boosters = new List<EventBoosterItem> { new EventBoosterItem { Id = "Zone51_Booster1", Price = 10 } };
+        GameStart.Server.GMEvents = new GetGMEventsResult { Version = 28, ZoneEvents = new List<ZoneGMEvent> { new ZoneGMEvent { EventId = 28, StartTime = now.AddHours(-1), EndTime = now.AddDays(1), ModifyTime = now, SessionMapName = "sPVE_1", CurrencyCode = "zone28", Boosters = boosters } } };
+        GameStart.Tick(() => events.Zones.GetActive() != null && events.Zones.GetActive().EventId == 28);
+        ZoneGMEvent zone = events.Zones.GetActive();
+        Assert.True(events.AcquireCurrency(zone, 10, "zone battle", false));
+
+        WindowController windowsBefore = Ui.Get<WindowController>();
+        var windows = windowsBefore ?? new GameObject("Windows").AddComponent<WindowController>();
+        var view = new GameObject("Product").AddComponent<ShopItemWithPreview>();
+        Set(view, "_previewCards", new List<SmallCardView>());
+        const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance;
+        typeof(ShopItem).GetField("_productPrice", Members).SetValue(view, view.gameObject.AddComponent<UILabel>());
+        typeof(ShopItem).GetField("_productCurrency", Members).SetValue(view, view.gameObject.AddComponent<UIAtlasedSprite>());
+        typeof(ShopItem).GetField("_icon", Members).SetValue(view, view.gameObject.AddComponent<BundledUITexture>());
+        typeof(ShopItem).GetField("_currencyPriceContainer", Members).SetValue(view, Child(view, "Price"));
+        typeof(ShopItem).GetField("_videoContainer", Members).SetValue(view, Child(view, "Video"));
+        var shop = new GameObject("EventShop").AddComponent<EventShopController>();
+        var grid = new GameObject("Grid").AddComponent<UIGrid>();
+        Set(shop, "shopItemViewTemplate", view, "itemsGrid", grid, "currencyIcon", shop.gameObject.AddComponent<UIAtlasedSprite>(), "currencyValue", shop.gameObject.AddComponent<UILabel>(),
+            "boostPurchaseAvailable", new GameObject("Boost"), "boostPurchaseDone", new GameObject("BoostDone"), "boostPrice", new GameObject("BoostPrice").AddComponent<UILabel>());
+        try
+        {
+            shop.Open();
+            Assert.Single(grid.GetComponentsInChildren<ShopItemWithPreview>(true)).OnBuyClick();
+            var confirm = Assert.IsType<LootBoxShoppingConfirmContext>(windows.ActiveContext);
+
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 29 };
+            GameStart.Tick(() => events.Zones.GetActive() == null);
+            confirm.OnConfirm();
+            Assert.Equal(10, zone.GetEventCurrency());
+        }
+        finally
+        {
+            if (windowsBefore == null)
+            {
+                Ui.UnRegisterController(windows);
+            }
+            GameStart.Server.GMEvents = new GetGMEventsResult { Version = 29 };
+            GameStart.Tick(() => events.Zones.GetActive() == null);
+            GameStart.Server.GMEvents = new GetGMEventsResult();
+            // the first GM event load picks the start dialog: left to the test that hands its text events over
+            Set(events, "_firstLoadDone", false);
+        }
+    }
+
     private static GameObject Inactive(string name)
     {
         var go = new GameObject(name);
