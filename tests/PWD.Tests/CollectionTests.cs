@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using BELVANEX.UserInterface;
 using PWD;
 using PWD.UserInterface;
 using Xunit;
@@ -53,6 +54,46 @@ namespace PWD.Tests
             Assert.True(c.SellCard(ripe));
             Assert.DoesNotContain(ripe, c.AllCards());
             Assert.True(P.Resources.Prime > prime);
+        }
+
+        // Selecting a tower and the magic cards in the collection window's sell mode, then the sell button: the
+        // magic cards left would not fill the magic deck, so the panel asks first.
+        [Fact]
+        public void SellingATowerWithMagicCardsThatLeaveTooFewForTheMagicDeckAsksFirst()
+        {
+            var c = P.Collection;
+            Func<CardInstanceKind, ICardInstance[]> owned = kind => c.GetAllTowersAndMagic()
+                .Where(card => card.Kind == kind && InfocardHelpers.GetCardKind(card) != InfocardModel.CardKind.Enchant).ToArray();
+            while (owned(CardInstanceKind.Tower).Length < 4)
+                Add("cone_tower");
+            if (owned(CardInstanceKind.Magic).Length == 0)
+                Add("fireball_magic");
+            var modal = Ui.Get<ModalController>() ?? new UnityEngine.GameObject("Modal").AddComponent<ModalController>();
+            var dialog = (CommonModalDialogView)TestFields.Get(modal, "_dialogView") ?? TestFields.NewDialogView(modal);
+            var panel = ShopTests.Prefab<SellPanel>("SellPanel", 1);
+            ((UIButtonController)TestFields.Get(panel, "_btnSell")).gameObject.AddComponent<UIButtonAnimator>();
+            Func<ICardInstance, CollectionCardView> view = card =>
+            {
+                var v = ShopTests.Prefab<CollectionCardView>("Card", 2);
+                TestFields.Set(v, "_evolColorSprite", new UnityEngine.GameObject("Evol").AddComponent<UIAtlasedSprite>(),
+                    "_fuseIndicator", new UnityEngine.GameObject("Fuse").AddComponent<UIAtlasedSprite>());
+                v.SetCard(card);
+                return v;
+            };
+
+            var tower = owned(CardInstanceKind.Tower)[0];
+            panel.Show(tower, cards => { });
+            panel.CardSelected(view(tower));
+            foreach (var magic in owned(CardInstanceKind.Magic))
+                panel.CardSelected(view(magic));
+            panel.Sell();
+
+            Assert.True(dialog.gameObject.activeSelf);
+            string asked = ((UILabel)TestFields.Get(dialog, "_message")).text;
+            var grid = (UIGrid)TestFields.Get(dialog, "_buttonsGrid");
+            grid.GetComponentsInChildren<AlertDialogButtonView>(true).Last(b => b.Priority == int.MinValue).gameObject.SendMessage("OnClick");
+            Assert.Equal(TextManager.ParseAndFormat("sell_warning_4"), asked);
+            Assert.Contains(tower, c.AllCards());
         }
 
         [Fact]
