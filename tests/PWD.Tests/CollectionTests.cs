@@ -183,7 +183,7 @@ namespace PWD.Tests
         {
             var p = P;
             Assert.NotNull(Core.Client.DailyRewardsConfig);
-            // the calendar's day comes as a won rPvE brings it (PlayerProfile.3.cs)
+            // the calendar's day comes as a won rPvE brings it (PlayerProfile.SessionEndAndMessages.cs)
             var data = (PlayerProfileData)typeof(PlayerProfile).GetProperty("_data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p);
             data.NextDailyRewardTime = p.CurrentTime.AddSeconds(-1);
             Assert.True(p.IsDailyRewardTime);
