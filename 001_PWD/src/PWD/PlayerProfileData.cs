@@ -1,808 +1,214 @@
-using BELVANEX;
+using System;
+using System.Collections.Generic;
+
+using static Spark;
+using SharedTypes;
+
+using MongoDB.Bson.Serialization.Attributes;
+
 namespace PWD
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using static Spark;
-    using UnityEngine;
-    using MongoDB.Bson.Serialization.Attributes;
-
-    // version wrapper around the player profile
-    [BsonIgnoreExtraElements]
-    public class VersionedPlayerProfileData
-    {
-        [Member(2)]
-        public PlayerProfileData Data;
-
-        [Member(3)]
-        public bool RetryCommit;
-
-        // version defaults to starting version
-        [Member(1)]
-        public PlayerProfileVersion Version = new PlayerProfileVersion();
-
-        public static string GenerateCommitId()
-        {
-            return Convert.ToBase64String(Guid.NewGuid().ToByteArray()).Substring(0, 22);
-        }
-    }
-
-    // container for a UI message stored in mailbox
-    [BsonIgnoreExtraElements]
-    public class StoredUiMessage
-    {
-        [Member(1)]
-        public DateTime TimeAddedUtc;
-
-        [Member(2)]
-        public MailboxMessageContainer Container;
-
-        [Member(3)]
-        public bool WasRead;
-
-        public StoredUiMessage()
-        {
-            
-        }
-
-        public StoredUiMessage(MailboxMessageContainer container, DateTime time)
-        {
-            this.Container = container;
-            this.TimeAddedUtc = time;
-            this.WasRead = false;
-        }
-
-        public void MarkAsRead()
-        {
-            this.WasRead = true;
-        }
-
-        public bool NeedsInteraction
-        {
-            get
-            {
-                return this.Container.Message.NeedsInteraction;
-            }
-        }
-    }
-
-    // class keeping track of the player's task execution progresses
-    [BsonIgnoreExtraElements]
-    public class QuestProgress
-    {
-        [Member(1)]
-        public SecureInt Progress = 0;  // progresses made in the quest
-
-        [Member(2)]
-        public DateTime LastProgressTime;  // the last time when the quest progressed
-
-        [Member(4)]
-        public bool Completed;
-
-        public TaskSettings Settings { get; set; }  // local reference to the settings object
-
-        public QuestProgress(DateTime startTime)
-        {
-            this.LastProgressTime = startTime;
-        }
-
-        public QuestProgress()
-        {
-        }
-    }
-
-    [BsonIgnoreExtraElements]
-    public class CardPrototype
-    {
-        // id of the card
-        [Member(1)]
-        public string Id;
-
-        // fuse level of the card
-        // default to min fuse
-        [Member(2)]
-        public SecureInt FuseLevel = 1;
-
-        // rarity of the card
-        [Member(3)]
-        public SecureInt Rarity = 0;
-
-        public CardPrototype()
-        {
-
-        }
-
-        public CardPrototype(string id)
-        {
-            this.Id = id;
-        }
-
-        public CardPrototype(string id, int fuseLevel, int rarity)
-        {
-            this.Id = id;
-            this.FuseLevel = fuseLevel;
-            this.Rarity = rarity;
-        }
-    }
-
-    [BsonIgnoreExtraElements]
-    public class ProfileTrigger
-    {
-        // ui name of the trigger point
-        [Member(0)]
-        public string PointName;
-
-        // registry key where the profile part is stored
-        [Member(1)]
-        public ProfileRegistryKeys RegistryKey;
-    }
-
-    public class PlayerProfileTutorialData
-    {
-        [Member(0)]
-        public Dictionary<string, TutorialHelperStates> States = new Dictionary<string,TutorialHelperStates>();
-
-        public TutorialHelperStates GetState(string key)
-        {
-            TutorialHelperStates state;
-            if (States.TryGetValue(key, out state))
-            {
-                return state;
-            }
-            else
-            {
-                return TutorialHelperStates.None;
-            }
-        }
-    }
-
-    public class PlayerTalent
-    {
-        // talent code
-        [Member(0)]
-        public TalentType Type;
-
-        // talent level
-        [Member(3)]
-        public SecureInt Level = 0;
-
-        // talent boost flag
-        [Member(1)]
-        public bool Boost = false;
-
-        // start time from boost
-        [Member(2)]
-        public DateTime BoostStartTime;
-
-        // bonus, if any attached to the talent
-        [Member(4)]
-        public PlayerTalentBonus Bonus;
-
-        // optional value attached to the talent
-        [Member(5)]
-        public SecureInt Value = 0;
-    }
-
-    public class ShipTalentState
-    {
-        // talent boost flag
-        [Member(1)]
-        public bool Boost;
-
-        // start time from boost
-        [Member(2)]
-        public DateTime BoostStartTime;
-
-        // end time of the crafting
-        [Member(4)]
-        public DateTime CraftEndTime;
-
-        // talent level
-        [Member(3)]
-        public SecureInt Level = 0;
-
-        [Member(5)]
-        public bool CraftComplete = true;
-    }
-
-    public class CraftingTalentState
-    {
-        // end time of the crafting
-        [Member(0)]
-        public DateTime CraftEndTime;
-
-        // crafting completion flag
-        [Member(1)]
-        public bool CraftComplete;
-
-        // talent being crafted
-        [Member(2)]
-        public PlayerTalent CraftingTalent;
-
-        // talent boost flag
-        [Member(3)]
-        public bool Boost = false;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileTalentsData
-    {
-        // total increase granted by talents to player in maximum mining points
-        [Member(0)]
-        public SecureInt MaximumMinePointsIncrease = 0;
-
-        // all the talents of this player as a combination of type and level
-        [Member(2)]
-        public List<PlayerTalent> TalentList = new List<PlayerTalent>();
-
-        // talent crafting state
-        [Member(1)]
-        public CraftingTalentState CraftingState;
-
-        // slot counts
-        [Member(4)]
-        public SecureInt GunSlots = 0;
-        [Member(5)]
-        public SecureInt HangarSlots = 0;
-        [Member(6)]
-        public SecureInt DriveSlots = 0;
-
-        // additional hp for the session entry
-        [Member(7)]
-        public SecureInt AdditionalSessionEntryHp = 0;
-
-        // the number of slots the player has unlocked
-        [Member(8)]
-        public SecureInt UnlockedSlotCount = 0;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileShipTalentsData
-    {
-        [Member(0)]
-        public Dictionary<ShipTalentType, ShipTalentState> TalentState = new Dictionary<ShipTalentType, ShipTalentState>();
-
-        // the player's selection of the crew members for the session
-        [Member(1)]
-        public RegularCardInstance[] CrewMembers = new RegularCardInstance[6];
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileRandomShopData
-    {
-        // the list of items in the random shop
-        [Member(1)]
-        public RandomShopSlot[] RandomShopSlots;
-
-        // this is the time that all items were refreshed
-        [Member(3)]
-        public DateTime TimeSinceSlotsRefresh;
-
-        // has the timer started counting?
-        [Member(4)]
-        public bool CountingStarted;
-
-        [Member(2)]
-        [BsonElement("RandomShopSlotCount")]
-        public SecureInt Unused = 0;
-
-        // a flag indicating if the shop has newly added items
-        [Member(5)]
-        public bool HasNewItems = true;
-
-        // number of free refreshes
-        [Member(6)]
-        public SecureInt FreeRefreshCount = 0;
-
-        // next reset time of the free refreshes
-        [Member(7)]
-        public DateTime NextFreeRefreshReset = default(DateTime);
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileRewardedVideoData
-    {
-        // list of already obtained shards through watching videos
-        [Member(1)]
-        public List<string> ObtainedShards = new List<string>();
-
-        // watch count of shard rewarded videos
-        [Member(3)]
-        public int WatchedShardVideoCount;
-
-        // next refresh time of the watched videos
-        [Member(2)]
-        public DateTime NextWatchedVideoRefresh = default(DateTime);
-        
-        // time for next video booster
-        [Member(4)]
-        public DateTime NextVideoBooster = default(DateTime);
-
-        // watch count of booster rewarded videos
-        [Member(5)]
-        public SecureInt WatchedBoosterVideoCount = 0;
-
-        // watch count of activate node rewarded videos
-        [Member(6)]
-        public int WatchedActivateNodeVideoCount;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileRegistryData
-    {
-        // seen-unseen state of the cards
-        [Member(1)]
-        public Dictionary<string, bool> CardsSeen = new Dictionary<string, bool>();
-        
-        [Member(2)]
-        public Dictionary<ProfileRegistryKeys, string> TextKeys = new Dictionary<ProfileRegistryKeys, string>();
-
-        [Member(3)]
-        public Dictionary<ProfileRegistryKeys, int> NumberKeys = new Dictionary<ProfileRegistryKeys, int>();
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileLootData
-    {
-        // state for each loot unit
-        [Member(1)]
-        public Dictionary<string, LootState> LootStates = new Dictionary<string, LootState>();
-
-        // predefined loot of the player for the shop
-        [Member(2)]
-        public List<CardPrototype> PredefinedShopQueue = new List<CardPrototype>();
-
-        // Lost Loot of the player
-        [Member(3)]
-        public string LostLootId = string.Empty;
-
-        // Amount of lost loot
-        [Member(4)]
-        public SecureInt LostLootAmount = 0;
-
-        // action type of the lost loot
-        [Member(5)]
-        public CurrencyAction LostLootAction = CurrencyAction.Unknown;
-    }
-
-    // friend card cooldown data
-    public class FriendCardCooldown
-    {
-        public string CardUid;
-        public DateTime LatsUsedUtc;
-
-        public FriendCardCooldown()
-        {
-
-        }
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileCardCollectionData
-    {
-        // complete list of all cards currently in the inventory
-        [Member(1)]
-        public List<RegularCardInstance> Collection = new List<RegularCardInstance>();
-
-        [Member(2)]
-        public List<string> OldContentTable = new List<string>();
-
-        [Member(3)]
-        [BsonElement("MaxRuneCardCount")]
-        public SecureInt Unused3 = 0;
-
-        [Member(4)]
-        [BsonElement("MaxOtherCardCount")]
-        public SecureInt Unused4 = 0;
-
-        // tower deck size
-        [Member(5)]
-        public SecureInt TowerDeckSize = 0;
-
-        // magic deck size
-        [Member(6)]
-        public SecureInt MagicDeckSize = 0;
-
-        // number of times the player has increased the rune inventory
-        [Member(7)]
-        public SecureInt RunesInventoryIncreasedTimes = 0;
-
-        // number of times the player has increased the card inventory
-        [Member(8)]
-        public SecureInt OtherCardInventoryIncreasedTimes = 0;
-
-        // purchased cards that the player owns
-        [Member(9)]
-        public List<RegularCardInstance> PurchasedCards = new List<RegularCardInstance>();
-
-        // evolve feature unlock state
-        [Member(11)]
-        public bool EvolveUnlocked = false;
-
-        // runes feature unlock state
-        [Member(12)]
-        public bool RunesUnlocked = false;
-
-        // flag that decides if the player selected the shared card manually
-        [Member(13)]
-        public bool[] IsSharedCardAssignedManually = new bool[2];
-
-        // uid of the shared card
-        [Member(14)]
-        public string[] SharedCardUid = new string[] { string.Empty, string.Empty };
-
-        // flag that the shared cards were modified
-        [Member(15)]
-        public bool IsSharedCardsDirty = false;
-
-        // the cards that were provided by the friend
-        [Member(16)]
-        public List<RegularCardInstance> FriendCards = new List<RegularCardInstance>();
-
-        // version number
-        [Member(17)]
-        public int Version = 0;
-
-        [Member(18)]
-        [BsonElement("IncRuneCardCount")]
-        public SecureInt Unused1 = 0;
-
-        [Member(19)]
-        [BsonElement("IncOtherCardCount")]
-        public SecureInt Unused2 = 0;
-    }
-
-    // state container of a loot unit
-    [BsonIgnoreExtraElements]
-    public class LootState
-    {
-        // the id of this loot unit
-        [Member(1)]
-        public string Id;
-
-        // state of individual elements of this loot
-        [BsonIgnore]
-        public Dictionary<string, LootBucketState> BucketStates;
-
-        // ordinal of the loot
-        [Member(2)]
-        public SecureInt Ordinal = 0;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class LootBucketState
-    {
-        // how much weight is accumulated on this element
-        [Member(1)]
-        public SecureFloat CurrentWeight = 0f;
-
-        // number of times the loot did not pick this bucket
-        [Member(2)]
-        public SecureInt MissCount = 0;
-
-        // flag controlling the growth system
-        [Member(3)]
-        public bool NewGrowthStart;
-
-        [Member(4)]
-        public SecureFloat NewContentWeight = 0f;
-
-        [Member(5)]
-        public SecureInt NewContentMissCount = 0;
-
-        // version of this particular bucket
-        [Member(6)]
-        public SecureInt Version = 0;
-
-        [BsonIgnore]
-        public string[] UnlockedContentCache;
-
-        // configured settings for this bucket
-        public LootBucket Settings;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class EssenceRecord
-    {
-        [Member(1)]
-        public EssenceTypes Type;
-
-        [Member(2)]
-        public SecureInt Quality = 0;
-
-        [Member(3)]
-        public SecureInt Count = 0;
-    }
-
-    // class keeping track of the progresses of a player's current job
-    [BsonIgnoreExtraElements]
-    public class JobProgress
-    {
-        // task execution progresses
-        [Member(1)]
-        public SecureInt Progress = 0;
-
-        // the essence type of the job
-        [Member(2)]
-        public EssenceTypes EssenceType;
-
-        // flag to identify progresses that relate to outdated jobs
-        [Member(3)]
-        public bool Outdated;
-
-        [Member(4)]
-        public bool Claimed;
-
-        // local reference to the settings object
-        public TaskSettings Settings { get; set; }
-    }
-
-    [BsonIgnoreExtraElements]
-    public class AchieveProgress
-    {
-        // achievement progresss
-        [Member(1)]
-        public SecureInt Progress = 0;
-
-        [Member(5)]
-        public List<string> ProgressItems = new List<string>();
-
-        // flag for marking this achievement to be completed
-        [Member(2)]
-        public bool Completed;
-
-        // time of claim
-        [Member(3)]
-        public DateTime ClaimedTime;
-
-        // local reference to the settings object
-        public TaskSettings Settings { get; set; }
-
-        [Member(4)]
-        public bool Shared;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PvPRewardProgress
-    {
-        // PvP Rating
-        [Member(1)]
-        public SecureInt PvPRating = 0;
-
-        // PvpRewardSettings is completed
-        [Member(2)]
-        public bool Completed;
-
-        // PvpRewardSettings is claimed before or not
-        [Member(3)]
-        public bool Claimed;
-
-        [Member(4)]
-        public bool IsWeekendReward;
-
-        [Member(5)]
-        public bool Active;
-
-        // PvP Rank
-        [Member(6)]
-        public SecureInt PvPRank = 0;
-
-        // local reference to the settings object
-        public PvPRewardSettings Settings { get; set; }
-    }
-
-    [BsonIgnoreExtraElements]
-    public class LeaguePvPRewardProgress
-    {
-        // PvPRewardSettings League
-        [Member(1)]
-        public League League;
-
-        // PvpRewardSettings is completed
-        [Member(2)]
-        public bool Completed;
-
-        // PvpRewardSettings is claimed before or not
-        [Member(3)]
-        public bool Claimed;
-
-        // local reference to the settings object
-        public PvPRewardSettings Settings { get; set; }
-    }
-
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileTaskData
-    {
-        // quests as player profile state
-        [Member(1)]
-        public Dictionary<string, QuestProgress> QuestProgressDict = new Dictionary<string, QuestProgress>();
-
-        [Member(3)]
-        public DateTime TimeSinceLastQuest;
-
-        // jobs as player profile state
-        [Member(2)]
-        public Dictionary<string, JobProgress> JobProgressDict = new Dictionary<string, JobProgress>();
-
-        [Member(5)]
-        [BsonElement("MaxQuestCount")]
-        public SecureInt Unused2 = 0;
-
-        // maximum quality of the essences that the player can generate
-        [Member(6)]
-        public SecureInt MaxJobEssenceQuality = 0;
-
-        [Member(7)]
-        [BsonElement("MaxJobQuality")]
-        public SecureInt Unused1 = 0;
-
-        [Member(8)]
-        [BsonElement("UnlockedEssences")]
-        public List<EssenceTypes> Unused3;
-
-        // time of the next job refresh
-        [Member(9)]
-        public DateTime TimeJobRefresh;
-
-        [Member(10)]
-        public Dictionary<string, AchieveProgress> AchieveProgressDict = new Dictionary<string, AchieveProgress>();
-
-        [Member(11)]
-        public List<PvPRewardProgress> PvPRewardProgresses = new List<PvPRewardProgress>();
-
-        [Member(12)]
-        public DateTime TimePvPRewardRefresh;
-
-        [Member(13)]
-        public SecureInt LastPvpRank = 0;
-
-        [Member(14)]
-        public Dictionary<League, LeaguePvPRewardProgress> LeaguePvPRewardProgresses = new Dictionary<League, LeaguePvPRewardProgress>();
-        
-        // last pvp league of the player
-        [Member(15)]
-        public League LastPvpLeague;
-    }
-
-    [BsonIgnoreExtraElements]
-    public class PlayerProfileResourceData
-    {
-        // dictionary of the integer resources keyed by their resource type enumerator
-        [Member(1)]
-        public Dictionary<ResourceTypes, SecureInt> SimpleResources = new Dictionary<ResourceTypes, SecureInt>();
-
-        // essence states
-        [Member(3)]
-        public List<EssenceRecord> Essences = new List<EssenceRecord>();
-
-        // crystal storage
-        [Member(4)]
-        public List<SecureInt> Crystals = new List<SecureInt>();
-
-        // current state of the essence transform
-        [Member(2)]
-        public EssenceTransformRecord EssenceTransformStatus;
-    }
-
-    public class PointsStateContainer<T> : IPointsStateContainer where T : MapPointState
-    {
-        // byte array to store point states
-        [Member(1)]
-        public byte[] Serialized;
-
-        // transient storage of deserialized states, not kept in the db
-        [BsonIgnore]
-        public Dictionary<string, T> TransientPointsState = new Dictionary<string, T>();
-
-        public PointsStateContainer()
-        {
-        }
-
-        public void Pack()
-        {
-            this.Serialized = Spark.SerializeNoCompression(this.TransientPointsState);
-        }
-
-        public void Unpack()
-        {
-            if (this.TransientPointsState != null && this.TransientPointsState.Count > 0)
-            {
-                throw new Exception("Unpack cannot override state");
-            }
-
-            this.TransientPointsState = Spark.Deserialize<Dictionary<string, T>>(this.Serialized);
-            this.Serialized = null;
-        }
-
-        public bool ContainsPoint(string name)
-        {
-            return this.TransientPointsState.ContainsKey(name);
-        }
-
-        public T this[string arg]
-        {
-            get
-            {
-                T state;
-                return TransientPointsState.TryGetValue(arg, out state) ? state : null;
-            }
-            set
-            {
-                this.TransientPointsState[arg] = value;
-            }
-        }
-
-        public bool TryGet(string name, out T t)
-        {
-            return this.TransientPointsState.TryGetValue(name, out t); 
-        }
-
-        bool IPointsStateContainer.TryGet(string name, out MapPointState state)
-        {
-            T stateT;
-            if (TryGet(name, out stateT))
-            {
-                state = stateT;
-                return true;
-            }
-            else
-            {
-                state = null;
-                return false;
-            }
-        }
-
-        public T GetOrDefault(string name)
-        {
-            T state;
-            return TryGet(name, out state) ? state : null;
-        }
-
-        public T Get(string name)
-        {
-            T state;
-            if (!TryGet(name, out state))
-            {
-                throw new Exception("Requested invalid point " + name + " of type " + typeof(T).Name);
-            }
-
-            return state;
-        }
-
-        public Type PointType()
-        {
-            return typeof(T);
-        }
-
-        IEnumerable<MapPointState> IPointsStateContainer.Points
-        {
-            get { return this.TransientPointsState.Values.OfType<MapPointState>(); }
-        }
-
-        public IEnumerable<T> Points
-        {
-            get { return this.TransientPointsState.Values; }
-        }
-
-        public IEnumerable<T> FindAndSortPoints(Func<T, bool> predicate)
-        {
-            var sorted = new SortedDictionary<int, T>();
-            foreach (var kv in this.TransientPointsState)
-            {
-                if (predicate(kv.Value))
-                {
-                    sorted.Add(kv.Value.CachedInfo.Order, kv.Value);
-                }
-            }
-
-            return sorted.Values;
-        }
-
-        public void Init()
-        {
-            this.TransientPointsState = new Dictionary<string, T>();
-        }
-    }
+	[BsonIgnoreExtraElements]
+	public class PlayerProfileData
+	{
+		public const int PROFILE_DATA_MAJOR_VERSION = 91;
+		public const int PROFILE_DATA_MINOR_VERSION = 1;
+
+		// bump this version when it is necessary to change profile contents
+		// used in ugly profile versioning system to upgrade
+		// PlayerProfileData (server version) and PersistentProfileData (app version)
+
+		[Member(1)] public SecureInt MinorVersion = 0;
+		[Member(2)] public string Name;
+		[Member(3)] public PlayerProfileResourceData ResourceData = new PlayerProfileResourceData();
+		[Member(4)] public SecureInt Level = 0;
+		[Member(5)] public PlayerProfileCardCollectionData CardCollectionData = new PlayerProfileCardCollectionData();
+		[Member(6)] public Dictionary<string, MapZoneState> ZonesState = new Dictionary<string, MapZoneState>();
+		[Member(7)] public PointsStateContainer<MinePointState> MinesState;
+		[Member(8)] public PointsStateContainer<EpvePointState> EpvesState;
+		[Member(9)] public PointsStateContainer<StoryPointState> StoriesState;
+		[Member(10)] public PointsStateContainer<BonusPointState> BonusesState;
+		[Member(11)] public PointsStateContainer<RaidPointState> RaidsState;
+		[Member(12)] public PointsStateContainer<RpvePointState> RpvesState;
+		[BsonIgnore] public Dictionary<string, MapPointState> FriendPvesState = new Dictionary<string, MapPointState>();
+		[Member(13)] public DateTime LastUpdatedTimeUtc;
+		[Member(14)] public DateTime LastTimeMineAutoAddedUtc;
+
+		// mine groups history contains information about mining the same mine group
+		// CardMiningArray.MineGroupName shows the mine group that perticular mine is in
+		[Member(15)] public Dictionary<string, DateTimeList> MineGroupsWorkingHistory = new Dictionary<string, DateTimeList>();
+		[Member(16)] public Dictionary<string, DateTimeList> MineGroupsDisplayHistory = new Dictionary<string, DateTimeList>();
+		[Member(17)] public SecureInt AdvancedTimeMinutes = 0;
+
+		[Member(18)] public DateTime NextEndlessPveSpawn;
+
+		[Member(19)][BsonElement("EpveLevelParameters")] public MapLevelParameters Unused5; // never used
+
+		[Member(20)][BsonElement("PvpLevelParameters")] public MapLevelParameters Unused6; // never used
+		[Member(21)] public MessageQueue IncomingMessageQueue = new MessageQueue();
+		[Member(22)] public SecureInt LastIncomingMessageOrdinal = 0;
+		[Member(23)] public DateTime LastTimeOpponentAutoAddedUtc;
+		[Member(24)] public MessageQueue OutgoingMessageQueue = new MessageQueue();
+		[Member(25)] public SecureInt LastOutgoingMessageOrdinal = 0;
+
+		[Member(26)] public SecureInt PvpSessionsPlayed = 0;
+		[Member(27)] public SecureDouble CachedPvpRating = 0;
+
+		[Member(28)] public List<StoredUiMessage> ActiveUiMessages = new List<StoredUiMessage>();
+
+		[Member(29)] public PlayerProfileTaskData TaskData = new PlayerProfileTaskData();
+		[Member(30)] public DateTime NextBonusTime;
+
+		/// <summary>
+		/// Level num of max aviable epve, for this player.
+		/// This level increased when player start last level on this block.
+		/// Reseted when new block where created for player
+		/// Setted to 0 if player has no epves, left.
+		/// </summary>
+		[Member(31)] public SecureInt BlockProgressLevel = 0;
+
+		/// <summary>
+		/// Recently won missions (win triggers)
+		/// </summary>
+		[Member(32)] public List<ProfileTrigger> WinTriggers = new List<ProfileTrigger>();
+
+		/// <summary>
+		/// Map Level (mission name) -> Prefab Name to override
+		/// cheats only
+		/// </summary>
+		[Member(33)] public Dictionary<string, string> MapPointLevelsOverride = new Dictionary<string, string>();
+		[Member(34)] public PlayerProfileTalentsData TalentsData = new PlayerProfileTalentsData();
+
+		[Member(35)] public PlayerProfileRegistryData RegistryData = new PlayerProfileRegistryData();
+		
+		[Member(36)] public bool IsStopMiningDisabled;
+
+		[BsonIgnore] public PlayerProfileLootData LootData = new PlayerProfileLootData();
+		[Member(37)] public byte[] SerializedLootData;
+		
+		[Member(39)] public bool WasLevelUp;
+
+		[Member(40)] public RegularCardInstance PendingLevelupCardBonus_Deprecated;
+
+		[Member(41)] public List<string> PriorityPvpAssignments = new List<string>();
+		
+		[Member(42)] public PlayerProfileTutorialData TutorialData = new PlayerProfileTutorialData();
+
+		[Member(43)] public DateTime LastBossExpCalculationUtc;
+		
+		[Member(44)] public string LastMission; // recently played mission, regardless of level up state
+		
+		[Member(45)] public string MaxAvailableStoryMission; // maximum story mission
+
+		[Member(46)] public List<PremiumShopTransaction> PremiumShopTransactions = new List<PremiumShopTransaction>();
+
+		[Member(47)] public bool SpeedUp;
+
+		[Member(48)] public MapLevelParameters RaidLevelParameters = new MapLevelParameters();
+
+		[Member(49)] public Dictionary<string, SecureFloat> LevelPrefabsWeight = new Dictionary<string, SecureFloat>();
+		[Member(50)] public List<string> UnconfirmedSessionUids = new List<string>();
+
+		[Member(51)] public PlayerProfileRandomShopData RandomShopData = new PlayerProfileRandomShopData();
+		[Member(52)] public bool IsHardModeUnlocked;
+		[Member(53)] public List<FriendInfo> FriendsInfo;
+		[Member(54)] public bool IsFriendCardsUnlocked;
+		[Member(55)][BsonElement("PveUnlockTable")] public List<UnlockElement> Unused4; // never used
+		[Member(56)][BsonElement("PvpUnlockTable")] public List<UnlockElement> Unused3; // never used
+		[Member(57)][BsonElement("ContentUnlockTable")] public List<UnlockElement> Unused1; // never used
+
+		[Member(58)][BsonElement("RpveLevelParameters")] public MapLevelParameters Unused2; // never used
+		[Member(59)]  public SecureInt AdvanceTimeSeconds = 0;
+		[Member(60)][BsonElement("NextPveSpawn")]  public DateTime NextPveSpawn = new DateTime();
+		[Member(61)]  public List<string> RequiredChestLoot = new List<string>();
+		[Member(62)]  public bool IsPlayerNameSet;
+
+		[Member(63)] public SecureLong FirstLoginUnixTimestamp = 0L;
+		[Member(64)] public SecureLong LastLoginUnixTimestamp = 0L;
+		[Member(65)] public SecureLong FirstPaymentUnixTimestamp = 0L;
+		[Member(66)] public SecureLong LastPaymentUnixTimestamp = 0L;
+		[Member(67)] public SecureInt TotalRevenue = 0;
+		[Member(68)] public SecureInt ActualLevel = 0;
+		[Member(69)] public Dictionary<GameBonus, SecureInt> UnlockedBonuses = null;
+
+		[Member(70)] public int WinInRowCount = 0;
+		[Member(71)][BsonElement("NextRaidSpawn")] public DateTime NextRaidSpawnOld = new DateTime();
+		[Member(72)][BsonElement("NextRpveSpawn")] public DateTime NextRpveSpawnOld = new DateTime();
+		[Member(73)][BsonElement("NextEpveSpawn")] public DateTime NextEpveSpawnOld = new DateTime();
+		
+		[Member(74)] public Dictionary<string, ContextOfferState> ContextOffers = new Dictionary<string, ContextOfferState>();
+		[Member(75)] public Dictionary<DateTime, SecureInt> Spendings = new Dictionary<DateTime, SecureInt>();
+		[Member(76)] public SecureInt CurrentDailyRewardIndex = 0;
+		[Member(77)] public DateTime NextDailyRewardTime;
+		[Member(78)] public DateTime NextResetProfileAvailableTime;
+		[Member(79)] public List<PveSpawnTime> NextPveSpawnTimeList = new List<PveSpawnTime>();
+		[Member(80)] public SecureInt CurrentDailyRewardLevel = 0;
+		[Member(81)] public List<string> AddedNewZones = new List<string>();
+		[Member(82)] public string SpenderGroup;
+		[Member(83)] public SecureInt PveRating = 0;
+		[Member(84)] public DateTime NextGreaterSpenderGroupTime;
+		[Member(85)] public DateTime NextActiveOfferTime;
+		[Member(86)] public Dictionary<OfferGroup, OfferGroupState> OfferGroups = new Dictionary<OfferGroup, OfferGroupState>();
+		[Member(87)] public TimeSpan DailyRewardTimeOffset;
+		[Member(88)] public DateTime NextFriendHelpTime;
+		[Member(89)] public List<string> ForceOfferQueue = new List<string>();
+		[Member(90)] public SecureInt FixVersion = 0;
+		[Member(91)] public PlayerProfileRewardedVideoData RewardedVideoData = new PlayerProfileRewardedVideoData();
+		[Member(92)] public PlayerProfileShipTalentsData ShipTalentsData = new PlayerProfileShipTalentsData();
+
+		[Member(93)] public Dictionary<string, PvpMineRecord> LeagueRecords = new Dictionary<string, PvpMineRecord>();
+
+        [Member(94)] public Dictionary<string, TimeOfferState> TimeOffers = new Dictionary<string, TimeOfferState>();
+        [Member(95)] public DateTime DailyTimeOffersRefreshTime;
+        [Member(96)] public DateTime WeeklyTimeOffersRefreshTime;
+
+        [Member(97)] public PlayerProfileGMEventProgression GMEvents = new PlayerProfileGMEventProgression();
+
+        [Member(98)] public DateTime OperatorTimeOffersEditTime;
+
+        [Member(99)] public SecureLong BoostBegin = 0L;
+        [Member(100)] public SecureInt BoostCount = 0;
+
+        [Member(101)] public List<string> PurchasedPremiumItems = new List<string>();
+
+        public IEnumerable<MapPointState> GetPvePointsState(SessionMode sessionMode)
+		{
+			if (sessionMode == SessionMode.Endless)
+			{
+				foreach (var state in EpvesState.Points) yield return state;
+			}
+			else if (sessionMode == SessionMode.Raid)
+			{
+				foreach (var state in RaidsState.Points) yield return state;
+			}
+			else if (sessionMode == SessionMode.Replayable)
+			{
+				foreach (var state in RpvesState.Points) yield return state;
+			}
+		}
+
+		public IEnumerable<MapPointState> GetPvePointsState()
+		{
+			foreach (var state in EpvesState.Points) yield return state;
+			foreach (var state in RaidsState.Points) yield return state;
+			foreach (var state in RpvesState.Points) yield return state;
+		}
+
+		public IEnumerable<IPointsStateContainer> PointsContainers()
+		{
+			yield return MinesState;
+			yield return EpvesState;
+			yield return StoriesState;
+			yield return BonusesState;
+			yield return RaidsState;
+			yield return RpvesState;
+		}
+	}
+
+	public class PveSpawnTime
+	{
+		[Member(1)]  public SessionMode SessionMode;
+		[Member(2)]  public DifficultyMode DifficultyMode;
+		[Member(3)]  public DateTime Time = new DateTime();
+	}
 }
