@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PWD.Tests
 {
-    // Card collection (J6), runes (J7), daily rewards (J9), talents and the ship (J15).
+    // Card collection, runes, daily rewards, talents and the ship.
     public class CollectionTests
     {
         private static PlayerProfile P

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PWD.Tests
 {
-    // Levels and level-up bonuses (J8), map chests and battle loot (J8), quests and jobs (J14), with the shipped data.
+    // Levels and level-up bonuses, map chests and battle loot, quests and jobs, with the shipped data.
     public class ProgressionTests
     {
         private static PlayerProfile P
