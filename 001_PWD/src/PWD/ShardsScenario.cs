@@ -62,7 +62,7 @@ namespace PWD
 
             var tab = cw.GetTab(isTower ? CollectionWindow.TabKind.Tower : CollectionWindow.TabKind.Magic);
             tab.FocusOn(cardView.transform, true);
-            cw.TrySetInfoFosuc(tab.Kind, cardView.CardInstance);
+            cw.TrySetInfoFocus(tab.Kind, cardView.CardInstance);
 
             TutorialUi.ShowFilledTint();
 

@@ -459,7 +459,7 @@ namespace PWD2
 			_centerView.SetMode(_currentMode);
 
 			if (NeedSaveSelection())
-				Ui.Get<WindowController>().CollectionWindow.TrySetInfoFosuc(kind, _centerView.CardInstance);
+				Ui.Get<WindowController>().CollectionWindow.TrySetInfoFocus(kind, _centerView.CardInstance);
 
 			if (_currentMode == ViewMode.Fuse || _currentMode == ViewMode.Evolve)
 			{

@@ -659,7 +659,7 @@ namespace PWD.UserInterface
                 FillAssemble();
 
                 Ui.Get<WindowController>().CollectionWindow.SwitchToActiveTab();
-                Ui.Get<WindowController>().CollectionWindow.SyncTabAndTrySetInfoFosuc(CollectionWindow.GetKindFromCard(card), card);
+                Ui.Get<WindowController>().CollectionWindow.SyncTabAndTrySetInfoFocus(CollectionWindow.GetKindFromCard(card), card);
 
                 _infocardWindowContext = new InfocardWindowContext(card, null, NewInfocard.Buttons.Evolve | NewInfocard.Buttons.Fuse | NewInfocard.Buttons.Runes, null, NewInfocard.OpenedFromPlace.Collection);
                 _infocardWindowContext.ViewMode = NewInfocard.ViewMode.Info;

@@ -883,16 +883,16 @@ namespace PWD.UserInterface
             }
         }
 
-        public bool SyncTabAndTrySetInfoFosuc(TabKind tabKind, ICardInstance toFocus)
+        public bool SyncTabAndTrySetInfoFocus(TabKind tabKind, ICardInstance toFocus)
         {
             if (!_inited)
                 return false;
 
             _tabs[tabKind].SyncWithCollection();
-            return TrySetInfoFosuc(tabKind, toFocus);
+            return TrySetInfoFocus(tabKind, toFocus);
         }
 
-        public bool TrySetInfoFosuc(TabKind tabKind, ICardInstance toFocus)
+        public bool TrySetInfoFocus(TabKind tabKind, ICardInstance toFocus)
         {
             if (!_inited)
                 return false;

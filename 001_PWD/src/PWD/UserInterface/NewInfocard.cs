@@ -486,7 +486,7 @@ namespace PWD.UserInterface
                 var tab = collectionWindow.GetTab(CollectionWindow.GetKindFromCard(instance));
                 tab.Mode = CollectionWindow.Mode.CollectionWithInfo;
                 tab.gameObject.SetActive(false);
-                collectionWindow.SyncTabAndTrySetInfoFosuc(CollectionWindow.GetKindFromCard(instance), instance);
+                collectionWindow.SyncTabAndTrySetInfoFocus(CollectionWindow.GetKindFromCard(instance), instance);
                 _prevCardInstance = null;
             }
 
@@ -527,7 +527,7 @@ namespace PWD.UserInterface
                     var tab = collectionWindow.GetTab(CollectionWindow.GetKindFromCard(_prevCardInstance));
                     tab.Mode = CollectionWindow.Mode.CollectionWithInfo;
                     tab.gameObject.SetActive(false);
-                    collectionWindow.SyncTabAndTrySetInfoFosuc(CollectionWindow.GetKindFromCard(_prevCardInstance), _prevCardInstance);
+                    collectionWindow.SyncTabAndTrySetInfoFocus(CollectionWindow.GetKindFromCard(_prevCardInstance), _prevCardInstance);
                     _prevCardInstance = null;
                 }
 
@@ -595,7 +595,7 @@ namespace PWD.UserInterface
                     collectionWindow.GetCurrentCollectionInfo().SetUpgradeBtnVisibility(false);
                     collectionWindow.GetCurrentCollectionInfo().SetMode(ViewMode.Evolve);
 
-                    collectionWindow.SyncTabAndTrySetInfoFosuc(CollectionWindow.GetKindFromCard(CardInstance), CardInstance);
+                    collectionWindow.SyncTabAndTrySetInfoFocus(CollectionWindow.GetKindFromCard(CardInstance), CardInstance);
                     Ui.Get<WindowController>().CollectionWindow.GetCurrentCollectionInfo().SetUpgradeMarkVisibility(false);
 
                     break;
@@ -1065,7 +1065,7 @@ namespace PWD.UserInterface
                 }
                 else
                 {
-                    if (!Ui.Get<WindowController>().CollectionWindow.SyncTabAndTrySetInfoFosuc(kind, CardInstance))
+                    if (!Ui.Get<WindowController>().CollectionWindow.SyncTabAndTrySetInfoFocus(kind, CardInstance))
                     {
                         Ui.Get<WindowController>().CollectionWindow.ResetInfoToFirtsCardOrNull(kind);
                     }
@@ -1492,7 +1492,7 @@ namespace PWD.UserInterface
             if (Context.OpendeFrom == OpenedFromPlace.Collection)
             {
                 var collectionWindow = Ui.Get<WindowController>().CollectionWindow;
-                collectionWindow.SyncTabAndTrySetInfoFosuc(CollectionWindow.GetKindFromCard(CardInstance), CardInstance);
+                collectionWindow.SyncTabAndTrySetInfoFocus(CollectionWindow.GetKindFromCard(CardInstance), CardInstance);
                 collectionWindow.GetCurrentCollectionInfo().SetCardView(collectionWindow.GetCardView(CollectionWindow.GetKindFromCard(CardInstance), CardInstance));
                 if (_centerView.CardInstance.IsNew)
                 {
