@@ -1016,11 +1016,11 @@ namespace PWD
                 int essenceCount = boost.Total;
                 int jobQuality = job.Quality;
                 
-                var eveng = _profile.GMEventManager.CurrencyDropTask(jobQuality);
-                if (eveng != null)
+                var dropEvent = _profile.GMEventManager.CurrencyDropTask(jobQuality);
+                if (dropEvent != null)
                 {
-                    if(!_profile.GMEventManager.AcquireDropTask(eveng, jobQuality))
-                        Log.Error(LogChannels.Client, "Can't get job currency drop for event {0}", eveng.EventId);
+                    if(!_profile.GMEventManager.AcquireDropTask(dropEvent, jobQuality))
+                        Log.Error(LogChannels.Client, "Can't get job currency drop for event {0}", dropEvent.EventId);
                     essenceCount = -essenceCount;
                 }
                 else
