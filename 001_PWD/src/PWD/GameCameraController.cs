@@ -764,20 +764,20 @@ namespace PWD
                 if (planes[i].GetSide(newPos) != _correctSide) // If it is the wrong side,
                 {
                     outOfBounds++;
-                    Vector3 shit = Vector3.zero;
+                    Vector3 shift = Vector3.zero;
                     if (outOfBounds == 2)
                     {
                         var pos = NearestCorner(_transform.position); // Find the nearest corner and move the camera to its zoomed position
-                        shit = pos - _transform.position;
-                        shit *= _correctSide ? -0.1f : 0.1f; // Small bit depends on if the position is correct or not
-                        return new Vector3(shit.x, 0, shit.z);
+                        shift = pos - _transform.position;
+                        shift *= _correctSide ? -0.1f : 0.1f; // Small bit depends on if the position is correct or not
+                        return new Vector3(shift.x, 0, shift.z);
                     }
                     float distance = planes[i].GetDistanceToPoint(newPos);
                     Vector3 planeNormal = planes[i].normal;
-                    shit = distance * new Vector3(planeNormal.x, 0, planeNormal.z); // Move it when in the correct direction along every wrong plane's normal.
-                    shit *= _correctSide ? 1 : -1; // Direction depends on if the position is correct or not.
-                    newPos += shit;
-                    summary += shit;
+                    shift = distance * new Vector3(planeNormal.x, 0, planeNormal.z); // Move it when in the correct direction along every wrong plane's normal.
+                    shift *= _correctSide ? 1 : -1; // Direction depends on if the position is correct or not.
+                    newPos += shift;
+                    summary += shift;
                 }
             }
             return summary;
