@@ -230,7 +230,7 @@ namespace PWD.UserInterface
                 Hide();
                 if (Core.PlayerProfile.CanResetMapPoint(state, true))
                 {
-                    for( int erer = 0; erer < WorldMapPopUp.RegenerationFatness; ++erer )
+                    for( int regeneration = 0; regeneration < WorldMapPopUp.RegenerationFatness; ++regeneration )
                     if (Core.PlayerProfile.ResetMapOnPoint(state.PointName))
                     {
                         Core.Client.RequestProfileCommit();
@@ -258,7 +258,7 @@ namespace PWD.UserInterface
                         if (result
                             && Core.PlayerProfile.CanResetMapPoint(state, false))
                         {
-                            for (int erer = 0; erer < WorldMapPopUp.RegenerationFatness; ++erer)
+                            for (int regeneration = 0; regeneration < WorldMapPopUp.RegenerationFatness; ++regeneration)
                                 if (Core.PlayerProfile.ResetMapOnPoint(state.PointName))
                                 {
                                     Core.Client.RequestProfileCommit();
@@ -286,7 +286,7 @@ namespace PWD.UserInterface
                         {
                             Core.PlayerProfile.Resources.UpdateResource(ResourceTypes.Prime, -resetPrice, CurrencyAction.ResetPoint);
 
-                            for (int erer = 0; erer < WorldMapPopUp.RegenerationFatness; ++erer)
+                            for (int regeneration = 0; regeneration < WorldMapPopUp.RegenerationFatness; ++regeneration)
                                 if (Core.PlayerProfile.ResetMapOnPoint(state.PointName))
                                 {
                                     Core.Client.RequestProfileCommit();
