@@ -244,7 +244,7 @@ namespace PWD
         // The tower buys what the level generator balances the creeps against (66 damage a second for 30 prime, MapLevelGenerator.GenerateSpawnWaves),
         // each of four upgrades adds half of it for half the price (so the prime the kills bring buys damage too), and its range keeps a passing creep
         // in reach for a few shots from a node beside the path.
-        private static void InitializaTowerEntitySettings()
+        private static void InitializeTowerEntitySettings()
         {
             foreach (var cardType in _cardTypes.Values.OfType<TowerCardType>())
             {

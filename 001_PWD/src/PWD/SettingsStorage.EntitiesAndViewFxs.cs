@@ -9,7 +9,7 @@ namespace PWD {
 
             InitializeCreepEntitySettings();
             InitializeBossEntitySettings();
-            InitializaTowerEntitySettings();
+            InitializeTowerEntitySettings();
             InitializeMagicEntitySettings();
             InitializeEventEntitySettings();
             InitializeTotemEntitySettings();
