@@ -87,7 +87,7 @@ namespace PWD
         private void LoadMapPrefab()
         {
             UIAtlasedSprite.PrecacheOnAwake = false;
-            GameObject map = GameObject.Instantiate(Resources.Load<GameObject>("UI/WorldMap/Map")) as GameObject;
+            GameObject map = GameObject.Instantiate(Resources.Load<GameObject>("UI/WorldMap/Map"));
 	        if(map != null)
             {
                 var uiBasicSprites = map.GetComponentsInChildren(typeof(UIBasicSprite), true);

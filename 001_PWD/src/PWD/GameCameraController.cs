@@ -383,7 +383,7 @@ namespace PWD
                 return;
             }
             var parent = _transform.parent;
-            _cameraAnimation = Instantiate(Library.Instance.cameraAnimation) as Animation;
+            _cameraAnimation = Instantiate(Library.Instance.cameraAnimation);
             _cameraAnimation.transform.parent = parent;
             _transform.parent = _cameraAnimation.transform;
         }

@@ -132,7 +132,7 @@ namespace PWD
 
                 if (prefab != null)
 				{
-					_currentView = UnityEngine.Object.Instantiate(prefab) as GameObject;
+					_currentView = UnityEngine.Object.Instantiate(prefab);
 					_currentView.name = prefabName;
 					_currentView.transform.parent = this.transform;
 					_currentView.transform.localPosition = Vector3.zero;

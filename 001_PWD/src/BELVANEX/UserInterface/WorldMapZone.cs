@@ -79,7 +79,7 @@ namespace BELVANEX.UserInterface {
 				
 				if(Pivot != null) {
 					var prefab = Resources.Load("UI/WorldMap/MapPoints/UnlockIcon") as GameObject;
-					var go = NGUITools.AddChild(Pivot, prefab as GameObject);
+					var go = NGUITools.AddChild(Pivot, prefab);
 					_unlockComponent = go.GetComponent<WorldMapZoneUnlockIcon>();
 					_unlockComponent.ClickDelegate = OnIspectButton;
 				}

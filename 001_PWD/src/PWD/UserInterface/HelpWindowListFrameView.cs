@@ -26,7 +26,7 @@ namespace PWD.UserInterface
 
 			for (var i = this._buttons.Count; i < value; i++)
 			{
-				var button = (ButtonView)GameObject.Instantiate(this.itemTemplate, this.gridContainer.transform, false);
+				var button = GameObject.Instantiate(this.itemTemplate, this.gridContainer.transform, false);
 				button.DataIndex = i;
 				button.OnClickEvent += this.OnButtonClickHandler;
 				this._buttons.Add(button);

@@ -266,7 +266,7 @@ namespace PWD.UserInterface
 
             FuseAnimationCamera.gameObject.SetActive(true);
 
-            var go = Instantiate(job.Result) as GameObject;
+            var go = Instantiate(job.Result);
             go.transform.parent = _fuseAnimationsContainer.transform;
             go.transform.localScale = Vector3.one*0.115f;
             go.transform.localPosition = new Vector3(0f, 400f, 0f);
@@ -714,7 +714,7 @@ namespace PWD.UserInterface
                 yield break;
             }
 
-            _evoleAnimation = Instantiate(job.Result) as GameObject;
+            _evoleAnimation = Instantiate(job.Result);
             _evoleAnimation.transform.parent = transform;
             _evoleAnimation.transform.localScale = Vector3.one * 100f;
             _evolveAnimationView = _evoleAnimation.GetComponentInChildrenRecursivly<InfocardView>();
