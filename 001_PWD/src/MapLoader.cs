@@ -50,7 +50,7 @@ public class MapLoader
         TextAsset textAsset = Resources.Load<TextAsset>(loadedPath);
         if(textAsset != null)
         {
-            tileMap = XmlSerializer<TileMap>.Deserialize(textAsset.text) as TileMap;
+            tileMap = XmlSerializer<TileMap>.Deserialize(textAsset.text);
         }
         else
         {
@@ -124,7 +124,7 @@ public class MapLoader
         TextAsset textAsset = Resources.Load<TextAsset>(loadedPath);
         if(textAsset != null)
         {
-            tileGroupSettings = XmlSerializer<TileGroupSettings>.Deserialize(textAsset.text) as TileGroupSettings;
+            tileGroupSettings = XmlSerializer<TileGroupSettings>.Deserialize(textAsset.text);
             return tileGroupSettings;
         }
         else

@@ -2643,7 +2643,7 @@ namespace PWD
                         LifeTime = TimeSpan.FromDays(1),
                         Repeatable = false,
                         Rebuyable = false,
-                    } as ContextOfferSetting;
+                    };
 
                     // The LootId is the bare offer name with no Booster suffix, unlike every
                     // hand-written offer above. Price comes from prices[i], so the level delta at
