@@ -57,7 +57,7 @@ namespace BELVANEX
 
             var progression = _eventManager.GetProgression(zoneEvent);
             var stamina = ConstantData.BoostEventStaminaValue(zoneEvent.MaxStamina, active);
-            var currentStamina = (int) (active ? progression.CounterEx + 5 : progression.CounterEx - 5);
+            var currentStamina = active ? progression.CounterEx + 5 : progression.CounterEx - 5;
             currentStamina = Math.Max(0, Math.Min(stamina.Total, currentStamina));
             progression.CounterEx = (SecureInt)currentStamina;
 

@@ -378,7 +378,7 @@ namespace PWD
             }
 
             //pick new item
-            int itemIndex = lootRandom.FindRequiredItem(progression.IntParams, (int) (progression.Counter + 1));
+            int itemIndex = lootRandom.FindRequiredItem(progression.IntParams, progression.Counter + 1);
 
             //if there is no dependend item, choose any random item
             if (itemIndex == -1)

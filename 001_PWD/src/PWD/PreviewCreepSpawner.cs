@@ -145,7 +145,7 @@ namespace PWD
             var fRotation = 0f;
             if (waveSettings.Swarm > 0)
             {
-                fAngle = 360f / (int)(waveSettings.Swarm + 1);
+                fAngle = 360f / (waveSettings.Swarm + 1);
                 fRotation = UnityEngine.Random.Range(0f, 360f);
             }
 

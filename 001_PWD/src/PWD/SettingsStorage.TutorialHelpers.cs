@@ -55,7 +55,7 @@ namespace PWD
             {
                 Screen = TutorialScreens.WorldMap,
                 ActivationTrigger = TutorialHelperTriggers.AvailableAmountOfPrime,
-                ActivationMinValue = (int) GetShopItemSettingByHeader("RareBooster").Price,
+                ActivationMinValue = GetShopItemSettingByHeader("RareBooster").Price,
                 DeactivationTrigger = TutorialHelperTriggers.BoughtBooster,
                 Priority = 2,
                 Title = "tutorial_W2_title",

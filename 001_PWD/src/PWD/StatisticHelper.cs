@@ -26,7 +26,7 @@ namespace PWD
 				{ "id", card.CardType.Id },
 				{ "kind", card.Kind.ToString() },
 				{ "rarity", (int)card.Upgrades.Rarity },
-				{ "fuse_level", (int)card.Upgrades.FuseLevel },
+				{ "fuse_level", card.Upgrades.FuseLevel },
 				{ "shared", shared }
 			};
 		}

@@ -740,7 +740,7 @@ using Random = UnityEngine.Random;
 				for (int i = 0; i <= 7; ++i) _rarityStars[i].gameObject.SetActive(false);
 
 				_rarityLetter.text = string.Empty;
-				_border.color = UiUtils.GetBorderEvolColor((int)Booster.Rarity);
+				_border.color = UiUtils.GetBorderEvolColor(Booster.Rarity);
 			}
 			else if (!Model[InfocardBoolData.IsResource])
 			{
@@ -952,7 +952,7 @@ using Random = UnityEngine.Random;
 				Id = CardInstance.CardType.Id,
 				Colored = true,
 				Upgrade = Contexts.ContextKeyResolverParams.UpgradeType.Evolve,
-				OldRarity = (int)(CardInstance.Upgrades.Rarity - 1)
+				OldRarity = CardInstance.Upgrades.Rarity - 1
 			});
 			_description.text = TextManager.ParseAndFormat(CardInstance.CardType.DescriptionKey, ctx);
 			RecalculateDescriptionSize();

@@ -5,8 +5,8 @@ namespace MongoDB.Bson
     public class BsonType
     {
         public const int Double = 1;
-        public const int Int32 = (int)0x10;
-        public const int Int64 = (int)0x12;
+        public const int Int32 = 0x10;
+        public const int Int64 = 0x12;
     }
 }
 
