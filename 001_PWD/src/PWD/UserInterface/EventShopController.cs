@@ -297,7 +297,7 @@ namespace PWD.UserInterface
             swipeData.Currency = nextCard.Currency;
             swipeData.EssenceCurrency = nextCard.EssenceCurrency;
 
-            swipeData.Price = (int) nextCard.Price;
+            swipeData.Price = nextCard.Price;
             swipeData.Card = nextCard;
 
             return swipeData;
@@ -326,7 +326,7 @@ namespace PWD.UserInterface
             swipeData.Currency = nextCard.Currency;
             swipeData.EssenceCurrency = nextCard.EssenceCurrency;
 
-            swipeData.Price = (int) nextCard.Price;
+            swipeData.Price = nextCard.Price;
             swipeData.Card = nextCard;
 
             return swipeData;

@@ -113,7 +113,7 @@ namespace PWD.UserInterface
 			string iconName = string.Empty;
 			switch( card.Kind ){
 				case CardInstanceKind.Rune:
-					iconName = GetRarityForView(card) > (int)CardRarity.Mythic ? 
+					iconName = GetRarityForView(card) > CardRarity.Mythic ? 
 							   RUNE_TEXTURE_DEFAULT_PLACEHOLDER :
 							   string.Format( RUNE_TEXTURE_PLACEHOLDER_FORMAT,
 										GetRarityForView(card) );
@@ -153,7 +153,7 @@ namespace PWD.UserInterface
 		
 		public static int GetRarityForView( ICardInstance card ){
 			if( card.Kind == CardInstanceKind.Resource )
-				return (int)CardRarity.Common;
+				return CardRarity.Common;
 
 			if( card.Kind == CardInstanceKind.Rune )
 				return (int)card.Upgrades.Rarity;

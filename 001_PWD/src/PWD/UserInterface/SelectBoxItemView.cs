@@ -70,7 +70,7 @@ namespace PWD.UserInterface
             Lock(card.IsUsedInMining);
 
             var upgrades = card.Upgrades;
-            SetRarity((int)(upgrades.Rarity + 1));
+            SetRarity(upgrades.Rarity + 1);
             SetChantLevel(upgrades.FuseLevel, ConstantData.GetMaxFuseLevel((int)upgrades.Rarity));
         }
 

@@ -135,7 +135,7 @@ namespace PWD.UserInterface
         {
             // Star i is lit when i is at most the card's rarity, so rarity ordinal 2 lights stars
             // 0, 1 and 2 and hides the rest.
-            for (int i = 0; i <= (int) CardRarity.Final; ++i)
+            for (int i = 0; i <= CardRarity.Final; ++i)
             {
                 _rarityStars[i].SetActive(i <= (int) cardInstance.Upgrades.Rarity);
             }

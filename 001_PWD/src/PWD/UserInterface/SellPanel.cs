@@ -225,7 +225,7 @@ namespace PWD.UserInterface
                             Ui.Get<ModalController>().Confirm(TextManager.ParseAndFormat("warning_title"),
                                 TextManager.ParseAndFormat("sell_warning_1"), confirm, cancel));
                     }
-                    if (GetSelectedCards().Any(instance => (int)instance.Upgrades.Rarity >= (int)CardRarity.Silver && instance.CardType.Role != CardRole.FuseEnchant && instance.CardType.Role != CardRole.UseEnchant))
+                    if (GetSelectedCards().Any(instance => (int)instance.Upgrades.Rarity >= CardRarity.Silver && instance.CardType.Role != CardRole.FuseEnchant && instance.CardType.Role != CardRole.UseEnchant))
                     {
                         queue.Enqueue((confirm, cancel) =>
                             Ui.Get<ModalController>().Confirm(TextManager.ParseAndFormat("warning_title"),

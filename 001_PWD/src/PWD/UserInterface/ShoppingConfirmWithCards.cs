@@ -89,7 +89,7 @@ namespace PWD.UserInterface
 		private void SetShopItemPurchase()
 		{
 			ShopItemSetting shopItem = _context.ShopItem;
-			int countX1Loot = _context.overridePrice ? _context.priceX : (int)shopItem.XTimes;
+			int countX1Loot = _context.overridePrice ? _context.priceX : shopItem.XTimes;
 			string price = _context.overridePrice ? _context.price.ToString() : shopItem.Price.ToString();
 			string priceX10 = _context.overridePrice ? _context.priceX10.ToString() : shopItem.XTimesPrice.ToString();
 			bool isEssence = shopItem.Currency == ResourceTypes.Essence || _context.overridePrice;

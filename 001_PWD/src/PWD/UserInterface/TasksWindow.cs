@@ -577,7 +577,7 @@ namespace PWD.UserInterface
         }
         else
         {
-          itemView.SetData(progress, (int)(tmp[i - 1].PvPRank + 1));
+          itemView.SetData(progress, tmp[i - 1].PvPRank + 1);
         }
       }
 
