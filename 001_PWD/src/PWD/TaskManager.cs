@@ -491,7 +491,7 @@ namespace PWD
             var jobsToRemove = new List<string>();
             foreach (var job in _taskData.JobProgressDict.Values)
             {
-                var maxProgress = (SecureInt) job.Settings.MaxProgress;
+                var maxProgress = job.Settings.MaxProgress;
                 if (job.Progress >= maxProgress && !job.Claimed)
                 {
                     job.Outdated = true;
