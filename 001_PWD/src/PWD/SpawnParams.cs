@@ -38,8 +38,8 @@ namespace PWD
             return new SpawnParams(){
                 EntitySettings = SettingsStorage.GetEntitySettings(spawnEntitySettings.EntityName),
                 CheckDead = spawnEntitySettings.CheckDead,
-                DelayWave = (float)spawnEntitySettings.DelayWave/2, 
-                DelayBetween = (float)spawnEntitySettings.DelayBetween/2,
+                DelayWave = spawnEntitySettings.DelayWave/2, 
+                DelayBetween = spawnEntitySettings.DelayBetween/2,
                 Count = (int)spawnEntitySettings.Count,
                 Swarm = (int)spawnEntitySettings.Swarm, 
                 AdditionalModifiers = spawnEntitySettings.AdditionalModifiers
