@@ -72,7 +72,7 @@ namespace PWD
                 if (GlobalFogComponent.CurrentGlobalFog == null)
                 {
                     if (SpawnManager.Instance != null)
-                        SpawnManager.Instance.SpawnEntity(SettingsStorage.GetEntitySettings(Settings.DefaultManagerEntityName), (ModifierSettings[])null, (Entity)null, Vector3.zero);
+                        SpawnManager.Instance.SpawnEntity(SettingsStorage.GetEntitySettings(Settings.DefaultManagerEntityName), null, null, Vector3.zero);
                     else
                     {
                         var mng = EntityBuilder.Build(SettingsStorage.GetEntitySettings(Settings.DefaultManagerEntityName), Owner.Modifiers.Rarity, Owner.Modifiers.FoilLevel, Owner, null);

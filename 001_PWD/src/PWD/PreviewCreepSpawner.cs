@@ -93,7 +93,7 @@ namespace PWD
             entitySettings = EntityBuilder.GetEntityPlaceholderSettings(entitySettings);
 
             var entity = EntityBuilder.Build(entitySettings, group.Owner.Modifiers.Rarity, group.Owner.Modifiers.FoilLevel,
-                group.Owner, (EntityModifiers)null);
+                group.Owner, null);
             entity.Start(startPos);
             EntityManager.Instance.AddEntity(entity);
             _spawnedEntities.Add(entity);
@@ -151,7 +151,7 @@ namespace PWD
 
             for (var i = 0; i <= waveSettings.Swarm; i++)
             {
-                var entity = EntityBuilder.Build(waveEntitySettings, -1, -1, (Entity)null, (EntityModifiers)null);
+                var entity = EntityBuilder.Build(waveEntitySettings, -1, -1, null, null);
 
                 var nodes = (_spawnManager.PathDict[waveSettings.PathName].Clone() as Node[]);
                 var path = new PathComponent(nodes, 0, nodes[0]);

@@ -224,7 +224,7 @@ namespace PWD
 		public string Get(string locale)
 		{
 			ExternalLocalizedStringEntry localizedStringEntry = Enumerable.FirstOrDefault<ExternalLocalizedStringEntry>((IEnumerable<ExternalLocalizedStringEntry>)this.Localizations, (Func<ExternalLocalizedStringEntry, bool>)(x => x.LocaleId == locale));
-			return localizedStringEntry == null ? (string)null : localizedStringEntry.Text;
+			return localizedStringEntry == null ? null : localizedStringEntry.Text;
 		}
 	}
 

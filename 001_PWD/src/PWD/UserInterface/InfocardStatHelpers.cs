@@ -338,7 +338,7 @@ namespace PWD.UserInterface
 				statData3 = GetStatValue(cardInstance, null, stat, originRarity + 1);
 			}
 			statData.Value = statData3.Value - statData2.Value;
-			statData.AddValue = ((!statData3.AddValue.HasValue || !statData2.AddValue.HasValue) ? ((float?)null) : new float?(statData3.AddValue.Value - statData2.AddValue.Value));
+			statData.AddValue = ((!statData3.AddValue.HasValue || !statData2.AddValue.HasValue) ? null : new float?(statData3.AddValue.Value - statData2.AddValue.Value));
 			statData.Format = statData3.Format;
 			statData.ModifierType = statData3.ModifierType;
 			statData.Postfix = statData3.Postfix;

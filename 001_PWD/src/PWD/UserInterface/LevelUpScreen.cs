@@ -158,7 +158,7 @@ namespace PWD.UserInterface
     {
       foreach (string bundleTextureName in ((IEnumerable<string>) this._bundleTextureNames).Distinct<string>())
       {
-        Core.TextureCache.Subscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), (Action) null);
+        Core.TextureCache.Subscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), null);
         Core.TextureCache.LoadPersistent(bundleTextureName);
       }
       for (int index = 0; index < this._texturesToLoad.Length; ++index)
@@ -183,7 +183,7 @@ namespace PWD.UserInterface
     {
       foreach (string bundleTextureName in ((IEnumerable<string>) this._bundleTextureNames).Distinct<string>())
       {
-        Core.TextureCache.UnSubscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), (Action) null);
+        Core.TextureCache.UnSubscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), null);
         Core.TextureCache.MarkAsPersistent(bundleTextureName, false);
         this._texturesState[bundleTextureName] = false;
       }
