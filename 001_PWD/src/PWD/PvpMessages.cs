@@ -115,7 +115,7 @@ namespace PWD
 
 		public override string ToString()
 		{
-			string str = "ServiceMessage  " + (object)this.MessageType;
+			string str = "ServiceMessage  " + this.MessageType;
 			if (!string.IsNullOrEmpty(this.Info))
 				str = str + " " + this.Info;
 			return str;
@@ -161,7 +161,7 @@ namespace PWD
 
 		public override string ToString()
 		{
-			return "Profile commited: " + (object)this.Code + " " + this.ClientCommitId + " " + (object)this.Sequence;
+			return "Profile commited: " + this.Code + " " + this.ClientCommitId + " " + this.Sequence;
 		}
 	}
 
@@ -634,7 +634,7 @@ namespace PWD
 
 		public override string ToString()
 		{
-			return "PvpAttackMessage " + (object)this.Type;
+			return "PvpAttackMessage " + this.Type;
 		}
 
 		public PvpAttackMessage()
@@ -700,7 +700,7 @@ namespace PWD
 
 		public override string ToString()
 		{
-			return "Resource: " + (object)this.Action + " " + (object)this.Delta + " " + (object)this.ResourceType;
+			return "Resource: " + this.Action + " " + this.Delta + " " + this.ResourceType;
 		}
 
 		public ResourceTransactionMessage()
@@ -728,7 +728,7 @@ namespace PWD
 
 		public override string ToString()
 		{
-			return string.Format("ClientNotificationMessage type={0} value={1} string='{2}'", (Notification), (object)this.Value, this.StringValue);
+			return string.Format("ClientNotificationMessage type={0} value={1} string='{2}'", Notification, this.Value, this.StringValue);
 		}
 
 		public ClientNotificationMessage()

@@ -195,7 +195,7 @@ namespace PWD.UserInterface
             }
             else
             {
-              Log.Warning(LogChannels.Unspecified, "CardInstance is null for GameBonus card. Level {0}", (object) this._level);
+              Log.Warning(LogChannels.Unspecified, "CardInstance is null for GameBonus card. Level {0}", this._level);
             }
             break;
           case GameBonus.IncreaseRpveLootSlotsCount:
@@ -232,7 +232,7 @@ namespace PWD.UserInterface
             this._shipCrewIcon.SetSpriteName("ship_big");
             break;
           default:
-            Log.Warning(LogChannels.Unspecified, "Not implemented level up bonus {0}", (object) bonus);
+            Log.Warning(LogChannels.Unspecified, "Not implemented level up bonus {0}", bonus);
             break;
         }
       }
