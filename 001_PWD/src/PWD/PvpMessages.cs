@@ -223,7 +223,7 @@ namespace PWD
 
 		public string Get(string locale)
 		{
-			ExternalLocalizedStringEntry localizedStringEntry = Enumerable.FirstOrDefault<ExternalLocalizedStringEntry>((IEnumerable<ExternalLocalizedStringEntry>)this.Localizations, (Func<ExternalLocalizedStringEntry, bool>)(x => x.LocaleId == locale));
+			ExternalLocalizedStringEntry localizedStringEntry = Enumerable.FirstOrDefault<ExternalLocalizedStringEntry>(this.Localizations, x => x.LocaleId == locale);
 			return localizedStringEntry == null ? null : localizedStringEntry.Text;
 		}
 	}
@@ -492,7 +492,7 @@ namespace PWD
 		{
 			get
 			{
-				return Enumerable.OfType<ICardInstance>((IEnumerable)this._attackerCards);
+				return Enumerable.OfType<ICardInstance>(this._attackerCards);
 			}
 		}
 

@@ -244,7 +244,7 @@ namespace PWD.UserInterface
     {
       if (this._changers != null)
       {
-        foreach (LevelUpLootView.ViewChanger changer in ((IEnumerable<LevelUpLootView.ViewChanger>) this._changers).Where<LevelUpLootView.ViewChanger>((Func<LevelUpLootView.ViewChanger, bool>) (c => c.Bonus == bonus.Bonus)))
+        foreach (LevelUpLootView.ViewChanger changer in this._changers.Where<LevelUpLootView.ViewChanger>(c => c.Bonus == bonus.Bonus))
         {
           if (!((UnityEngine.Object) changer.Target == (UnityEngine.Object) null) && (bonus.Bonus != GameBonus.IncreaseResource || bonus.PlayerResource.Type.Type == changer.ResourceType))
           {
@@ -273,10 +273,10 @@ namespace PWD.UserInterface
         LootSettings lootSettings = SettingsStorage.LootSettings[randomLootName];
         if (lootSettings.Ranges != null && lootSettings.Ranges.Length == 1)
         {
-          LootRange range = ((IEnumerable<LootRange>) lootSettings.Ranges).FirstOrDefault();
+          LootRange range = lootSettings.Ranges.FirstOrDefault();
           if (range.Buckets != null && range.Buckets.Length == 1)
           {
-            LootBucket bucket = ((IEnumerable<LootBucket>) range.Buckets).FirstOrDefault();
+            LootBucket bucket = range.Buckets.FirstOrDefault();
             return bucket.Content != null && !string.IsNullOrEmpty(bucket.Content.CardId);
           }
         }

@@ -100,7 +100,7 @@ namespace PWD.UserInterface
         Info = new ConstantData.LevelUpBonusInfo("premium_description", 5.ToString(), "money_icon", "CommonAtlas")
       };
       this.SetLootViewBonus(this._premiumLootView, bonus1, thisLevel);
-      ConstantData.LevelUpBonus bonus2 = ConstantData.GetLevelUpBonuses(thisLevel).FirstOrDefault<ConstantData.LevelUpBonus>((Func<ConstantData.LevelUpBonus, bool>) (b => !b.HideInLevelUpScreen));
+      ConstantData.LevelUpBonus bonus2 = ConstantData.GetLevelUpBonuses(thisLevel).FirstOrDefault<ConstantData.LevelUpBonus>(b => !b.HideInLevelUpScreen);
       if (bonus2 != null)
       {
         LevelUpLootView levelUpLootView = this.CreateLootView(this._thisLootView, this._thisLootGrid, bonus2, thisLevel);
@@ -109,7 +109,7 @@ namespace PWD.UserInterface
       if (thisLevel < 90)
       {
         int level = thisLevel + 1;
-        ConstantData.LevelUpBonus bonus3 = ConstantData.GetLevelUpBonuses(level).FirstOrDefault<ConstantData.LevelUpBonus>((Func<ConstantData.LevelUpBonus, bool>) (b => !b.HideInLevelUpScreen));
+        ConstantData.LevelUpBonus bonus3 = ConstantData.GetLevelUpBonuses(level).FirstOrDefault<ConstantData.LevelUpBonus>(b => !b.HideInLevelUpScreen);
         if (bonus3 != null)
         {
           this.CreateLootView(this._nextLootView, this._nextLootGrid, bonus3, level);
@@ -156,7 +156,7 @@ namespace PWD.UserInterface
 
     private void LoadBundledTextures()
     {
-      foreach (string bundleTextureName in ((IEnumerable<string>) this._bundleTextureNames).Distinct<string>())
+      foreach (string bundleTextureName in this._bundleTextureNames.Distinct<string>())
       {
         Core.TextureCache.Subscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), null);
         Core.TextureCache.LoadPersistent(bundleTextureName);
@@ -170,7 +170,7 @@ namespace PWD.UserInterface
     private void OnTextureLoad(Texture2D texture2D)
     {
       this._texturesState[texture2D.name] = true;
-      if (!this._texturesState.All<KeyValuePair<string, bool>>((Func<KeyValuePair<string, bool>, bool>) (pair => pair.Value)))
+      if (!this._texturesState.All<KeyValuePair<string, bool>>(pair => pair.Value))
         return;
       this.Enable();
       this._timeShown = DateTime.UtcNow;
@@ -181,7 +181,7 @@ namespace PWD.UserInterface
 
     private void UnloadBundledTextures()
     {
-      foreach (string bundleTextureName in ((IEnumerable<string>) this._bundleTextureNames).Distinct<string>())
+      foreach (string bundleTextureName in this._bundleTextureNames.Distinct<string>())
       {
         Core.TextureCache.UnSubscribe(bundleTextureName, new Action<Texture2D>(this.OnTextureLoad), null);
         Core.TextureCache.MarkAsPersistent(bundleTextureName, false);
