@@ -246,7 +246,7 @@ namespace PWD.UserInterface
       {
         foreach (LevelUpLootView.ViewChanger changer in this._changers.Where<LevelUpLootView.ViewChanger>(c => c.Bonus == bonus.Bonus))
         {
-          if (!((UnityEngine.Object) changer.Target == (UnityEngine.Object) null) && (bonus.Bonus != GameBonus.IncreaseResource || bonus.PlayerResource.Type.Type == changer.ResourceType))
+          if (!(changer.Target == null) && (bonus.Bonus != GameBonus.IncreaseResource || bonus.PlayerResource.Type.Type == changer.ResourceType))
           {
             changer.Target.transform.localPosition = changer.Position;
             changer.Target.transform.localEulerAngles = changer.Rotation;

@@ -9,7 +9,7 @@ namespace PWD.UserInterface
 
     public void Init(string location)
     {
-      if (!((UnityEngine.Object) this._locationIcon != (UnityEngine.Object) null))
+      if (!(this._locationIcon != null))
         return;
       if (!string.IsNullOrEmpty(location) && location != "N/A")
       {
