@@ -879,7 +879,7 @@ namespace PWD
                 Log.Error(LogChannels.Profile, "Cannot sell card, cannot remove card from collection. ID: {0}", card.CardType.Id);
                 return false;
             }
-            RemoveFromCache((ICardInstance)regCard);
+            RemoveFromCache(regCard);
             UpdateCacheStatesAll(CardUpgradeStates.All);
             UpdateMaxFuseCard(card);
 
@@ -1220,7 +1220,7 @@ namespace PWD
         private void AddCountInCard(ICardInstance card, int addCount)
         {
             var upperLimitOfUseCount = EntityCardType.GetMaxUseCountForRarity(card.Upgrades.Rarity, card.CardType);
-            card.Upgrades.UseCount = Math.Min((int)(card.Upgrades.UseCount + addCount), upperLimitOfUseCount);
+            card.Upgrades.UseCount = Math.Min(card.Upgrades.UseCount + addCount, upperLimitOfUseCount);
         }
 
         /// <summary>
