@@ -952,8 +952,7 @@ namespace PWD
       var index = lootTable.FindItem(itemCount, (float) _random.NextDouble());
       var itemSettings = lootTable.Items[index];
 
-      var retVal = LootSystem.GetAndAddCard(itemSettings.ItemKey, CurrencyAction.DailyReward);
-      return retVal;
+      return LootSystem.GetAndAddCard(itemSettings.ItemKey, CurrencyAction.DailyReward);
     }
 
     public void UpdateNextDailyReward()
@@ -1002,8 +1001,7 @@ namespace PWD
     {
       get
       {
-        var drt = (_data.CurrentDailyRewardIndex < ConstantData.DailyRewardsInMonthCount) ? Core.Client.DailyRewardsConfig.IntroTable : Core.Client.DailyRewardsConfig.MainTable;
-        return drt;
+        return (_data.CurrentDailyRewardIndex < ConstantData.DailyRewardsInMonthCount) ? Core.Client.DailyRewardsConfig.IntroTable : Core.Client.DailyRewardsConfig.MainTable;
       }
     }
 
@@ -1035,10 +1033,9 @@ namespace PWD
     {
       get
       {
-        var rv = Core.Client.DailyRewardsConfig != null && 
+        return Core.Client.DailyRewardsConfig != null && 
                  (Level > ConstantData.MinDailyRewardPlayerLevel) && 
                  (_data.NextDailyRewardTime < CurrentTime);
-        return rv;
       }
     }
 
