@@ -128,7 +128,7 @@ namespace PWD
 
 		private void GiveLevelUpBonuses(int level, ICardInstance randScientistForActualLevel)
 		{
-      Resources.UpdateResource(ResourceTypes.Premium, 5, CurrencyAction.LevelUp, EssenceTypes.Air, 0);
+      Resources.UpdateResource(ResourceTypes.Premium, ConstantData.LevelUpPremiumBonus, CurrencyAction.LevelUp, EssenceTypes.Air, 0);
 			foreach (ConstantData.LevelUpBonus bonus in ConstantData.GetLevelUpBonuses(level).ToArray<ConstantData.LevelUpBonus>())
 			{
 				Log.Info(LogChannels.Profile, "Level up {0} bonus = {1} amount = {2} resource = {3}", new object[]

@@ -127,7 +127,7 @@ namespace PWD
                     {
                         if (cNum > 0)
                         {
-                            float bounty = (float)loot2.Amount * 5f / 100.0f;
+                            float bounty = (float)loot2.Amount * ConstantData.PercentBonusResourceForRaidChallenge / 100.0f;
                             loot2.Amount = (int)Math.Ceiling(loot2.Amount + bounty);
                         }
 
@@ -150,7 +150,7 @@ namespace PWD
                 {
                     ShowPvePoint(state, ShowMapPointType.Inactive, PointVisibilityReason.Complete);
                     ReduceChanceOfLevelPrefab(
-                        SettingsStorage.GetMapLevelSettings(state.CachedInfo.LevelName).PrefabName, 50f);
+                        SettingsStorage.GetMapLevelSettings(state.CachedInfo.LevelName).PrefabName, ConstantData.LevelPrefabChancePercentReduceAfterWin);
                     _lastWinPvePointName = state.PointName;
                 }
 

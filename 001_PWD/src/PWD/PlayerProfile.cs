@@ -536,9 +536,9 @@ namespace PWD
 			FillTransientData();
 			
 			// initial loot
-			Resources.UpdateResource(ResourceTypes.Prime, 750, CurrencyAction.Startup, EssenceTypes.Air);
-			Resources.UpdateResource(ResourceTypes.Premium, 20, CurrencyAction.Startup, EssenceTypes.Air);
-            Resources.UpdateResource(ResourceTypes.Keys, 9, CurrencyAction.Startup, EssenceTypes.Air);
+			Resources.UpdateResource(ResourceTypes.Prime, ConstantData.StartupPrime, CurrencyAction.Startup, EssenceTypes.Air);
+			Resources.UpdateResource(ResourceTypes.Premium, ConstantData.StartupPremium, CurrencyAction.Startup, EssenceTypes.Air);
+            Resources.UpdateResource(ResourceTypes.Keys, ConstantData.StartupKeys, CurrencyAction.Startup, EssenceTypes.Air);
 			
             // open starting zone
 			UnlockZone("Zone01_Start", false, true, true);
@@ -864,7 +864,7 @@ namespace PWD
                 }
                 var levelSettings = SettingsStorage.GetMapLevelSettings(report.LevelName);
                 string levelName = levelSettings.PrefabName;
-                ReduceChanceOfLevelPrefab(levelName, 50f);
+                ReduceChanceOfLevelPrefab(levelName, ConstantData.LevelPrefabChancePercentReduceAfterWin);
                 _lastWinPvePointName = state.PointName;
             }
             UpdateAllNextPveSpawn(true);
