@@ -451,7 +451,7 @@ namespace PWD
         Stopwatch stopwatch = new Stopwatch();
         stopwatch.Start();
         LocalProfile localProfile = new LocalProfile();
-        localProfile.Version = 91;
+        localProfile.Version = PlayerProfileData.PROFILE_DATA_MAJOR_VERSION;
         List<long> timestamps = new List<long>();
         timestamps.Add(stopwatch.ElapsedMilliseconds);
         localProfile.IsEncrypted = true;
@@ -611,12 +611,12 @@ namespace PWD
 				Log.Error(LogChannels.Profile, "Error parsing local profile: " + ex, new object[0]);
 				return false;
 			}
-			if (localProfile.Version != 91)
+			if (localProfile.Version != PlayerProfileData.PROFILE_DATA_MAJOR_VERSION)
 			{
 				Log.Warning(LogChannels.Profile, "Local profile version mismatch, expected {0} got {1}", new object[]
 				{
 					localProfile.Version,
-					91
+					PlayerProfileData.PROFILE_DATA_MAJOR_VERSION
 				});
 				return false;
 			}

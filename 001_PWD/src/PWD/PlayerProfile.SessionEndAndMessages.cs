@@ -508,7 +508,7 @@ namespace PWD
         public void BeginCommit(out byte[] serialized)
         {
             _versionedData.RetryCommit = true;
-            _versionedData.Version.ProfileMajorDataVersion = 91;
+            _versionedData.Version.ProfileMajorDataVersion = PlayerProfileData.PROFILE_DATA_MAJOR_VERSION;
             Log.Info(LogChannels.Ngui, "Committing profile CB:{0} CC:{1}", _versionedData.Version.BaseCommitId, _versionedData.Version.CommitId);
 
             EnqueueSocialIds();
