@@ -280,7 +280,7 @@ namespace PWD
         public void UpdateMagicDeckSize(int level)
         {
             int valueBonus = ConstantData.GetTotalLevelBonus(GameBonus.IncreaseMagicDeck, level);
-            int newValue = Math.Min(1 + valueBonus, 4);
+            int newValue = Math.Min(ConstantData.StartupMagicDeckSize + valueBonus, ConstantData.MaxMagicInDeck);
 
             // удалить карты за пределами нового количества слотов, если какие есть
             if (newValue < _data.MagicDeckSize)
@@ -307,7 +307,7 @@ namespace PWD
         public void UpdateTowerDeckSize(int level)
         {
             int valueBonus = ConstantData.GetTotalLevelBonus(GameBonus.IncreaseTowerDeck, level);
-            int newValue = Math.Min(3 + valueBonus, 8);
+            int newValue = Math.Min(ConstantData.StartupTowerDeckSize + valueBonus, ConstantData.MaxTowersInDeck);
 
             if (newValue < _data.TowerDeckSize)
             {
@@ -336,7 +336,7 @@ namespace PWD
             {
                 if (_maxRuneCardCountCache < 0)
                 {
-                    _maxRuneCardCountCache = 15 + ConstantData.GetTotalLevelBonus(GameBonus.IncreaseMaxRuneCardCount, _common.Level) + _data.RunesInventoryIncreasedTimes * 5;
+                    _maxRuneCardCountCache = ConstantData.StartupRuneCardCount + ConstantData.GetTotalLevelBonus(GameBonus.IncreaseMaxRuneCardCount, _common.Level) + _data.RunesInventoryIncreasedTimes * ConstantData.RuneInventoryIncreaseUnitSize;
                     _maxRuneCardCountCache += (int) _common.ShipManager.GetTotalCabinBonus(CabinTalentType.IncreaseInventorySize);
                 }
 
@@ -362,7 +362,7 @@ namespace PWD
             {
                 if (_maxOtherCardCountCache < 0)
                 {
-                    _maxOtherCardCountCache = 30 + ConstantData.GetTotalLevelBonus(GameBonus.IncreaseMaxOtherCardCount, _common.Level) + _data.OtherCardInventoryIncreasedTimes * 5;
+                    _maxOtherCardCountCache = ConstantData.StartupOtherCardCount + ConstantData.GetTotalLevelBonus(GameBonus.IncreaseMaxOtherCardCount, _common.Level) + _data.OtherCardInventoryIncreasedTimes * ConstantData.OtherCardInventoryIncreaseUnitSize;
                     _maxOtherCardCountCache += (int) _common.ShipManager.GetTotalCabinBonus(CabinTalentType.IncreaseInventorySize);
                 }
 
@@ -1663,7 +1663,7 @@ namespace PWD
                 }
             }
 
-            _data.Version = 6;
+            _data.Version = SharedConsts.CARD_COLLECTION_VERSION;
         }
 
         private static T CheckCardType<T>(ICardInstance instance) where T : BaseCardInstance
