@@ -84,7 +84,7 @@ namespace PWD
 			{
 				if (!_randomShopSlotCount.HasValue)
 				{
-					_randomShopSlotCount = 6;
+					_randomShopSlotCount = ConstantData.RANDOM_SHOP_SLOTS;
 				}
 
 				return _randomShopSlotCount.Value;
@@ -330,9 +330,9 @@ namespace PWD
 		{
 			if (_data.NextFreeRefreshReset < currentTime)
 			{
-				if (_data.FreeRefreshCount < 3)
+				if (_data.FreeRefreshCount < ConstantData.RandomShopFreeRefreshCount)
 				{
-					_data.FreeRefreshCount = 3;
+					_data.FreeRefreshCount = ConstantData.RandomShopFreeRefreshCount;
 
 					DateTime localNextReset = currentTime.ToLocalTime() + ConstantData.RandomShopFreeRefreshResetCooldown;
 					_data.NextFreeRefreshReset = new DateTime(localNextReset.Year, localNextReset.Month, localNextReset.Day, 19, 00, 00, DateTimeKind.Local).ToUniversalTime();

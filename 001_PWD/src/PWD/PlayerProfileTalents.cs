@@ -205,7 +205,7 @@ namespace PWD
 			if (craftState != null && craftState.CraftComplete)
 			{
 				var activeTalents = GetActiveTalents(craftState.CraftingTalent.Type);
-				if (activeTalents.Count == 3)
+				if (activeTalents.Count == ConstantData.MaxPlayerTalents)
 				{
 					Log.Error(LogChannels.Profile, "Cannot insert talent, no free slots.");
 					return false;

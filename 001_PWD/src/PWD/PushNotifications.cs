@@ -260,9 +260,9 @@ namespace PWD
         // Quiet hours are 00:00 to 06:59 by device time, and a reminder landing there is delayed
         // by 8 minus its hour. For example, firing at 03:20 adds 5 hours and fires at 08:20, and
         // firing at 00:10 adds 8 hours and fires at 08:10.
-        if (fireDate.TimeOfDay.Hours < 7)
+        if (fireDate.TimeOfDay.Hours < ConstantData.MIN_HOUR_FOR_PUSH)
         {
-          time = time.Add(new TimeSpan(7 - fireDate.Hour + 1, 0, 0));
+          time = time.Add(new TimeSpan(ConstantData.MIN_HOUR_FOR_PUSH - fireDate.Hour + 1, 0, 0));
         }
       }
 

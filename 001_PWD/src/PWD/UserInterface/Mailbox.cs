@@ -556,11 +556,11 @@ namespace PWD.UserInterface
 
 			// For example, a count of 3 or more shows the limit alert, with 3 as its format
 			// argument, and stops before any fetch; a count of 2 goes on.
-			if (dailyTutorCount >= 3)
+			if (dailyTutorCount >= ConstantData.FriendHelpDailyLimit)
 			{
 				Ui.Get<ModalController>().Alert(
 					TextManager.ParseAndFormat("warning_title"),
-					TextManager.ParseAndFormat("warning_friend_help_daily_limmit_msg", 3),
+					TextManager.ParseAndFormat("warning_friend_help_daily_limmit_msg", ConstantData.FriendHelpDailyLimit),
 					onClose: null);
 				return;
 			}

@@ -551,7 +551,7 @@ namespace PWD.UserInterface
                 this.UpdateNewOffersCount( contextCount + timeCount );
 
                 count += Core.PremiumShop.Notifications != null ? Core.PremiumShop.Notifications.Count : 0;
-                if (profile.RandomShop.HasNew() && profile.Level >= 6)
+                if (profile.RandomShop.HasNew() && profile.Level >= ConstantData.RandomShopMarkerMinLevel)
                     {
                     count++;
                     }
