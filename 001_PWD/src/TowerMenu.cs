@@ -40,7 +40,7 @@ public class TowerMenu : MonoBehaviour, IRadialMenuPresentation
 
         var session = Core.SessionManager;
         _upgradeButton.Active = session.CanUpgradeTower(_tower);
-        _upgradePriceLabel.text = ((int)(session.GetTowerBuildPrice(_tower.Key) * 0.5f)).ToString();
+        _upgradePriceLabel.text = ((int)(session.GetTowerBuildPrice(_tower.Key) * ConstantData.TowerUpgradeCoef)).ToString();
         _sellPriceLabel.text = session.GetTowerSellPrice(_tower, TowerCard).Item1.ToString();
     }
 

@@ -94,7 +94,7 @@ namespace PWD {
               }
               Core.SessionManager.Pay(_waitCurrency);
               if (_currentTower.Upgrade.Can()) {
-                _waitCurrency = (int)(_currentTower.Modifiers.UsePrice * 0.5f);
+                _waitCurrency = (int)(_currentTower.Modifiers.UsePrice * ConstantData.TowerUpgradeCoef);
               } else {
                 _waitCurrency = 0;
               }
