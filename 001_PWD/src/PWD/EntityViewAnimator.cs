@@ -432,7 +432,7 @@ namespace PWD
                 else if (_owner.State == EntityStates.Dead)
                 {
                     // random rotate on death
-                    var diff = UnityEngine.Random.Range(-90, 90);
+                    var diff = UnityEngine.Random.Range(-DEAD_ROTATE_DIFF_ANGLE, DEAD_ROTATE_DIFF_ANGLE);
                     var before = _owner.View.MainTransform.localEulerAngles;
                     _beforDeadRotation = before;
 

@@ -18,9 +18,9 @@ namespace PWD {
         private AnimPeriod _animPeriod = AnimPeriod.Init;
         private float _elapsed;
         private float _duration;
-        private float FadeDelay { get { return _fadeDelay ?? (_fadeDelay = 0.25f).Value; } }
-        private float FadeInTime { get { return _fadeInTime ?? (_fadeInTime = _pointCount / 300f).Value; } }
-        private float FadeOutTime { get { return _fadeOutTime ?? (_fadeOutTime = _pointCount / 300f).Value; } }
+        private float FadeDelay { get { return _fadeDelay ?? (_fadeDelay = PathHintManager.DELAY_BETWEEN_FADE).Value; } }
+        private float FadeInTime { get { return _fadeInTime ?? (_fadeInTime = _pointCount / PathHintManager.FADEIN_SPEED).Value; } }
+        private float FadeOutTime { get { return _fadeOutTime ?? (_fadeOutTime = _pointCount / PathHintManager.FADEOUT_SPEED).Value; } }
         public float AnimTime { get { return _animTime ?? (_animTime = FadeInTime + FadeOutTime + FadeDelay).Value; } }
         private float? _fadeDelay;
         private float? _fadeInTime;
@@ -34,7 +34,7 @@ namespace PWD {
             _meshFilter = meshFilter;
             _meshRenderer = meshFilter.gameObject.GetComponent<MeshRenderer>();
             _meshRenderer.material = _meshRenderer.sharedMaterial;
-            _meshRenderer.material.SetFloat(SHADER_PROPERTY_RANGE, 4f);
+            _meshRenderer.material.SetFloat(SHADER_PROPERTY_RANGE, PathHintManager.GRADIENT_RANGE);
             SetName(name);
             Regenerate(path.Points);
             SetType(path.Type);
@@ -228,21 +228,21 @@ namespace PWD {
             for (var i = 0; i < points.Length; i++) {
                 if (i < points.Length - 1) {
                     var distance = Vector3.Distance(points[i], points[i + 1]);
-                    var pointCount = (int)((distance + cutLength) / 25f);
+                    var pointCount = (int)((distance + cutLength) / PathHintManager.POINTS_DISTANCE);
                     if (pointCount > 0) {
                         var direction = points[i + 1] - points[i];
-                        var firstLength = 25f - cutLength;
+                        var firstLength = PathHintManager.POINTS_DISTANCE - cutLength;
                         for (var j = 0; j < pointCount; j++) {
                             result.Add(FindPoint(points[i], direction, firstLength), direction);
-                            firstLength += 25f;
+                            firstLength += PathHintManager.POINTS_DISTANCE;
                         }
-                        cutLength += distance - (25f * pointCount);
+                        cutLength += distance - (PathHintManager.POINTS_DISTANCE * pointCount);
                     } else {
                         cutLength += distance;
                     }
                 } else if (cutLength > 0f) {
                     var direction = points[i] - points[i - 1];
-                    result.Add(FindPoint(points[i], direction, 25f - cutLength), direction);
+                    result.Add(FindPoint(points[i], direction, PathHintManager.POINTS_DISTANCE - cutLength), direction);
                 }
             }
             return result;

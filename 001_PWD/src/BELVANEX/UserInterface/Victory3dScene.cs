@@ -124,7 +124,7 @@ namespace BELVANEX.UserInterface
 
         private void OnEnable()
         {
-            var needFastShow = !(_cardsAnimations[2].gameObject.activeSelf && _createdCards[2].gameObject.activeSelf);
+            var needFastShow = !(_cardsAnimations[CentralCard].gameObject.activeSelf && _createdCards[CentralCard].gameObject.activeSelf);
             if (needFastShow)
             {
                 OnShow();
@@ -146,11 +146,11 @@ namespace BELVANEX.UserInterface
             if(Skipped)
                 yield break;
 
-            _cardsAnimations[2].gameObject.SetActive(true);
-            _createdCards[2].gameObject.SetActive(true);
-            _cardsAnimations[2].enabled = false;
-            _cardsAnimations[2].enabled = true;
-            _cardsAnimations[2].Play("start");
+            _cardsAnimations[CentralCard].gameObject.SetActive(true);
+            _createdCards[CentralCard].gameObject.SetActive(true);
+            _cardsAnimations[CentralCard].enabled = false;
+            _cardsAnimations[CentralCard].enabled = true;
+            _cardsAnimations[CentralCard].Play("start");
             yield return new WaitForSeconds(1f);
 
             Ui.UnLockInput();
@@ -168,12 +168,12 @@ namespace BELVANEX.UserInterface
                 _delayShowCoroutine = null;
             }
 
-            _cardsAnimations[2].gameObject.SetActive(true);
-            _createdCards[2].gameObject.SetActive(true);
-            _cardsAnimations[2].enabled = false;
-            _cardsAnimations[2].enabled = true;
-            _cardsAnimations[2].Play("start");
-            _cardsAnimations[2]["start"].time = _cardsAnimations[2]["start"].length;
+            _cardsAnimations[CentralCard].gameObject.SetActive(true);
+            _createdCards[CentralCard].gameObject.SetActive(true);
+            _cardsAnimations[CentralCard].enabled = false;
+            _cardsAnimations[CentralCard].enabled = true;
+            _cardsAnimations[CentralCard].Play("start");
+            _cardsAnimations[CentralCard]["start"].time = _cardsAnimations[CentralCard]["start"].length;
             Ui.UnLockInput();
             _sparkFx2.gameObject.SetActive(false);
             Skipped = true;
@@ -271,7 +271,7 @@ namespace BELVANEX.UserInterface
                     _createdCards[cardIndex].Desaturate(j <= main);
                 }
 
-                if (_firstRoll && cardIndex == 2)
+                if (_firstRoll && cardIndex == CentralCard)
                 {
                     _cardsAnimations[cardIndex].PlayQueued("start");
                 }
