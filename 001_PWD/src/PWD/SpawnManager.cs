@@ -1148,7 +1148,7 @@ namespace PWD
                 }
             }
 
-            int alfiveCount = 0;
+            int aliveCount = 0;
             if(_checkDeadList.Count > 0)
             {
                 for (int i = 0; i < _checkDeadList.Count; i++)
@@ -1161,12 +1161,12 @@ namespace PWD
                     }
                     else if (entity.State == EntityStates.Alive || entity.State == EntityStates.Spawn)
                     {
-                        ++alfiveCount;
+                        ++aliveCount;
                     }
                 }
             }
 
-            if (alfiveCount == 0 && _notSpawnWaves.Count == 0 && _spawningWaves.Count == 0)
+            if (aliveCount == 0 && _notSpawnWaves.Count == 0 && _spawningWaves.Count == 0)
             {
                 if (!_allWavesDead)
                 {
@@ -1189,7 +1189,7 @@ namespace PWD
                 _allDeadTime = -1;
             }
 
-            if (alfiveCount == 0 && _notSpawnWaves.Count > 0 && _spawningWaves.Count == 0)
+            if (aliveCount == 0 && _notSpawnWaves.Count > 0 && _spawningWaves.Count == 0)
             {
                 StartSpawningNextWaves(2);
             }
