@@ -1173,8 +1173,8 @@ namespace PWD {
         }
 
         public static int GetPriceForPrime(int prime) {
-            var primeInTom = 100;
-            var priceInPremium = (prime + primeInTom - 1) / primeInTom; ;
+            var primePerPremium = 100;
+            var priceInPremium = (prime + primePerPremium - 1) / primePerPremium; ;
             return priceInPremium;
         }
 
