@@ -2090,10 +2090,10 @@ namespace PWD
 			int res = (int) (buildPrice * coef);
 			for (int i = 0; i < upgradeLevel; ++i)
 			{
-				res = (int) (res + buildPrice * 0.5f * coef);
+				res = (int) (res + buildPrice * ConstantData.TowerUpgradeCoef * coef);
 			}
 
-			res = Mathf.Max(res, 1);
+			res = Mathf.Max(res, ConstantData.MinTowerSellPrice);
 
 			return new Tuple<int, bool>(res, isNew); 
 		}
@@ -2130,7 +2130,7 @@ namespace PWD
 			{
 				if (tower.State == EntityStates.Spawn || tower.State == EntityStates.Alive)
 				{
-					int price = (int)(_towerBuildPrices[tower.Key] * 0.5f);
+					int price = (int)(_towerBuildPrices[tower.Key] * ConstantData.TowerUpgradeCoef);
 					if (SessionCurrency >= price)
 					{
 						return true;
@@ -2160,7 +2160,7 @@ namespace PWD
 
 			if (entity.Upgrade != null && entity.Upgrade.Can())
 			{
-				int price = (int)(_towerBuildPrices[cardType.Id] * 0.5f);
+				int price = (int)(_towerBuildPrices[cardType.Id] * ConstantData.TowerUpgradeCoef);
 				
 				if (SessionCurrency < price)
 					return;
