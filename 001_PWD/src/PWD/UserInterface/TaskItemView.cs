@@ -46,6 +46,8 @@ namespace PWD.UserInterface
         private Func<bool> _getShowClaimBtn;
         private Func<bool> _getShowShareBtn;
         private int _rewardsNum = 1;
+        private Material _runeMaterial;
+        private Material _runeGlowMaterial;
 
         private Action<TaskItemView> _onClaim;
         private Action<TaskItemView> _onShare;
@@ -216,9 +218,15 @@ namespace PWD.UserInterface
                         _rarityStars[i].SetActive(i <= (int) loot[0].CardInstance.Upgrades.Rarity);
 
                     _runeGo.SetActive(true);
-                    _runeSprite.material = new Material(_categoryShader);
+                    if (_runeMaterial != null)
+                        Destroy(_runeMaterial);
+                    _runeMaterial = new Material(_categoryShader);
+                    _runeSprite.material = _runeMaterial;
                     _runeSprite.material.SetColor("_AddColor", UiUtils.GetRuneEvolColor(loot[0].CardInstance.Upgrades.Rarity));
-                    _runeGlow.material = new Material(_categoryShader);
+                    if (_runeGlowMaterial != null)
+                        Destroy(_runeGlowMaterial);
+                    _runeGlowMaterial = new Material(_categoryShader);
+                    _runeGlow.material = _runeGlowMaterial;
                     _runeGlow.material.SetColor("_AddColor", UiUtils.GetRuneEvolColor(loot[0].CardInstance.Upgrades.Rarity));
                     _cardSlot.gameObject.SetActive(false);
                 }
