@@ -361,12 +361,14 @@ namespace PWD
         if ( mapLevel == null )
         {
           Log.Error( LogChannels.ProfileData, "No generated PVP level on point {0}", pointName );
+          return null;
         }
 
         var group = mineState.MiningGroup;
         if ( group == null )
         {
           Log.Error( LogChannels.ProfileData, "Attacking mine {0} without group", pointName );
+          return null;
         }
 
         if ( mineState.OpponentKind != PvpOpponentKind.Test || mapLevel.SpawnSettings == null )
