@@ -69,6 +69,21 @@ namespace PWD.Tests
             Assert.Equal(3, widget.depth);
         }
 
+        // The ship window's crew list: a click on a crew member selects it.
+        [Fact]
+        public void ClickOnACrewMemberInTheListSelectsIt()
+        {
+            GameStart.Run();
+            Core.PlayerProfile.Collection.AddCard(PWD.CardInstanceHelper.InstantiateCardWithFuseLevel("ranger_crew", 1, PWD.CurrencyAction.Cheat));
+            var crew = ShopTests.Prefab<CrewDescriptionController>("Crew", 2);
+            Set(Get(crew, "_selectedViewController"), "_rarityStars", Enumerable.Range(0, 7).Select(i => new GameObject("Star")).ToArray());
+            crew.Initialize();
+
+            var item = ((UIGrid)Get(crew, "_crewGrid")).GetComponentsInChildren<CrewMemberItemView>(true).First();
+            item.gameObject.SendMessage("OnClick");
+            Assert.Same(item, crew.SelectedHero);
+        }
+
         private static void Click(CommonModalDialogView view, int priority)
         {
             var grid = (UIGrid)Get(view, "_buttonsGrid");

@@ -60,6 +60,7 @@ namespace PWD.UserInterface
         var view = goView.GetComponent<CrewMemberItemView>();
         view.gameObject.SetActive(true);
         view.Init(cardInstance);
+        view.SetOnClick(SelectCrewMember);
         _crewMembersInventory.Add(view);
       }
 
