@@ -635,7 +635,7 @@ public class CollectionCardView : MonoBehaviour
                 SetIcon(textureName);
                 break;
             default:
-                SetIcon(instance.CardType.LargeImage);
+                SetIcon(instance.CardType != null ? instance.CardType.LargeImage : string.Empty);
                 break;
         }
     }

@@ -96,6 +96,19 @@ namespace PWD.Tests
             Assert.Contains(tower, c.AllCards());
         }
 
+        // A tile reused for a card whose type this client does not know (a card the game's data has dropped)
+        // shows no icon instead of the tile's previous card's.
+        [Fact]
+        public void CardTileShowsNoIconForACardOfUnknownType()
+        {
+            var view = ShopTests.Prefab<CollectionCardView>("Card", 2);
+            TestFields.Set(view, "_evolColorSprite", new UnityEngine.GameObject("Evol").AddComponent<UIAtlasedSprite>(),
+                "_fuseIndicator", new UnityEngine.GameObject("Fuse").AddComponent<UIAtlasedSprite>());
+            view.SetCard(Add("cone_tower"));
+            view.SetCard(new RegularCardInstance { UniqueId = "dropped", TypeId = "dropped_tower" });
+            Assert.Equal(string.Empty, ((UIAtlasedSprite)TestFields.Get(view, "_icon")).GetSpriteName());
+        }
+
         [Fact]
         public void FuseIsPaidInPrimeAndRefusedWithoutIt()
         {
