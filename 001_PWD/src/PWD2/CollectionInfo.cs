@@ -414,7 +414,7 @@ namespace PWD2
 				_leftView = tempView;
 
 				_rightView.transform.SetLocalX(SwipeSettings.RightX);
-				var nextCard = GetNextCard(false, _centerView.CardInstance);
+				var nextCard = GetNextCard(true, _centerView.CardInstance);
 				var cardView = nextCard != null ? currentTab.GetCardView(nextCard.Card) : null;
 
 				_rightView.SetCardView(cardView);
