@@ -432,7 +432,7 @@ namespace PWD2
 				_rightView = tempView;
 
 				_leftView.transform.SetLocalX(SwipeSettings.LeftX);
-				var nextCard = GetNextCard(true, _centerView.CardInstance);
+				var nextCard = GetNextCard(false, _centerView.CardInstance);
 				var cardView = nextCard != null ? currentTab.GetCardView(nextCard.Card) : null;
 
 				_leftView.SetCardView(cardView);
