@@ -708,7 +708,7 @@ public static class Log
 
     public static void Exception(LogChannels logChannel, Exception exception)
     {
-        string formattedRecord = FormatLogRecord(UnityEngine.LogType.Exception, logChannel, exception.ToString());
+        string formattedRecord = FormatLogRecord(UnityEngine.LogType.Exception, logChannel, "{0}", exception.ToString());
 
         _bufferBuilder.AppendLine(formattedRecord);
         ToUnityConsole(UnityEngine.LogType.Exception, logChannel, formattedRecord);
@@ -716,8 +716,8 @@ public static class Log
 
     public static void Exception(LogChannels logChannel, Exception exception, string message, params object[] args)
     {
-        string record = exception + " " + message;
-        string formattedRecord = FormatLogRecord(UnityEngine.LogType.Exception, logChannel, record, args);
+        string record = exception + " " + string.Format(message, args);
+        string formattedRecord = FormatLogRecord(UnityEngine.LogType.Exception, logChannel, "{0}", record);
 
         _bufferBuilder.AppendLine(formattedRecord);
         ToUnityConsole(UnityEngine.LogType.Exception, logChannel, formattedRecord);

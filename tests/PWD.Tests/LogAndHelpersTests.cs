@@ -115,5 +115,26 @@ namespace PWD.Tests
             Assert.True(copy.Count < copy.Swarm);
             Assert.Equal(3f, (float)copy.AdditionalModifiers[0].Value);
         }
+
+        // An exception whose text holds braces (a receipt's JSON, say) is logged as it is, by both overloads.
+        [Fact]
+        public void AnExceptionWhoseTextHoldsBracesIsLogged()
+        {
+            Log.Initialize(5, 3);
+            var records = new List<string>();
+            Action<LogType, LogChannels, string> capture = (type, channel, record) => records.Add(record);
+            Log.Callback += capture;
+            try
+            {
+                var receipt = new FormatException("bad receipt {\"Payload\":1}");
+                Log.Exception(LogChannels.PremiumShop, receipt);
+                Log.Exception(LogChannels.PremiumShop, receipt, "Exception on parsing receipt!");
+            }
+            finally
+            {
+                Log.Callback -= capture;
+            }
+            Assert.Equal(2, records.Count(r => r.Contains("bad receipt {\"Payload\":1}")));
+        }
     }
 }
