@@ -15,12 +15,12 @@ namespace PWD
 
 		public override ProfileRegistryKeys ScenarioKey
 		{
-			get { return ProfileRegistryKeys.OpenChestScenarioIndex; }
+			get { return ProfileRegistryKeys.OpenChestScenarioStarted; }
 		}
 
 		public override ProfileRegistryKeys ScenarioIndexKey
 		{
-			get { return ProfileRegistryKeys.OpenChestScenarioStarted; }
+			get { return ProfileRegistryKeys.OpenChestScenarioIndex; }
 		}
 
 		IEnumerator Step1()
