@@ -93,5 +93,16 @@ namespace PWD.Tests
             Assert.False(paths.ExistsPath(a, d, PathTypes.Ground));
             Assert.True(paths.ExistsPath(a, d, PathTypes.Air));
         }
+
+        // A tornado lifts a ground creep by adding an in-air modifier: the creep then flies.
+        [Fact]
+        public void InAirModifierMakesAGroundCreepFly()
+        {
+            var creep = NewEntity(EntityFlags.Creep | EntityFlags.Ground, Vector3.zero);
+            creep.Modifiers.Add(new Modifier(ModifierTypes.InAir, 1f));
+
+            Assert.Equal(EntityFlags.Fly, creep.Modifiers.Flags & (EntityFlags.Fly | EntityFlags.Ground));
+        }
+
     }
 }

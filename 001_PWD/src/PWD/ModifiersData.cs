@@ -21,13 +21,13 @@ namespace PWD {
             _data[(int) ModifierTypes.OnGround] = new ModifierTypeInfo {
                 Affects = new ModifierTypes[0],
                 Format = "{0:0}",
-                CalculateFunction = i => i.GetMax(ModifierTypes.InAir)
+                CalculateFunction = i => i.GetMax(ModifierTypes.OnGround)
             };
             _data[(int) ModifierTypes.InAir] = new ModifierTypeInfo {
                 Affects = new ModifierTypes[0],
                 IsVisible = true,
                 Format = "{0:0}",
-                CalculateFunction = i => i.GetMax(ModifierTypes.OnGround)
+                CalculateFunction = i => i.GetMax(ModifierTypes.InAir)
             };
             _data[(int) ModifierTypes.DPS] = new ModifierTypeInfo {
                 Affects = new ModifierTypes[0],
