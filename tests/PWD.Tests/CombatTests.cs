@@ -104,5 +104,18 @@ namespace PWD.Tests
             Assert.Equal(EntityFlags.Fly, creep.Modifiers.Flags & (EntityFlags.Fly | EntityFlags.Ground));
         }
 
+        // A use price already read is read again lowered once a price reduction is added.
+        [Fact]
+        public void UsePriceReductionLowersACachedUsePrice()
+        {
+            var tower = NewEntity(EntityFlags.Tower, Vector3.zero);
+            tower.Modifiers.Add(ModifierTypes.UsePrice, 100, ModifierGroups.None);
+            Assert.Equal(100, tower.Modifiers.UsePrice);
+
+            var reduction = tower.Modifiers.Add(ModifierTypes.UsePricePercentReduction, 50, ModifierGroups.None);
+            Assert.Equal(50, tower.Modifiers.UsePrice);
+            tower.Modifiers.Remove(reduction);
+            Assert.Equal(100, tower.Modifiers.UsePrice);
+        }
     }
 }

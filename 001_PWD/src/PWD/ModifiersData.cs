@@ -65,7 +65,7 @@ namespace PWD {
                 }
             };
             _data[(int) ModifierTypes.UsePricePercentReduction] = new ModifierTypeInfo {
-                Affects = new ModifierTypes[0],
+                Affects = new ModifierTypes[] {ModifierTypes.UsePrice},
                 IsMain = true,
                 Format = "{0:0}%",
                 CalculateFunction = i => {
