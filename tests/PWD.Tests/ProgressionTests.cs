@@ -161,5 +161,16 @@ namespace PWD.Tests
             Assert.Equal(essences + 10, p.Resources.GetEssenceCount(job.EssenceType));
             Assert.Equal(0, tasks.CompleteJob("shoot_tower_0"));
         }
+
+        // TaskItemView's description of a complete-quests achievement reads the condition's text.
+        [Fact]
+        public void CompleteQuestsAchievementIsDescribedByItsText()
+        {
+            GameStart.Run();
+            TaskSettings achieve = SettingsStorage.AchieveDictionary.Values.First(a => a.QuestCondition == QuestCondition.CompleteQuests);
+            TextManager.AddText("quest_condition_completequests", "Complete {0} quests", "English");
+
+            Assert.Equal("Complete " + (int)achieve.MaxProgress + " quests", TaskManager.GetAchievementDescription(achieve.Name));
+        }
     }
 }

@@ -187,7 +187,7 @@ namespace PWD
                         else
                             return TextManager.ParseAndFormat("quest_condition_gaincardsbaserarity5" + sufix, MaxProgress);
                     case QuestCondition.CompleteQuests:
-                        return TextManager.ParseAndFormat("quest_condition_сompletequests" + sufix, MaxProgress);
+                        return TextManager.ParseAndFormat("quest_condition_completequests" + sufix, MaxProgress);
                     case QuestCondition.TowerDamage:
                         return TextManager.ParseAndFormat("quest_condition_towerdamage" + sufix, MaxProgress);
                     case QuestCondition.MagicDamage:
