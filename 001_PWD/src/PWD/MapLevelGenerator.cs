@@ -1602,7 +1602,7 @@ namespace PWD
                 if (bossMinor == false)
                 {
                     var nodes = GetMapNodes(mapLevel);
-                    var newCreeps = GenerateAddCreeps(1, new[] { EntityGenerationGroups.BossMajor, EntityGenerationGroups.BossMajor }, baseSpawnSettings.CreepSet, mapParameters.AvailableCreeps, SessionMode.PvpAttack, playerProfile.Level, (nodes.Values.FirstOrDefault(n => n.IsBuildNode && n.IsPathNode) != null), random);
+                    var newCreeps = GenerateAddCreeps(1, new[] { EntityGenerationGroups.BossMinor, EntityGenerationGroups.BossMajor }, baseSpawnSettings.CreepSet, mapParameters.AvailableCreeps, SessionMode.PvpAttack, playerProfile.Level, (nodes.Values.FirstOrDefault(n => n.IsBuildNode && n.IsPathNode) != null), random);
                     if (newCreeps != null && newCreeps.Length > 0)
                     {
                         Array.Resize(ref baseSpawnSettings.CreepSet, baseSpawnSettings.CreepSet.Length + 1);
